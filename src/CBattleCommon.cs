@@ -2680,7 +2680,7 @@ public partial class CBattleCommon : MonoBehaviour
                 isTargetEnemy = true;
             }
         }
-        else if (lockonType == CGlobalvariable.LOCKON_TYPE.PERFORMER ||
+        else if (lockonType == CGlobalvariable.LOCKON_TYPE.ENEMY_LOCK ||
                  lockonType == CGlobalvariable.LOCKON_TYPE.ENEMY_RANDOM)
         {
             if (MyDeckMng.IsMyTurnAttack)
@@ -3901,7 +3901,7 @@ public partial class CBattleCommon
                 bMyBuffOrDebuff = true;
             }
         }
-        else if (lockonType == CGlobalvariable.LOCKON_TYPE.PERFORMER ||
+        else if (lockonType == CGlobalvariable.LOCKON_TYPE.ENEMY_LOCK ||
                  lockonType == CGlobalvariable.LOCKON_TYPE.ENEMY_RANDOM)
         {
             if (MyDeckMng.IsMyTurnAttack)
@@ -4262,7 +4262,7 @@ public partial class CBattleCommon
 
         if (MyDeckMng.IsMyTurnAttack)
         {
-            if (lockonType == CGlobalvariable.LOCKON_TYPE.PERFORMER ||
+            if (lockonType == CGlobalvariable.LOCKON_TYPE.ENEMY_LOCK ||
                 lockonType == CGlobalvariable.LOCKON_TYPE.ENEMY_RANDOM)
             {
                 if (MonsterDeckMng.GetEnenmyTransform(idx) == null)
@@ -4275,7 +4275,7 @@ public partial class CBattleCommon
         }
         else
         {
-            if (lockonType == CGlobalvariable.LOCKON_TYPE.PERFORMER ||
+            if (lockonType == CGlobalvariable.LOCKON_TYPE.ENEMY_LOCK ||
                 lockonType == CGlobalvariable.LOCKON_TYPE.ENEMY_RANDOM)
             {
                 if (MyDeckMng.MyCards[idx] == null)
@@ -4469,7 +4469,7 @@ public partial class CBattleCommon
     public bool AvoidCalculate(int idx)
     {
         float evaValue = 0.0f;
-        if (lockonType == CGlobalvariable.LOCKON_TYPE.PERFORMER
+        if (lockonType == CGlobalvariable.LOCKON_TYPE.ENEMY_LOCK
             || lockonType == CGlobalvariable.LOCKON_TYPE.ENEMY_RANDOM)
         {
             float enemyEvasionRate = enemyBattleStat[targetIndex[idx]].DEX;

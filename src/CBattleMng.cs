@@ -14,7 +14,7 @@ public class CBattleMng : MonoBehaviour {
     private float resultWaitTime = 1.5f;
     private float waitTimeLimit = 2f;
     //사용중인 아이템들의 효과처리
-    public enum EFFECT_TYPE { HP, ATT, DEF, DEX, CON, CRI_CHANCE, SKILL_CHANCE, EXP, POWER, GOLD, TURN_SKIP, HEAL };
+    public enum EFFECT_TYPE { HP, ATT, DEF, DEX, CON, CRI_CHANCE, SKILL_CHANCE, EXP, POWER, GOLD, TURN_SKIP, HEAL, DAMAGE };
     public enum EFFECT_DURATION_TYPE { RETURN, INSTANCE, ETERNAL, INPUT };
     /// <summary>
     /// Static, so it outlives this component; Start resets it and the other statics here so a
@@ -148,11 +148,11 @@ public class CBattleMng : MonoBehaviour {
                 CTutorial.isShowView = true;
                 this.isTutoOnceCheck = true;
             }
-            if (CTutorialType.tutorialMsg < CTutorialType.TUTORIAL_TYPE.TUTO_12_1 && CTutorial.tutorialStep == CTutorial.TUTORIAL_STEP.STEP_5) {
+            if (CTutorialType.tutorialMsg < CTutorialType.TUTORIAL_MSG.MSG_03000 && CTutorial.tutorialStep == CTutorial.TUTORIAL_STEP.STEP_5) {
                 return;
             }
 
-            if (CTutorialType.tutorialMsg < CTutorialType.TUTORIAL_TYPE.TUTO_16_3 && CTutorial.tutorialStep == CTutorial.TUTORIAL_STEP.STEP_7) {
+            if (CTutorialType.tutorialMsg < CTutorialType.TUTORIAL_MSG.MSG_04500 && CTutorial.tutorialStep == CTutorial.TUTORIAL_STEP.STEP_7) {
                 return;
             }
         }

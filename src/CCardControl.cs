@@ -4,6 +4,7 @@ using System.Collections.Generic;
 
 public class CCardControl : MonoBehaviour 
 {
+	enum BUFF_TYPE { BUFF_HP = 0, BUFF_ATK, BUFF_DEF, BUFF_DEX, BUFF_CON }
 	readonly Vector3 START_POS					= new Vector3(-0.2f, -274.9f, -45.0f);
 	readonly Vector3 MIN_CARD_SIZE                   	= new Vector3(0.28f, 0.28f, 1.0f);  
 	readonly Vector3 PUT_ORIGIN_SIZE					= new Vector3(90f, 120f, 1f);

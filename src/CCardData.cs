@@ -4,6 +4,7 @@ using UnityEngine;
 /// Per-card data. The core stats are stored encoded, each alongside its own key.
 /// </summary>
 public class CCardData {
+    public enum SkillType { PHY_ATK = 1, PHY_DEF, MAG_ATK, MAG_DEF }
 
     /// <summary>
     /// Each key matches the stat field of the same name and is rewritten by that property's setter.

@@ -380,7 +380,7 @@ public class CCreateInvenCardMag : MonoBehaviour
 			//인챈트 가능 카드이면.
 			if(Application.loadedLevelName.Equals("CardInchantScene")) {
 				generateCard.GenerateCard(uid, true, false);
-				if(this.selectInchantCard.enchantType == CSelectInchantCard.ENCHANT_TYPE.SELECT) {
+				if(this.selectInchantCard.enchantType == CSelectInchantCard.ENCHANT_TYPE.NONE) {
 
 					// Cards at enchant 3, locked cards, and enchant-only cards can never be the
 					// enchant target.

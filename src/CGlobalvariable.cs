@@ -335,6 +335,7 @@ public class CGlobalvariable
 
 	//Mailbox open to KEY
 	public static int mailBoxTabKind = 0;
+	public enum MAILBOX_TAB_KIND { MAIL_BOX, ALARM_BOX }
 	public static bool isPvpAlreadyBattle = false;
 
 	// For Google Play

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class CIconFadeInOut : MonoBehaviour {
 
-    UITexture uiTexture;
+    UIWidget uiTexture;
 
     float alpha;
 
@@ -17,7 +17,7 @@ public class CIconFadeInOut : MonoBehaviour {
     public float Fade_Speed = 1f;
 	// Use this for initialization
 	void Start () {
-        uiTexture = GetComponent<UITexture>();
+        uiTexture = GetComponent<UIWidget>();
 	}
 	
 	// Update is called once per frame

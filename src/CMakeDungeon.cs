@@ -228,7 +228,7 @@ public class CMakeDungeon : MonoBehaviour
                         if (CUserData.Instance.DungeonDataDic[CUserData.Instance.DungeonDataList[i].id].ready_Dungeon.spriteName != "dungeon_select_progress")
                         {
                             CUserData.Instance.DungeonDataDic[CUserData.Instance.DungeonDataList[i].id].ready_Dungeon.spriteName = "dungeon_select_progress";
-                            CUserData.Instance.DungeonDataDic[CUserData.Instance.DungeonDataList[i].id].ready_Dungeon.GetComponent<IconFadeInOut>().enabled = false;
+                            CUserData.Instance.DungeonDataDic[CUserData.Instance.DungeonDataList[i].id].ready_Dungeon.GetComponent<CIconFadeInOut>().enabled = false;
                             CUserData.Instance.DungeonDataDic[CUserData.Instance.DungeonDataList[i].id].ready_Dungeon.alpha = 1.0f;
                             CUserData.Instance.DungeonDataDic[CUserData.Instance.DungeonDataList[i].id].ready_Dungeon.MakePixelPerfect();
                         }
@@ -245,7 +245,7 @@ public class CMakeDungeon : MonoBehaviour
                         if (CUserData.Instance.DungeonDataDic[CUserData.Instance.DungeonDataList[i].id].ready_Dungeon.spriteName != "dungeon_select_progress")
                         {
                             CUserData.Instance.DungeonDataDic[CUserData.Instance.DungeonDataList[i].id].ready_Dungeon.spriteName = "dungeon_select_progress";
-                            CUserData.Instance.DungeonDataDic[CUserData.Instance.DungeonDataList[i].id].ready_Dungeon.GetComponent<IconFadeInOut>().enabled = false;
+                            CUserData.Instance.DungeonDataDic[CUserData.Instance.DungeonDataList[i].id].ready_Dungeon.GetComponent<CIconFadeInOut>().enabled = false;
                             CUserData.Instance.DungeonDataDic[CUserData.Instance.DungeonDataList[i].id].ready_Dungeon.alpha = 1.0f;
                             CUserData.Instance.DungeonDataDic[CUserData.Instance.DungeonDataList[i].id].ready_Dungeon.MakePixelPerfect();
                         }
@@ -259,7 +259,7 @@ public class CMakeDungeon : MonoBehaviour
                     if (CUserData.Instance.DungeonDataDic[CUserData.Instance.DungeonDataList[i].id].ready_Dungeon.spriteName != "dungeon_select_ready")
                     {
                         CUserData.Instance.DungeonDataList[i].limit_time = 0;
-                        CUserData.Instance.DungeonDataDic[CUserData.Instance.DungeonDataList[i].id].ready_Dungeon.GetComponent<IconFadeInOut>().enabled = true;
+                        CUserData.Instance.DungeonDataDic[CUserData.Instance.DungeonDataList[i].id].ready_Dungeon.GetComponent<CIconFadeInOut>().enabled = true;
                         CUserData.Instance.DungeonDataDic[CUserData.Instance.DungeonDataList[i].id].ready_Dungeon.spriteName = "dungeon_select_ready";
                         CUserData.Instance.DungeonDataDic[CUserData.Instance.DungeonDataList[i].id].ready_Dungeon.MakePixelPerfect();
                     }

@@ -438,7 +438,7 @@ public class CMonsterDeckMng : MonoBehaviour
 	void ResourceLoadGameObject()
 	{
 		// 몬스터 로딩중
-		if( CGlobalvariable.battleType == CGlobalvariable.BATTLE_TYPE.NOMAL_MODE )
+		if( CGlobalvariable.battleType == CGlobalvariable.BATTLE_TYPE.NORMAL_MODE )
 		{
 			// The comments give the occupied grid slots, numbered from 1, for each monster count.
 			// A count outside 1 to 6 loads nothing.

@@ -92,7 +92,7 @@ public class CNewCardMng : MonoBehaviour {
             if (card.Value.IsNew.Equals(true))
             {
                 NewCardBtn.collider.enabled = true;
-                NewCardBtn.GetComponentInChildren<IconFadeInOut>().enabled = true;
+                NewCardBtn.GetComponentInChildren<CIconFadeInOut>().enabled = true;
                 NewCardBtn.normalSprite = "m_newcard_off";
                 NewCardBtn.hoverSprite = NewCardBtn.pressedSprite = "m_newcard_on";
                 break;
@@ -100,7 +100,7 @@ public class CNewCardMng : MonoBehaviour {
             else
             {
                 NewCardBtn.collider.enabled = false;
-                NewCardBtn.GetComponentInChildren<IconFadeInOut>().enabled = false;
+                NewCardBtn.GetComponentInChildren<CIconFadeInOut>().enabled = false;
                 NewCardBtn.GetComponentInChildren<UISprite>().alpha = 1;
                 NewCardBtn.normalSprite = NewCardBtn.hoverSprite = NewCardBtn.pressedSprite = "m_newcard_d";
             }
@@ -118,7 +118,7 @@ public class CNewCardMng : MonoBehaviour {
 		if(CGlobalvariable.SuccessQuest == 0) 
 		{
 			SussesQuestIcon.collider.enabled = false;	
-			SussesQuestIcon.GetComponentInChildren<IconFadeInOut>().enabled = false;
+			SussesQuestIcon.GetComponentInChildren<CIconFadeInOut>().enabled = false;
 			SussesQuestIcon.GetComponentInChildren<UISprite>().alpha = 1;
 			SussesQuestIcon.normalSprite =
 				SussesQuestIcon.hoverSprite = SussesQuestIcon.pressedSprite = "m_complatequest_d";
@@ -126,7 +126,7 @@ public class CNewCardMng : MonoBehaviour {
 		else
 		{	
 			SussesQuestIcon.collider.enabled = true;
-			SussesQuestIcon.GetComponentInChildren<IconFadeInOut>().enabled = true;
+			SussesQuestIcon.GetComponentInChildren<CIconFadeInOut>().enabled = true;
 			SussesQuestIcon.normalSprite ="m_complatequest_off";
 			SussesQuestIcon.hoverSprite = SussesQuestIcon.pressedSprite = "m_complatequest_on";	
 		}
@@ -134,7 +134,7 @@ public class CNewCardMng : MonoBehaviour {
 		if(CGlobalvariable.isQuestCheck) 
 		{
 			questIcon.collider.enabled = true;
-			questIcon.GetComponentInChildren<IconFadeInOut>().enabled = true;
+			questIcon.GetComponentInChildren<CIconFadeInOut>().enabled = true;
 			questIcon.normalSprite = "m_newquest_off";
 			questIcon.hoverSprite = questIcon.pressedSprite = "m_newquest_on";	
 		}
@@ -143,7 +143,7 @@ public class CNewCardMng : MonoBehaviour {
 			questIcon.collider.enabled = false;
 			questIcon.normalSprite = 
 				questIcon.hoverSprite = questIcon.pressedSprite = "m_newquest_d";
-			questIcon.GetComponentInChildren<IconFadeInOut>().enabled = false;
+			questIcon.GetComponentInChildren<CIconFadeInOut>().enabled = false;
 			questIcon.GetComponentInChildren<UISprite>().alpha = 1;	
 		}
 		SussesQuestIcon.enabled = questIcon.enabled = true;	
@@ -151,10 +151,10 @@ public class CNewCardMng : MonoBehaviour {
 		// The mail icon only blinks or stays still. Its collider and sprites are never changed
 		// here.
 		if(CGlobalvariable.totalMailItem > 0)
-			mailIcon.GetComponentInChildren<IconFadeInOut>().enabled = true;
+			mailIcon.GetComponentInChildren<CIconFadeInOut>().enabled = true;
 		else
 		{
-			mailIcon.GetComponentInChildren<IconFadeInOut>().enabled = false;
+			mailIcon.GetComponentInChildren<CIconFadeInOut>().enabled = false;
 			mailIcon.GetComponentInChildren<UISprite>().alpha = 1;	
 		}
 	}

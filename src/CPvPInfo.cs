@@ -4,7 +4,7 @@ using UnityEngine;
 /// One entry in a PvP list. A single type serves the opponent, ranking and record lists, and each
 /// list reads only its own fields.
 /// </summary>
-public class CPvPInfo
+public partial class CPvPInfo
 {
 	public int level;
 

@@ -799,7 +799,7 @@ public class CResultChest : MonoBehaviour
 		// and friend cards whose time limit has run out.
 		for(int i = 0; i < 9; i++)
 		{
-			int cardId = CUserData.Instance.aryPanelData[CCardCombatMenu.panelType].GetCardData(i);
+			int cardId = CUserData.Instance.aryPanelData[(int)CCardCombatMenu.panelType].GetCardData(i);
 			if(cardId != 0)
 			{
 				if(CUserData.Instance.aryFriendCardTime.ContainsKey(cardId))

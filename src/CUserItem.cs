@@ -369,7 +369,7 @@ public class CUserItem : MonoBehaviour
 
         // Enemy and random-enemy lock-on show the enemy target button; every other lock-on type
         // targets own cards.
-        if (lockOnType == CGlobalvariable.LOCKON_TYPE.ENEMY || lockOnType == CGlobalvariable.LOCKON_TYPE.ENEMY_RANDOM)
+        if (lockOnType == CGlobalvariable.LOCKON_TYPE.ENEMY_LOCK || lockOnType == CGlobalvariable.LOCKON_TYPE.ENEMY_RANDOM)
         {
             EnemySelected.ShowButton(CItemSelectButton.BUTTON_POS.ENEMY_POS, skillId);
         }

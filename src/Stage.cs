@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// Holds one entry as strings. Every field starts as an empty string, so a field the server leaves
 /// out is never null.
 /// </summary>
-public class CPvPInfo
+public partial class CPvPInfo
 {
 	public string beforeranking = "";
 	public string curranking = "";

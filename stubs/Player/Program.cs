@@ -1,0 +1,84 @@
+// Stands in for the Unity player's start: runs the game and reads the player's touches as typed commands.
+using System;
+using System.Globalization;
+
+namespace Player
+{
+	public static class Program
+	{
+		public static int Main(string[] args)
+		{
+			string url = null;
+			for (int i = 0; i + 1 < args.Length; i++)
+			{
+				if (args[i] == "--server")
+				{
+					url = args[i + 1];
+				}
+			}
+			if (string.IsNullOrEmpty(url))
+			{
+				url = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
+			}
+			GameServer.Server server = null;
+			if (string.IsNullOrEmpty(url))
+			{
+				server = new GameServer.Server();
+				url = server.Start(0);
+			}
+			Console.WriteLine("server " + url);
+			Session.Start(url);
+
+			string line;
+			while ((line = Console.ReadLine()) != null)
+			{
+				string[] words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+				if (words.Length == 0)
+				{
+					continue;
+				}
+				string command = words[0];
+				if (command == "quit")
+				{
+					break;
+				}
+				bool found = true;
+				if (command == "show")
+				{
+					Console.Write(Session.Show());
+				}
+				else if (command == "click" && words.Length > 1)
+				{
+					found = Session.Click(line.Trim().Substring(6).Trim());
+				}
+				else if (command == "send" && words.Length > 2)
+				{
+					string[] parts = line.Trim().Split(' ', 4, StringSplitOptions.RemoveEmptyEntries);
+					found = Session.Send(parts[1], parts[2], parts.Length > 3 ? parts[3] : null);
+				}
+				else if (command == "input" && words.Length > 1)
+				{
+					found = Session.Input(words[1], words.Length > 2 ? words[2] : "");
+				}
+				else if (command == "wait" && words.Length > 1)
+				{
+					Session.Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
+				}
+				else
+				{
+					Console.WriteLine("commands: show, click NAME, send NAME METHOD [ARG], input NAME TEXT, wait SECONDS, quit");
+					continue;
+				}
+				if (!found)
+				{
+					Console.WriteLine("no active object " + words[1]);
+				}
+			}
+			if (server != null)
+			{
+				server.Stop();
+			}
+			return 0;
+		}
+	}
+}

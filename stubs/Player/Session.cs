@@ -1,0 +1,162 @@
+// Stands in for the Unity player and the player's touches: starts the game and drives it, for the console and the tests.
+using System;
+using System.Collections.Generic;
+using System.Text;
+using UnityEngine;
+
+namespace Player
+{
+	public static class Session
+	{
+		/// Frames run after each command, so that its effects settle.
+		public static int FramesBetween = 3;
+
+		/// Points the client setting at the server, then loads the first scene.
+		public static void Start(string serverUrl)
+		{
+			if (!string.IsNullOrEmpty(serverUrl))
+			{
+				Environment.SetEnvironmentVariable("GAME_SERVER_URL", serverUrl);
+			}
+			Engine.SceneLoader = SceneTable.Build;
+			Application.LoadLevel("LoginScene");
+			Frames();
+		}
+
+		public static void Frames()
+		{
+			for (int i = 0; i < FramesBetween; i++)
+			{
+				Engine.Frame();
+			}
+		}
+
+		/// The active object of that name, or whose path ends with it ("A/B").
+		public static GameObject Find(string name)
+		{
+			foreach (GameObject go in new List<GameObject>(Engine.Objects))
+			{
+				if (go != null && go.activeInHierarchy && (go.name == name || (name.Contains("/") && ("/" + PathOf(go)).EndsWith("/" + name))))
+				{
+					return go;
+				}
+			}
+			return null;
+		}
+
+		public static bool Click(string name)
+		{
+			GameObject go = Find(name);
+			if (go == null)
+			{
+				return false;
+			}
+			UICamera.Click(go);
+			Frames();
+			return true;
+		}
+
+		public static bool Send(string name, string method, string arg = null)
+		{
+			GameObject go = Find(name);
+			if (go == null)
+			{
+				return false;
+			}
+			if (arg == null)
+			{
+				go.SendMessage(method);
+			}
+			else
+			{
+				go.SendMessage(method, arg);
+			}
+			Frames();
+			return true;
+		}
+
+		public static bool Input(string name, string text)
+		{
+			GameObject go = Find(name);
+			UIInput input = go == null ? null : go.GetComponent<UIInput>();
+			if (input == null && go != null)
+			{
+				input = go.GetComponentInChildren<UIInput>();
+			}
+			if (input == null)
+			{
+				return false;
+			}
+			input.text = text;
+			Frames();
+			return true;
+		}
+
+		public static void Wait(float seconds)
+		{
+			Engine.Run(seconds);
+		}
+
+		/// The texts of the active labels.
+		public static List<string> LabelTexts()
+		{
+			var texts = new List<string>();
+			foreach (GameObject go in new List<GameObject>(Engine.Objects))
+			{
+				if (go == null || !go.activeInHierarchy)
+				{
+					continue;
+				}
+				UILabel label = go.GetComponent<UILabel>();
+				if (label != null && label.enabled && !string.IsNullOrEmpty(label.text))
+				{
+					texts.Add(label.text);
+				}
+			}
+			return texts;
+		}
+
+		/// The active objects as an indented tree, then the active labels' texts.
+		public static string Show()
+		{
+			var text = new StringBuilder();
+			text.AppendLine("scene " + Application.loadedLevelName);
+			foreach (GameObject go in new List<GameObject>(Engine.Objects))
+			{
+				if (go != null && go.transform.parent == null && go.activeInHierarchy)
+				{
+					ShowTree(go.transform, 0, text);
+				}
+			}
+			text.AppendLine("labels:");
+			foreach (string label in LabelTexts())
+			{
+				text.AppendLine("  " + label.Replace("\n", "\\n"));
+			}
+			return text.ToString();
+		}
+
+		static void ShowTree(Transform t, int depth, StringBuilder text)
+		{
+			text.Append(' ', depth * 2).AppendLine(t.gameObject.name);
+			for (int i = 0; i < t.childCount; i++)
+			{
+				Transform child = t.GetChild(i);
+				if (child.gameObject.activeSelf)
+				{
+					ShowTree(child, depth + 1, text);
+				}
+			}
+		}
+
+		static string PathOf(GameObject go)
+		{
+			string path = go.name;
+			for (Transform t = go.transform.parent; t != null; t = t.parent)
+			{
+				path = t.gameObject.name + "/" + path;
+			}
+			return path;
+		}
+	}
+}

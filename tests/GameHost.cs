@@ -1,0 +1,78 @@
+// Test helper: the server stand-in on a free loopback port and a fresh start of the game against it.
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public sealed class GameHost : IDisposable
+{
+	public readonly GameServer.Server Server = new GameServer.Server();
+	public readonly string DataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+
+	public GameHost()
+	{
+		Environment.SetEnvironmentVariable("GAME_DATA_PATH", DataPath);
+		Environment.SetEnvironmentVariable("GAME_LOG", "0");
+		Server.Start(0);
+	}
+
+	/// A new start of the game, as a new process would have it: no objects, no singletons, the same data folder.
+	public void Start()
+	{
+		Clear();
+		Player.Session.Start(Server.Url);
+	}
+
+	/// Runs frames until the condition holds; fails the test after the given game time.
+	public static void Until(Func<bool> condition, float seconds = 20f)
+	{
+		Assert.True(Engine.RunUntil(condition, seconds), "timed out");
+	}
+
+	/// The first start of a new player: terms, register, then MenuScene.
+	public void Register(string id, string password, string nickname)
+	{
+		Start();
+		Until(() => CProvisionProcess.instance != null);
+		Engine.Run(2f);
+		Player.Session.Click("BtnContinueOn");
+		Player.Session.Click("uiEventListener_0");
+		Player.Session.Click("uiEventListener_1");
+		Player.Session.Send("CProvisionProcess", "OnClickAgreement");
+		Until(() => CRigisterProcess.instance.PanelRigister.gameObject.activeSelf);
+		Player.Session.Input("InputId", id);
+		Player.Session.Input("InputPassword", password);
+		Player.Session.Input("InputPasswordconfirm", password);
+		Player.Session.Input("InputNickName", nickname);
+		Player.Session.Click("BtnJoin");
+	}
+
+	static void Clear()
+	{
+		Engine.Reset();
+		foreach (Type type in typeof(CUserData).Assembly.GetTypes())
+		{
+			FieldInfo field = type.GetField("instance", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.IgnoreCase);
+			if (field != null && !field.IsInitOnly && !field.IsLiteral && field.FieldType == type)
+			{
+				field.SetValue(null, null);
+			}
+		}
+	}
+
+	public void Dispose()
+	{
+		Clear();
+		Server.Stop();
+		try
+		{
+			Directory.Delete(DataPath, true);
+		}
+		catch (IOException)
+		{
+		}
+	}
+}
