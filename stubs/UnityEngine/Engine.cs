@@ -949,7 +949,7 @@ namespace UnityEngine
 			return t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t);
 		}
 
-		static void FillFields(Component c, Transform parent)
+		static void FillFields(Component c, Transform parent, int depth = 0)
 		{
 			for (Type k = c.GetType(); k != null && k.Namespace != "UnityEngine"; k = k.BaseType)
 			{
@@ -965,7 +965,7 @@ namespace UnityEngine
 					{
 						if (value == null || !(Object)value)
 						{
-							f.SetValue(c, Blank(t, f.Name, parent));
+							f.SetValue(c, Blank(t, f.Name, parent, depth));
 						}
 					}
 					else if (t.IsArray && IsRefType(t.GetElementType()))
@@ -982,7 +982,7 @@ namespace UnityEngine
 						{
 							if (a.GetValue(i) == null)
 							{
-								a.SetValue(Blank(t.GetElementType(), f.Name + "_" + i, parent), i);
+								a.SetValue(Blank(t.GetElementType(), f.Name + "_" + i, parent, depth), i);
 							}
 						}
 					}
@@ -993,7 +993,7 @@ namespace UnityEngine
 						ArrayCounts.TryGetValue(f.Name, out n);
 						for (int i = 0; i < n; i++)
 						{
-							list.Add(Blank(t.GetGenericArguments()[0], f.Name + "_" + i, parent));
+							list.Add(Blank(t.GetGenericArguments()[0], f.Name + "_" + i, parent, depth));
 						}
 						f.SetValue(c, list);
 					}
@@ -1001,7 +1001,10 @@ namespace UnityEngine
 			}
 		}
 
-		static object Blank(Type t, string name, Transform parent)
+		// A game component on a blank object has its own references filled too, as the scene would hold them, a few levels deep.
+		const int FillDepth = 3;
+
+		static object Blank(Type t, string name, Transform parent, int depth)
 		{
 			if (t != typeof(GameObject) && t != typeof(Transform) && !CanAdd(t))
 			{
@@ -1016,7 +1019,29 @@ namespace UnityEngine
 			{
 				return g.transform;
 			}
-			return g.AddComponent(t);
+			return AddBlank(g, t, depth + 1);
+		}
+
+		/// Adds a component to a blank object; a game component gets its references filled before its Awake,
+		/// while the object holds no other behaviour that a switch off and on would disturb.
+		internal static Component AddBlank(GameObject g, Type t, int depth)
+		{
+			bool fill = depth <= FillDepth && typeof(MonoBehaviour).IsAssignableFrom(t) && t.Assembly != typeof(Engine).Assembly;
+			bool hide = fill && g.activeFlag && !g.components.Exists(x => x is Behaviour);
+			if (hide)
+			{
+				g.activeFlag = false;
+			}
+			Component c = g.AddComponent(t);
+			if (fill)
+			{
+				FillFields(c, g.transform, depth);
+			}
+			if (hide)
+			{
+				g.SetActive(true);
+			}
+			return c;
 		}
 
 		// ---- Instantiate ----

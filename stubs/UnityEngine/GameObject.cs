@@ -129,7 +129,7 @@ namespace UnityEngine
 			}
 			if (isPlaceholder && Engine.CanAdd(type))
 			{
-				return AddComponent(type);
+				return Engine.AddBlank(this, type, 1);
 			}
 			return null;
 		}
@@ -184,7 +184,7 @@ namespace UnityEngine
 			}
 			if (isPlaceholder && Engine.CanAdd(type))
 			{
-				return AddComponent(type);
+				return Engine.AddBlank(this, type, 1);
 			}
 			return null;
 		}
