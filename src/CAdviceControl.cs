@@ -17,8 +17,9 @@ public class CAdviceControl : MonoBehaviour
     void Start()
     {
         CLoadTable contentTableLoader = new CLoadTable();
-        // The tip table is parsed here, before the first read.
-        contentTableLoader.XMLTipParsing();
+        // The tip table is parsed here, before the first read, once: a second parse would add the same keys again.
+        if (CTables.tipTables.Count == 0)
+            contentTableLoader.XMLTipParsing();
 
         // 팁 초기화 로직 추가
         curMsgIndex = UnityEngine.Random.Range(1, CTables.tipTables.Count); // 해당 팁의 개수중 하나를 무작위로 한다.

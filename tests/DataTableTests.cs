@@ -16,7 +16,7 @@ public class DataTableTests
 		LoadTables();
 		LoadTables();
 
-		Assert.Equal(22, CTables.versiones.Count);
+		Assert.Equal(22, System.Linq.Enumerable.Count(CTables.versiones.Keys, k => k != "TipTable"));
 		CUserTable start = CTables.usertables["usertable"];
 		Assert.True(CTables.cardtables.ContainsKey(start.Start_Card1_id));
 		CDungeonTable dungeon = CTables.dungeonTable[1];
@@ -47,6 +47,22 @@ public class DataTableTests
 		for (int lv = 2; lv <= CTables.userGrowthtables.Count; lv++)
 		{
 			Assert.True(CTables.userGrowthtables.ContainsKey(lv));
+		}
+	}
+
+	[Fact]
+	public void LoginSceneShowsATipAndMovesToTheNext()
+	{
+		using (GameHost host = new GameHost())
+		{
+			host.Start();
+			host.Start();
+			CAdviceControl advice = (CAdviceControl)Object.FindObjectOfType(typeof(CAdviceControl));
+			string first = advice.AdviceLabel.text;
+			Assert.Contains(first, System.Linq.Enumerable.Select(CTables.tipTables.Values, t => t.Comment));
+			Engine.Run(5.5f);
+			Assert.NotEqual(first, advice.AdviceLabel.text);
+			Assert.Empty(Engine.Exceptions);
 		}
 	}
 }

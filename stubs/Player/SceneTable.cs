@@ -43,6 +43,7 @@ namespace Player
 			{
 				"CPatcher", "CLoginClipEffect=UIPanel,CLoginClipEffect", "CProvisionProcess=TweenScale,CProvisionProcess",
 				"CRigisterProcess", "CConfigSetting", "ResolutionSwitch",
+				"CAdviceControl",
 			} } },
 			{ "MenuScene", new[] { MenuBar, new[]
 			{
