@@ -80,6 +80,12 @@ public partial class CRecvPacket
 				case PacketType.TYPE.DUNGEON_LEAVE:
 					DungeonLeaveProcess();
 					break;
+				case PacketType.TYPE.MAILBOX_LIST: MailListProcess(); break;
+				case PacketType.TYPE.SUPERBOSS_NOTI_LIST: MailListProcess(); break;
+				case PacketType.TYPE.DELETE_SUPERBOSS_NOTI_LIST: DeleteNoticeListProcess(); break;
+				case PacketType.TYPE.MAILBOX_CHECK_MSG: MailRemoveProcess(); break;
+				case PacketType.TYPE.MAILBOX_GET_ITEM: MailGetItemProcess(); break;
+				case PacketType.TYPE.MAILBOX_DELETE_ITEM: MailRemoveProcess(); break;
 				default:
 					Debug.Log("no reply handler: " + curType);
 					break;

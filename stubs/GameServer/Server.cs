@@ -34,6 +34,7 @@ namespace GameServer
 		public Server()
 		{
 			AddStartActions();
+			AddMailActions();
 		}
 
 		public string Start(int port)

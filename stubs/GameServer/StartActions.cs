@@ -223,6 +223,7 @@ namespace GameServer
 				}
 			}
 
+			AddWelcomeMail(account);
 			Store.Accounts[userId] = account;
 			return account;
 		}

@@ -22,6 +22,37 @@ namespace GameServer
 		public int LimitTime;
 	}
 
+	// One mail: its type (the client's CMailBoxIcon.MESSAGE_TYPE), its text and its items, each a kind
+	// (CMailBoxIcon.MAIL_ITEM_TYPE) with its value: an amount of gold or stars, a card id, or an item id given once per count.
+	public class Letter
+	{
+		public const int RAID_FIND = 1, RAID_SUCCESS = 2, RAID_FAIL = 3, EVENT_REWARD = 6, DAY_REWARD = 7, QUEST_REWARD = 8,
+			SPARING_REWARD = 11, PVP_RANK_REWARD = 12, PVP_CHAMGA_REWARD = 13, NOTICE = 14, RAID_FIND_REWARD = 17, TREASURE_CHEST = 23;
+		public const int GOLD = 1, TEAR = 2, CARD = 3, PANEL = 4, TABLE_ITEM = 6;
+
+		public ulong Id;
+		public int Type;
+		public string ExtendStr = string.Empty;
+		public List<int> ItemTypes = new List<int>();
+		public List<string> Items = new List<string>();
+
+		public Letter Add(int itemType, int value, int count = 1)
+		{
+			for (int i = 0; i < count; i++)
+			{
+				ItemTypes.Add(itemType);
+				Items.Add(value.ToString());
+			}
+			return this;
+		}
+
+		// The super boss notices, which the notices tab lists apart from the mail box.
+		public bool IsNotice
+		{
+			get { return Type == RAID_FIND || Type == RAID_SUCCESS || Type == RAID_FAIL || Type == RAID_FIND_REWARD; }
+		}
+	}
+
 	public class Account
 	{
 		public string UserId = string.Empty;
@@ -52,12 +83,24 @@ namespace GameServer
 		// Buff panels by serial, each 9 buff ids (0 for none).
 		public SortedDictionary<int, int[]> Panels = new SortedDictionary<int, int[]>();
 		public SortedDictionary<int, int> Items = new SortedDictionary<int, int>();
-		public List<string> Mail = new List<string>();
+		public List<Letter> Mail = new List<Letter>();
+		public ulong LastMailId;
 
 		public int NextUniqueId()
 		{
 			LastUniqueId++;
 			return LastUniqueId;
+		}
+
+		// A mail from the game to this player, as other actions send rewards and notices; items are added to what it returns.
+		public Letter AddMail(int type, string extendStr)
+		{
+			Letter letter = new Letter();
+			letter.Id = ++LastMailId;
+			letter.Type = type;
+			letter.ExtendStr = extendStr;
+			Mail.Add(letter);
+			return letter;
 		}
 
 		private static string[] NewDeck()

@@ -46,8 +46,9 @@ namespace Player
 			} } },
 			{ "MenuScene", new[] { MenuBar, new[]
 			{
-				"CButtonLoad", "OtherMenuMng", "CNewCardMng=UIPanelAlpha,CNewCardMng", "CMailBoxIcon=UIImageButton,CMailBoxIcon",
-				"CMailPopup", "MailBoxManager", "CCreateMailItem=UIPanel,SpringPanel,CCreateMailItem",
+				"CButtonLoad", "OtherMenuMng", "CNewCardMng=UIPanelAlpha,CNewCardMng", "CMailBoxIcon=UIImageButton,BoxCollider,UIButtonMessage,CMailBoxIcon",
+				"CMailPopup=UIPanel,CMailPopup", "MailBoxManager=UIPanel,TweenAlpha,TweenScale,MailBoxManager",
+				"CCreateMailItem=UIPanel,SpringPanel,CCreateMailItem",
 				"CSuccessQuestMng=TweenAlpha,TweenScale,CSuccessQuestMng", "CSuccessQuestPopUp=TweenAlpha,TweenScale,CSuccessQuestPopUp",
 				"CMakeSuccessQuest", "CHiddendQuestPopUp", "CUserLVUpPopup=TweenAlpha,TweenScale,CUserLVUpPopup", "CProfilePopup",
 				"CLeaderCard", "CInvenExtend=BoxCollider,UIEventListener,UISprite,CInvenExtend", "CCardStatusMng",
@@ -190,7 +191,61 @@ namespace Player
 				CRigisterProcess register = (CRigisterProcess)UnityEngine.Object.FindObjectOfType(typeof(CRigisterProcess));
 				register.InputRecommandNickname.text = Localization.instance.Get("recommand_nickname");
 			} },
+			{ "MenuScene", MailBoxSetup },
 		};
+
+		// The mail box: the icon opens the window, which holds the rows' panel, and shows the mail popup; the row template
+		// stands apart as its prefab does; each button sends its handler's message.
+		static void MailBoxSetup()
+		{
+			GameObject icon = GameObject.Find("CMailBoxIcon"), window = GameObject.Find("MailBoxManager");
+			GameObject rows = GameObject.Find("CCreateMailItem"), popup = GameObject.Find("CMailPopup");
+			CMailBoxIcon mailBox = icon.GetComponent<CMailBoxIcon>();
+			MailBoxManager manager = window.GetComponent<MailBoxManager>();
+			CCreateMailItem list = rows.GetComponent<CCreateMailItem>();
+			CMailPopup mailPopup = popup.GetComponent<CMailPopup>();
+			rows.transform.parent = window.transform;
+			mailBox.mailBoxPanel = Replace(mailBox.mailBoxPanel, window.GetComponent<UIPanel>());
+			mailBox.mailBoxItemPanel = Replace(mailBox.mailBoxItemPanel, rows.GetComponent<UIPanel>());
+			mailBox.mailPopup = Replace(mailBox.mailPopup, popup.GetComponent<UIPanel>());
+			manager.createMailItem = Replace(manager.createMailItem, list);
+			CSuccessQuestMng quest = (CSuccessQuestMng)UnityEngine.Object.FindObjectOfType(typeof(CSuccessQuestMng));
+			if (quest != null)
+			{
+				quest.mailBox = Replace(quest.mailBox, mailBox);
+			}
+			UIButtonMessage open = icon.GetComponent<UIButtonMessage>();
+			open.target = Replace(open.target.transform, icon.transform).gameObject;
+			open.functionName = "OnClickOpenMailBox";
+			Message(manager.mailListBtn, window, "OnClickMailList");
+			Message(manager.alarmListBtn, window, "OnClickAlarmList");
+			Message(manager.deleteAllAlarmsBtn, window, "OnClickDeleteAllAlarms");
+			Message(manager.mailListCloseBtn, icon, "OnClickCloseMailBox");
+			Message(manager.alarmListCloseBtn, icon, "OnClickCloseMailBox");
+			Message(mailPopup.CenterCloseBtn, popup, "OnClickCenterClose");
+			Message(mailPopup.LeftReceiptBtn, popup, "OnClickLeftReceipt");
+			Message(mailPopup.RightCloseBtn, popup, "OnClickRightClose");
+			Message(mailPopup.DeleteBtn, popup, "OnClickDelete");
+			Message(mailPopup.DiscoveryBox, popup, "OnClickSBossBox");
+			GameObject row = list.mailItem.gameObject;
+			row.transform.parent = null;
+			row.SetActive(false);
+			Message(list.mailItem.boxCollider, row, "OnItemClick");
+			window.SetActive(false);
+		}
+
+		static T Replace<T>(T placeholder, T used) where T : Component
+		{
+			UnityEngine.Object.DestroyImmediate(placeholder.gameObject);
+			return used;
+		}
+
+		static void Message(Component button, GameObject target, string functionName)
+		{
+			UIButtonMessage message = button.gameObject.AddComponent<UIButtonMessage>();
+			message.target = target;
+			message.functionName = functionName;
+		}
 
 		/// The types of an entry found in the game's and the stand-ins' assemblies; one not in the build is left out.
 		static Type[] Resolve(string entry, out string name)
@@ -234,7 +289,7 @@ namespace Player
 			}
 			foreach (Assembly assembly in assemblies)
 			{
-				Type type = assembly.GetType(typeName);
+				Type type = assembly.GetType(typeName) ?? assembly.GetType("UnityEngine." + typeName);
 				if (type != null && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
 				{
 					return type;
