@@ -10,6 +10,18 @@ public partial class CRecvPacket
 	// 0&mailCount&mails; mails '#', each msgIdx^msgType^extendStr, then ^itemType^item per item
 	private void MailListProcess()
 	{
+		MailListProcess(CGlobalvariable.MAILBOX_TAB_KIND.MAIL_BOX);
+	}
+
+	// as MAILBOX_LIST
+	private void NoticeListProcess()
+	{
+		MailListProcess(CGlobalvariable.MAILBOX_TAB_KIND.ALARM_BOX);
+	}
+
+	// The list shown is the tab the mail popup refreshes after a claim or delete.
+	private void MailListProcess(CGlobalvariable.MAILBOX_TAB_KIND tab)
+	{
 		string[] split = recvText.Split('&');
 		int recv = Convert.ToInt32(split[0]);
 		if (recv != 0)
@@ -18,6 +30,7 @@ public partial class CRecvPacket
 			return;
 		}
 
+		CGlobalvariable.mailBoxTabKind = (int)tab;
 		CGlobalvariable.totalMailItem = Convert.ToUInt32(split[1]);
 		CMailBoxIcon.dicMailList.Clear();
 		foreach (string record in Records(split[2], '#'))

@@ -81,7 +81,7 @@ public partial class CRecvPacket
 					DungeonLeaveProcess();
 					break;
 				case PacketType.TYPE.MAILBOX_LIST: MailListProcess(); break;
-				case PacketType.TYPE.SUPERBOSS_NOTI_LIST: MailListProcess(); break;
+				case PacketType.TYPE.SUPERBOSS_NOTI_LIST: NoticeListProcess(); break;
 				case PacketType.TYPE.DELETE_SUPERBOSS_NOTI_LIST: DeleteNoticeListProcess(); break;
 				case PacketType.TYPE.MAILBOX_CHECK_MSG: MailRemoveProcess(); break;
 				case PacketType.TYPE.MAILBOX_GET_ITEM: MailGetItemProcess(); break;
