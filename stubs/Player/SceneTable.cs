@@ -46,7 +46,7 @@ namespace Player
 			} } },
 			{ "MenuScene", new[] { MenuBar, new[]
 			{
-				"CButtonLoad", "OtherMenuMng", "CNewCardMng=UIPanelAlpha,CNewCardMng", "CMailBoxIcon=UIImageButton,BoxCollider,UIButtonMessage,CMailBoxIcon",
+				"CButtonLoad", "OtherMenuMng", "CNewCardMng=UIPanelAlpha,CNewCardMng", "CMailBoxIcon=UIImageButton,BoxCollider,CMailBoxIcon",
 				"CMailPopup=UIPanel,CMailPopup", "MailBoxManager=UIPanel,TweenAlpha,TweenScale,MailBoxManager",
 				"CCreateMailItem=UIPanel,SpringPanel,CCreateMailItem",
 				"CSuccessQuestMng=TweenAlpha,TweenScale,CSuccessQuestMng", "CSuccessQuestPopUp=TweenAlpha,TweenScale,CSuccessQuestPopUp",
@@ -214,9 +214,7 @@ namespace Player
 			{
 				quest.mailBox = Replace(quest.mailBox, mailBox);
 			}
-			UIButtonMessage open = icon.GetComponent<UIButtonMessage>();
-			open.target = Replace(open.target.transform, icon.transform).gameObject;
-			open.functionName = "OnClickOpenMailBox";
+			Message(mailBox, icon, "OnClickOpenMailBox");
 			Message(manager.mailListBtn, window, "OnClickMailList");
 			Message(manager.alarmListBtn, window, "OnClickAlarmList");
 			Message(manager.deleteAllAlarmsBtn, window, "OnClickDeleteAllAlarms");
