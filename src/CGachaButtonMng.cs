@@ -1,17 +1,15 @@
 using UnityEngine;
-using System.Collections;
 
 /// <summary>
-/// The card gacha scene's button manager. At the scene's start it asks for the gacha list, whose
-/// reply fills CPopUpCardPull.gachaIds and gachaPoint. The two draw popups (gold, and the one
-/// whose name holds "Rare" for stars) read those lists in their Start, so they are held back until
-/// a button opens one; each button asks for its own kind's list first.
+/// The card gacha scene's button manager. A gacha button asks for its kind's gacha list; the reply
+/// fills CPopUpCardPull.gachaIds, gachaPoint and ResultCode, and a zero ResultCode opens that
+/// kind's draw popup (gold, or the one whose name holds "Rare" for stars).
 /// </summary>
 public class CGachaButtonMng : MonoBehaviour
 {
 	/// <summary>
-	/// 0 while a draw popup is open (Back and Escape then reload the gacha scene, which closes it);
-	/// -1 otherwise.
+	/// Status of the last gacha list reply: 0 once a list came back and its popup opened (Back and
+	/// Escape then reload the gacha scene, which closes it); -1 when the scene starts.
 	/// </summary>
 	public static int ResultCode = -1;
 
@@ -20,97 +18,48 @@ public class CGachaButtonMng : MonoBehaviour
 	/// </summary>
 	public static bool isPopupGacha = false;
 
-	private CPopUpCardPull normalPopup;
-	private CPopUpCardPull rarePopup;
+	public GameObject normalPopup;
+	public GameObject rarePopup;
 
-	private CPopUpCardPull waitPopup;
-
-	void Awake()
-	{
-		foreach (CPopUpCardPull popup in FindObjectsOfType<CPopUpCardPull>())
-		{
-			if (popup.name.Contains("Rare"))
-			{
-				rarePopup = popup;
-			}
-			else
-			{
-				normalPopup = popup;
-			}
-			// Disabled so that its Start waits until the popup is opened.
-			popup.enabled = false;
-		}
-	}
+	private GameObject waitPopup;
 
 	void Start()
 	{
 		isPopupGacha = false;
 		ResultCode = -1;
-
-		HidePopup(normalPopup);
-		HidePopup(rarePopup);
-
-		SendGachaList("N");
 	}
 
-	private void HidePopup(CPopUpCardPull popup)
+	void Update()
 	{
-		if (popup == null)
-		{
+		if (waitPopup == null || CSendPacket.Instance.IsNetProcess)
 			return;
-		}
-		popup.gameObject.SetActiveRecursively(false);
-		popup.enabled = true;
+
+		if (ResultCode == 0)
+			waitPopup.SetActiveRecursively(true);
+		waitPopup = null;
 	}
 
-	private void SendGachaList(string gachaType)
+	// 일반 뽑기 버튼
+	void OnClickNormalGacha()
 	{
+		SendGachaList(normalPopup, "N");
+	}
+
+	// 프리미엄 뽑기 버튼
+	void OnClickRareGacha()
+	{
+		SendGachaList(rarePopup, "P");
+	}
+
+	private void SendGachaList(GameObject popup, string gachaType)
+	{
+		if (isPopupGacha || waitPopup != null || CSendPacket.Instance.IsNetProcess)
+			return;
+
+		waitPopup = popup;
 		CSendPacket.Instance.AddPacketDatas("action", "gachalist");
 		CSendPacket.Instance.AddPacketDatas("userid", CUserData.Instance.userId);
 		CSendPacket.Instance.AddPacketDatas("gachatype", gachaType);
 		CSendPacket.Instance.SendMessage(PacketType.TYPE.GACHA_LIST, true);
-	}
-
-	// 일반 뽑기 버튼
-	private void OnClickNormalGacha()
-	{
-		OpenPopup(normalPopup, "N");
-	}
-
-	// 프리미엄 뽑기 버튼
-	private void OnClickRareGacha()
-	{
-		OpenPopup(rarePopup, "P");
-	}
-
-	private void OpenPopup(CPopUpCardPull popup, string gachaType)
-	{
-		if (popup == null || isPopupGacha || waitPopup != null || CSendPacket.Instance.IsNetProcess)
-		{
-			return;
-		}
-
-		waitPopup = popup;
-		SendGachaList(gachaType);
-		StartCoroutine("ShowPopupAfterList");
-	}
-
-	/// <summary>
-	/// Opens the waiting popup once the list has arrived; an error popup or a short list leaves it
-	/// closed.
-	/// </summary>
-	private IEnumerator ShowPopupAfterList()
-	{
-		while (CSendPacket.Instance.IsNetProcess)
-		{
-			yield return null;
-		}
-
-		if (!CImagePopup.isVisible && CPopUpCardPull.gachaIds.Count >= 2 && CPopUpCardPull.gachaPoint.Count >= 2)
-		{
-			ResultCode = 0;
-			waitPopup.gameObject.SetActiveRecursively(true);
-		}
-		waitPopup = null;
 	}
 }

@@ -80,6 +80,9 @@ public partial class CRecvPacket
 				case PacketType.TYPE.DUNGEON_LEAVE:
 					DungeonLeaveProcess();
 					break;
+				case PacketType.TYPE.GACHA_LIST: GachaListProcess(); break;
+				case PacketType.TYPE.GACHA_OPEN: GachaOpenProcess(); break;
+				case PacketType.TYPE.ALBUM_LIST: AlbumListProcess(); break;
 				default:
 					Debug.Log("no reply handler: " + curType);
 					break;

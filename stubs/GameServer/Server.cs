@@ -34,6 +34,7 @@ namespace GameServer
 		public Server()
 		{
 			AddStartActions();
+			AddGachaActions();
 		}
 
 		public string Start(int port)

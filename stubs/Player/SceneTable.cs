@@ -79,11 +79,11 @@ namespace Player
 			{ "CardGachaScene", new[] { MenuBar, new[]
 			{
 				"PanelPopupPull=CPopUpCardPull", "PanelPopupRarePull=CPopUpCardPull", "CGachaButtonMng",
-				"CInvenExtend=BoxCollider,UIEventListener,UISprite,CInvenExtend", "CTutorial",
+				"CInvenExtend=BoxCollider,UIEventListener,UISprite,CInvenExtend", "CCardMagMenu", "CTutorial",
 			} } },
 			{ "CardAlbumScene", new[] { MenuBar, new[]
 			{
-				"CAlbumButtonMng",
+				"CAlbumButtonMng=CAlbumButtonMng,CMakeAlbumList",
 			} } },
 			{ "DungeonListScene", new[] { MenuBar, CardSelect, new[]
 			{
@@ -189,6 +189,30 @@ namespace Player
 				// The recommender box shows its hint text, which the register check takes for an empty name.
 				CRigisterProcess register = (CRigisterProcess)UnityEngine.Object.FindObjectOfType(typeof(CRigisterProcess));
 				register.InputRecommandNickname.text = Localization.instance.Get("recommand_nickname");
+			} },
+			{ "MenuScene", () =>
+			{
+				// The pop menu's album button.
+				CPopMenu menu = (CPopMenu)UnityEngine.Object.FindObjectOfType(typeof(CPopMenu));
+				Engine.AddSceneObject("AlbumBtn", typeof(UIImageButton), typeof(BoxCollider), typeof(UIEventListener)).transform.parent = menu.Button.transform;
+			} },
+			{ "CardGachaScene", () =>
+			{
+				// The two draw popups start closed, each with its card showcase; the button manager opens them.
+				CGachaButtonMng buttons = (CGachaButtonMng)UnityEngine.Object.FindObjectOfType(typeof(CGachaButtonMng));
+				foreach (CPopUpCardPull popup in UnityEngine.Object.FindObjectsOfType<CPopUpCardPull>())
+				{
+					Engine.AddSceneObject("CDisplayCard", typeof(CDisplayCard)).transform.parent = popup.transform;
+					popup.gameObject.SetActive(false);
+					if (popup.name.Contains("Rare"))
+					{
+						buttons.rarePopup = popup.gameObject;
+					}
+					else
+					{
+						buttons.normalPopup = popup.gameObject;
+					}
+				}
 			} },
 		};
 
