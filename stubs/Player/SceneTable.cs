@@ -198,10 +198,14 @@ namespace Player
 			} },
 			{ "CardGachaScene", () =>
 			{
-				// The two draw popups start closed, each with its card showcase; the button manager opens them.
+				// The two draw popups sit under the UI root (NGUI's scale for a 720-high screen, which their moves in
+				// world units rely on) and start closed, each with its card showcase; the button manager opens them.
 				CGachaButtonMng buttons = (CGachaButtonMng)UnityEngine.Object.FindObjectOfType(typeof(CGachaButtonMng));
+				GameObject root = Engine.AddSceneObject("UI Root", typeof(UIRoot));
+				root.transform.localScale = Vector3.one * (2f / 720f);
 				foreach (CPopUpCardPull popup in UnityEngine.Object.FindObjectsOfType<CPopUpCardPull>())
 				{
+					popup.transform.SetParent(root.transform, false);
 					Engine.AddSceneObject("CDisplayCard", typeof(CDisplayCard)).transform.parent = popup.transform;
 					popup.gameObject.SetActive(false);
 					if (popup.name.Contains("Rare"))

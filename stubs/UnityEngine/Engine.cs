@@ -892,7 +892,8 @@ namespace UnityEngine
 					return g;
 				}
 			}
-			if (!hostScene)
+			// An inactive object of that name is in the scene: Unity's Find does not see it.
+			if (!hostScene || all.Exists(g => !g.destroyed && g.name == parts[parts.Length - 1]))
 			{
 				return null;
 			}
