@@ -3,8 +3,15 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class GachaTests
+public class GachaTests : IDisposable
 {
+	// The gacha statics as a new process has them, for the tests that follow.
+	public void Dispose()
+	{
+		CGachaButtonMng.isPopupGacha = false;
+		CGachaButtonMng.ResultCode = -1;
+	}
+
 	// A registered player, the account changed on the server, logged in again and in the gacha scene with a popup open.
 	static GameServer.Account OpenGacha(GameHost host, string id, bool rare, Action<GameServer.Account> change)
 	{
@@ -94,6 +101,149 @@ public class GachaTests
 			Player.Session.Send("CNewCardMng", "OnClickOtherMenu");
 			Engine.Run(1f);
 			Assert.Equal("m_newcard_off", CNewCardMng.instance.NewCardBtn.normalSprite);
+		}
+	}
+
+	static CPopUpCardPull Pull(bool rare)
+	{
+		return GameObject.Find(Popup(rare)).GetComponent<CPopUpCardPull>();
+	}
+
+	[Fact]
+	public void PremiumDrawPaysStars()
+	{
+		using (GameHost host = new GameHost())
+		{
+			GameServer.Account account = OpenGacha(host, "gacha02", true, a => { });
+			Assert.Equal("5 Tear", Pull(true).oneBtnLabel.text);
+			Assert.Equal("45 Tear", Pull(true).manyBtnLabel.text);
+
+			Draw(true, "OnCardPullClick");
+			AssertNewCards(account, 1);
+			Assert.Equal(5, account.Star);
+			Assert.Equal(5, CUserData.Instance.preStar);
+			Assert.Equal(1000, account.Gold);
+		}
+	}
+
+	[Fact]
+	public void CouponDrawsTakeOneCouponPerCard()
+	{
+		using (GameHost host = new GameHost())
+		{
+			GameServer.Account account = OpenGacha(host, "gacha03", false, a => a.Items[2001] = 11);
+
+			Draw(false, "OnCardPullClick", "BtnConfirm");
+			AssertNewCards(account, 1);
+			Assert.Equal(10, account.Items[2001]);
+			GameHost.Until(() => Pull(false).BackBtn.activeSelf);
+			Assert.Equal(10, CUserData.Instance.ItemDic[2001]);
+
+			Draw(false, "OnManyCardPullClick", "BtnConfirm");
+			AssertNewCards(account, 10);
+			Assert.Equal(0, account.Items[2001]);
+			GameHost.Until(() => Pull(false).BackBtn.activeSelf, 600f);
+			Assert.Equal(0, CUserData.Instance.ItemDic[2001]);
+			Assert.Equal(1000, account.Gold);
+		}
+	}
+
+	[Fact]
+	public void TooLittleGoldIsRefusedByClientAndServer()
+	{
+		using (GameHost host = new GameHost())
+		{
+			GameServer.Account account = OpenGacha(host, "gacha04", false, a => { a.Gold = 50; a.Items[2001] = 0; });
+
+			Player.Session.Send("PanelPopupPull", "OnCardPullClick");
+			Assert.Equal(Localization.instance.Get("card_pull_gold_err"), CImagePopup.LabelPopupMsg.text);
+			Engine.Run(2f);
+			Assert.Empty(CPopUpCardPull.gachaUniqueId);
+
+			var form = new System.Collections.Generic.Dictionary<string, string> { { "action", "gachaopen" }, { "userid", "gacha04" }, { "gachaid", "1" } };
+			Assert.StartsWith(GameServer.Server.ERR_LACK_GOLD + "&", host.Server.Handle(form));
+			Assert.Equal(50, account.Gold);
+			Assert.Equal(3, account.Cards.Count);
+		}
+	}
+
+	[Fact]
+	public void TooFewStarsOpenTheMiniShopUnpaid()
+	{
+		using (GameHost host = new GameHost())
+		{
+			GameServer.Account account = OpenGacha(host, "gacha05", true, a => a.Star = 4);
+
+			Player.Session.Send("PanelPopupRarePull", "OnCardPullClick");
+			Assert.Equal(Localization.instance.Get("lackofstar"), CImagePopup.LabelPopupMsg.text);
+			Player.Session.Click("BtnConfirm");
+			Assert.True(WebMediator.IsVisible());
+			Assert.StartsWith(CPatcher.miniShopUrl, WebMediator.Url);
+			Assert.Equal(4, account.Star);
+			Assert.Equal(3, account.Cards.Count);
+			WebMediator.Hide();
+		}
+	}
+
+	[Fact]
+	public void AFullInventoryOffersTheExtension()
+	{
+		using (GameHost host = new GameHost())
+		{
+			GameServer.Account account = OpenGacha(host, "gacha06", false, a => { a.MaxCardCount = 3; a.Items[2001] = 0; });
+
+			Player.Session.Send("PanelPopupPull", "OnCardPullClick");
+			Assert.StartsWith(Localization.instance.Get("card_inventory_max_err"), CImagePopup.LabelPopupMsg.text);
+			Engine.Run(2f);
+			Assert.Empty(CPopUpCardPull.gachaUniqueId);
+			Assert.Equal(3, account.Cards.Count);
+		}
+	}
+
+	[Fact]
+	public void ARefusedGachaListLeavesThePopupClosed()
+	{
+		using (GameHost host = new GameHost())
+		{
+			host.Register("gacha07", "pass1234", "gacha07");
+			GameHost.Until(() => Application.loadedLevelName == "MenuScene");
+			ClosePages();
+			Player.Session.Send("CButtonLoad", "OnCardPullClick");
+			GameHost.Until(() => Application.loadedLevelName == "CardGachaScene");
+			host.Server.Store.Accounts.Remove("gacha07");
+
+			Player.Session.Send("CGachaButtonMng", "OnClickNormalGacha");
+			GameHost.Until(() => CImagePopup.isVisible);
+			Engine.Run(1f);
+			Assert.Equal(GameServer.Server.ERR_NO_GACHA, CGachaButtonMng.ResultCode);
+			Assert.False(CGachaButtonMng.isPopupGacha);
+			Assert.Null(Player.Session.Find("PanelPopupPull"));
+		}
+	}
+
+	[Fact]
+	public void AlbumCountsRowsAndCards()
+	{
+		using (GameHost host = new GameHost())
+		{
+			host.Register("album01", "pass1234", "album01");
+			GameHost.Until(() => Application.loadedLevelName == "MenuScene");
+			ClosePages();
+			Player.Session.Send("CMenuBotton", "OnClickMenu");
+			Player.Session.Click("AlbumBtn");
+			GameHost.Until(() => Application.loadedLevelName == "CardAlbumScene");
+			Engine.Run(0.5f);
+			CAlbumButtonMng album = UnityEngine.Object.FindObjectOfType<CAlbumButtonMng>();
+
+			// Cards 1-3 at enchant 0 complete the first album (1, 2) but not the second (3, 4 at enchant 1).
+			Assert.Equal(" 001 / 002 ", album.uiLabel.text);
+			Assert.Equal("Wise Ones", album.albumList.transform.GetChild(0).name);
+			Player.Session.Send("CAlbumButtonMng", "OnClickComplete");
+			Assert.Equal(" 001 / 002 ", album.uiLabel.text);
+			Assert.Equal("Village Guards", album.CompltealbumList.transform.GetChild(0).name);
+			Player.Session.Send("CAlbumButtonMng", "OnClickAllAlbum");
+			Assert.Equal(" 003 / 020 ", album.uiLabel.text);
+			Assert.Equal(3, CUserData.Instance.WholeAlbumDic.Count);
 		}
 	}
 }

@@ -192,9 +192,13 @@ namespace Player
 			} },
 			{ "MenuScene", () =>
 			{
-				// The pop menu's album button.
+				// The pop menu's album button, with its sprite.
 				CPopMenu menu = (CPopMenu)UnityEngine.Object.FindObjectOfType(typeof(CPopMenu));
-				Engine.AddSceneObject("AlbumBtn", typeof(UIImageButton), typeof(BoxCollider), typeof(UIEventListener)).transform.parent = menu.Button.transform;
+				GameObject album = Engine.AddSceneObject("AlbumBtn", typeof(UIImageButton), typeof(BoxCollider), typeof(UIEventListener));
+				album.transform.parent = menu.Button.transform;
+				album.GetComponent<UIImageButton>().normalSprite = "m_card collection";
+				// The popup holder CMenuBotton looks for, closed.
+				Engine.AddSceneObject("PanelPopupPull").SetActive(false);
 			} },
 			{ "CardGachaScene", () =>
 			{
