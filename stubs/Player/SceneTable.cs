@@ -210,7 +210,7 @@ namespace Player
 				foreach (CPopUpCardPull popup in UnityEngine.Object.FindObjectsOfType<CPopUpCardPull>())
 				{
 					popup.transform.SetParent(root.transform, false);
-					Engine.AddSceneObject("CDisplayCard", typeof(CDisplayCard)).transform.parent = popup.transform;
+					Engine.AddSceneObject("CDisplayCard", typeof(CDisplayCard)).transform.SetParent(popup.transform, false);
 					popup.gameObject.SetActive(false);
 					if (popup.name.Contains("Rare"))
 					{
