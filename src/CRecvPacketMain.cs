@@ -86,6 +86,9 @@ public partial class CRecvPacket
 				case PacketType.TYPE.MAILBOX_CHECK_MSG: MailRemoveProcess(); break;
 				case PacketType.TYPE.MAILBOX_GET_ITEM: MailGetItemProcess(); break;
 				case PacketType.TYPE.MAILBOX_DELETE_ITEM: MailRemoveProcess(); break;
+				case PacketType.TYPE.GACHA_LIST: GachaListProcess(); break;
+				case PacketType.TYPE.GACHA_OPEN: GachaOpenProcess(); break;
+				case PacketType.TYPE.ALBUM_LIST: AlbumListProcess(); break;
 				default:
 					Debug.Log("no reply handler: " + curType);
 					break;

@@ -35,6 +35,7 @@ namespace GameServer
 		{
 			AddStartActions();
 			AddMailActions();
+			AddGachaActions();
 		}
 
 		public string Start(int port)

@@ -81,11 +81,11 @@ namespace Player
 			{ "CardGachaScene", new[] { MenuBar, new[]
 			{
 				"PanelPopupPull=CPopUpCardPull", "PanelPopupRarePull=CPopUpCardPull", "CGachaButtonMng",
-				"CInvenExtend=BoxCollider,UIEventListener,UISprite,CInvenExtend", "CTutorial",
+				"CInvenExtend=BoxCollider,UIEventListener,UISprite,CInvenExtend", "CCardMagMenu", "CTutorial",
 			} } },
 			{ "CardAlbumScene", new[] { MenuBar, new[]
 			{
-				"CAlbumButtonMng",
+				"CAlbumButtonMng=CAlbumButtonMng,CMakeAlbumList",
 			} } },
 			{ "DungeonListScene", new[] { MenuBar, CardSelect, new[]
 			{
@@ -193,6 +193,38 @@ namespace Player
 				register.InputRecommandNickname.text = Localization.instance.Get("recommand_nickname");
 			} },
 			{ "MenuScene", MailBoxSetup },
+			{ "MenuScene", () =>
+			{
+				// The pop menu's album button, with its sprite.
+				CPopMenu menu = (CPopMenu)UnityEngine.Object.FindObjectOfType(typeof(CPopMenu));
+				GameObject album = Engine.AddSceneObject("AlbumBtn", typeof(UIImageButton), typeof(BoxCollider), typeof(UIEventListener));
+				album.transform.parent = menu.Button.transform;
+				album.GetComponent<UIImageButton>().normalSprite = "m_card collection";
+				// The popup holder CMenuBotton looks for, closed.
+				Engine.AddSceneObject("PanelPopupPull").SetActive(false);
+			} },
+			{ "CardGachaScene", () =>
+			{
+				// The two draw popups sit under the UI root (NGUI's scale for a 720-high screen, which their moves in
+				// world units rely on) and start closed, each with its card showcase; the button manager opens them.
+				CGachaButtonMng buttons = (CGachaButtonMng)UnityEngine.Object.FindObjectOfType(typeof(CGachaButtonMng));
+				GameObject root = Engine.AddSceneObject("UI Root", typeof(UIRoot));
+				root.transform.localScale = Vector3.one * (2f / 720f);
+				foreach (CPopUpCardPull popup in UnityEngine.Object.FindObjectsOfType<CPopUpCardPull>())
+				{
+					popup.transform.SetParent(root.transform, false);
+					Engine.AddSceneObject("CDisplayCard", typeof(CDisplayCard)).transform.SetParent(popup.transform, false);
+					popup.gameObject.SetActive(false);
+					if (popup.name.Contains("Rare"))
+					{
+						buttons.rarePopup = popup.gameObject;
+					}
+					else
+					{
+						buttons.normalPopup = popup.gameObject;
+					}
+				}
+			} },
 		};
 
 		// The mail box: the icon opens the window, which holds the rows' panel, and shows the mail popup; the row template
