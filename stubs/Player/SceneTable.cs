@@ -172,15 +172,26 @@ namespace Player
 					}
 				}
 			}
-			Action setup;
-			if (Setups.TryGetValue(sceneName, out setup))
+			foreach (KeyValuePair<string, Action> setup in Setups)
 			{
-				setup();
+				if (setup.Key == sceneName)
+				{
+					setup.Value();
+				}
+			}
+		}
+
+		// A scene may have several setups, run in order.
+		class SetupList : List<KeyValuePair<string, Action>>
+		{
+			public void Add(string sceneName, Action setup)
+			{
+				Add(new KeyValuePair<string, Action>(sceneName, setup));
 			}
 		}
 
 		// The values the scenes' objects hold in the editor that the code relies on.
-		static readonly Dictionary<string, Action> Setups = new Dictionary<string, Action>
+		static readonly SetupList Setups = new SetupList
 		{
 			{ "LoginScene", () =>
 			{
