@@ -55,6 +55,7 @@ public class CFridCardTimeMng : MonoBehaviour
 	
         for (int i = 0; i < Key.Count; i++)
         {
+			if (CUserData.Instance.aryFriendCardTime.ContainsKey(Key[i]) == false) { continue; }
         
 	        // Elapsed time is only recomputed for cards with time left; otherwise the previous
 	        // card's value carries over.
@@ -62,8 +63,6 @@ public class CFridCardTimeMng : MonoBehaviour
 	        {
 				_time = _currecttime - CUserData.Instance.aryFriendCardTime[Key[i]].StartTime;
 			}
-			
-			if (CUserData.Instance.aryFriendCardTime.ContainsKey(Key[i]) == false) { return; }
 
 			// Whole seconds only: the start is reset to now and the elapsed seconds are taken off
 			// the limit.

@@ -21,11 +21,12 @@ public class CMakeRequstList : MonoBehaviour
 	{
 		uiGrid = GetComponent<UIGrid>();
 		
-		// Old rows are cleared before the rebuild, but Destroy waits until the end of the frame,
-		// so they still count in GetChild during this frame.
+		// Old rows are cleared now; the FRIEND_REQUEST_LIST reply rebuilds the list.
 		ChildDestory ();
 		
-		MakeFriendList();
+		CSendPacket.Instance.AddPacketDatas( "action", "friendrequestlist" );
+		CSendPacket.Instance.AddPacketDatas( "userid", CUserData.Instance.userId );
+		CSendPacket.Instance.SendMessage( PacketType.TYPE.FRIEND_REQUEST_LIST, true );
 	}
 	void OnDisable()
 	{

@@ -80,6 +80,17 @@ public partial class CRecvPacket
 				case PacketType.TYPE.DUNGEON_LEAVE:
 					DungeonLeaveProcess();
 					break;
+				case PacketType.TYPE.FRIEND_LIST: FriendListProcess(); break;
+				case PacketType.TYPE.FRIEND_HEALLIST: FriendHealListProcess(); break;
+				case PacketType.TYPE.FRIEND_REQUEST_LIST: FriendRequestListProcess(); break;
+				case PacketType.TYPE.FIND_FRIEND: FindFriendProcess(); break;
+				case PacketType.TYPE.FRIEND_ADD: FriendChangeProcess(); break;
+				case PacketType.TYPE.FRIEND_ACCEPT: FriendChangeProcess(); break;
+				case PacketType.TYPE.FRIEND_REFUSE: FriendChangeProcess(); break;
+				case PacketType.TYPE.FRIEND_DELETE: FriendChangeProcess(); break;
+				case PacketType.TYPE.FRIEND_HEALING: FriendHealingProcess(); break;
+				case PacketType.TYPE.FRIEND_CARD_COPY: FriendCardCopyProcess(); break;
+				case PacketType.TYPE.DELETE_FRIEND_CARD: DeleteFriendCardProcess(); break;
 				default:
 					Debug.Log("no reply handler: " + curType);
 					break;

@@ -81,7 +81,7 @@ public class CSearchFriend : MonoBehaviour
 		{
 			CImagePopup.ShowPopup( "find_err_nick_length",  CImagePopup.POPUP_TYPE.CONFIRM );
 		}
-		else if (regexCount > MIN_NICK_LENGTH || regexCount < MAX_NICK_LENGTH)
+		else if (regexCount >= MIN_NICK_LENGTH && regexCount <= MAX_NICK_LENGTH)
 		{	
 			CSendPacket.Instance.AddPacketDatas( "action", "findid" );
 			CSendPacket.Instance.AddPacketDatas( "userid", 			CUserData.Instance.userId );

@@ -34,6 +34,7 @@ namespace GameServer
 		public Server()
 		{
 			AddStartActions();
+			AddFriendActions();
 		}
 
 		public string Start(int port)

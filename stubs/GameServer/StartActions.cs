@@ -164,6 +164,7 @@ namespace GameServer
 				account.IsTutorial ? "Y" : "N", account.IsFirstLogin ? "Y" : "N", account.Mail.Count.ToString(),
 				account.LastUniqueId.ToString() });
 			account.IsFirstLogin = false;
+			account.LastLogin = System.DateTime.Now;
 			return reply;
 		}
 

@@ -20,6 +20,7 @@ namespace GameServer
 		public Card Card;
 		public int StartTime;
 		public int LimitTime;
+		public System.DateTime Ends;
 	}
 
 	public class Account
@@ -53,6 +54,13 @@ namespace GameServer
 		public SortedDictionary<int, int[]> Panels = new SortedDictionary<int, int[]>();
 		public SortedDictionary<int, int> Items = new SortedDictionary<int, int>();
 		public List<string> Mail = new List<string>();
+		public System.DateTime LastLogin = System.DateTime.Now;
+		public List<string> Friends = new List<string>();
+		// Ids of the accounts this account asked to be friends.
+		public List<string> FriendRequests = new List<string>();
+		// Friend id to the time of the last healing by that friend, and of the last copy of that friend's leader card.
+		public Dictionary<string, System.DateTime> HealTimes = new Dictionary<string, System.DateTime>();
+		public Dictionary<string, System.DateTime> CopyTimes = new Dictionary<string, System.DateTime>();
 
 		public int NextUniqueId()
 		{

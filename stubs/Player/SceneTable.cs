@@ -119,7 +119,7 @@ namespace Player
 			} } },
 			{ "FriendMngScnene", new[] { MenuBar, CardSelect, new[]
 			{
-				"CMakeFriendList=UIGrid,CMakeFriendList", "CMakeRequstList=UIGrid,CMakeRequstList", "CSearchFriend",
+				"FriendList=UIGrid,CMakeFriendList", "CMakeRequstList=UIGrid,CMakeRequstList", "CSearchFriend=TweenPosition,CSearchFriend",
 				"CFriendDetail", "CHealingMng", "CActivityCard", "CInvenExtend=BoxCollider,UIEventListener,UISprite,CInvenExtend",
 			} } },
 			{ "QuestScene", new[] { MenuBar } },
@@ -190,7 +190,46 @@ namespace Player
 				CRigisterProcess register = (CRigisterProcess)UnityEngine.Object.FindObjectOfType(typeof(CRigisterProcess));
 				register.InputRecommandNickname.text = Localization.instance.Get("recommand_nickname");
 			} },
+			{ "FriendMngScnene", () =>
+			{
+				// The row and card prefabs stay off the scene, out of the lists that clear their children.
+				Transform prefabs = new GameObject("Prefabs").transform;
+				prefabs.gameObject.SetActive(false);
+				CMakeFriendList friends = (CMakeFriendList)UnityEngine.Object.FindObjectOfType(typeof(CMakeFriendList));
+				foreach (Transform child in new List<Transform>(Children(friends.transform)))
+				{
+					child.parent = null;
+				}
+				// The list sits in a clipped panel; rows know the friend list by its name "FriendList".
+				friends.transform.parent = Engine.AddSceneObject("FriendPanel", typeof(UIPanel)).transform;
+				friends.friendTemplate = FriendRow(prefabs);
+				friends.friendCard = new GameObject("FriendCard");
+				friends.friendCard.transform.parent = prefabs;
+				Engine.AddSceneObject("CardTemplate", typeof(UIEventListener), typeof(CGenerateCard)).transform.parent = friends.friendCard.transform;
+				CMakeRequstList requests = (CMakeRequstList)UnityEngine.Object.FindObjectOfType(typeof(CMakeRequstList));
+				requests.FriendTemplate = FriendRow(prefabs);
+				// The search window slides up from y -220 and is put away when it slides back there.
+				TweenPosition slide = GameObject.Find("CSearchFriend").GetComponent<TweenPosition>();
+				slide.from = new Vector3(0f, -220f, 0f);
+			} },
 		};
+
+		static GameObject FriendRow(Transform prefabs)
+		{
+			GameObject row = Engine.AddSceneObject("FriendRow", typeof(UIDragPanelContents), typeof(UIEventListener), typeof(CGenerateFriend));
+			row.transform.parent = prefabs;
+			new GameObject("BG").transform.parent = row.transform;
+			row.GetComponent<CGenerateFriend>().userLastLoginTimeLabel.name = "LastLoginTimeLabel";
+			return row;
+		}
+
+		static IEnumerable<Transform> Children(Transform t)
+		{
+			for (int i = 0; i < t.childCount; i++)
+			{
+				yield return t.GetChild(i);
+			}
+		}
 
 		/// The types of an entry found in the game's and the stand-ins' assemblies; one not in the build is left out.
 		static Type[] Resolve(string entry, out string name)
