@@ -29,7 +29,7 @@ public class FriendTests
 		CPopMenu.Instance.SendMessage("OnClick", button);
 		GameHost.Until(() => Application.loadedLevelName == "FriendMngScnene" && CMakeFriendList.instance != null
 			&& !CSendPacket.Instance.IsNetProcess && !CLoadingCircle.Instance.IsShowCircle());
-		Engine.Run(0.5f);
+		Settle();
 	}
 
 	[Fact]
@@ -49,6 +49,122 @@ public class FriendTests
 			Assert.Equal("Alice", row.userNameLabel.text);
 			Assert.StartsWith("Last login 0d 0h", row.userLastLoginTimeLabel.text);
 			Assert.Equal("1 / " + CUserData.Instance.friendCount, CMakeFriendList.instance.FriendCountLabel.text);
+		}
+	}
+
+	// The friend code's classes: other areas' components in these scenes are not checked here.
+	static readonly string[] Mine = { "Friend", "Requst", "Healing", "CActivityCard", "CFridCardTimeMng", "CRecvPacket" };
+
+	static void Settle()
+	{
+		GameHost.Until(() => !CSendPacket.Instance.IsNetProcess);
+		Engine.Run(0.5f);
+		Assert.DoesNotContain(Engine.Exceptions, e => Mine.Any(m => e.ToString().Contains(m)));
+	}
+
+	static GameObject RequestRow()
+	{
+		CMakeRequstList list = (CMakeRequstList)Object.FindObjectOfType(typeof(CMakeRequstList));
+		return list.transform.childCount == 1 ? list.transform.GetChild(0).gameObject : null;
+	}
+
+	[Fact]
+	public void SearchByNicknameOpensTheDetailAndSendsTheRequest()
+	{
+		using (GameHost host = TwoPlayers())
+		{
+			OpenFriends();
+			Player.Session.Input("friendInput", "Alice");
+			Player.Session.Send("CSearchFriend", "FindBtnClick");
+			GameHost.Until(() => CFriendDetail.instance.isShowPopUp);
+
+			Assert.Equal("Alice", CFriendDetail.instance.currFriendData.userName);
+			Assert.Equal(CGlobalvariable.FRIEND_POP_TYPE.SEARCH_POP_TYPE, CFriendDetail.instance.currFriendData.FriendPopType);
+			Player.Session.Click("RequestButton");
+			Settle();
+			Assert.Equal(new[] { "alice01" }, host.Server.Store.Find("bobby01").FriendRequests);
+			Assert.False(CImagePopup.isVisible);
+		}
+	}
+
+	[Theory]
+	[InlineData("Bobby", "find_error_mine_nickname")]
+	[InlineData("Al", "find_err_nick_length")]
+	[InlineData("Alice", "find_have_friend")]
+	[InlineData("Nobody", null)]
+	public void SearchRefusesOwnNameShortNamesFriendsAndUnknownPlayers(string nickname, string key)
+	{
+		using (GameHost host = TwoPlayers())
+		{
+			MakeFriends(host, "alice01", "bobby01");
+			OpenFriends();
+			Player.Session.Input("friendInput", nickname);
+			Player.Session.Send("CSearchFriend", "FindBtnClick");
+			Settle();
+
+			Assert.True(CImagePopup.isVisible);
+			Assert.Equal(key == null ? "No player has this nickname." : Localization.instance.Get(key), CImagePopup.LabelPopupMsg.text);
+			Assert.False(CFriendDetail.instance.isShowPopUp);
+			Assert.Null(CUserData.Instance.FindFriendData);
+		}
+	}
+
+	[Fact]
+	public void ReceivedRequestShowsOnTheTabAndAcceptingMakesBothFriends()
+	{
+		using (GameHost host = TwoPlayers())
+		{
+			host.Server.Store.Find("alice01").FriendRequests.Add("bobby01");
+			OpenFriends();
+			Assert.Equal("Alice", Assert.Single(CUserData.Instance.requestFriendData).userName);
+			UICamera.Click(RequestRow());
+			Assert.Equal(CGlobalvariable.FRIEND_POP_TYPE.REQUEST_POP_TYPE, CFriendDetail.instance.currFriendData.FriendPopType);
+			Player.Session.Click("AcceptButton");
+			Settle();
+
+			Assert.Equal(new[] { "alice01" }, host.Server.Store.Find("bobby01").Friends);
+			Assert.Equal(new[] { "bobby01" }, host.Server.Store.Find("alice01").Friends);
+			Assert.Empty(host.Server.Store.Find("alice01").FriendRequests);
+			Assert.Equal("Alice", Assert.Single(CUserData.Instance.aryfriendList).friendData.userName);
+			Assert.Empty(CUserData.Instance.requestFriendData);
+			Assert.Null(RequestRow());
+		}
+	}
+
+	[Fact]
+	public void RefusingARequestLeavesNoFriendship()
+	{
+		using (GameHost host = TwoPlayers())
+		{
+			host.Server.Store.Find("alice01").FriendRequests.Add("bobby01");
+			OpenFriends();
+			UICamera.Click(RequestRow());
+			Player.Session.Click("RefuseButton");
+			Settle();
+
+			Assert.Empty(host.Server.Store.Find("alice01").FriendRequests);
+			Assert.Empty(host.Server.Store.Find("bobby01").Friends);
+			Assert.Empty(CUserData.Instance.requestFriendData);
+			Assert.Empty(CUserData.Instance.aryfriendList);
+		}
+	}
+
+	[Fact]
+	public void DeletingAFriendRemovesItFromBothLists()
+	{
+		using (GameHost host = TwoPlayers())
+		{
+			MakeFriends(host, "alice01", "bobby01");
+			OpenFriends();
+			Player.Session.Click("000_alice01_Alice");
+			Assert.Equal(CGlobalvariable.FRIEND_POP_TYPE.FRIEND_LIST_POP_TYPE, CFriendDetail.instance.currFriendData.FriendPopType);
+			Player.Session.Click("DeleteButton");
+			Settle();
+
+			Assert.Empty(host.Server.Store.Find("bobby01").Friends);
+			Assert.Empty(host.Server.Store.Find("alice01").Friends);
+			Assert.Empty(CUserData.Instance.aryfriendList);
+			Assert.Equal(Localization.instance.Get("frined_not_count"), CMakeFriendList.instance.FriendZeroLabel.text);
 		}
 	}
 }
