@@ -167,4 +167,127 @@ public class FriendTests
 			Assert.Equal(Localization.instance.Get("frined_not_count"), CMakeFriendList.instance.FriendZeroLabel.text);
 		}
 	}
+
+	[Fact]
+	public void FriendHealsTheCardsOnceUntilTheCoolDownIsOver()
+	{
+		using (GameHost host = TwoPlayers())
+		{
+			MakeFriends(host, "alice01", "bobby01");
+			OpenFriends();
+			CCardData card = CUserData.Instance.aryCardData.Values.First();
+			card.Hp = 1;
+			CHealingMng.instance.HealingPopUp();
+			Settle();
+			Assert.True(CUserData.Instance.friendListData[0].IsHealing);
+
+			CHealingMng.instance.HealingFriend("alice01");
+			Settle();
+			Assert.Equal(card.MaxHp, card.Hp);
+			Assert.True(host.Server.Store.Find("bobby01").HealTimes.ContainsKey("alice01"));
+
+			CHealingMng.instance.HealingPopUp();
+			Settle();
+			CGenerateFriend row = CUserData.Instance.aryfriendList[0];
+			row.friendData = CUserData.Instance.friendListData[0];
+			Assert.False(row.friendData.IsHealing);
+			row.SendMessage("OnClickHealing", row.gameObject);
+			Assert.Equal(Localization.instance.Get("Healing_enough_time"), CImagePopup.LabelPopupMsg.text);
+			Assert.StartsWith("110&", host.Server.Handle(new System.Collections.Generic.Dictionary<string, string>
+				{ { "action", "healfriend" }, { "userid", "bobby01" }, { "friendid", "alice01" } }));
+		}
+	}
+
+	[Fact]
+	public void CopiedLeaderCardJoinsTheFriendCardsAndTheCoolDownCounts()
+	{
+		using (GameHost host = TwoPlayers())
+		{
+			MakeFriends(host, "alice01", "bobby01");
+			OpenFriends();
+			Player.Session.Click("000_alice01_Alice");
+			Player.Session.Click("CopyButton");
+			Player.Session.Send("CActivityCard", "IdentifyButtonClick");
+			GameHost.Until(() => CUserData.Instance.aryFriendCardData.Count == 1);
+			Settle();
+
+			GameServer.FriendCard stored = Assert.Single(host.Server.Store.Find("bobby01").FriendCards);
+			int uid = CUserData.Instance.aryFriendCardData.Keys.First();
+			Assert.Equal(stored.Card.UniqueId, uid);
+			Assert.Equal(24 * 3600, CUserData.Instance.aryFriendCardTime[uid].LimitTime);
+			Assert.Equal("copy_forbid", CFriendDetail.instance.CopyButton.normalSprite);
+			Engine.Run(2f);
+			Assert.InRange(CUserData.Instance.aryfriendList[0].friendData.CopyLimitTime, 1, 24 * 3600 - 1);
+		}
+	}
+
+	[Fact]
+	public void ReturningAFriendCardEarlyCostsStarsAndIsFreeOnceItsTimeIsOver()
+	{
+		using (GameHost host = TwoPlayers())
+		{
+			host.Server.NewAccount("carol01", "pass1234", "Carol");
+			foreach (string friend in new[] { "alice01", "carol01" })
+			{
+				host.Server.Handle(new System.Collections.Generic.Dictionary<string, string>
+					{ { "action", "copycard" }, { "userid", "bobby01" }, { "friendid", friend } });
+			}
+			GameServer.Account bobby = host.Server.Store.Find("bobby01");
+			GameServer.FriendCard early = bobby.FriendCards[0], over = bobby.FriendCards[1];
+			early.StartTime -= 60;
+			over.LimitTime = 0;
+			over.Ends = System.DateTime.Now;
+			host.Start();
+			GameHost.Until(() => Application.loadedLevelName == "MenuScene");
+			Engine.Run(1.5f);
+			Assert.InRange(CUserData.Instance.aryFriendCardTime[early.Card.UniqueId].LimitTime, 1, 24 * 3600 - 60);
+
+			GameObject button = new GameObject("MngBtn");
+			button.AddComponent<UIImageButton>().normalSprite = "m_card supervision_off";
+			CPopMenu.Instance.EnablePopMenu();
+			CPopMenu.Instance.SendMessage("OnClick", button);
+			GameHost.Until(() => Application.loadedLevelName == "CardInventory" && CDeleteFriendCard.instance != null);
+			Settle();
+			int stars = bobby.Star;
+			int price = CTables.priceEtcTable["F_Card_Delete"].Tear_Sale;
+
+			CDeleteFriendCard.instance.DeleteFriendCard(early.Card.UniqueId);
+			Player.Session.Click("BtnConfirm");
+			Settle();
+			Assert.Equal(stars - price, bobby.Star);
+			Assert.Equal(stars - price, CUserData.Instance.star);
+			Assert.False(CUserData.Instance.aryFriendCardData.ContainsKey(early.Card.UniqueId));
+
+			CDeleteFriendCard.instance.DeleteFriendCard(over.Card.UniqueId);
+			Assert.Equal(Localization.instance.Get("frined_card_time_over"), CImagePopup.LabelPopupMsg.text);
+			Player.Session.Click("BtnConfirm");
+			Settle();
+			Assert.Equal(stars - price, bobby.Star);
+			Assert.Empty(bobby.FriendCards);
+			Assert.Empty(CUserData.Instance.aryFriendCardData);
+			Assert.Equal(Localization.instance.Get("frined_card_enough"), CImagePopup.LabelPopupMsg.text);
+		}
+	}
+
+	[Fact]
+	public void ReturningWithTooFewStarsSendsNothing()
+	{
+		using (GameHost host = TwoPlayers())
+		{
+			host.Server.Handle(new System.Collections.Generic.Dictionary<string, string>
+				{ { "action", "copycard" }, { "userid", "bobby01" }, { "friendid", "alice01" } });
+			host.Server.Store.Find("bobby01").Star = 0;
+			host.Start();
+			GameHost.Until(() => Application.loadedLevelName == "MenuScene");
+			Settle();
+			int uid = CUserData.Instance.aryFriendCardData.Keys.Single();
+
+			CDeleteFriendCard.instance.DeleteFriendCard(uid);
+			Player.Session.Click("BtnConfirm");
+			Settle();
+			Assert.Equal(Localization.instance.Get("lackofstar"), CImagePopup.LabelPopupMsg.text);
+			Assert.Single(host.Server.Store.Find("bobby01").FriendCards);
+			Assert.True(CUserData.Instance.aryFriendCardData.ContainsKey(uid));
+		}
+	}
 }
