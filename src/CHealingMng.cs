@@ -7,8 +7,8 @@ using System.Text;
 /// Healing by a friend. HealingPopUp asks for the friends who can heal now (FRIEND_HEALLIST, whose
 /// reply fills CUserData.friendListData with IsHealing) and then opens the healing list
 /// (CHealingFriendList builds its rows on enable). HealingFriend sends FRIEND_HEALING with the
-/// player's wounded cards; once the reply has come without an error, those cards are back at full
-/// HP and that friend waits out the cool-down.
+/// player's wounded own and friend cards; once the reply has come without an error, those cards
+/// are back at full HP and that friend waits out the cool-down.
 /// </summary>
 public class CHealingMng : MonoBehaviour
 {
@@ -89,17 +89,14 @@ public class CHealingMng : MonoBehaviour
 		healFriendId = friendId;
 		healCards.Clear();
 		builder.Remove(0, builder.Length);
-		foreach (KeyValuePair<int, CCardData> card in CUserData.Instance.aryCardData)
+		foreach (CCardData card in WoundedCards())
 		{
-			if (card.Value.Hp < card.Value.MaxHp)
+			if (builder.Length > 0)
 			{
-				if (builder.Length > 0)
-				{
-					builder.Append(",");
-				}
-				builder.Append(card.Key);
-				healCards.Add(card.Key);
+				builder.Append(",");
 			}
+			builder.Append(card.uniqueID);
+			healCards.Add(card.uniqueID);
 		}
 
 		CSendPacket.Instance.AddPacketDatas("action", "healfriend");
@@ -123,13 +120,13 @@ public class CHealingMng : MonoBehaviour
 			yield break;
 		}
 
-		foreach (int uniqueId in healCards)
+		foreach (CCardData cardData in WoundedCards())
 		{
-			if (!CUserData.Instance.aryCardData.ContainsKey(uniqueId))
+			int uniqueId = cardData.uniqueID;
+			if (!healCards.Contains(uniqueId))
 			{
 				continue;
 			}
-			CCardData cardData = CUserData.Instance.aryCardData[uniqueId];
 			cardData.Hp = cardData.MaxHp;
 
 			if (CDungeonProcessData.Instance.BattleCardsDic.ContainsKey(uniqueId))
@@ -149,6 +146,22 @@ public class CHealingMng : MonoBehaviour
 		}
 
 		ShowList(false);
+	}
+
+	private List<CCardData> WoundedCards()
+	{
+		List<CCardData> cards = new List<CCardData>();
+		foreach (Dictionary<int, CCardData> dic in new Dictionary<int, CCardData>[] { CUserData.Instance.aryCardData, CUserData.Instance.aryFriendCardData })
+		{
+			foreach (CCardData card in dic.Values)
+			{
+				if (card.Hp < card.MaxHp && !cards.Contains(card))
+				{
+					cards.Add(card);
+				}
+			}
+		}
+		return cards;
 	}
 
 	private void OnClickClose(GameObject go)
