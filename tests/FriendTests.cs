@@ -25,6 +25,7 @@ public class FriendTests
 	{
 		GameObject button = new GameObject("FriendBtn");
 		button.AddComponent<UIImageButton>().normalSprite = "m_friend supervision_off";
+		GameHost.Until(() => CPopMenu.Instance != null);
 		CPopMenu.Instance.EnablePopMenu();
 		CPopMenu.Instance.SendMessage("OnClick", button);
 		GameHost.Until(() => Application.loadedLevelName == "FriendMngScnene" && CMakeFriendList.instance != null
@@ -68,8 +69,18 @@ public class FriendTests
 		return list.transform.childCount == 1 ? list.transform.GetChild(0).gameObject : null;
 	}
 
+	// A new start of the game signed in as another account, as its saved id would have it.
+	static void SignIn(GameHost host, string userId)
+	{
+		PlayerPrefs.SetString("userid", userId);
+		PlayerPrefs.SetString("password", "pass1234");
+		PlayerPrefs.Save();
+		host.Start();
+		GameHost.Until(() => Application.loadedLevelName == "MenuScene" && CUserData.Instance.userId == userId);
+	}
+
 	[Fact]
-	public void SearchByNicknameOpensTheDetailAndSendsTheRequest()
+	public void SearchedPlayerIsAskedAndSeesTheRequestOnTheTab()
 	{
 		using (GameHost host = TwoPlayers())
 		{
@@ -84,12 +95,18 @@ public class FriendTests
 			Settle();
 			Assert.Equal(new[] { "alice01" }, host.Server.Store.Find("bobby01").FriendRequests);
 			Assert.False(CImagePopup.isVisible);
+
+			SignIn(host, "alice01");
+			OpenFriends();
+			Assert.Equal("Bobby", Assert.Single(CUserData.Instance.requestFriendData).userName);
+			Assert.Equal("Bobby", RequestRow().GetComponent<CGenerateFriend>().userNameLabel.text);
 		}
 	}
 
 	[Theory]
 	[InlineData("Bobby", "find_error_mine_nickname")]
 	[InlineData("Al", "find_err_nick_length")]
+	[InlineData("Alexander", "find_err_nick_length")]
 	[InlineData("Alice", "find_have_friend")]
 	[InlineData("Nobody", null)]
 	public void SearchRefusesOwnNameShortNamesFriendsAndUnknownPlayers(string nickname, string key)
@@ -110,13 +127,12 @@ public class FriendTests
 	}
 
 	[Fact]
-	public void ReceivedRequestShowsOnTheTabAndAcceptingMakesBothFriends()
+	public void AcceptingARequestMakesBothFriends()
 	{
 		using (GameHost host = TwoPlayers())
 		{
 			host.Server.Store.Find("alice01").FriendRequests.Add("bobby01");
 			OpenFriends();
-			Assert.Equal("Alice", Assert.Single(CUserData.Instance.requestFriendData).userName);
 			UICamera.Click(RequestRow());
 			Assert.Equal(CGlobalvariable.FRIEND_POP_TYPE.REQUEST_POP_TYPE, CFriendDetail.instance.currFriendData.FriendPopType);
 			Player.Session.Click("AcceptButton");
