@@ -89,6 +89,17 @@ public partial class CRecvPacket
 				case PacketType.TYPE.GACHA_LIST: GachaListProcess(); break;
 				case PacketType.TYPE.GACHA_OPEN: GachaOpenProcess(); break;
 				case PacketType.TYPE.ALBUM_LIST: AlbumListProcess(); break;
+				case PacketType.TYPE.FRIEND_LIST: FriendListProcess(); break;
+				case PacketType.TYPE.FRIEND_HEALLIST: FriendHealListProcess(); break;
+				case PacketType.TYPE.FRIEND_REQUEST_LIST: FriendRequestListProcess(); break;
+				case PacketType.TYPE.FIND_FRIEND: FindFriendProcess(); break;
+				case PacketType.TYPE.FRIEND_ADD: FriendChangeProcess(); break;
+				case PacketType.TYPE.FRIEND_ACCEPT: FriendChangeProcess(); break;
+				case PacketType.TYPE.FRIEND_REFUSE: FriendChangeProcess(); break;
+				case PacketType.TYPE.FRIEND_DELETE: FriendChangeProcess(); break;
+				case PacketType.TYPE.FRIEND_HEALING: FriendHealingProcess(); break;
+				case PacketType.TYPE.FRIEND_CARD_COPY: FriendCardCopyProcess(); break;
+				case PacketType.TYPE.DELETE_FRIEND_CARD: DeleteFriendCardProcess(); break;
 				default:
 					Debug.Log("no reply handler: " + curType);
 					break;

@@ -36,6 +36,7 @@ namespace GameServer
 			AddStartActions();
 			AddMailActions();
 			AddGachaActions();
+			AddFriendActions();
 		}
 
 		public string Start(int port)

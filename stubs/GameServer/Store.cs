@@ -20,6 +20,7 @@ namespace GameServer
 		public Card Card;
 		public int StartTime;
 		public int LimitTime;
+		public System.DateTime Ends;
 	}
 
 	// One mail: its type (the client's CMailBoxIcon.MESSAGE_TYPE), its text and its items, each a kind
@@ -85,6 +86,13 @@ namespace GameServer
 		public SortedDictionary<int, int> Items = new SortedDictionary<int, int>();
 		public List<Letter> Mail = new List<Letter>();
 		public ulong LastMailId;
+		public System.DateTime LastLogin = System.DateTime.Now;
+		public List<string> Friends = new List<string>();
+		// Ids of the accounts this account asked to be friends.
+		public List<string> FriendRequests = new List<string>();
+		// Friend id to the time of the last healing by that friend, and of the last copy of that friend's leader card.
+		public Dictionary<string, System.DateTime> HealTimes = new Dictionary<string, System.DateTime>();
+		public Dictionary<string, System.DateTime> CopyTimes = new Dictionary<string, System.DateTime>();
 
 		public int NextUniqueId()
 		{
