@@ -80,6 +80,11 @@ public partial class CRecvPacket
 				case PacketType.TYPE.DUNGEON_LEAVE:
 					DungeonLeaveProcess();
 					break;
+				case PacketType.TYPE.QUEST_LIST: QuestListProcess(); break;
+				case PacketType.TYPE.QUEST_CHECK: QuestStateProcess(); break;
+				case PacketType.TYPE.QUEST_SUCCESS: QuestSuccessProcess(); break;
+				case PacketType.TYPE.ROULETTE_ENTER: RouletteEnterProcess(); break;
+				case PacketType.TYPE.ROULETTE_START: RouletteStartProcess(); break;
 				default:
 					Debug.Log("no reply handler: " + curType);
 					break;

@@ -34,6 +34,7 @@ namespace GameServer
 		public Server()
 		{
 			AddStartActions();
+			AddQuestActions();
 		}
 
 		public string Start(int port)

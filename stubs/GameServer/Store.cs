@@ -53,6 +53,14 @@ namespace GameServer
 		public SortedDictionary<int, int[]> Panels = new SortedDictionary<int, int[]>();
 		public SortedDictionary<int, int> Items = new SortedDictionary<int, int>();
 		public List<string> Mail = new List<string>();
+		// Quests: started ones with their progress, completed ones not yet claimed, claimed ones; whether a new one started unseen.
+		public SortedDictionary<int, int> Quests = new SortedDictionary<int, int>();
+		public List<int> QuestsDone = new List<int>();
+		public HashSet<int> QuestsClaimed = new HashSet<int>();
+		public bool QuestNew;
+		// Roulette tickets, and the day (yyyyMMdd) of the last free daily spin.
+		public int RoulettePoints;
+		public string RouletteDay = string.Empty;
 
 		public int NextUniqueId()
 		{

@@ -190,6 +190,19 @@ namespace Player
 				CRigisterProcess register = (CRigisterProcess)UnityEngine.Object.FindObjectOfType(typeof(CRigisterProcess));
 				register.InputRecommandNickname.text = Localization.instance.Get("recommand_nickname");
 			} },
+			{ "MenuScene", () =>
+			{
+				// The quest panel and its popup fade in from 0; each closes once its fade-out is back at 0.
+				foreach (MonoBehaviour popup in new MonoBehaviour[] { UnityEngine.Object.FindObjectOfType<CSuccessQuestMng>(), CSuccessQuestPopUp.instance })
+				{
+					popup.GetComponent<TweenAlpha>().from = 0f;
+				}
+			} },
+			{ "RouletteScene", () =>
+			{
+				// The prize panel shows only when a spin ends.
+				GameObject.Find("roulette/Roulettepanel").SetActive(false);
+			} },
 		};
 
 		/// The types of an entry found in the game's and the stand-ins' assemblies; one not in the build is left out.

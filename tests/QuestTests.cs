@@ -1,0 +1,193 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class QuestTests
+{
+	static GameServer.Account Menu(GameHost host, string id)
+	{
+		host.Register(id, "pass1234", "N" + id);
+		GameHost.Until(() => Application.loadedLevelName == "MenuScene");
+		CloseWebPages();
+		return host.Server.Store.Find(id);
+	}
+
+	// The player closes the notice and attendance pages the menu opens.
+	static void CloseWebPages()
+	{
+		for (int i = 0; i < 3; i++)
+		{
+			Engine.Run(1f);
+			if (WebMediator.IsVisible())
+			{
+				WebMediator.PostMessage("/close");
+			}
+		}
+		Engine.Run(1f);
+		Assert.False(WebMediator.IsVisible());
+	}
+
+	static void Spin()
+	{
+		GameHost.Until(() => Application.loadedLevelName == "RouletteScene");
+		Player.Session.Send("roulette", "OnclickStartButton");
+		GameHost.Until(() => Player.Session.Find("Roulettepanel") != null);
+		Player.Session.Send("roulette", "OnClickCloseBtn");
+	}
+
+	static Dictionary<string, string> Form(string action, string userId, string questId = "")
+	{
+		return new Dictionary<string, string> { { "action", action }, { "userid", userId }, { "questid", questId } };
+	}
+
+	[Fact]
+	public void QuestListStartsTheQuestsTheLevelMeetsAndLoadsQuestScene()
+	{
+		using (GameHost host = new GameHost())
+		{
+			GameServer.Account account = Menu(host, "quest01");
+			Player.Session.Send("CButtonLoad", "NewQuestClick");
+			GameHost.Until(() => Application.loadedLevelName == "QuestScene");
+
+			Assert.Equal(new[] { 1, 3, 4 }, account.Quests.Keys);
+			Assert.False(account.QuestNew);
+			Assert.False(CGlobalvariable.isQuestCheck);
+			Assert.Equal(0, CGlobalvariable.SuccessQuest);
+		}
+	}
+
+	[Fact]
+	public void QuestCompletedByPlayingIsClaimedFromTheMenuPanel()
+	{
+		using (GameHost host = new GameHost())
+		{
+			GameServer.Account account = Menu(host, "quest02");
+			Player.Session.Send("CRoulette", "OnRouletteClick");
+			Spin();
+			Player.Session.Send("roulette", "OnClickReturnBtn");
+			GameHost.Until(() => Application.loadedLevelName == "MenuScene");
+			Player.Session.Send("CButtonLoad", "NewQuestClick");
+			GameHost.Until(() => Application.loadedLevelName == "QuestScene");
+			Assert.Equal(2, CGlobalvariable.SuccessQuest);
+
+			// The way back through the menu bar is the menu's own.
+			Application.LoadLevel("MenuScene");
+			Player.Session.Send("CNewCardMng", "OnClickOtherMenu");
+			GameHost.Until(() => CNewCardMng.instance.SussesQuestIcon.normalSprite == "m_complatequest_off");
+			Player.Session.Send("CNewCardMng", "OnClickQuestIcon");
+			Assert.True(CSuccessQuestMng.instance.isVisable);
+
+			Player.Session.Click("Quest0004/uiEvenetListener");
+			Assert.True(CHiddendQuestPopUp.instance.isVisible);
+			Assert.Equal("Fortune Smiles", CHiddendQuestPopUp.instance.nameLabel.text);
+			Player.Session.Click("CHiddendQuestPopUp/CloseButton");
+			Assert.False(CHiddendQuestPopUp.instance.isVisible);
+
+			Player.Session.Click("Quest0003/uiEvenetListener");
+			Assert.Contains("Try the roulette once.", CSuccessQuestPopUp.instance.commentLabel.text);
+			Player.Session.Click("CSuccessQuestPopUp");
+			GameHost.Until(() => !CSuccessQuestPopUp.instance.isVisible);
+			Assert.False(CUserData.Instance.questSuccessDic.ContainsKey(3));
+			Assert.Equal(1, CGlobalvariable.SuccessQuest);
+			Assert.Contains(3, account.QuestsClaimed);
+			Assert.Equal(account.Items[2006], CUserData.Instance.ItemDic[2006]);
+
+			Player.Session.Click("CSuccessQuestMng");
+			GameHost.Until(() => !CSuccessQuestMng.instance.isVisable);
+			Assert.Equal(new List<int> { 4 }, CUserData.Instance.questSuccessList);
+		}
+	}
+
+	[Fact]
+	public void RouletteSpinsFreeOnceThenForStarsThenSendsToTheShop()
+	{
+		using (GameHost host = new GameHost())
+		{
+			GameServer.Account account = Menu(host, "roul01");
+			account.Star = 150;
+			host.Start();
+			GameHost.Until(() => Application.loadedLevelName == "MenuScene");
+			CloseWebPages();
+			Player.Session.Send("CRoulette", "OnRouletteClick");
+			GameHost.Until(() => Application.loadedLevelName == "RouletteScene");
+			Assert.Equal("N", CGlobalvariable.onedayroulette);
+			Spin();
+			Assert.Equal(150 + GameServer.Server.RoulettePrizes[CGlobalvariable.rouletteproduct][1], account.Star);
+
+			int stars = account.Star;
+			Player.Session.Send("roulette", "OnclickTearConfirm");
+			GameHost.Until(() => Player.Session.Find("Roulettepanel") != null);
+			int[] prize = GameServer.Server.RoulettePrizes[CGlobalvariable.rouletteproduct];
+			Assert.Equal(stars - 100 + prize[1], account.Star);
+			Assert.Equal(account.Star, CUserData.Instance.preStar);
+			Assert.Equal(account.Gold, CUserData.Instance.gold);
+			if (prize[2] != 0)
+			{
+				Assert.Equal(account.Items[prize[2]], CUserData.Instance.ItemDic[prize[2]]);
+			}
+			Player.Session.Send("roulette", "OnClickCloseBtn");
+
+			Player.Session.Send("roulette", "OnclickTearConfirm");
+			Assert.Equal(Localization.instance.Get("lackofstar"), CImagePopup.LabelPopupMsg.text);
+			Player.Session.Click("BtnConfirm");
+			Player.Session.Send("roulette", "OnclickTearConfirm");
+			Assert.True(WebMediator.IsVisible());
+			Assert.Equal(stars - 100 + prize[1], account.Star);
+			CloseWebPages();
+			Player.Session.Send("roulette", "OnClickReturnBtn");
+			GameHost.Until(() => Application.loadedLevelName == "MenuScene");
+		}
+	}
+
+	[Fact]
+	public void QuestsCountOnlyTheirOwnEndConditionAndAreClaimedOnce()
+	{
+		using (GameHost host = new GameHost())
+		{
+			GameServer.Account account = Menu(host, "quest03");
+			host.Server.QuestEvent(account, GameServer.Server.QUEST_END_DUNGEON, 2);
+			Assert.Empty(account.QuestsDone);
+			host.Server.QuestEvent(account, GameServer.Server.QUEST_END_DUNGEON, 1);
+			Assert.Equal(new List<int> { 1 }, account.QuestsDone);
+			Assert.False(account.Quests.ContainsKey(2));
+
+			Assert.StartsWith("0&2001^", host.Server.Handle(Form("cfmcompletequest", "quest03", "0001")));
+			int coupons = account.Items[2001];
+			Assert.StartsWith("201&", host.Server.Handle(Form("cfmcompletequest", "quest03", "0001")));
+			Assert.Equal(coupons, account.Items[2001]);
+			host.Server.QuestEvent(account, GameServer.Server.QUEST_END_DUNGEON, 1);
+			Assert.Empty(account.QuestsDone);
+
+			CRecvPacket.Instance.recvText = "201&This quest is not completed or already claimed.";
+			CRecvPacket.Instance.curType = PacketType.TYPE.QUEST_SUCCESS;
+			CRecvPacket.Instance.RecvProcess();
+			Assert.True(CImagePopup.isVisible);
+		}
+	}
+
+	[Fact]
+	public void TheFreeSpinComesOncePerDayAndASpinNeedsATicketOrStars()
+	{
+		using (GameHost host = new GameHost())
+		{
+			GameServer.Account account = Menu(host, "roul02");
+			Assert.Equal("0&0&N", host.Server.Handle(Form("getroulettepoint", "roul02")));
+			host.Server.Handle(Form("getrouletteitem", "roul02"));
+			Assert.Equal("0&0&Y", host.Server.Handle(Form("getroulettepoint", "roul02")));
+
+			account.Star = 0;
+			account.Gold = 0;
+			account.RoulettePoints = 1;
+			Assert.StartsWith("0&", host.Server.Handle(Form("getrouletteitem", "roul02")));
+			Assert.Equal(0, account.RoulettePoints);
+			int stars = account.Star;
+			Assert.StartsWith("203&", host.Server.Handle(Form("getrouletteitem", "roul02")));
+			Assert.Equal(stars, account.Star);
+
+			Player.Session.Send("CRoulette", "OnRouletteClick");
+			GameHost.Until(() => Application.loadedLevelName == "RouletteScene");
+			Player.Session.Send("roulette", "OnclickStartButton");
+			Assert.Equal(Localization.instance.Get("roulette_error_203"), CImagePopup.LabelPopupMsg.text);
+		}
+	}
+}
