@@ -48,8 +48,8 @@ namespace Player
 			{
 				"CButtonLoad", "OtherMenuMng", "CNewCardMng=UIPanelAlpha,CNewCardMng", "CMailBoxIcon=UIImageButton,CMailBoxIcon",
 				"CMailPopup", "MailBoxManager", "CCreateMailItem=UIPanel,SpringPanel,CCreateMailItem",
-				"CSuccessQuestMng=TweenAlpha,TweenScale,CSuccessQuestMng", "CSuccessQuestPopUp=TweenAlpha,TweenScale,CSuccessQuestPopUp",
-				"CMakeSuccessQuest", "CHiddendQuestPopUp", "CUserLVUpPopup=TweenAlpha,TweenScale,CUserLVUpPopup", "CProfilePopup",
+				"CSuccessQuestMng=TweenAlpha,TweenScale,CMakeSuccessQuest,CSuccessQuestMng",
+				"CSuccessQuestPopUp=TweenAlpha,TweenScale,CSuccessQuestPopUp", "CHiddendQuestPopUp", "CUserLVUpPopup=TweenAlpha,TweenScale,CUserLVUpPopup", "CProfilePopup",
 				"CLeaderCard", "CInvenExtend=BoxCollider,UIEventListener,UISprite,CInvenExtend", "CCardStatusMng",
 				"CDeleteFriendCard", "CFridCardTimeMng", "CRoulette", "Roulett=UISprite,Roulett", "CColosseum", "CTutorial",
 			} } },
@@ -193,10 +193,13 @@ namespace Player
 			{ "MenuScene", () =>
 			{
 				// The quest panel and its popup fade in from 0; each closes once its fade-out is back at 0.
-				foreach (MonoBehaviour popup in new MonoBehaviour[] { UnityEngine.Object.FindObjectOfType<CSuccessQuestMng>(), CSuccessQuestPopUp.instance })
+				CSuccessQuestMng quests = UnityEngine.Object.FindObjectOfType<CSuccessQuestMng>();
+				foreach (MonoBehaviour popup in new MonoBehaviour[] { quests, CSuccessQuestPopUp.instance })
 				{
 					popup.GetComponent<TweenAlpha>().from = 0f;
 				}
+				// The quest panel's mail button opens the menu's mailbox.
+				quests.mailBox = GameObject.Find("CMailBoxIcon").GetComponent<CMailBoxIcon>();
 			} },
 			{ "RouletteScene", () =>
 			{
