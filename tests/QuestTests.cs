@@ -88,6 +88,7 @@ public class QuestTests
 			Player.Session.Click("CSuccessQuestPopUp");
 			GameHost.Until(() => !CSuccessQuestPopUp.instance.isVisible);
 			Assert.False(CUserData.Instance.questSuccessDic.ContainsKey(3));
+			Assert.Null(Player.Session.Find("Quest0003"));
 			Assert.Equal(1, CGlobalvariable.SuccessQuest);
 			Assert.Contains(3, account.QuestsClaimed);
 			Assert.Equal(account.Items[2006], CUserData.Instance.ItemDic[2006]);
