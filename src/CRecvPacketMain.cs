@@ -100,6 +100,11 @@ public partial class CRecvPacket
 				case PacketType.TYPE.FRIEND_HEALING: FriendHealingProcess(); break;
 				case PacketType.TYPE.FRIEND_CARD_COPY: FriendCardCopyProcess(); break;
 				case PacketType.TYPE.DELETE_FRIEND_CARD: DeleteFriendCardProcess(); break;
+				case PacketType.TYPE.QUEST_LIST: QuestListProcess(); break;
+				case PacketType.TYPE.QUEST_CHECK: QuestStateProcess(); break;
+				case PacketType.TYPE.QUEST_SUCCESS: QuestSuccessProcess(); break;
+				case PacketType.TYPE.ROULETTE_ENTER: RouletteEnterProcess(); break;
+				case PacketType.TYPE.ROULETTE_START: RouletteStartProcess(); break;
 				default:
 					Debug.Log("no reply handler: " + curType);
 					break;

@@ -37,6 +37,7 @@ namespace GameServer
 			AddMailActions();
 			AddGachaActions();
 			AddFriendActions();
+			AddQuestActions();
 		}
 
 		public string Start(int port)

@@ -93,6 +93,14 @@ namespace GameServer
 		// Friend id to the time of the last healing by that friend, and of the last copy of that friend's leader card.
 		public Dictionary<string, System.DateTime> HealTimes = new Dictionary<string, System.DateTime>();
 		public Dictionary<string, System.DateTime> CopyTimes = new Dictionary<string, System.DateTime>();
+		// Quests: started ones with their progress, completed ones not yet claimed, claimed ones; whether a new one started unseen.
+		public SortedDictionary<int, int> Quests = new SortedDictionary<int, int>();
+		public List<int> QuestsDone = new List<int>();
+		public HashSet<int> QuestsClaimed = new HashSet<int>();
+		public bool QuestNew;
+		// Roulette tickets, and the day (yyyyMMdd) of the last free daily spin.
+		public int RoulettePoints;
+		public string RouletteDay = string.Empty;
 
 		public int NextUniqueId()
 		{

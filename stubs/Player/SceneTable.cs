@@ -50,8 +50,8 @@ namespace Player
 				"CButtonLoad", "OtherMenuMng", "CNewCardMng=UIPanelAlpha,CNewCardMng", "CMailBoxIcon=UIImageButton,BoxCollider,CMailBoxIcon",
 				"CMailPopup=UIPanel,CMailPopup", "MailBoxManager=UIPanel,TweenAlpha,TweenScale,MailBoxManager",
 				"CCreateMailItem=UIPanel,SpringPanel,CCreateMailItem",
-				"CSuccessQuestMng=TweenAlpha,TweenScale,CSuccessQuestMng", "CSuccessQuestPopUp=TweenAlpha,TweenScale,CSuccessQuestPopUp",
-				"CMakeSuccessQuest", "CHiddendQuestPopUp", "CUserLVUpPopup=TweenAlpha,TweenScale,CUserLVUpPopup", "CProfilePopup",
+				"CSuccessQuestMng=TweenAlpha,TweenScale,CMakeSuccessQuest,CSuccessQuestMng",
+				"CSuccessQuestPopUp=TweenAlpha,TweenScale,CSuccessQuestPopUp", "CHiddendQuestPopUp", "CUserLVUpPopup=TweenAlpha,TweenScale,CUserLVUpPopup", "CProfilePopup",
 				"CLeaderCard", "CInvenExtend=BoxCollider,UIEventListener,UISprite,CInvenExtend", "CCardStatusMng",
 				"CDeleteFriendCard", "CFridCardTimeMng", "CRoulette", "Roulett=UISprite,Roulett", "CColosseum", "CTutorial",
 			} } },
@@ -257,6 +257,22 @@ namespace Player
 				// The search window slides up from y -220 and is put away when it slides back there.
 				TweenPosition slide = GameObject.Find("CSearchFriend").GetComponent<TweenPosition>();
 				slide.from = new Vector3(0f, -220f, 0f);
+			} },
+			{ "MenuScene", () =>
+			{
+				// The quest panel and its popup fade in from 0; each closes once its fade-out is back at 0.
+				CSuccessQuestMng quests = UnityEngine.Object.FindObjectOfType<CSuccessQuestMng>();
+				foreach (MonoBehaviour popup in new MonoBehaviour[] { quests, CSuccessQuestPopUp.instance })
+				{
+					popup.GetComponent<TweenAlpha>().from = 0f;
+				}
+				// The quest panel's mail button opens the menu's mailbox.
+				quests.mailBox = GameObject.Find("CMailBoxIcon").GetComponent<CMailBoxIcon>();
+			} },
+			{ "RouletteScene", () =>
+			{
+				// The prize panel shows only when a spin ends.
+				GameObject.Find("roulette/Roulettepanel").SetActive(false);
 			} },
 		};
 
