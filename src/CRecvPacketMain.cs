@@ -86,6 +86,14 @@ public partial class CRecvPacket
 				case PacketType.TYPE.MAILBOX_CHECK_MSG: MailRemoveProcess(); break;
 				case PacketType.TYPE.MAILBOX_GET_ITEM: MailGetItemProcess(); break;
 				case PacketType.TYPE.MAILBOX_DELETE_ITEM: MailRemoveProcess(); break;
+				case PacketType.TYPE.PVP_ENTER: PvpEnterProcess(); break;
+				case PacketType.TYPE.PVP_FIGHTERS: PvpFightersProcess(); break;
+				case PacketType.TYPE.PVP_RANKING: PvpRankingProcess(); break;
+				case PacketType.TYPE.PVP_RECORD: PvpRecordProcess(); break;
+				case PacketType.TYPE.PVP_START: PvpStartProcess(); break;
+				case PacketType.TYPE.PVP_PAYSTAR: PvpStartProcess(); break;
+				case PacketType.TYPE.PVP_SPARING_START: PvpStartProcess(); break;
+				case PacketType.TYPE.PVP_RESULT: PvpResultProcess(); break;
 				default:
 					Debug.Log("no reply handler: " + curType);
 					break;

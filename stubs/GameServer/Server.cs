@@ -35,6 +35,7 @@ namespace GameServer
 		{
 			AddStartActions();
 			AddMailActions();
+			AddPvpActions();
 		}
 
 		public string Start(int port)

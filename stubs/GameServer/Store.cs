@@ -53,6 +53,22 @@ namespace GameServer
 		}
 	}
 
+	// One player's PvP points (today, yesterday, the season), wins, losses, league and final rank (0 while the season runs).
+	public class PvpStanding
+	{
+		public int Today, Yesterday, Point, Wins, Losses, League, Rank;
+	}
+
+	// One PvP battle as one side sees it: its serial, the other side, the league, and whether this side won.
+	public class PvpBattle
+	{
+		public ulong Serial;
+		public string FighterId = string.Empty;
+		public int League;
+		public bool Win;
+		public System.DateTime Time;
+	}
+
 	public class Account
 	{
 		public string UserId = string.Empty;
@@ -85,6 +101,13 @@ namespace GameServer
 		public SortedDictionary<int, int> Items = new SortedDictionary<int, int>();
 		public List<Letter> Mail = new List<Letter>();
 		public ulong LastMailId;
+		// PvP: this season's standing, the last season's, the end of the cooldown after a free battle, the battle
+		// started and not yet reported, and the battles fought (as attacker or defender).
+		public PvpStanding Pvp = new PvpStanding();
+		public PvpStanding PvpLast = new PvpStanding();
+		public System.DateTime PvpFreeAt;
+		public PvpBattle PvpCurrent;
+		public List<PvpBattle> PvpRecords = new List<PvpBattle>();
 
 		public int NextUniqueId()
 		{

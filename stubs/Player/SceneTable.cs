@@ -192,8 +192,70 @@ namespace Player
 				CRigisterProcess register = (CRigisterProcess)UnityEngine.Object.FindObjectOfType(typeof(CRigisterProcess));
 				register.InputRecommandNickname.text = Localization.instance.Get("recommand_nickname");
 			} },
-			{ "MenuScene", MailBoxSetup },
+			{ "MenuScene", () =>
+			{
+				MailBoxSetup();
+				GameObject colosseum = GameObject.Find("CColosseum");
+				Message(colosseum.transform, colosseum, "OnClickColosseumBtn");
+			} },
+			{ "ColosseumScene", ColosseumSetup },
 		};
+
+		// The colosseum: the list panels' row prefabs (each row's battle button calls its row), the reward tab's five rows,
+		// and the menu's buttons, each sending its handler's message.
+		static void ColosseumSetup()
+		{
+			GameObject menuObject = GameObject.Find("CPvpMenu");
+			CPvpMenu menu = menuObject.GetComponent<CPvpMenu>();
+			GameObject prefabs = new GameObject("Prefabs");
+			prefabs.SetActive(false);
+			GameObject pvpItem = Prefab(prefabs, "PvpItem", typeof(CPvpItem));
+			Message(pvpItem.GetComponent<CPvpItem>().PvpBattleBtn, pvpItem, "OnClickBattleBtn");
+			GameObject rankingItem = Prefab(prefabs, "PvpRankingItem", typeof(CPvpRankingItem));
+			GameObject preRankingItem = Prefab(prefabs, "PvpPreRankingItem", typeof(CPvpRankingItem));
+			GameObject recordItem = Prefab(prefabs, "PvpRecordItem", typeof(CPvpRecordItem));
+			foreach (CCreatePvpItem list in new[] { menu.createPvpItem, menu.createPvpRankItem, menu.createPvpPreRankItem, menu.createRecordItem })
+			{
+				foreach (GameObject blank in new[] { list.PvpItem, list.PvpRankingItem, list.PvpPreRankingItem, list.PvpRecordItem })
+				{
+					UnityEngine.Object.DestroyImmediate(blank);
+				}
+				list.PvpItem = pvpItem;
+				list.PvpRankingItem = rankingItem;
+				list.PvpPreRankingItem = preRankingItem;
+				list.PvpRecordItem = recordItem;
+			}
+			CPvpReward reward = (CPvpReward)UnityEngine.Object.FindObjectOfType(typeof(CPvpReward));
+			reward.RewardItems = new CPvpRewardItem[5];
+			for (int i = 0; i < reward.RewardItems.Length; i++)
+			{
+				reward.RewardItems[i] = Engine.AddSceneObject("RewardItem" + i, typeof(CPvpRewardItem)).GetComponent<CPvpRewardItem>();
+				reward.RewardItems[i].transform.parent = reward.transform;
+			}
+			Message(reward.BtnJoinReward, reward.gameObject, "OnClickJoin");
+			Message(reward.BtnWinRateReward, reward.gameObject, "OnClickWinRate");
+			Message(reward.BtnWinRateSilverReward, reward.gameObject, "OnClickWinRateSilver");
+			foreach (string name in new[] { "PvpSilverBtn", "PvpGoldBtn", "PreRankingSilverBtn", "PreRankingGoldBtn", "RankingSilverBtn",
+				"RankingGoldBtn", "RankingTodayBtn", "RankingAccrueBtn", "RankingYesterdayBtn", "RecordSilverBtn", "RecordGoldBtn" })
+			{
+				string tab = name == "RankingTodayBtn" || name == "RankingAccrueBtn" || name == "RankingYesterdayBtn" ? name.Substring(7) : name;
+				Message(menuObject.transform.Find(name), menuObject, "Onclick" + tab);
+			}
+			foreach (string handler in new[] { "OnClickPvPMode", "OnClickRankingview", "OnClickPreRankingview", "OnClickRecordView",
+				"OnClickMyRanking", "OnClickRewardView", "OnClickReward", "OnClickReturnPvpMenu", "OnClickCloseCollMenu", "OnClickRefresh" })
+			{
+				GameObject button = new GameObject(handler.Substring(7) + "Btn");
+				button.transform.parent = menuObject.transform;
+				Message(button.transform, menuObject, handler);
+			}
+		}
+
+		static GameObject Prefab(GameObject holder, string name, Type row)
+		{
+			GameObject prefab = Engine.AddSceneObject(name, typeof(UIPanel), row);
+			prefab.transform.parent = holder.transform;
+			return prefab;
+		}
 
 		// The mail box: the icon opens the window, which holds the rows' panel, and shows the mail popup; the row template
 		// stands apart as its prefab does; each button sends its handler's message.
