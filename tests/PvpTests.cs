@@ -225,6 +225,35 @@ public class PvpTests
 	}
 
 	[Fact]
+	public void SparringPlaysTheFriendsDeckAndAWinMailsTheReward()
+	{
+		using (GameHost host = new GameHost())
+		{
+			Account account = Enter(host);
+			CSendPacket.Instance.AddPacketDatas("action", "sparringstart");
+			CSendPacket.Instance.AddPacketDatas("userid", "hero01");
+			CSendPacket.Instance.AddPacketDatas("friendid", "rival01");
+			CSendPacket.Instance.AddPacketDatas("battleset", "0");
+			CSendPacket.Instance.SendMessage(PacketType.TYPE.PVP_SPARING_START, true);
+			GameHost.Until(() => Application.loadedLevelName == "BattleScene");
+			Assert.Equal(CGlobalvariable.BATTLE_TYPE.SPARING_MODE, CGlobalvariable.battleType);
+			Assert.Equal(host.Server.Store.Find("rival01").Cards.Count, CGlobalvariable.pvpCardData.Count(c => c != null));
+
+			CBattleMng.isSendResultPacket = true;
+			CSendPacket.Instance.AddPacketDatas("action", "sparringresult");
+			CSendPacket.Instance.AddPacketDatas("userid", "hero01");
+			CSendPacket.Instance.AddPacketDatas("friendid", "rival01");
+			CSendPacket.Instance.AddPacketDatas("pvpresult", "W");
+			CSendPacket.Instance.AddPacketDatas("killcardid", "0");
+			CSendPacket.Instance.SendMessage(PacketType.TYPE.PVP_RESULT, true);
+			GameHost.Until(() => !CBattleMng.isSendResultPacket);
+			Assert.Equal(Letter.SPARING_REWARD, account.Mail.Last().Type);
+			Assert.Equal("Rival", account.Mail.Last().ExtendStr);
+			Assert.Equal(0, account.Pvp.Wins);
+		}
+	}
+
+	[Fact]
 	public void TheRankingTabsOrderTheLeagueByTheirPoints()
 	{
 		using (GameHost host = new GameHost())

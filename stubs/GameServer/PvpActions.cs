@@ -20,6 +20,7 @@ namespace GameServer
 		public const int PVP_WIN_POINT = 10;
 		public const int PVP_KILL_POINT = 1;
 		public const int PVP_FIGHTER_COUNT = 10;
+		public const int SPARING_REWARD_GOLD = 100;
 
 		private ulong pvpSerial;
 
@@ -215,13 +216,20 @@ namespace GameServer
 			}
 		}
 
-		// PVP_RESULT for sparring {action=sparringresult, userid, friendid, pvpresult, killcardid}: nothing counts
+		// PVP_RESULT for sparring {action=sparringresult, userid, friendid, pvpresult, killcardid}: no points or record; a win
+		// mails the sparring reward, named after the friend.
 		// reply: 0
 		private string SparringResult(Dictionary<string, string> form)
 		{
-			if (Store.Find(Get(form, "userid")) == null)
+			Account account = Store.Find(Get(form, "userid"));
+			Account friend = Store.Find(Get(form, "friendid"));
+			if (account == null || friend == null)
 			{
 				return Error(ERR_NO_USER, "No account has this id.");
+			}
+			if (Get(form, "pvpresult") == "W")
+			{
+				account.AddMail(Letter.SPARING_REWARD, friend.Nickname).Add(Letter.GOLD, SPARING_REWARD_GOLD);
 			}
 			return OK.ToString();
 		}
