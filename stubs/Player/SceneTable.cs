@@ -201,8 +201,8 @@ namespace Player
 			{ "ColosseumScene", ColosseumSetup },
 		};
 
-		// The colosseum: the list panels' row prefabs (each row's battle button calls its row), the reward tab's five rows,
-		// and the menu's buttons, each sending its handler's message.
+		// The colosseum: the list panels' row prefabs (each row's battle button calls its row), the reward tabs with their
+		// five rows inside the reward view (shut until opened), and the menu's buttons, each sending its handler's message.
 		static void ColosseumSetup()
 		{
 			GameObject menuObject = GameObject.Find("CPvpMenu");
@@ -226,6 +226,8 @@ namespace Player
 				list.PvpRecordItem = recordItem;
 			}
 			CPvpReward reward = (CPvpReward)UnityEngine.Object.FindObjectOfType(typeof(CPvpReward));
+			reward.transform.parent = menu.ColRewardAlpha.transform;
+			menu.ColRewardAlpha.gameObject.SetActive(false);
 			reward.RewardItems = new CPvpRewardItem[5];
 			for (int i = 0; i < reward.RewardItems.Length; i++)
 			{
