@@ -105,6 +105,14 @@ public partial class CRecvPacket
 				case PacketType.TYPE.QUEST_SUCCESS: QuestSuccessProcess(); break;
 				case PacketType.TYPE.ROULETTE_ENTER: RouletteEnterProcess(); break;
 				case PacketType.TYPE.ROULETTE_START: RouletteStartProcess(); break;
+				case PacketType.TYPE.PVP_ENTER: PvpEnterProcess(); break;
+				case PacketType.TYPE.PVP_FIGHTERS: PvpFightersProcess(); break;
+				case PacketType.TYPE.PVP_RANKING: PvpRankingProcess(); break;
+				case PacketType.TYPE.PVP_RECORD: PvpRecordProcess(); break;
+				case PacketType.TYPE.PVP_START: PvpStartProcess(); break;
+				case PacketType.TYPE.PVP_PAYSTAR: PvpStartProcess(); break;
+				case PacketType.TYPE.PVP_SPARING_START: PvpStartProcess(); break;
+				case PacketType.TYPE.PVP_RESULT: PvpResultProcess(); break;
 				default:
 					Debug.Log("no reply handler: " + curType);
 					break;

@@ -38,6 +38,7 @@ namespace GameServer
 			AddGachaActions();
 			AddFriendActions();
 			AddQuestActions();
+			AddPvpActions();
 		}
 
 		public string Start(int port)
