@@ -105,6 +105,8 @@ public partial class CRecvPacket
 				case PacketType.TYPE.QUEST_SUCCESS: QuestSuccessProcess(); break;
 				case PacketType.TYPE.ROULETTE_ENTER: RouletteEnterProcess(); break;
 				case PacketType.TYPE.ROULETTE_START: RouletteStartProcess(); break;
+				case PacketType.TYPE.CHECK_REVIEW: StatusProcess(); break;
+				case PacketType.TYPE.PAYMENT_TEAR: StatusProcess(); break;
 				default:
 					Debug.Log("no reply handler: " + curType);
 					break;
@@ -219,10 +221,10 @@ public partial class CRecvPacket
 
 	// 0&nickname&profile&level&vipLevel&gold&star&currentPower&needPower&leaderUniqueId
 	//  &maxCardCount&maxFriendCardCount&maxPanelCount&friendCount
-	//  &cards&friendCards&decks&deckPanels&panels&items&tutorial(Y|N)&firstLogin(Y|N)&mailCount&lastUniqueId
+	//  &cards&friendCards&decks&deckPanels&panels&items&tutorial(Y|N)&firstLogin(Y|N)&mailCount&lastUniqueId&events
 	// cards '#', each 27 '^' fields in CCardData's constructor order; friendCards the same plus
 	// ^startTime^limitTime; decks '#' (3), each 9 '^' slots "0" | "M_uid" | "F_uid"; deckPanels '^'
-	// buff panel serials; panels '#', each serial^buff1..buff9; items '#', each itemId^count.
+	// buff panel serials; panels '#', each serial^buff1..buff9; items '#', each itemId^count; events '#', each eventID^viewUrl.
 	private void LoginProcess()
 	{
 		string[] split = recvText.Split('&');
@@ -318,12 +320,13 @@ public partial class CRecvPacket
 		CGlobalvariable.isFirstLogin = split[idx++] == "Y";
 		CGlobalvariable.totalMailItem = Convert.ToUInt32(split[idx++]);
 		user.lastInsertUniqueId = Convert.ToInt32(split[idx++]);
+		ReadEvents(split[idx++]);
 
 		PlayerPrefs.SetString("userid", user.userId);
 		PlayerPrefs.SetString("password", user.password);
 		PlayerPrefs.Save();
 
-		StartCoroutine(CUtil.AsyncLoadLevel("MenuScene"));
+		StartCoroutine(EventsThenMenu());
 	}
 
 	private static string[] Records(string field, char separator)

@@ -149,6 +149,8 @@ public class CWebPollMsgProcess : MonoBehaviour
             else if (msg.path == "/pvp")
             {
                 CSendPacket.Instance.AddPacketDatas("action", "pvpenter");
+                CColosseum.pvpleague = CUserData.Instance.userLv > 15 ? 1 : 2;
+                CSendPacket.Instance.AddPacketDatas("pvpleague", CColosseum.pvpleague.ToString());
                 CSendPacket.Instance.AddPacketDatas("userid", CUserData.Instance.userId);
                 CSendPacket.Instance.SendMessage(PacketType.TYPE.PVP_ENTER, true);
             }

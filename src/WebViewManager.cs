@@ -145,7 +145,7 @@ public class WebViewManager : SingleObject<WebViewManager>
 		CRecvPacket.Instance.m_isWebView = false;
 		if(m_type == 0)
 		{
-			m_WebViewEventLayer.gameObject.SetActive(false);
+			m_WebViewLayer.gameObject.SetActive(false);
 		}
 		else if(m_type == 1)
 		{

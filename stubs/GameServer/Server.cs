@@ -28,6 +28,8 @@ namespace GameServer
 		private Dictionary<string, Func<Dictionary<string, string>, string>> actions = new Dictionary<string, Func<Dictionary<string, string>, string>>();
 		// Plain pages served under the server's own URL (notice, attendance, shop, terms).
 		private Dictionary<string, string> pages = new Dictionary<string, string>();
+		// Pages made from their query and the store (attendance, shop, event notices).
+		private Dictionary<string, Func<Dictionary<string, string>, string>> webPages = new Dictionary<string, Func<Dictionary<string, string>, string>>();
 		private HttpListener listener;
 		private Thread thread;
 
@@ -38,6 +40,7 @@ namespace GameServer
 			AddGachaActions();
 			AddFriendActions();
 			AddQuestActions();
+			AddWebActions();
 		}
 
 		public string Start(int port)
@@ -129,9 +132,19 @@ namespace GameServer
 			string path = request.Url.AbsolutePath.Trim('/');
 			string reply;
 			string page;
+			Func<Dictionary<string, string>, string> webPage;
 			if (request.HttpMethod == "GET" && pages.TryGetValue(path, out page))
 			{
 				reply = page;
+			}
+			else if (request.HttpMethod == "GET" && webPages.TryGetValue(path, out webPage))
+			{
+				Dictionary<string, string> query = new Dictionary<string, string>();
+				ReadPairs(request.Url.Query.TrimStart('?'), query);
+				lock (Store.Lock)
+				{
+					reply = webPage(query);
+				}
 			}
 			else
 			{

@@ -19,10 +19,6 @@ namespace GameServer
 			actions["registguest"] = RegisterGuest;
 			actions["login"] = Login;
 
-			pages["notice"] = "Notice\nWelcome.";
-			pages["attend"] = "Attendance\nThank you for playing today.";
-			pages["shop"] = "Shop\nNothing is sold here.";
-			pages["minishop"] = "Shop\nNothing is sold here.";
 			pages["terms1"] = "Terms of service\nPlay fair.";
 			pages["terms2"] = "Privacy policy\nYour id and nickname are kept on this server only.";
 		}
@@ -97,7 +93,7 @@ namespace GameServer
 		// LOGIN {action=login, userid, password}
 		// reply: 0&nickname&profile&level&vipLevel&gold&star&currentPower&needPower&leaderUniqueId
 		//   &maxCardCount&maxFriendCardCount&maxPanelCount&friendCount
-		//   &cards&friendCards&decks&deckPanels&panels&items&tutorial(Y|N)&firstLogin(Y|N)&mailCount&lastUniqueId
+		//   &cards&friendCards&decks&deckPanels&panels&items&tutorial(Y|N)&firstLogin(Y|N)&mailCount&lastUniqueId&events
 		// cards: '#' between cards, each 27 '^' fields in CCardData's constructor order: uniqueId^cardId^grade^skill
 		//   ^buff1..buff9^atk^def^dex^con^level^maxLevel^inchant^exp^maxExp^hp^maxHp^statusPoint^completeHQ(0|1)^lock(0|1)
 		// friendCards: as cards, each with ^startTime^limitTime (seconds) added
@@ -105,6 +101,7 @@ namespace GameServer
 		// deckPanels: 4 '^' buff panel serials, one per deck
 		// panels: '#' between buff panels, each serial^buff1..buff9
 		// items: '#' between items, each itemId^count, every ItemTable id
+		// firstLogin: the first login of the day; events: '#' between event notices, each eventID^viewUrl
 		// replies 101&message (no such id) | 102&message (wrong password)
 		private string Login(Dictionary<string, string> form)
 		{
@@ -161,8 +158,8 @@ namespace GameServer
 				account.MaxPanelCount.ToString(), account.FriendCount.ToString(),
 				string.Join("#", cards), string.Join("#", friendCards), string.Join("#", decks),
 				string.Join("^", account.DeckPanels), string.Join("#", panels), string.Join("#", items),
-				account.IsTutorial ? "Y" : "N", account.IsFirstLogin ? "Y" : "N", account.Mail.Count.ToString(),
-				account.LastUniqueId.ToString() });
+				account.IsTutorial ? "Y" : "N", account.IsFirstLogin || account.LastLogin.Date != System.DateTime.Now.Date ? "Y" : "N",
+				account.Mail.Count.ToString(), account.LastUniqueId.ToString(), EventRecords() });
 			account.IsFirstLogin = false;
 			account.LastLogin = System.DateTime.Now;
 			return reply;

@@ -101,6 +101,10 @@ namespace GameServer
 		// Roulette tickets, and the day (yyyyMMdd) of the last free daily spin.
 		public int RoulettePoints;
 		public string RouletteDay = string.Empty;
+		// Attendance: the day (yyyyMMdd) of the last check and the days checked; whether the review was left.
+		public string AttendDay = string.Empty;
+		public int AttendDays;
+		public bool Reviewed;
 
 		public int NextUniqueId()
 		{
@@ -135,6 +139,8 @@ namespace GameServer
 		public readonly object Lock = new object();
 		public Dictionary<string, Account> Accounts = new Dictionary<string, Account>();
 		public int GuestCount;
+		// The event notices shown at login, each its id and its page text.
+		public List<KeyValuePair<string, string>> Events = new List<KeyValuePair<string, string>>();
 
 		public Account Find(string userId)
 		{

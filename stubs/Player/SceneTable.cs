@@ -43,7 +43,7 @@ namespace Player
 			{
 				"CPatcher", "CLoginClipEffect=UIPanel,CLoginClipEffect", "CProvisionProcess=TweenScale,CProvisionProcess",
 				"CRigisterProcess", "CConfigSetting", "ResolutionSwitch",
-				"CAdviceControl",
+				"CAdviceControl", "WebViewManager",
 			} } },
 			{ "MenuScene", new[] { MenuBar, new[]
 			{
@@ -202,6 +202,9 @@ namespace Player
 				// The recommender box shows its hint text, which the register check takes for an empty name.
 				CRigisterProcess register = (CRigisterProcess)UnityEngine.Object.FindObjectOfType(typeof(CRigisterProcess));
 				register.InputRecommandNickname.text = Localization.instance.Get("recommand_nickname");
+				// The event notice layer holds the "hide today" box.
+				WebViewManager notices = UnityEngine.Object.FindObjectOfType<WebViewManager>();
+				Engine.AddSceneObject("Checkbox", typeof(BoxCollider), typeof(UICheckbox)).transform.parent = notices.m_WebViewEventLayer;
 			} },
 			{ "MenuScene", MailBoxSetup },
 			{ "MenuScene", () =>

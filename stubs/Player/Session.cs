@@ -44,8 +44,19 @@ namespace Player
 			return null;
 		}
 
+		/// A shown web page covers the scene: a link of that name on it is touched first.
 		public static bool Click(string name)
 		{
+			bool link = WebMediator.Click(name);
+			foreach (WebViewObject view in UnityEngine.Object.FindObjectsOfType<WebViewObject>())
+			{
+				link = link || view.Click(name);
+			}
+			if (link)
+			{
+				Frames();
+				return true;
+			}
 			GameObject go = Find(name);
 			if (go == null)
 			{
@@ -121,6 +132,17 @@ namespace Player
 		{
 			var text = new StringBuilder();
 			text.AppendLine("scene " + Application.loadedLevelName);
+			if (WebMediator.IsVisible())
+			{
+				ShowPage(WebMediator.Page, text);
+			}
+			foreach (WebViewObject view in UnityEngine.Object.FindObjectsOfType<WebViewObject>())
+			{
+				if (view.visibility)
+				{
+					ShowPage(view.page, text);
+				}
+			}
 			foreach (GameObject go in new List<GameObject>(Engine.Objects))
 			{
 				if (go != null && go.transform.parent == null && go.activeInHierarchy)
@@ -134,6 +156,15 @@ namespace Player
 				text.AppendLine("  " + label.Replace("\n", "\\n"));
 			}
 			return text.ToString();
+		}
+
+		static void ShowPage(WebPage page, StringBuilder text)
+		{
+			text.AppendLine("web page " + page.Url + " (links: click NAME)");
+			foreach (string line in page.Lines)
+			{
+				text.AppendLine("  | " + line);
+			}
 		}
 
 		static void ShowTree(Transform t, int depth, StringBuilder text)

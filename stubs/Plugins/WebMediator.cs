@@ -1,4 +1,5 @@
-// Stand-in for the WebMediator web view plugin: keeps url, margins and visibility, and queues the messages a page posts.
+// Stand-in for the WebMediator web view plugin: keeps url, margins and visibility, loads the page (WebPage) with its links,
+// and queues the messages a page posts.
 using System.Collections.Generic;
 
 public class WebMediator
@@ -23,9 +24,30 @@ public class WebMediator
 		get { return new int[] { marginLeft, marginTop, marginRight, marginBottom }; }
 	}
 
+	// The page shown, with its links.
+	public static WebPage Page = new WebPage();
+
 	public static void LoadUrl(string target)
 	{
 		url = target;
+		Page = WebPage.Load(target);
+	}
+
+	// A touch on the shown page's link of that name: the page posts the link's message. False when no such link shows.
+	public static bool Click(string name)
+	{
+		string message;
+		if (!visible || !Page.Links.TryGetValue(name, out message))
+		{
+			return false;
+		}
+		WebMediatorMessage posted = new WebMediatorMessage();
+		posted.path = WebPage.Split(message, posted.args);
+		lock (messages)
+		{
+			messages.Enqueue(posted);
+		}
+		return true;
 	}
 
 	public static void SetMargin(int left, int top, int right, int bottom)
