@@ -202,8 +202,10 @@ namespace Player
 				// The recommender box shows its hint text, which the register check takes for an empty name.
 				CRigisterProcess register = (CRigisterProcess)UnityEngine.Object.FindObjectOfType(typeof(CRigisterProcess));
 				register.InputRecommandNickname.text = Localization.instance.Get("recommand_nickname");
-				// The event notice layer holds the "hide today" box.
+				// The web view layers start closed; the event notice layer holds the "hide today" box.
 				WebViewManager notices = UnityEngine.Object.FindObjectOfType<WebViewManager>();
+				notices.m_WebViewLayer.gameObject.SetActive(false);
+				notices.m_WebViewEndingPopupLayer.gameObject.SetActive(false);
 				Engine.AddSceneObject("Checkbox", typeof(BoxCollider), typeof(UICheckbox)).transform.parent = notices.m_WebViewEventLayer;
 			} },
 			{ "MenuScene", MailBoxSetup },
