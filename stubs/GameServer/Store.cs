@@ -124,6 +124,10 @@ namespace GameServer
 		public System.DateTime PvpFreeAt;
 		public PvpBattle PvpCurrent;
 		public List<PvpBattle> PvpRecords = new List<PvpBattle>();
+		// Attendance: the day (yyyyMMdd) of the last check and the days checked; whether the review was left.
+		public string AttendDay = string.Empty;
+		public int AttendDays;
+		public bool Reviewed;
 
 		public int NextUniqueId()
 		{
@@ -158,6 +162,8 @@ namespace GameServer
 		public readonly object Lock = new object();
 		public Dictionary<string, Account> Accounts = new Dictionary<string, Account>();
 		public int GuestCount;
+		// The event notices shown at login, each its id and its page text.
+		public List<KeyValuePair<string, string>> Events = new List<KeyValuePair<string, string>>();
 
 		public Account Find(string userId)
 		{
