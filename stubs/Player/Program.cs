@@ -60,13 +60,17 @@ namespace Player
 				{
 					found = Session.Input(words[1], words.Length > 2 ? words[2] : "");
 				}
+				else if (command == "key" && words.Length > 1)
+				{
+					found = Session.Key(words[1]);
+				}
 				else if (command == "wait" && words.Length > 1)
 				{
 					Session.Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
 				}
 				else
 				{
-					Console.WriteLine("commands: show, click NAME, send NAME METHOD [ARG], input NAME TEXT, wait SECONDS, quit");
+					Console.WriteLine("commands: show, click NAME, send NAME METHOD [ARG], input NAME TEXT, key KEYCODE, wait SECONDS, quit");
 					continue;
 				}
 				if (!found)

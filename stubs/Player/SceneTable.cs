@@ -9,7 +9,8 @@ namespace Player
 	public static class SceneTable
 	{
 		// An entry is "Type" (one object named after the type) or "Name=TypeA,TypeB" (one object carrying
-		// the types in order; a component's own GetComponent targets come before it).
+		// the types in order; a component's own GetComponent targets come before it); a leading '!' makes
+		// the object start inactive.
 		// Objects every scene holds; one already alive (kept across the load) is not made again.
 		static readonly string[] Common =
 		{
@@ -46,11 +47,12 @@ namespace Player
 			} } },
 			{ "MenuScene", new[] { MenuBar, new[]
 			{
-				"CButtonLoad", "OtherMenuMng", "CNewCardMng=UIPanelAlpha,CNewCardMng", "CMailBoxIcon=UIImageButton,CMailBoxIcon",
+				"CButtonLoad", "OtherMenuMng", "CNewCardMng=UIPanelAlpha,CNewCardMng", "CMailBoxIcon=BoxCollider,UIImageButton,CMailBoxIcon",
 				"CMailPopup", "MailBoxManager", "CCreateMailItem=UIPanel,SpringPanel,CCreateMailItem",
 				"CSuccessQuestMng=TweenAlpha,TweenScale,CSuccessQuestMng", "CSuccessQuestPopUp=TweenAlpha,TweenScale,CSuccessQuestPopUp",
 				"CMakeSuccessQuest", "CHiddendQuestPopUp", "CUserLVUpPopup=TweenAlpha,TweenScale,CUserLVUpPopup", "CProfilePopup",
-				"CLeaderCard", "CInvenExtend=BoxCollider,UIEventListener,UISprite,CInvenExtend", "CCardStatusMng",
+				"!CLeaderCard=CLeaderCard,CEraseNewIcon", "Items=UITable,CItemManager,CCreateInvenCardMag", "SortList=UIPopupList",
+				"SubCamera=UIDraggableCamera", "CInvenExtend=BoxCollider,UIEventListener,UISprite,CInvenExtend", "CCardStatusMng",
 				"CDeleteFriendCard", "CFridCardTimeMng", "CRoulette", "Roulett=UISprite,Roulett", "CColosseum", "CTutorial",
 			} } },
 			{ "CardInventory", new[] { MenuBar, Inventory, new[]
@@ -139,6 +141,8 @@ namespace Player
 		/// Builds the named scene's objects (Engine.SceneLoader).
 		public static void Build(string sceneName)
 		{
+			// The card pull popup is only in the gacha scene; elsewhere the menu bar finds none.
+			Engine.AbsentNames.Add("PanelPopupPull");
 			GameObject camera = Engine.AddSceneObject("Main Camera", typeof(Camera));
 			camera.tag = "MainCamera";
 			foreach (string entry in Common)
@@ -163,10 +167,10 @@ namespace Player
 					{
 						continue;
 					}
-					Type[] types = Resolve(entry, out string name);
+					Type[] types = Resolve(entry.TrimStart('!'), out string name);
 					if (types.Length > 0)
 					{
-						Engine.AddSceneObject(name, types);
+						Engine.AddSceneObject(name, !entry.StartsWith("!"), types);
 					}
 				}
 			}
@@ -175,6 +179,54 @@ namespace Player
 			{
 				setup();
 			}
+			CPopMenu popMenu = Get<CPopMenu>();
+			if (popMenu != null)
+			{
+				PopMenuButtons(popMenu);
+			}
+		}
+
+		// The menu bar's buttons, each named for its scene as CPopMenu reads them.
+		static readonly string[] PopMenuButtonNames =
+		{
+			"MenuBtn", "DungeonBtn", "SettingBtn", "QuestBtn", "ColoseumBtn", "MngBtn", "PullBtn", "MixBtn", "InchantBtn",
+			"SellBtn", "AlbumBtn", "FriendBtn", "ShopBtn", "ConfigBtn",
+		};
+
+		static void PopMenuButtons(CPopMenu popMenu)
+		{
+			foreach (string name in PopMenuButtonNames)
+			{
+				GameObject button = new GameObject(name);
+				button.transform.SetParent(popMenu.Button.transform, false);
+				button.AddComponent<BoxCollider>();
+				button.AddComponent<UISprite>();
+				UIImageButton image = button.AddComponent<UIImageButton>();
+				image.normalSprite = image.hoverSprite = image.pressedSprite = name;
+				button.AddComponent<UIEventListener>();
+			}
+		}
+
+		/// The first component of that type in the scene, on an inactive object too.
+		static T Get<T>() where T : Component
+		{
+			foreach (GameObject go in new List<GameObject>(Engine.Objects))
+			{
+				T[] components = go == null ? new T[0] : go.GetComponents<T>();
+				if (components.Length > 0)
+				{
+					return components[0];
+				}
+			}
+			return null;
+		}
+
+		// A popup that fades in from nothing and out to nothing.
+		static void FadeIn(GameObject popup)
+		{
+			TweenAlpha alpha = popup.GetComponent<TweenAlpha>();
+			alpha.from = 0f;
+			alpha.to = 1f;
 		}
 
 		// The values the scenes' objects hold in the editor that the code relies on.
@@ -189,6 +241,24 @@ namespace Player
 				// The recommender box shows its hint text, which the register check takes for an empty name.
 				CRigisterProcess register = (CRigisterProcess)UnityEngine.Object.FindObjectOfType(typeof(CRigisterProcess));
 				register.InputRecommandNickname.text = Localization.instance.Get("recommand_nickname");
+			} },
+			{ "MenuScene", () =>
+			{
+				CButtonLoad menu = Get<CButtonLoad>();
+				CProfilePopup profile = Get<CProfilePopup>();
+				CLeaderCard leader = Get<CLeaderCard>();
+				// The greeting popup and the leader card panel are the objects the menu opens.
+				menu.PanelProfile = profile.PanelProfile.gameObject;
+				menu.panelLeaderCard = leader.panelLeaderCard = leader.gameObject;
+				// The leader panel holds the card list, and changes the menu's own card.
+				leader.generateCard = menu.generateCard;
+				leader.items = GameObject.Find("Items").GetComponent<CItemManager>();
+				leader.GetComponent<CEraseNewIcon>().items = leader.items;
+				leader.items.transform.SetParent(leader.transform, false);
+				FadeIn(profile.PanelProfile.gameObject);
+				FadeIn(Get<CUserLVUpPopup>().gameObject);
+				// The card status popup finds its sort list by name.
+				Get<CCardStatusMng>().popupList.gameObject.name = "Popup List";
 			} },
 		};
 
@@ -234,7 +304,7 @@ namespace Player
 			}
 			foreach (Assembly assembly in assemblies)
 			{
-				Type type = assembly.GetType(typeName);
+				Type type = assembly.GetType(typeName) ?? assembly.GetType("UnityEngine." + typeName);
 				if (type != null && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
 				{
 					return type;

@@ -92,6 +92,19 @@ namespace Player
 			return true;
 		}
 
+		/// A press of a device key by its KeyCode name, e.g. Escape (Back) or Menu.
+		public static bool Key(string name)
+		{
+			KeyCode key;
+			if (!Enum.TryParse(name, out key))
+			{
+				return false;
+			}
+			Engine.PressKey(key);
+			Frames();
+			return true;
+		}
+
 		public static void Wait(float seconds)
 		{
 			Engine.Run(seconds);

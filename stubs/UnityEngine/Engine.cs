@@ -12,6 +12,8 @@ namespace UnityEngine
 		public static Action<string> SceneLoader;
 		public static float FrameStep = 1f / 30f;
 		public static Dictionary<string, int> ArrayCounts = new Dictionary<string, int>();
+		// Names that GameObject.Find answers with null when the scene lacks them, instead of a blank object.
+		public static HashSet<string> AbsentNames = new HashSet<string>();
 		public static List<Exception> Exceptions = new List<Exception>();
 
 		static List<GameObject> all = new List<GameObject>();
@@ -139,6 +141,20 @@ namespace UnityEngine
 				inFrame = false;
 			}
 			LoadPending();
+		}
+
+		/// A key pressed for one frame (the device's Back button is Escape, its menu button Menu).
+		public static void PressKey(KeyCode key)
+		{
+			Input.keysDown.Add(key);
+			try
+			{
+				Frame();
+			}
+			finally
+			{
+				Input.keysDown.Clear();
+			}
 		}
 
 		public static void Run(float seconds)
@@ -892,7 +908,7 @@ namespace UnityEngine
 					return g;
 				}
 			}
-			if (!hostScene)
+			if (!hostScene || AbsentNames.Contains(parts[parts.Length - 1]))
 			{
 				return null;
 			}
@@ -917,6 +933,12 @@ namespace UnityEngine
 
 		public static GameObject AddSceneObject(string name, params Type[] components)
 		{
+			return AddSceneObject(name, true, components);
+		}
+
+		// active false: the object starts inactive, as one unticked in the editor.
+		public static GameObject AddSceneObject(string name, bool active, params Type[] components)
+		{
 			hostScene = true;
 			GameObject g = new GameObject(name);
 			g.activeFlag = false;
@@ -931,7 +953,7 @@ namespace UnityEngine
 					FillFields(c, g.transform);
 				}
 			}
-			g.SetActive(true);
+			g.SetActive(active);
 			return g;
 		}
 

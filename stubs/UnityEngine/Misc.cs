@@ -125,7 +125,7 @@ namespace UnityEngine
 
 		public static bool GetKeyDown(KeyCode key)
 		{
-			return false;
+			return keysDown.Contains(key);
 		}
 
 		public static bool GetKeyUp(KeyCode key)
