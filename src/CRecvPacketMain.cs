@@ -80,6 +80,27 @@ public partial class CRecvPacket
 				case PacketType.TYPE.DUNGEON_LEAVE:
 					DungeonLeaveProcess();
 					break;
+				case PacketType.TYPE.REG_PROFILE:
+					RegProfileProcess();
+					break;
+				case PacketType.TYPE.SET_LEADER:
+					SetLeaderProcess();
+					break;
+				case PacketType.TYPE.EXTEND_INVEN:
+					ExtendInvenProcess();
+					break;
+				case PacketType.TYPE.CHANGE_PANEL:
+					ChangePanelProcess();
+					break;
+				case PacketType.TYPE.LEVELUP_EVENT:
+					LevelUpEventProcess();
+					break;
+				case PacketType.TYPE.TRANSFER_ACCOUNT:
+					TransferAccountProcess();
+					break;
+				case PacketType.TYPE.WITHDRAW_ACCOUNT:
+					WithdrawAccountProcess();
+					break;
 				default:
 					Debug.Log("no reply handler: " + curType);
 					break;
@@ -195,9 +216,11 @@ public partial class CRecvPacket
 	// 0&nickname&profile&level&vipLevel&gold&star&currentPower&needPower&leaderUniqueId
 	//  &maxCardCount&maxFriendCardCount&maxPanelCount&friendCount
 	//  &cards&friendCards&decks&deckPanels&panels&items&tutorial(Y|N)&firstLogin(Y|N)&mailCount&lastUniqueId
+	//  &broadcasts&levelUpEvent(Y|N)
 	// cards '#', each 27 '^' fields in CCardData's constructor order; friendCards the same plus
 	// ^startTime^limitTime; decks '#' (3), each 9 '^' slots "0" | "M_uid" | "F_uid"; deckPanels '^'
-	// buff panel serials; panels '#', each serial^buff1..buff9; items '#', each itemId^count.
+	// buff panel serials; panels '#', each serial^buff1..buff9; items '#', each itemId^count;
+	// broadcasts '#', each type^nickname^targetId^message.
 	private void LoginProcess()
 	{
 		string[] split = recvText.Split('&');
@@ -293,6 +316,21 @@ public partial class CRecvPacket
 		CGlobalvariable.isFirstLogin = split[idx++] == "Y";
 		CGlobalvariable.totalMailItem = Convert.ToUInt32(split[idx++]);
 		user.lastInsertUniqueId = Convert.ToInt32(split[idx++]);
+
+		user.listBroadCasting.Clear();
+		foreach (string record in Records(split[idx++], '#'))
+		{
+			string[] fields = record.Split('^');
+			CGlobalvariable.BroadCasting broadCasting = new CGlobalvariable.BroadCasting();
+			broadCasting.type = (CGlobalvariable.MESSAGE_TYPE)Convert.ToInt32(fields[0]);
+			broadCasting.userID = fields[1];
+			broadCasting.targetID = Convert.ToInt32(fields[2]);
+			broadCasting.Message = fields[3];
+			user.listBroadCasting.Add(broadCasting);
+		}
+		CGlobalvariable.isLevelUpRewardPopup = split[idx++] == "Y";
+		// The menu checks for a level gained since the level-up popup last showed.
+		CButtonLoad.CheckQuestPopUp = true;
 
 		PlayerPrefs.SetString("userid", user.userId);
 		PlayerPrefs.SetString("password", user.password);

@@ -34,6 +34,7 @@ namespace GameServer
 		public Server()
 		{
 			AddStartActions();
+			AddMenuActions();
 		}
 
 		public string Start(int port)

@@ -98,6 +98,9 @@ namespace GameServer
 		// reply: 0&nickname&profile&level&vipLevel&gold&star&currentPower&needPower&leaderUniqueId
 		//   &maxCardCount&maxFriendCardCount&maxPanelCount&friendCount
 		//   &cards&friendCards&decks&deckPanels&panels&items&tutorial(Y|N)&firstLogin(Y|N)&mailCount&lastUniqueId
+		//   &broadcasts&levelUpEvent(Y|N)
+		// broadcasts: '#' between them, each type^nickname^targetId^message
+		// levelUpEvent: Y while the level 15 reward is still to be taken
 		// cards: '#' between cards, each 27 '^' fields in CCardData's constructor order: uniqueId^cardId^grade^skill
 		//   ^buff1..buff9^atk^def^dex^con^level^maxLevel^inchant^exp^maxExp^hp^maxHp^statusPoint^completeHQ(0|1)^lock(0|1)
 		// friendCards: as cards, each with ^startTime^limitTime (seconds) added
@@ -162,7 +165,9 @@ namespace GameServer
 				string.Join("#", cards), string.Join("#", friendCards), string.Join("#", decks),
 				string.Join("^", account.DeckPanels), string.Join("#", panels), string.Join("#", items),
 				account.IsTutorial ? "Y" : "N", account.IsFirstLogin ? "Y" : "N", account.Mail.Count.ToString(),
-				account.LastUniqueId.ToString() });
+				account.LastUniqueId.ToString(),
+				string.Join("#", Store.Broadcasts.ConvertAll(b => b.Type + "^" + b.Nickname + "^" + b.TargetId + "^" + b.Message)),
+				account.Level <= 15 && !account.LevelUpEventDone ? "Y" : "N" });
 			account.IsFirstLogin = false;
 			return reply;
 		}

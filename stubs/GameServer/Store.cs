@@ -53,6 +53,9 @@ namespace GameServer
 		public SortedDictionary<int, int[]> Panels = new SortedDictionary<int, int[]>();
 		public SortedDictionary<int, int> Items = new SortedDictionary<int, int>();
 		public List<string> Mail = new List<string>();
+		public string GoogleId = string.Empty;
+		public string FacebookId = string.Empty;
+		public bool LevelUpEventDone;
 
 		public int NextUniqueId()
 		{
@@ -71,11 +74,21 @@ namespace GameServer
 		}
 	}
 
+	// A message every player's menu runs: type 1 super boss found, 2 card drawn, 3 text; its player's nickname and the boss or card id.
+	public class Broadcast
+	{
+		public int Type;
+		public string Nickname = string.Empty;
+		public int TargetId;
+		public string Message = string.Empty;
+	}
+
 	public class Store
 	{
 		public readonly object Lock = new object();
 		public Dictionary<string, Account> Accounts = new Dictionary<string, Account>();
 		public int GuestCount;
+		public List<Broadcast> Broadcasts = new List<Broadcast>();
 
 		public Account Find(string userId)
 		{

@@ -43,7 +43,7 @@ public abstract class UITweener : MonoBehaviour
 			return;
 		}
 		mFactor += (duration > 0f ? delta / duration : 1f) * mDirection;
-		if (mFactor >= 1f || mFactor <= 0f)
+		if (mFactor > 1f || mFactor < 0f || duration <= 0f)
 		{
 			mFactor = Mathf.Clamp01(mFactor);
 			Sample(mFactor, true);

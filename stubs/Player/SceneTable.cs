@@ -51,8 +51,8 @@ namespace Player
 				"CMailPopup", "MailBoxManager", "CCreateMailItem=UIPanel,SpringPanel,CCreateMailItem",
 				"CSuccessQuestMng=TweenAlpha,TweenScale,CSuccessQuestMng", "CSuccessQuestPopUp=TweenAlpha,TweenScale,CSuccessQuestPopUp",
 				"CMakeSuccessQuest", "CHiddendQuestPopUp", "CUserLVUpPopup=TweenAlpha,TweenScale,CUserLVUpPopup", "CProfilePopup",
-				"!CLeaderCard=CLeaderCard,CEraseNewIcon", "Items=UITable,CItemManager,CCreateInvenCardMag", "SortList=UIPopupList",
-				"SubCamera=UIDraggableCamera", "CInvenExtend=BoxCollider,UIEventListener,UISprite,CInvenExtend", "CCardStatusMng",
+				"SortList=UIPopupList", "SubCamera=UIDraggableCamera", "!CLeaderCard=CLeaderCard,CEraseNewIcon",
+				"Items=UITable,CItemManager,CCreateInvenCardMag", "CInvenExtend=BoxCollider,UIEventListener,UISprite,CInvenExtend", "CCardStatusMng",
 				"CDeleteFriendCard", "CFridCardTimeMng", "CRoulette", "Roulett=UISprite,Roulett", "CColosseum", "CTutorial",
 			} } },
 			{ "CardInventory", new[] { MenuBar, Inventory, new[]
@@ -248,13 +248,26 @@ namespace Player
 				CProfilePopup profile = Get<CProfilePopup>();
 				CLeaderCard leader = Get<CLeaderCard>();
 				// The greeting popup and the leader card panel are the objects the menu opens.
+				UnityEngine.Object.DestroyImmediate(menu.PanelProfile);
+				UnityEngine.Object.DestroyImmediate(menu.panelLeaderCard);
+				UnityEngine.Object.DestroyImmediate(leader.panelLeaderCard);
 				menu.PanelProfile = profile.PanelProfile.gameObject;
 				menu.panelLeaderCard = leader.panelLeaderCard = leader.gameObject;
 				// The leader panel holds the card list, and changes the menu's own card.
+				UnityEngine.Object.DestroyImmediate(leader.generateCard.gameObject);
 				leader.generateCard = menu.generateCard;
 				leader.items = GameObject.Find("Items").GetComponent<CItemManager>();
 				leader.GetComponent<CEraseNewIcon>().items = leader.items;
 				leader.items.transform.SetParent(leader.transform, false);
+				// The list of the menu has no enchant or mix selection.
+				CCreateInvenCardMag list = leader.items.GetComponent<CCreateInvenCardMag>();
+				UnityEngine.Object.DestroyImmediate(list.selectInchantCard.gameObject);
+				UnityEngine.Object.DestroyImmediate(list.selectMixCard.gameObject);
+				// Its children are the cards only: the templates lie beside it.
+				while (leader.items.transform.childCount > 0)
+				{
+					leader.items.transform.GetChild(0).SetParent(leader.transform, false);
+				}
 				FadeIn(profile.PanelProfile.gameObject);
 				FadeIn(Get<CUserLVUpPopup>().gameObject);
 				// The card status popup finds its sort list by name.
