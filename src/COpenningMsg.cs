@@ -36,8 +36,7 @@ public class COpenningMsg : MonoBehaviour
 			string msg=Localization.instance.Get(string.Format("tutorial_openning_{0:D2}",i));
 			openningMsgs.Add(msg);
 		}
-		// The stored strings are already localized and are passed through Get a second time.
-		SpeechLabel.text=Localization.instance.Get(openningMsgs[curMsgIndex]);
+		SpeechLabel.text=openningMsgs[curMsgIndex];
 	}
 
 	// Update is called once per frame
@@ -69,7 +68,7 @@ public class COpenningMsg : MonoBehaviour
 		// After the final message, the speech UI hides and the goddess fades out. That fade's
 		// finish leads to the title animation.
 		if(curMsgIndex<openningMsgs.Count)
-			SpeechLabel.text=Localization.instance.Get(openningMsgs[curMsgIndex]);
+			SpeechLabel.text=openningMsgs[curMsgIndex];
 		else
 		{
 			MsgArrow.active=false;

@@ -382,6 +382,7 @@ public class CPopMenu : MonoBehaviour {
 					{
 						return ;
 					}					
+					CGlobalvariable.prevSceneName = Application.loadedLevelName;
 					CGlobalvariable.nextSceneName = SceneNames[i];
 					CheckCurrectScene(SceneNames[i]);
 					break;

@@ -242,6 +242,15 @@ namespace Player
 				CRigisterProcess register = (CRigisterProcess)UnityEngine.Object.FindObjectOfType(typeof(CRigisterProcess));
 				register.InputRecommandNickname.text = Localization.instance.Get("recommand_nickname");
 			} },
+			{ "ConfigScene", () =>
+			{
+				// The credits roll is a texture under a clip under the credits object.
+				GameObject clip = new GameObject("CreditClip");
+				clip.transform.SetParent(Get<CConfigMng>().creditObj.transform, false);
+				Transform credit = Get<CCreaditText>().transform;
+				credit.SetParent(clip.transform, false);
+				new GameObject("CreditTexture").AddComponent<UITexture>().transform.SetParent(credit, false);
+			} },
 			{ "MenuScene", () =>
 			{
 				CButtonLoad menu = Get<CButtonLoad>();

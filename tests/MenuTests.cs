@@ -1,0 +1,295 @@
+using UnityEngine;
+using Xunit;
+using Session = Player.Session;
+
+public class MenuTests
+{
+	// A new player on the menu, the notice and attendance pages closed.
+	static void ToMenu(GameHost host, string id)
+	{
+		NewProcess();
+		host.Register(id, "pass1234", "Hero");
+		OnMenu();
+	}
+
+	// The once-a-run flags of the menu's page chain, as a new start of the game has them.
+	static void NewProcess()
+	{
+		CButtonLoad.CheckOnceWebNotice = CButtonLoad.CheckOnceWebAttend = true;
+		CWebPollMsgProcess.isClickCloseBtn = false;
+	}
+
+	static void OnMenu()
+	{
+		GameHost.Until(() => Application.loadedLevelName == "MenuScene");
+		for (int i = 0; i < 4; i++)
+		{
+			Engine.Run(0.5f);
+			if (WebMediator.IsVisible())
+			{
+				WebMediator.PostMessage("/close");
+			}
+		}
+	}
+
+	static T Find<T>() where T : Object
+	{
+		return (T)Object.FindObjectOfType(typeof(T));
+	}
+
+	static void Navigate(string button, string scene)
+	{
+		Session.Send("CMenuBotton", "OnClickMenu");
+		Engine.Run(0.5f);
+		Assert.True(Session.Click(button));
+		GameHost.Until(() => Application.loadedLevelName == scene);
+		Engine.Run(0.5f);
+	}
+
+	[Fact]
+	public void MenuShowsThePlayerTheLeaderAndTheBroadcasts()
+	{
+		using (GameHost host = new GameHost())
+		{
+			host.Server.Store.Broadcasts.Add(new GameServer.Broadcast { Type = 3, Nickname = "Other", Message = "A raid opens tonight" });
+			host.Register("menu01", "pass1234", "Hero");
+			GameHost.Until(() => Application.loadedLevelName == "MenuScene");
+			Engine.Run(0.2f);
+
+			CButtonLoad menu = Find<CButtonLoad>();
+			int leader = host.Server.Store.Find("menu01").LeaderCard;
+			Assert.Equal(leader, CUserData.Instance.readCardId);
+			Assert.Equal(CTables.cardtables[CUserData.Instance.aryCardData[leader].cardID].Name, menu.generateCard.Name.text);
+			Assert.Equal("0", menu.currPowerLabel.text);
+			Assert.Contains("A raid opens tonight", Session.LabelTexts());
+			OnMenu();
+			Engine.Run(9f);
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void MenuBarButtonsReachTheirScenesAndAChangedDeckIsSavedFirst()
+	{
+		using (GameHost host = new GameHost())
+		{
+			ToMenu(host, "menu02");
+			Navigate("MngBtn", "CardInventory");
+			Navigate("ConfigBtn", "ConfigScene");
+			Navigate("AlbumBtn", "ConfigScene");
+			Assert.Equal("ConfigScene", CGlobalvariable.prevSceneName);
+			Navigate("SettingBtn", "CardCombatSetting");
+
+			// Two own cards in each deck, as placed by hand, then back to the menu.
+			int[] uids = { CUserData.Instance.listMyCardData[0].uniqueID, CUserData.Instance.listMyCardData[1].uniqueID };
+			for (int deck = 1; deck < 3; deck++)
+			{
+				CUserData.Instance.aryPanelData[deck].SetCardData(CCardCombatMenu.CARD_TYPE.MY_CARD, 0, uids[0]);
+				CUserData.Instance.aryPanelData[deck].SetCardData(CCardCombatMenu.CARD_TYPE.MY_CARD, 1, uids[1]);
+			}
+			Navigate("MenuBtn", "MenuScene");
+			Assert.Equal("M_" + uids[1], host.Server.Store.Find("menu02").Decks[2][1]);
+		}
+	}
+
+	[Fact]
+	public void GreetingIsStoredAndShownBack()
+	{
+		using (GameHost host = new GameHost())
+		{
+			ToMenu(host, "menu03");
+			Session.Send("CButtonLoad", "OnProfileClick");
+			Session.Input("changeMsg", "Hello");
+			Session.Send("CProfilePopup", "OnSubmitClicked");
+			Engine.Run(2f);
+
+			Assert.Equal("Hello", host.Server.Store.Find("menu03").Profile);
+			Assert.Equal("Hello", Find<CProfilePopup>().greatingMsg.text);
+			Assert.Null(Session.Find("PanelProfile"));
+
+			Session.Send("CButtonLoad", "OnProfileClick");
+			Session.Input("changeMsg", "Hi there!");
+			Session.Send("CProfilePopup", "OnSubmitClicked");
+			Assert.Equal(Localization.instance.Get("profile_other_text"), CImagePopup.LabelPopupMsg.text);
+			Assert.Equal("Hello", host.Server.Store.Find("menu03").Profile);
+		}
+	}
+
+	[Fact]
+	public void LeaderCardChosenInTheListBecomesTheMenusCard()
+	{
+		using (GameHost host = new GameHost())
+		{
+			ToMenu(host, "menu04");
+			Session.Send("CButtonLoad", "OnLeaderCardChange");
+			Engine.Run(0.5f);
+			CCardData card = CUserData.Instance.listMyCardData[1];
+			Assert.True(Session.Click(FindItem(card.uniqueID)));
+			Session.Send("CLeaderCard", "OnClickOk");
+			Engine.Run(1f);
+
+			Assert.Equal(card.uniqueID, host.Server.Store.Find("menu04").LeaderCard);
+			Assert.Equal(card.uniqueID, CUserData.Instance.readCardId);
+			Assert.Equal(CTables.cardtables[card.cardID].Name, Find<CButtonLoad>().generateCard.Name.text);
+			Assert.False(CLeaderCard.isVisible);
+		}
+	}
+
+	static string FindItem(int uid)
+	{
+		Transform items = GameObject.Find("Items").transform;
+		for (int i = 0; i < items.childCount; i++)
+		{
+			if (!items.GetChild(i).name.Contains("BL") && CUtil.GetCardUniqueID(items.GetChild(i).name) == uid)
+			{
+				return items.GetChild(i).name;
+			}
+		}
+		return string.Empty;
+	}
+
+	[Fact]
+	public void LevelUpPopupShowsTheNewMaximaAgainstTheOldAndLevel15SendsTheReward()
+	{
+		using (GameHost host = new GameHost())
+		{
+			ToMenu(host, "menu05");
+			Assert.False(CUserLVUpPopup.instance.isVisable);
+
+			// Levels gained since: the server's account is at level 15 with that level's maxima.
+			GameServer.Account account = host.Server.Store.Find("menu05");
+			account.Level = 15;
+			account.MaxCardCount = CTables.userGrowthtables[15].Max_Card_count;
+			account.FriendCount = CTables.userGrowthtables[15].Friend_count;
+			NewProcess();
+			host.Start();
+			GameHost.Until(() => Application.loadedLevelName == "MenuScene");
+			GameHost.Until(() =>
+			{
+				if (WebMediator.IsVisible())
+				{
+					WebMediator.PostMessage("/close");
+				}
+				return CUserLVUpPopup.instance != null && CUserLVUpPopup.instance.isVisable;
+			});
+
+			CUserLVUpPopup popup = CUserLVUpPopup.instance;
+			Assert.Equal("Level 1", popup.prevUserLvLabel.text);
+			Assert.Equal("Level 15", popup.userLvLabel.text);
+			Assert.Equal(CTables.userGrowthtables[1].Max_Card_count.ToString(), popup.preCardCountLabel.text);
+			Assert.Equal(CTables.userGrowthtables[15].Max_Card_count.ToString(), popup.currCardCountLabel.text);
+			Assert.Equal(15, CUserData.Instance.preLevel);
+
+			Session.Click("CUserLVUpPopup");
+			GameHost.Until(() => account.LevelUpEventDone);
+			Assert.False(popup.isVisable);
+		}
+	}
+
+	[Fact]
+	public void SlotPurchaseRaisesTheMaximumForStarsAndTooFewStarsOpensTheMiniShop()
+	{
+		using (GameHost host = new GameHost())
+		{
+			ToMenu(host, "menu06");
+			GameServer.Account account = host.Server.Store.Find("menu06");
+			int max = account.MaxCardCount;
+			int price = CTables.priceEtcTable["Card_inventory_up"].Tear_Sale;
+			Session.Send("CButtonLoad", "OnLeaderCardChange");
+			Session.Click("CInvenExtend");
+			Session.Click("BtnConfirm");
+			Engine.Run(1f);
+
+			Assert.Equal(max + 5, account.MaxCardCount);
+			Assert.Equal(max + 5, CUserData.Instance.maxCardCount);
+			Assert.Equal(account.Star, CUserData.Instance.star);
+			Assert.Equal(string.Format(Localization.instance.Get("extend_success"), max, max + 5), CImagePopup.LabelPopupMsg.text);
+			Assert.True(account.Star < price);
+
+			Session.Click("BtnConfirm");
+			Session.Click("CInvenExtend");
+			Session.Click("BtnConfirm");
+			Assert.Equal(Localization.instance.Get("lackofstar"), CImagePopup.LabelPopupMsg.text);
+			Session.Click("BtnConfirm");
+			Assert.Contains("minishop", WebMediator.Url);
+			Assert.Equal(max + 5, account.MaxCardCount);
+		}
+	}
+
+	[Fact]
+	public void SoundSwitchIsKeptAndAppliedAtTheNextStart()
+	{
+		using (GameHost host = new GameHost())
+		{
+			ToMenu(host, "menu07");
+			Navigate("ConfigBtn", "ConfigScene");
+			Session.Send("CConfigMng", "BgmSoundOff");
+			Assert.Equal("False", PlayerPrefs.GetString("BGM"));
+
+			CSoundManager.isBGMPlay = true;
+			host.Start();
+			Assert.False(CSoundManager.isBGMPlay);
+			CSoundManager.isBGMPlay = true;
+		}
+	}
+
+	[Fact]
+	public void AccountLinkLetsThePlayerKeepTheLinkedAccountsData()
+	{
+		using (GameHost host = new GameHost())
+		{
+			GameServer.Account other = host.Server.NewAccount("other08", "pw08", "Linked");
+			other.FacebookId = "fb08";
+			System.Environment.SetEnvironmentVariable("GAME_SIGNIN_ID", "fb08");
+			ToMenu(host, "menu08");
+			Navigate("ConfigBtn", "ConfigScene");
+			Session.Send("CConfigMng", "OnClickFacebookLogin");
+			Engine.Run(1f);
+
+			Assert.Equal("Linked", GlobalData.Instance.accountData.Nickname);
+			Assert.Equal("Hero", GlobalData.Instance.currentAccountData.Nickname);
+			Assert.True(CConfigMng.instance.accountDataPanel.activeSelf);
+
+			Session.Send("CConfigMng", "OnClickedAccountDataCheckbox");
+			Session.Send("CConfigMng", "OnClickAccountDataPanelOk");
+			Session.Send("CConfigMng", "OnClickAccountDataConfirmPanelOk");
+			GameHost.Until(() => CUserData.Instance.nickname == "Linked" && Application.loadedLevelName == "MenuScene");
+			Assert.Equal("other08", PlayerPrefs.GetString("userid"));
+			Assert.Equal(string.Empty, host.Server.Store.Find("menu08").FacebookId);
+			FB.Logout();
+			System.Environment.SetEnvironmentVariable("GAME_SIGNIN_ID", null);
+		}
+	}
+
+	[Fact]
+	public void LogoutUnlinksAndGoesBackToTheLoginWithoutTheSavedAccount()
+	{
+		using (GameHost host = new GameHost())
+		{
+			ToMenu(host, "menu09");
+			host.Server.Store.Find("menu09").GoogleId = "g@example";
+			Navigate("ConfigBtn", "ConfigScene");
+			Session.Send("CConfigMng", "OnClickGooglePlusSignout");
+			Assert.Equal(Localization.instance.Get("config_logout"), CImagePopup.LabelPopupMsg.text);
+			Session.Click("BtnConfirm");
+			GameHost.Until(() => Application.loadedLevelName == "LoginScene");
+
+			Assert.False(PlayerPrefs.HasKey("userid"));
+			Assert.Equal(string.Empty, host.Server.Store.Find("menu09").GoogleId);
+		}
+	}
+
+	[Fact]
+	public void BackTwiceOnTheMenuQuits()
+	{
+		using (GameHost host = new GameHost())
+		{
+			ToMenu(host, "menu10");
+			Engine.Run(4f);
+			Session.Key("Escape");
+			Assert.False(Application.isQuitting);
+			Session.Key("Escape");
+			Assert.True(Application.isQuitting);
+		}
+	}
+}
