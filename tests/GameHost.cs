@@ -53,6 +53,12 @@ public sealed class GameHost : IDisposable
 	static void Clear()
 	{
 		Engine.Reset();
+		// The once-a-run flags of the menu's page chain, and the web view, as a new start has them.
+		CButtonLoad.CheckOnceWebNotice = true;
+		CButtonLoad.CheckOnceWebAttend = true;
+		CWebPollMsgProcess.isClickCloseBtn = false;
+		CGlobalvariable.isEventScene = false;
+		WebMediator.Hide();
 		foreach (Type type in typeof(CUserData).Assembly.GetTypes())
 		{
 			FieldInfo field = type.GetField("instance", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.IgnoreCase);

@@ -6,18 +6,8 @@ using Xunit;
 public class WebTests
 {
 	// A new process: the menu's once-a-run pages are due again and no page shows.
-	static void Fresh()
-	{
-		CButtonLoad.CheckOnceWebNotice = true;
-		CButtonLoad.CheckOnceWebAttend = true;
-		CWebPollMsgProcess.isClickCloseBtn = false;
-		CGlobalvariable.isEventScene = false;
-		WebMediator.Hide();
-	}
-
 	static GameServer.Account Menu(GameHost host, string id)
 	{
-		Fresh();
 		host.Register(id, "pass1234", "N" + id);
 		GameHost.Until(() => Application.loadedLevelName == "MenuScene" && WebMediator.IsVisible());
 		return host.Server.Store.Find(id);
@@ -25,7 +15,6 @@ public class WebTests
 
 	static void Restart(GameHost host)
 	{
-		Fresh();
 		host.Start();
 		GameHost.Until(() => Application.loadedLevelName == "MenuScene" && WebMediator.IsVisible());
 	}
@@ -109,7 +98,6 @@ public class WebTests
 		{
 			host.Server.Store.Events.Add(new KeyValuePair<string, string>("webA", "Spring"));
 			host.Server.Store.Events.Add(new KeyValuePair<string, string>("webB", "Summer"));
-			Fresh();
 			host.Register("web04", "pass1234", "Nweb04");
 			GameHost.Until(() => CRecvPacket.Instance.m_isWebView);
 			WebViewObject view = UnityEngine.Object.FindObjectOfType<WebViewObject>();
@@ -124,7 +112,6 @@ public class WebTests
 			GameHost.Until(() => Application.loadedLevelName == "MenuScene");
 			Assert.Equal(DateTime.Now.ToString("yyyyMMdd"), PlayerPrefs.GetString("webA"));
 
-			Fresh();
 			host.Start();
 			GameHost.Until(() => CRecvPacket.Instance.m_isWebView);
 			Assert.Equal(string.Empty, CRecvPacket.Instance.m_EventList[0].eventID);

@@ -42,6 +42,7 @@ namespace GameServer
 			AddQuestActions();
 			AddPvpActions();
 			AddWebActions();
+			AddMenuActions();
 		}
 
 		public string Start(int port)

@@ -128,6 +128,9 @@ namespace GameServer
 		public string AttendDay = string.Empty;
 		public int AttendDays;
 		public bool Reviewed;
+		public string GoogleId = string.Empty;
+		public string FacebookId = string.Empty;
+		public bool LevelUpEventDone;
 
 		public int NextUniqueId()
 		{
@@ -157,6 +160,15 @@ namespace GameServer
 		}
 	}
 
+	// A message every player's menu runs: type 1 super boss found, 2 card drawn, 3 text; its player's nickname and the boss or card id.
+	public class Broadcast
+	{
+		public int Type;
+		public string Nickname = string.Empty;
+		public int TargetId;
+		public string Message = string.Empty;
+	}
+
 	public class Store
 	{
 		public readonly object Lock = new object();
@@ -164,6 +176,7 @@ namespace GameServer
 		public int GuestCount;
 		// The event notices shown at login, each its id and its page text.
 		public List<KeyValuePair<string, string>> Events = new List<KeyValuePair<string, string>>();
+		public List<Broadcast> Broadcasts = new List<Broadcast>();
 
 		public Account Find(string userId)
 		{

@@ -9,7 +9,8 @@ namespace Player
 	public static class SceneTable
 	{
 		// An entry is "Type" (one object named after the type) or "Name=TypeA,TypeB" (one object carrying
-		// the types in order; a component's own GetComponent targets come before it).
+		// the types in order; a component's own GetComponent targets come before it); a leading '!' makes
+		// the object start inactive.
 		// Objects every scene holds; one already alive (kept across the load) is not made again.
 		static readonly string[] Common =
 		{
@@ -52,7 +53,8 @@ namespace Player
 				"CCreateMailItem=UIPanel,SpringPanel,CCreateMailItem",
 				"CSuccessQuestMng=TweenAlpha,TweenScale,CMakeSuccessQuest,CSuccessQuestMng",
 				"CSuccessQuestPopUp=TweenAlpha,TweenScale,CSuccessQuestPopUp", "CHiddendQuestPopUp", "CUserLVUpPopup=TweenAlpha,TweenScale,CUserLVUpPopup", "CProfilePopup",
-				"CLeaderCard", "CInvenExtend=BoxCollider,UIEventListener,UISprite,CInvenExtend", "CCardStatusMng",
+				"SortList=UIPopupList", "SubCamera=UIDraggableCamera", "!CLeaderCard=CLeaderCard,CEraseNewIcon",
+				"Items=UITable,CItemManager,CCreateInvenCardMag", "CInvenExtend=BoxCollider,UIEventListener,UISprite,CInvenExtend", "CCardStatusMng",
 				"CDeleteFriendCard", "CFridCardTimeMng", "CRoulette", "Roulett=UISprite,Roulett", "CColosseum", "CTutorial",
 			} } },
 			{ "CardInventory", new[] { MenuBar, Inventory, new[]
@@ -141,6 +143,8 @@ namespace Player
 		/// Builds the named scene's objects (Engine.SceneLoader).
 		public static void Build(string sceneName)
 		{
+			// The card pull popup is only in the gacha scene; elsewhere the menu bar finds none.
+			Engine.AbsentNames.Add("PanelPopupPull");
 			GameObject camera = Engine.AddSceneObject("Main Camera", typeof(Camera));
 			camera.tag = "MainCamera";
 			foreach (string entry in Common)
@@ -165,10 +169,10 @@ namespace Player
 					{
 						continue;
 					}
-					Type[] types = Resolve(entry, out string name);
+					Type[] types = Resolve(entry.TrimStart('!'), out string name);
 					if (types.Length > 0)
 					{
-						Engine.AddSceneObject(name, types);
+						Engine.AddSceneObject(name, !entry.StartsWith("!"), types);
 					}
 				}
 			}
@@ -179,6 +183,11 @@ namespace Player
 					setup.Value();
 				}
 			}
+			CPopMenu popMenu = Get<CPopMenu>();
+			if (popMenu != null)
+			{
+				PopMenuButtons(popMenu);
+			}
 		}
 
 		// A scene may have several setups, run in order.
@@ -188,6 +197,49 @@ namespace Player
 			{
 				Add(new KeyValuePair<string, Action>(sceneName, setup));
 			}
+		}
+
+		// The menu bar's buttons, each named for its scene as CPopMenu reads them.
+		static readonly string[] PopMenuButtonNames =
+		{
+			"MenuBtn", "DungeonBtn", "SettingBtn", "QuestBtn", "ColoseumBtn", "MngBtn", "PullBtn", "MixBtn", "InchantBtn",
+			"SellBtn", "AlbumBtn", "FriendBtn", "ShopBtn", "ConfigBtn",
+		};
+
+		static void PopMenuButtons(CPopMenu popMenu)
+		{
+			foreach (string name in PopMenuButtonNames)
+			{
+				GameObject button = new GameObject(name);
+				button.transform.SetParent(popMenu.Button.transform, false);
+				button.AddComponent<BoxCollider>();
+				button.AddComponent<UISprite>();
+				UIImageButton image = button.AddComponent<UIImageButton>();
+				image.normalSprite = image.hoverSprite = image.pressedSprite = name;
+				button.AddComponent<UIEventListener>();
+			}
+		}
+
+		/// The first component of that type in the scene, on an inactive object too.
+		static T Get<T>() where T : Component
+		{
+			foreach (GameObject go in new List<GameObject>(Engine.Objects))
+			{
+				T[] components = go == null ? new T[0] : go.GetComponents<T>();
+				if (components.Length > 0)
+				{
+					return components[0];
+				}
+			}
+			return null;
+		}
+
+		// A popup that fades in from nothing and out to nothing.
+		static void FadeIn(GameObject popup)
+		{
+			TweenAlpha alpha = popup.GetComponent<TweenAlpha>();
+			alpha.from = 0f;
+			alpha.to = 1f;
 		}
 
 		// The values the scenes' objects hold in the editor that the code relies on.
@@ -217,11 +269,6 @@ namespace Player
 			{ "ColosseumScene", ColosseumSetup },
 			{ "MenuScene", () =>
 			{
-				// The pop menu's album button, with its sprite.
-				CPopMenu menu = (CPopMenu)UnityEngine.Object.FindObjectOfType(typeof(CPopMenu));
-				GameObject album = Engine.AddSceneObject("AlbumBtn", typeof(UIImageButton), typeof(BoxCollider), typeof(UIEventListener));
-				album.transform.parent = menu.Button.transform;
-				album.GetComponent<UIImageButton>().normalSprite = "m_card collection";
 				// The popup holder CMenuBotton looks for, closed.
 				Engine.AddSceneObject("PanelPopupPull").SetActive(false);
 			} },
@@ -284,6 +331,46 @@ namespace Player
 			{
 				// The prize panel shows only when a spin ends.
 				GameObject.Find("roulette/Roulettepanel").SetActive(false);
+			} },
+			{ "ConfigScene", () =>
+			{
+				// The credits roll is a texture under a clip under the credits object.
+				GameObject clip = new GameObject("CreditClip");
+				clip.transform.SetParent(Get<CConfigMng>().creditObj.transform, false);
+				Transform credit = Get<CCreaditText>().transform;
+				credit.SetParent(clip.transform, false);
+				new GameObject("CreditTexture").AddComponent<UITexture>().transform.SetParent(credit, false);
+			} },
+			{ "MenuScene", () =>
+			{
+				CButtonLoad menu = Get<CButtonLoad>();
+				CProfilePopup profile = Get<CProfilePopup>();
+				CLeaderCard leader = Get<CLeaderCard>();
+				// The greeting popup and the leader card panel are the objects the menu opens.
+				UnityEngine.Object.DestroyImmediate(menu.PanelProfile);
+				UnityEngine.Object.DestroyImmediate(menu.panelLeaderCard);
+				UnityEngine.Object.DestroyImmediate(leader.panelLeaderCard);
+				menu.PanelProfile = profile.PanelProfile.gameObject;
+				menu.panelLeaderCard = leader.panelLeaderCard = leader.gameObject;
+				// The leader panel holds the card list, and changes the menu's own card.
+				UnityEngine.Object.DestroyImmediate(leader.generateCard.gameObject);
+				leader.generateCard = menu.generateCard;
+				leader.items = GameObject.Find("Items").GetComponent<CItemManager>();
+				leader.GetComponent<CEraseNewIcon>().items = leader.items;
+				leader.items.transform.SetParent(leader.transform, false);
+				// The list of the menu has no enchant or mix selection.
+				CCreateInvenCardMag list = leader.items.GetComponent<CCreateInvenCardMag>();
+				UnityEngine.Object.DestroyImmediate(list.selectInchantCard.gameObject);
+				UnityEngine.Object.DestroyImmediate(list.selectMixCard.gameObject);
+				// Its children are the cards only: the templates lie beside it.
+				while (leader.items.transform.childCount > 0)
+				{
+					leader.items.transform.GetChild(0).SetParent(leader.transform, false);
+				}
+				FadeIn(profile.PanelProfile.gameObject);
+				FadeIn(Get<CUserLVUpPopup>().gameObject);
+				// The card status popup finds its sort list by name.
+				Get<CCardStatusMng>().popupList.gameObject.name = "Popup List";
 			} },
 		};
 
