@@ -68,8 +68,9 @@ public class MenuTests
 			ToMenu(host, "menu02");
 			Navigate("MngBtn", "CardInventory");
 			Navigate("ConfigBtn", "ConfigScene");
-			Navigate("AlbumBtn", "CardAlbumScene");
-			Assert.Equal("ConfigScene", CGlobalvariable.prevSceneName);
+			Session.Key("Escape");
+			GameHost.Until(() => Application.loadedLevelName == "MenuScene");
+			Engine.Run(0.5f);
 			Navigate("SettingBtn", "CardCombatSetting");
 
 			// Two own cards in each deck, as placed by hand, then back to the menu.
@@ -81,6 +82,11 @@ public class MenuTests
 			}
 			Navigate("MenuBtn", "MenuScene");
 			Assert.Equal("M_" + uids[1], host.Server.Store.Find("menu02").Decks[2][1]);
+
+			Session.Send("CMenuBotton", "OnClickMenu");
+			Session.Click("AlbumBtn");
+			Assert.Equal("MenuScene", CGlobalvariable.prevSceneName);
+			Assert.Equal("CardAlbumScene", CGlobalvariable.nextSceneName);
 		}
 	}
 

@@ -340,6 +340,8 @@ namespace Player
 				Transform credit = Get<CCreaditText>().transform;
 				credit.SetParent(clip.transform, false);
 				new GameObject("CreditTexture").AddComponent<UITexture>().transform.SetParent(credit, false);
+				// The account data panel waits above the screen; under y 500 it counts as open.
+				Get<CConfigMng>().accountDataPanel.transform.localPosition = new Vector3(0f, 1000f, 0f);
 			} },
 			{ "MenuScene", () =>
 			{
