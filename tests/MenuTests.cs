@@ -259,6 +259,33 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void GoogleLinkCanKeepThisDevicesData()
+	{
+		using (GameHost host = new GameHost())
+		{
+			GameServer.Account other = host.Server.NewAccount("other11", "pw11", "Linked");
+			other.GoogleId = "g11@example";
+			System.Environment.SetEnvironmentVariable("GAME_SIGNIN_EMAIL", "g11@example");
+			ToMenu(host, "menu11");
+			Navigate("ConfigBtn", "ConfigScene");
+			Session.Send("CConfigMng", "OnClickGooglePlusSignin");
+			Engine.Run(1f);
+			Assert.True(CConfigMng.instance.accountDataPanel.activeSelf);
+			Assert.Equal("Linked", GlobalData.Instance.accountData.Nickname);
+
+			Session.Send("CConfigMng", "OnClickedCurrentDataCheckbox");
+			Session.Send("CConfigMng", "OnClickAccountDataPanelOk");
+			Session.Send("CConfigMng", "OnClickAccountDataConfirmPanelOk");
+			Engine.Run(1f);
+			Assert.Equal("g11@example", host.Server.Store.Find("menu11").GoogleId);
+			Assert.Equal(string.Empty, other.GoogleId);
+			Assert.Equal("menu11", CUserData.Instance.userId);
+			GooglePlus.Instance.GooglePlusLogout();
+			System.Environment.SetEnvironmentVariable("GAME_SIGNIN_EMAIL", null);
+		}
+	}
+
+	[Fact]
 	public void LogoutUnlinksAndGoesBackToTheLoginWithoutTheSavedAccount()
 	{
 		using (GameHost host = new GameHost())
