@@ -85,6 +85,11 @@ namespace Player
 				{
 					Console.WriteLine("no active object " + words[1]);
 				}
+				if (UnityEngine.Application.isQuitting)
+				{
+					Console.WriteLine("the game quit");
+					break;
+				}
 			}
 			if (server != null)
 			{
