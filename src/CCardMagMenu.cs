@@ -148,7 +148,7 @@ public class CCardMagMenu : MonoBehaviour
 				case BUTTON_TYPE.BTN_SELL:
 					if (!CGlobalvariable.currentSceneName.Equals("CardSellScene"))
 					{
-						base.StartCoroutine(CUtil.AsyncLoadLevel("MenuScene"));
+						base.StartCoroutine(CUtil.AsyncLoadLevel("CardSellScene"));
 					}
 					break;
 				}
@@ -211,13 +211,14 @@ public class CCardMagMenu : MonoBehaviour
 			base.StartCoroutine(CUtil.AsyncLoadLevel("MenuScene"));
 			return;
 		}
+		CGlobalvariable.nextSceneName = "MenuScene";
 		CSendPacket.Instance.AddPacketDatas("action", "setpanel");
 		CSendPacket.Instance.AddPacketDatas("userid", CUserData.Instance.userId);
 		// Keys are numbered from 1, for example panelserial1 and slot11 through slot39.
 		for (int j = 0; j < 3; j++)
 		{
 			CSendPacket.Instance.AddPacketDatas(string.Format("panelserial{0}", j + 1), CUserData.Instance.GetCurPanelBuffIdx(j).ToString());
-			CSendPacket.Instance.AddPacketDatas(string.Format("battletype{0}", j + 1), (j + 1).ToString());
+			CSendPacket.Instance.AddPacketDatas(string.Format("battletype{0}", j + 1), j.ToString());
 			for (int k = 0; k < 9; k++)
 			{
 				CSendPacket.Instance.AddPacketDatas(string.Format("slot{0}{1}", j + 1, k + 1), CUserData.Instance.aryPanelData[j].GetCardData(k).ToString());

@@ -185,6 +185,18 @@ public class CChangeInvenCard : MonoBehaviour
             isScaleUpInvenCard = true;
         }
     }
+    private void OnClickStat()
+    {
+        if (CUserData.Instance.aryCardData[CItemManager.centerCardId].StatusPoint != 0)
+        {
+            CCardStatusMng.instance.gameObject.SetActiveRecursively(true);
+            CCardStatusMng.instance.ContatctCardData(CItemManager.centerCardId);
+        }
+        else
+        {
+            CImagePopup.ShowPopup("stat_enough_point", CImagePopup.POPUP_TYPE.CONFIRM);
+        }
+    }
     /// <summary>
     /// Restores position, scale and normal flip targets, and clears the flag CBuffReset checks.
     /// </summary>

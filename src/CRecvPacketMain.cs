@@ -80,6 +80,21 @@ public partial class CRecvPacket
 				case PacketType.TYPE.DUNGEON_LEAVE:
 					DungeonLeaveProcess();
 					break;
+				case PacketType.TYPE.SET_LEADER:
+					SetLeaderProcess();
+					break;
+				case PacketType.TYPE.CARD_STAT_DIVISION:
+					CardStatDivisionProcess();
+					break;
+				case PacketType.TYPE.STAT_RESET:
+					StatResetProcess();
+					break;
+				case PacketType.TYPE.CHANGE_PANEL:
+					ChangePanelProcess();
+					break;
+				case PacketType.TYPE.DELETE_BUFFPANEL:
+					DeleteBuffPanelProcess();
+					break;
 				default:
 					Debug.Log("no reply handler: " + curType);
 					break;

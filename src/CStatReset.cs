@@ -143,6 +143,14 @@ public class CStatReset : MonoBehaviour {
         }
     }
 
+    void OnClickStatReset()
+    {
+        CSendPacket.Instance.AddPacketDatas("action", "statreset");
+        CSendPacket.Instance.AddPacketDatas("userid", CUserData.Instance.userId);
+        CSendPacket.Instance.AddPacketDatas("cardserial", curCenterId.ToString());
+        CSendPacket.Instance.SendMessage(PacketType.TYPE.STAT_RESET, true);
+    }
+
     /// <summary>
     /// Runs when a reset finishes. It hides the button and guide lines, and sets isStatResetState
     /// so Update won't show them again. It then updates the status icon of the matching card.

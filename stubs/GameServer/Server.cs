@@ -34,6 +34,7 @@ namespace GameServer
 		public Server()
 		{
 			AddStartActions();
+			AddCardsActions();
 		}
 
 		public string Start(int port)

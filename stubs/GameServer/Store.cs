@@ -13,6 +13,8 @@ namespace GameServer
 		public int StatusPoint;
 		public bool IsLock;
 		public int[] Buff = new int[9];
+		// Stat points given to ATK, DEF, DEX and CON on top of the card table's values.
+		public int[] Stat = new int[4];
 	}
 
 	public class FriendCard

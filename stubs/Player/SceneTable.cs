@@ -190,7 +190,99 @@ namespace Player
 				CRigisterProcess register = (CRigisterProcess)UnityEngine.Object.FindObjectOfType(typeof(CRigisterProcess));
 				register.InputRecommandNickname.text = Localization.instance.Get("recommand_nickname");
 			} },
+			{ "CardInventory", CardInventorySetup },
+			{ "CardCombatSetting", CardInventorySetup },
+			{ "CardMixScene", InventorySetup },
+			{ "CardInchantScene", InventorySetup },
 		};
+
+		// The card list "Items" refers to the scene's objects and to its item templates, which are prefabs outside the list.
+		static void InventorySetup()
+		{
+			GameObject items = GameObject.Find("Items");
+			CCreateInvenCardMag mag = items.GetComponent<CCreateInvenCardMag>();
+			foreach (GameObject template in new[] { mag.CardTemplate, mag.BuffPanelTemplate, mag.InvenCard })
+			{
+				template.transform.parent = null;
+			}
+			Wire(mag, "SortList", () => null);
+			Wire(mag, "OverCenterCard", () => GameObject.Find("OverCenterCard").GetComponent<UISprite>());
+			Wire(mag, "selectInchantCard", () => UnityEngine.Object.FindObjectOfType(typeof(CSelectInchantCard)));
+			Wire(mag, "selectMixCard", () => UnityEngine.Object.FindObjectOfType(typeof(CSelectMixCard)));
+			foreach (MonoBehaviour owner in UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)))
+			{
+				FieldInfo field = owner.GetType().GetField("Items");
+				if (owner.gameObject != items && field != null && field.GetValue(owner) != null)
+				{
+					Wire(owner, "Items", () => field.FieldType == typeof(GameObject) ? (object)items : items.GetComponent(field.FieldType));
+				}
+			}
+		}
+
+		// The inventory and deck scenes: the list's own buttons, the centre card and the status popup.
+		static void CardInventorySetup()
+		{
+			InventorySetup();
+			GameObject items = GameObject.Find("Items");
+			UIPopupList sort = GameObject.Find("SortList").GetComponent<UIPopupList>();
+			sort.eventReceiver = items;
+			CCreateCardType cardType = (CCreateCardType)UnityEngine.Object.FindObjectOfType(typeof(CCreateCardType));
+			Message(cardType.MyCardBtn.gameObject, cardType.gameObject, "OnClickMyCard");
+			Message(cardType.FriendCardBtn.gameObject, cardType.gameObject, "OnClickFriendCard");
+
+			// The centre card: its stat button opens the status popup, its back-face button the others show their buttons by.
+			CChangeInvenCard center = (CChangeInvenCard)UnityEngine.Object.FindObjectOfType(typeof(CChangeInvenCard));
+			Message(Engine.AddSceneObject("BtnStat"), center.gameObject, "OnClickStat").transform.parent = center.transform;
+			CStatReset statReset = (CStatReset)UnityEngine.Object.FindObjectOfType(typeof(CStatReset));
+			Wire(statReset, "BtnBackface", () => center.BtnBackface);
+			Message(statReset.BtnStatReset.gameObject, statReset.gameObject, "OnClickStatReset");
+			CBuffReset buffReset = (CBuffReset)UnityEngine.Object.FindObjectOfType(typeof(CBuffReset));
+			Wire(buffReset, "BtnBackface", () => center.BtnBackface);
+
+			// The status popup: buttons named as it matches them, the build list, confirm and auto build.
+			CCardStatusMng status = (CCardStatusMng)UnityEngine.Object.FindObjectOfType(typeof(CCardStatusMng));
+			GameObject list = Engine.AddSceneObject("Popup List", typeof(UIPopupList));
+			list.transform.parent = status.transform;
+			UIPopupList build = list.GetComponent<UIPopupList>();
+			build.items.AddRange(status.POPUP_LIST_NAME);
+			build.eventReceiver = status.gameObject;
+			build.functionName = "AutoDivisionStat";
+			foreach (string stat in new[] { "ATK", "DEF", "DEX", "CON" })
+			{
+				foreach (string sign in new[] { "_P_", "_M_" })
+				{
+					UIImageButton button = (UIImageButton)typeof(CCardStatusMng).GetField(stat + sign + "BTN").GetValue(status);
+					button.name = stat + sign + "Btn";
+					button.gameObject.AddComponent<UIEventListener>();
+				}
+			}
+			Message(Engine.AddSceneObject("BtnIdentify"), status.gameObject, "OnIdenfityClick").transform.parent = status.transform;
+			Message(Engine.AddSceneObject("BtnAutoDivision"), status.gameObject, "OnClickAutoDivision").transform.parent = status.transform;
+			Wire(status, "generateCard", () => center.GetComponent<CGenerateCard>());
+			Wire(status, "BackFaceBtn", () => center.BtnBackface);
+		}
+
+		/// A button whose click sends the message to the target, as a UIButtonMessage set in the editor does.
+		static GameObject Message(GameObject button, GameObject target, string functionName)
+		{
+			UIButtonMessage message = button.AddComponent<UIButtonMessage>();
+			message.target = target;
+			message.functionName = functionName;
+			return button;
+		}
+
+		/// Points a reference at another scene object, as the editor wires it, and drops the blank made for it.
+		static void Wire(Component owner, string fieldName, Func<object> target)
+		{
+			FieldInfo field = owner.GetType().GetField(fieldName);
+			object blank = field.GetValue(owner);
+			GameObject blankObject = blank is Component ? ((Component)blank).gameObject : blank as GameObject;
+			if (blankObject != null && blankObject.transform.parent == owner.transform)
+			{
+				UnityEngine.Object.DestroyImmediate(blankObject);
+			}
+			field.SetValue(owner, target());
+		}
 
 		/// The types of an entry found in the game's and the stand-ins' assemblies; one not in the build is left out.
 		static Type[] Resolve(string entry, out string name)

@@ -1,0 +1,87 @@
+using UnityEngine;
+using System;
+
+/// <summary>
+/// The card replies: leader, stat points, stat reset, deck save and buff panel deletion.
+/// </summary>
+public partial class CRecvPacket
+{
+	// 0
+	private void SetLeaderProcess()
+	{
+		int recv = Convert.ToInt32(recvText.Split('&')[0]);
+		if (recv != 0)
+		{
+			ErrorProcess(recv);
+		}
+	}
+
+	// 0&card (27 '^' fields, as at login)
+	private void CardStatDivisionProcess()
+	{
+		string[] split = recvText.Split('&');
+		int recv = Convert.ToInt32(split[0]);
+		if (recv != 0)
+		{
+			ErrorProcess(recv);
+			return;
+		}
+		UpdateCardStat(ParseCard(split[1].Split('^')));
+	}
+
+	// 0&card (27 '^' fields, as at login)
+	private void StatResetProcess()
+	{
+		string[] split = recvText.Split('&');
+		int recv = Convert.ToInt32(split[0]);
+		if (recv != 0)
+		{
+			ErrorProcess(recv);
+			return;
+		}
+		CStatSetting.statCardData = UpdateCardStat(ParseCard(split[1].Split('^')));
+		CStatReset statReset = FindObjectOfType(typeof(CStatReset)) as CStatReset;
+		if (statReset != null)
+		{
+			statReset.OnStatResetCompleted();
+		}
+	}
+
+	// 0: the decks are saved; the scene chosen on leaving is loaded.
+	private void ChangePanelProcess()
+	{
+		int recv = Convert.ToInt32(recvText.Split('&')[0]);
+		if (recv != 0)
+		{
+			ErrorProcess(recv);
+			return;
+		}
+		StartCoroutine(CUtil.AsyncLoadLevel(CGlobalvariable.nextSceneName));
+	}
+
+	// 0
+	private void DeleteBuffPanelProcess()
+	{
+		int recv = Convert.ToInt32(recvText.Split('&')[0]);
+		if (recv != 0)
+		{
+			ErrorProcess(recv);
+			return;
+		}
+		CDeleteBuffPanel.isSuccessDel = true;
+	}
+
+	/// The player's card of the record takes the record's stats and points; returns that card.
+	private static CCardData UpdateCardStat(CCardData from)
+	{
+		CCardData card = CUserData.Instance.aryMyCardData.ContainsKey(from.uniqueID) ? CUserData.Instance.aryMyCardData[from.uniqueID] : CUserData.Instance.aryCardData[from.uniqueID];
+		card.ATK = from.ATK;
+		card.DEF = from.DEF;
+		card.DEX = from.DEX;
+		card.CON = from.CON;
+		card.Hp = from.Hp;
+		card.MaxHp = from.MaxHp;
+		card.StatusPoint = from.StatusPoint;
+		return card;
+	}
+}
