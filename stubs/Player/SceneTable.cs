@@ -190,6 +190,7 @@ namespace Player
 				CRigisterProcess register = (CRigisterProcess)UnityEngine.Object.FindObjectOfType(typeof(CRigisterProcess));
 				register.InputRecommandNickname.text = Localization.instance.Get("recommand_nickname");
 			} },
+			{ "MenuScene", LeaderSetup },
 			{ "CardInventory", CardInventorySetup },
 			{ "CardCombatSetting", CardInventorySetup },
 			{ "CardMixScene", InventorySetup },
@@ -200,6 +201,25 @@ namespace Player
 		static void InventorySetup()
 		{
 			GameObject items = GameObject.Find("Items");
+			ListSetup(items);
+			GameObject menu = GameObject.Find("CCardMagMenu");
+			foreach (string name in new[] { "BtnGacha", "BtnMix", "BtnInchant", "BtnBack", "BtnSell" })
+			{
+				Engine.AddSceneObject(name, typeof(UIEventListener)).transform.parent = menu.transform;
+			}
+			foreach (MonoBehaviour owner in UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)))
+			{
+				FieldInfo field = owner.GetType().GetField("Items");
+				if (owner.gameObject != items && field != null && field.GetValue(owner) != null)
+				{
+					Wire(owner, "Items", () => field.FieldType == typeof(GameObject) ? (object)items : items.GetComponent(field.FieldType));
+				}
+			}
+		}
+
+		static void ListSetup(GameObject items)
+		{
+			items.GetComponent<UITable>().repositionNow = true;
 			CCreateInvenCardMag mag = items.GetComponent<CCreateInvenCardMag>();
 			foreach (GameObject template in new[] { mag.CardTemplate, mag.BuffPanelTemplate, mag.InvenCard })
 			{
@@ -209,14 +229,26 @@ namespace Player
 			Wire(mag, "OverCenterCard", () => GameObject.Find("OverCenterCard").GetComponent<UISprite>());
 			Wire(mag, "selectInchantCard", () => UnityEngine.Object.FindObjectOfType(typeof(CSelectInchantCard)));
 			Wire(mag, "selectMixCard", () => UnityEngine.Object.FindObjectOfType(typeof(CSelectMixCard)));
-			foreach (MonoBehaviour owner in UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)))
-			{
-				FieldInfo field = owner.GetType().GetField("Items");
-				if (owner.gameObject != items && field != null && field.GetValue(owner) != null)
-				{
-					Wire(owner, "Items", () => field.FieldType == typeof(GameObject) ? (object)items : items.GetComponent(field.FieldType));
-				}
-			}
+		}
+
+		// The menu's leader panel, hidden until its button, with its own card list and confirm button.
+		static void LeaderSetup()
+		{
+			CLeaderCard leader = (CLeaderCard)UnityEngine.Object.FindObjectOfType(typeof(CLeaderCard));
+			CButtonLoad load = (CButtonLoad)UnityEngine.Object.FindObjectOfType(typeof(CButtonLoad));
+			GameObject panel = leader.gameObject;
+			Wire(load, "panelLeaderCard", () => panel);
+			Wire(leader, "panelLeaderCard", () => panel);
+			Engine.AddSceneObject("SortList", typeof(UIPopupList)).transform.parent = panel.transform;
+			Engine.AddSceneObject("SubCamera", typeof(UIDraggableCamera)).transform.parent = panel.transform;
+			GameObject items = Engine.AddSceneObject("Items", typeof(UITable), typeof(CItemManager), typeof(CCreateInvenCardMag));
+			items.transform.parent = panel.transform;
+			ListSetup(items);
+			Wire(leader, "items", () => items.GetComponent<CItemManager>());
+			Message(leader.idenfityBtn, panel, "OnClickOk");
+			panel.SetActiveRecursively(false);
+			leader.MenuButton.SetActiveRecursively(true);
+			CLeaderCard.isVisible = false;
 		}
 
 		// The inventory and deck scenes: the list's own buttons, the centre card and the status popup.

@@ -85,6 +85,15 @@ namespace UnityEngine
 			inFrame = true;
 			try
 			{
+				// What a touch between frames destroyed goes at the end of that touch's frame, before the next one runs.
+				foreach (KeyValuePair<Object, float> d in doomed.ToArray())
+				{
+					if (d.Value <= Time.time)
+					{
+						doomed.Remove(d);
+						DestroyNow(d.Key);
+					}
+				}
 				Time.Advance(FrameStep);
 				fixedAccum += Time.deltaTime;
 				while (fixedAccum >= Time.fixedDeltaTime && Time.fixedDeltaTime > 0f)

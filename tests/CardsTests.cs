@@ -1,0 +1,149 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class CardsTests
+{
+	// A new player whose second card is at level 2 with 10 stat points and who has one friend card, back in the menu.
+	static GameServer.Account NewPlayer(GameHost host, string id)
+	{
+		host.Register(id, "pass1234", "Hero");
+		GameHost.Until(() => Application.loadedLevelName == "MenuScene");
+		GameServer.Account account = host.Server.Store.Find(id);
+		account.Cards[1].Level = 2;
+		account.Cards[1].StatusPoint = 10;
+		GameServer.Card friend = new GameServer.Card { UniqueId = account.NextUniqueId(), CardId = 3 };
+		account.FriendCards.Add(new GameServer.FriendCard { Card = friend, LimitTime = 86400 });
+		host.Start();
+		GameHost.Until(() => Application.loadedLevelName == "MenuScene");
+		Engine.Run(1f);
+		return account;
+	}
+
+	static void Inventory()
+	{
+		Player.Session.Send("CButtonLoad", "OnCardManagerClick");
+		GameHost.Until(() => Application.loadedLevelName == "CardInventory");
+		Engine.Run(1f);
+	}
+
+	static List<int> Shown()
+	{
+		return ((CItemManager)UnityEngine.Object.FindObjectOfType(typeof(CItemManager))).generateItems.Select(g => CUtil.GetCardUniqueID(g.name)).ToList();
+	}
+
+	[Fact]
+	public void InventoryShowsTheCardsSortsThemAndSwitchesToFriendCards()
+	{
+		using (GameHost host = new GameHost())
+		{
+			NewPlayer(host, "cards01");
+			Inventory();
+			Assert.Equal(new List<int> { 3, 2, 1 }, Shown());
+			CGenerateCard center = GameObject.Find("CChangeInvenCard").GetComponent<CGenerateCard>();
+			Assert.Equal(CItemManager.centerCardId, center.uniqueID);
+			Assert.Equal(CTables.cardtables[center.cardID].Name, center.Name.text);
+
+			GameObject.Find("SortList").GetComponent<UIPopupList>().selection = "plist_grade_low";
+			Engine.Run(0.5f);
+			Assert.Equal(new List<int> { 2, 1, 3 }, Shown());
+			Assert.Equal(1, PlayerPrefs.GetInt("cards01_sort"));
+
+			Player.Session.Click("FriendCardBtn");
+			Engine.Run(0.5f);
+			Assert.Equal(new List<int> { 5 }, Shown());
+			Player.Session.Click("MyCardBtn");
+			Engine.Run(0.5f);
+			Assert.Equal(new List<int> { 2, 1, 3 }, Shown());
+		}
+	}
+
+	[Fact]
+	public void LeaderIsSetFromTheMenuPanel()
+	{
+		using (GameHost host = new GameHost())
+		{
+			GameServer.Account account = NewPlayer(host, "cards02");
+			Player.Session.Send("CButtonLoad", "OnLeaderCardChange");
+			Engine.Run(1f);
+			Player.Session.Click("110001_0002_00000002_0");
+			Player.Session.Click("idenfityBtn");
+			GameHost.Until(() => !CLeaderCard.isVisible);
+			Assert.Equal(2, CUserData.Instance.readCardId);
+			Assert.Equal(2, account.LeaderCard);
+		}
+	}
+
+	[Fact]
+	public void StatPointsGoToTheCardThenAResetGivesThemBack()
+	{
+		using (GameHost host = new GameHost())
+		{
+			GameServer.Account account = NewPlayer(host, "cards03");
+			Inventory();
+			Player.Session.Click("110001_0002_00000002_0");
+			Engine.Run(0.5f);
+			Player.Session.Click("BtnStat");
+			Assert.True(CCardStatusMng.instance.isVisable);
+			CCardData card = CUserData.Instance.aryCardData[2];
+			int atk = card.ATK;
+			int con = card.CON;
+			Player.Session.Click("ATK_P_Btn");
+			Player.Session.Click("ATK_P_Btn");
+			Player.Session.Click("CON_P_Btn");
+			Player.Session.Click("BtnIdentify");
+			GameHost.Until(() => !CCardStatusMng.instance.isVisable);
+			Assert.Equal(new[] { atk + 2, con + 1, 7 }, new[] { card.ATK, card.CON, card.StatusPoint });
+			Assert.Equal(new[] { 2, 0, 0, 1 }, account.Cards[1].Stat);
+			Assert.Equal(7, account.Cards[1].StatusPoint);
+
+			Engine.Run(0.5f);
+			Player.Session.Click("BtnStatReset");
+			GameHost.Until(() => CGlobalvariable.isStatResetState);
+			Assert.Equal(new[] { atk, con, 10 }, new[] { card.ATK, card.CON, card.StatusPoint });
+			Assert.Same(card, CStatSetting.statCardData);
+			Assert.Equal(10, account.Cards[1].StatusPoint);
+		}
+	}
+
+	[Fact]
+	public void AutoBuildSpendsWholeRoundsOfFivePoints()
+	{
+		using (GameHost host = new GameHost())
+		{
+			GameServer.Account account = NewPlayer(host, "cards04");
+			Inventory();
+			Player.Session.Click("110001_0002_00000002_0");
+			Engine.Run(0.5f);
+			Player.Session.Click("BtnStat");
+			GameObject.Find("Popup List").GetComponent<UIPopupList>().selection = "plist_ATK_type";
+			Player.Session.Click("BtnAutoDivision");
+			Player.Session.Click("BtnIdentify");
+			GameHost.Until(() => !CCardStatusMng.instance.isVisable);
+			Assert.Equal(new[] { 4, 2, 2, 2 }, account.Cards[1].Stat);
+			Assert.Equal(0, CUserData.Instance.aryCardData[2].StatusPoint);
+			Assert.Equal(2, PlayerPrefs.GetInt("cards04_2") + 1);
+		}
+	}
+
+	[Fact]
+	public void PointsTheServerNoLongerHasAreRefusedAndShown()
+	{
+		using (GameHost host = new GameHost())
+		{
+			GameServer.Account account = NewPlayer(host, "cards05");
+			account.Cards[1].StatusPoint = 0;
+			Inventory();
+			Player.Session.Click("110001_0002_00000002_0");
+			Engine.Run(0.5f);
+			Player.Session.Click("BtnStat");
+			int atk = CUserData.Instance.aryCardData[2].ATK;
+			Player.Session.Click("ATK_P_Btn");
+			Player.Session.Click("BtnIdentify");
+			GameHost.Until(() => CImagePopup.isVisible);
+			Assert.Equal(atk, CUserData.Instance.aryCardData[2].ATK);
+			Assert.Equal(new[] { 0, 0, 0, 0 }, account.Cards[1].Stat);
+		}
+	}
+}
