@@ -80,6 +80,7 @@ public class CardsTests
 	{
 		using (GameHost host = new GameHost())
 		{
+			CGlobalvariable.isStatResetState = false;
 			GameServer.Account account = NewPlayer(host, "cards03");
 			Inventory();
 			Player.Session.Click("110001_0002_00000002_0");
@@ -100,7 +101,8 @@ public class CardsTests
 
 			Engine.Run(0.5f);
 			Player.Session.Click("BtnStatReset");
-			GameHost.Until(() => CGlobalvariable.isStatResetState);
+			GameHost.Until(() => card.StatusPoint == 10);
+			Assert.True(CGlobalvariable.isStatResetState);
 			Assert.Equal(new[] { atk, con, 10 }, new[] { card.ATK, card.CON, card.StatusPoint });
 			Assert.Same(card, CStatSetting.statCardData);
 			Assert.Equal(10, account.Cards[1].StatusPoint);

@@ -21,7 +21,7 @@ namespace Player
 		static readonly string[] Inventory =
 		{
 			"Items=UITable,CItemManager,CCreateInvenCardMag", "SortList=UIPopupList", "SubCamera=UIDraggableCamera",
-			"CChangeInvenCard=CGenerateCard,CChangeInvenCard", "OverCenterCard=UISprite", "Finger=UISprite", "CFingerState",
+			"OverCenterCard=UISprite", "Finger=UISprite", "CFingerState",
 			"CInvenExtend=BoxCollider,UIEventListener,UISprite,CInvenExtend", "CCardMagMenu",
 		};
 
@@ -55,7 +55,7 @@ namespace Player
 			} } },
 			{ "CardInventory", new[] { MenuBar, Inventory, new[]
 			{
-				"CCreateCardType", "CDeleteFriendCard", "CCardStatusMng", "CStatReset", "CBuffReset", "CPanelBuffDraw",
+				"CChangeInvenCard=CGenerateCard,CChangeInvenCard", "CCreateCardType", "CDeleteFriendCard", "CCardStatusMng", "CStatReset", "CBuffReset", "CPanelBuffDraw",
 				"CDeleteBuffPanel", "CTutorial",
 			} } },
 			{ "CardCombatSetting", new[] { MenuBar, Inventory, new[]
@@ -66,11 +66,11 @@ namespace Player
 			} } },
 			{ "CardMixScene", new[] { MenuBar, Inventory, new[]
 			{
-				"CSelectMixCard", "CRotateManager",
+				"CChangeInvenCard=CGenerateCard,CChangeInvenCard", "CSelectMixCard", "CRotateManager",
 			} } },
 			{ "CardInchantScene", new[] { MenuBar, Inventory, new[]
 			{
-				"CSelectInchantCard", "CSuccessPopup=UIPanelAlpha,CSuccessPopup",
+				"CChangeInvenCard=CGenerateCard,CChangeInvenCard", "CSelectInchantCard", "CSuccessPopup=UIPanelAlpha,CSuccessPopup",
 			} } },
 			{ "CardSellScene", new[] { MenuBar, new[]
 			{
@@ -154,6 +154,12 @@ namespace Player
 			{
 				return;
 			}
+			Dictionary<string, int> counts;
+			Counts.TryGetValue(sceneName, out counts);
+			foreach (KeyValuePair<string, int> count in counts ?? new Dictionary<string, int>())
+			{
+				Engine.ArrayCounts[count.Key] = count.Value;
+			}
 			var done = new HashSet<string>();
 			foreach (string[] list in lists)
 			{
@@ -175,7 +181,22 @@ namespace Player
 			{
 				setup();
 			}
+			foreach (string key in (counts ?? new Dictionary<string, int>()).Keys)
+			{
+				Engine.ArrayCounts.Remove(key);
+			}
 		}
+
+		// The element counts of a scene's reference arrays, by field name, as the editor holds them.
+		static readonly Dictionary<string, Dictionary<string, int>> Counts = new Dictionary<string, Dictionary<string, int>>
+		{
+			{ "CardCombatSetting", new Dictionary<string, int>
+			{
+				{ "ParentTransform", 3 }, { "CardPutEffects", 3 }, { "CardPutEffect", 9 }, { "CardFPutEffect", 9 }, { "PowerLabels", 5 },
+				{ "DeckPanels", 3 }, { "buffLabels", 9 }, { "Tables", 9 }, { "uiDragPanels", 9 }, { "uiLabel", 9 }, { "uiSprite", 9 },
+				{ "ImgIndexs", 3 }, { "uiLabels", 9 },
+			} },
+		};
 
 		// The values the scenes' objects hold in the editor that the code relies on.
 		static readonly Dictionary<string, Action> Setups = new Dictionary<string, Action>
@@ -192,7 +213,7 @@ namespace Player
 			} },
 			{ "MenuScene", LeaderSetup },
 			{ "CardInventory", CardInventorySetup },
-			{ "CardCombatSetting", CardInventorySetup },
+			{ "CardCombatSetting", CombatSetup },
 			{ "CardMixScene", InventorySetup },
 			{ "CardInchantScene", InventorySetup },
 		};
@@ -209,10 +230,13 @@ namespace Player
 			}
 			foreach (MonoBehaviour owner in UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)))
 			{
-				FieldInfo field = owner.GetType().GetField("Items");
-				if (owner.gameObject != items && field != null && field.GetValue(owner) != null)
+				foreach (FieldInfo field in owner.GetType().GetFields())
 				{
-					Wire(owner, "Items", () => field.FieldType == typeof(GameObject) ? (object)items : items.GetComponent(field.FieldType));
+					bool list = field.FieldType == typeof(CItemManager) || field.FieldType == typeof(CCreateInvenCardMag);
+					if (owner.gameObject != items && (list || (field.Name == "Items" && field.FieldType == typeof(GameObject))) && field.GetValue(owner) != null)
+					{
+						Wire(owner, field.Name, () => list ? (object)items.GetComponent(field.FieldType) : items);
+					}
 				}
 			}
 		}
@@ -251,6 +275,50 @@ namespace Player
 			CLeaderCard.isVisible = false;
 		}
 
+		// The deck editor: its card prefab outside the scene, the menu's buttons.
+		static void CombatSetup()
+		{
+			CardInventorySetup();
+			CCardControl control = (CCardControl)UnityEngine.Object.FindObjectOfType(typeof(CCardControl));
+			control.CardTemplate.GetComponent<CGenerateCard>();
+			GameObject.Find("Items").GetComponent<CCreateInvenCardMag>().BuffPanelTemplate.GetComponent<CBuffPanelInven>();
+			control.CardTemplate.transform.parent = null;
+			Message(Engine.AddSceneObject("BtnDeckCopy"), control.gameObject, "OnClickDeckCopy").transform.parent = control.transform;
+			Message(Engine.AddSceneObject("BtnDeckInit"), control.gameObject, "OnClickDeckInitialize").transform.parent = control.transform;
+			Wire(control, "DeckCopyPopup", () => UnityEngine.Object.FindObjectOfType(typeof(CDeckCopyPopup)));
+			CDeckCopyPopup copy = control.DeckCopyPopup;
+			Wire(control, "BuffPanelControl", () => UnityEngine.Object.FindObjectOfType(typeof(CBuffPanelControl)));
+			Message(copy.Deck01.gameObject, copy.gameObject, "OnClickFirstDeck");
+			Message(copy.Deck02.gameObject, copy.gameObject, "OnClickSecondDeck");
+			Message(copy.Deck03.gameObject, copy.gameObject, "OnClickThirdDeck");
+			Message(Engine.AddSceneObject("BtnCopyConfirm"), control.gameObject, "OnClickCopyConfirm").transform.parent = copy.transform;
+			copy.gameObject.SetActiveRecursively(false);
+
+			// The deck menu's buttons, named as it matches them; the deck button starts on the card view.
+			CCardCombatMenu combat = (CCardCombatMenu)UnityEngine.Object.FindObjectOfType(typeof(CCardCombatMenu));
+			foreach (string name in new[] { "_BBFriend", "_BBtnMyCard", "_BtnSecond", "_BtnFirst", "_BtnThird", "_MBtnAutoSet", "_MBtnBuff", "_MBtnDeck", "_TBtnCombatPower" })
+			{
+				FieldInfo field = typeof(CCardCombatMenu).GetField(name);
+				GameObject button = field != null ? ((Component)field.GetValue(combat)).gameObject : Engine.AddSceneObject(name);
+				button.transform.parent = combat.transform;
+				button.AddComponent<UIEventListener>();
+			}
+			combat._MBtnDeck.normalSprite = "action_bt_panel_off";
+			Wire(combat, "PanelBuffView", () => ((Component)UnityEngine.Object.FindObjectOfType(typeof(CPanelBuffDraw))).gameObject);
+
+			// The buff panel deletion: its side buttons named as it tells them apart, and its confirm button.
+			CDeleteBuffPanel delete = (CDeleteBuffPanel)UnityEngine.Object.FindObjectOfType(typeof(CDeleteBuffPanel));
+			delete.DeleteLeftBtn.name = "LeftStateBtn";
+			delete.DeleteRightBtn.name = "RightStateBtn";
+			foreach (GameObject side in new[] { delete.DeleteLeftBtn, delete.DeleteRightBtn })
+			{
+				GameObject background = Engine.AddSceneObject("Background", typeof(UISprite));
+				background.transform.parent = side.transform;
+				side.AddComponent<UIImageButton>().target = background.GetComponent<UISprite>();
+			}
+			Message(Engine.AddSceneObject("BtnDeleteOK"), delete.gameObject, "OnClickDeleteOK").transform.parent = delete.deleteBuffLabel.transform;
+		}
+
 		// The inventory and deck scenes: the list's own buttons, the centre card and the status popup.
 		static void CardInventorySetup()
 		{
@@ -262,17 +330,22 @@ namespace Player
 			Message(cardType.MyCardBtn.gameObject, cardType.gameObject, "OnClickMyCard");
 			Message(cardType.FriendCardBtn.gameObject, cardType.gameObject, "OnClickFriendCard");
 
-			// The centre card: its stat button opens the status popup, its back-face button the others show their buttons by.
+			// The centre card (the inventory's, not the deck editor's): its stat button opens the status popup, its back-face
+			// button the others show their buttons by.
 			CChangeInvenCard center = (CChangeInvenCard)UnityEngine.Object.FindObjectOfType(typeof(CChangeInvenCard));
-			Message(Engine.AddSceneObject("BtnStat"), center.gameObject, "OnClickStat").transform.parent = center.transform;
 			CStatReset statReset = (CStatReset)UnityEngine.Object.FindObjectOfType(typeof(CStatReset));
-			Wire(statReset, "BtnBackface", () => center.BtnBackface);
 			Message(statReset.BtnStatReset.gameObject, statReset.gameObject, "OnClickStatReset");
-			CBuffReset buffReset = (CBuffReset)UnityEngine.Object.FindObjectOfType(typeof(CBuffReset));
-			Wire(buffReset, "BtnBackface", () => center.BtnBackface);
+			CCardStatusMng status = (CCardStatusMng)UnityEngine.Object.FindObjectOfType(typeof(CCardStatusMng));
+			if (center != null)
+			{
+				Message(Engine.AddSceneObject("BtnStat"), center.gameObject, "OnClickStat").transform.parent = center.transform;
+				Wire(statReset, "BtnBackface", () => center.BtnBackface);
+				Wire((CBuffReset)UnityEngine.Object.FindObjectOfType(typeof(CBuffReset)), "BtnBackface", () => center.BtnBackface);
+				Wire(status, "generateCard", () => center.GetComponent<CGenerateCard>());
+				Wire(status, "BackFaceBtn", () => center.BtnBackface);
+			}
 
 			// The status popup: buttons named as it matches them, the build list, confirm and auto build.
-			CCardStatusMng status = (CCardStatusMng)UnityEngine.Object.FindObjectOfType(typeof(CCardStatusMng));
 			GameObject list = Engine.AddSceneObject("Popup List", typeof(UIPopupList));
 			list.transform.parent = status.transform;
 			UIPopupList build = list.GetComponent<UIPopupList>();
@@ -290,8 +363,6 @@ namespace Player
 			}
 			Message(Engine.AddSceneObject("BtnIdentify"), status.gameObject, "OnIdenfityClick").transform.parent = status.transform;
 			Message(Engine.AddSceneObject("BtnAutoDivision"), status.gameObject, "OnClickAutoDivision").transform.parent = status.transform;
-			Wire(status, "generateCard", () => center.GetComponent<CGenerateCard>());
-			Wire(status, "BackFaceBtn", () => center.BtnBackface);
 		}
 
 		/// A button whose click sends the message to the target, as a UIButtonMessage set in the editor does.

@@ -524,10 +524,12 @@ namespace UnityEngine
 			get { return new Bounds(transform.position, Vector3.zero); }
 		}
 
+		// Screen and world are one here: a ray hits an enabled collider that it passes through at the collider's own x and y.
 		public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
 		{
 			hitInfo = new RaycastHit();
-			return false;
+			Vector3 at = transform.position;
+			return enabled && gameObject.activeInHierarchy && Mathf.Abs(ray.origin.x - at.x) < 0.5f && Mathf.Abs(ray.origin.y - at.y) < 0.5f;
 		}
 	}
 
