@@ -149,3 +149,126 @@ public class CardsTests
 		}
 	}
 }
+
+public class DeckTests
+{
+	// A new player with two more buff panels (2 and 1 buffs) in the deck editor, on the first deck.
+	static GameServer.Account DeckEditor(GameHost host, string id)
+	{
+		host.Register(id, "pass1234", "Hero");
+		GameHost.Until(() => Application.loadedLevelName == "MenuScene");
+		GameServer.Account account = host.Server.Store.Find(id);
+		account.Panels[account.NextUniqueId()] = new[] { 0, 2, 0, 0, 3, 0, 0, 0, 0 };
+		account.Panels[account.NextUniqueId()] = new[] { 4, 0, 0, 0, 0, 0, 0, 0, 0 };
+		host.Start();
+		GameHost.Until(() => Application.loadedLevelName == "MenuScene");
+		CCardCombatMenu.panelType = CCardCombatMenu.PANEL_TYPE.FIRST_TYPE;
+		Player.Session.Send("CButtonLoad", "OnCardSettingClick");
+		GameHost.Until(() => Application.loadedLevelName == "CardCombatSetting");
+		Engine.Run(1f);
+		return account;
+	}
+
+	static string Deck(int index)
+	{
+		CCardPanelData deck = CUserData.Instance.aryPanelData[index];
+		return string.Join(",", Enumerable.Range(0, 9).Select(k => deck.GetCardStringData(k)));
+	}
+
+	static void CopyFirstDeck()
+	{
+		Player.Session.Click("BtnDeckCopy");
+		Player.Session.Click("Deck01");
+		Player.Session.Click("BtnCopyConfirm");
+	}
+
+	[Fact]
+	public void DecksAreCopiedClearedAndSavedOnLeaving()
+	{
+		using (GameHost host = new GameHost())
+		{
+			GameServer.Account account = DeckEditor(host, "decks01");
+			string first = Deck(0);
+			Player.Session.Click("_BtnSecond");
+			CopyFirstDeck();
+			Assert.Equal(first, Deck(1));
+			Player.Session.Click("_BtnThird");
+			Assert.Equal(CCardCombatMenu.PANEL_TYPE.THIRD_TYPE, CCardCombatMenu.panelType);
+
+			Player.Session.Click("BtnBack");
+			Assert.Equal(Localization.instance.Get("panel_regist_err"), CImagePopup.LabelPopupMsg.text);
+			Player.Session.Click("BtnConfirm");
+			Player.Session.Click("_BtnFirst");
+			Assert.Equal(CCardCombatMenu.PANEL_TYPE.THIRD_TYPE, CCardCombatMenu.panelType);
+			Player.Session.Click("BtnConfirm");
+			CopyFirstDeck();
+			Player.Session.Click("BtnDeckInit");
+			Player.Session.Click("BtnConfirm");
+			Assert.Equal("0,0,0,0,0,0,0,0,0", Deck(2));
+			CopyFirstDeck();
+
+			Player.Session.Click("BtnBack");
+			GameHost.Until(() => Application.loadedLevelName == "MenuScene");
+			Assert.All(account.Decks, deck => Assert.Equal(first, string.Join(",", deck)));
+		}
+	}
+
+	[Fact]
+	public void AutoDeployTakesThePanelWithTheMostBuffs()
+	{
+		using (GameHost host = new GameHost())
+		{
+			GameServer.Account account = DeckEditor(host, "decks02");
+			Player.Session.Click("_MBtnAutoSet");
+			Player.Session.Click("BtnConfirm");
+			Engine.Run(0.5f);
+			int most = account.Panels.First(p => p.Value.Count(b => b != 0) == 2).Key;
+			Assert.Equal(most, CUserData.Instance.GetCurPanelBuffIdx(0));
+			Assert.Equal(3, CUserData.Instance.aryPanelData[0].ExistMyCardCount());
+		}
+	}
+
+	[Fact]
+	public void ABuffPanelIsPickedForTheDeckAndAnUnusedOneDeleted()
+	{
+		using (GameHost host = new GameHost())
+		{
+			GameServer.Account account = DeckEditor(host, "decks03");
+			int[] serials = account.Panels.Keys.ToArray();
+			Player.Session.Click("_MBtnDeck");
+			Engine.Run(0.5f);
+			Player.Session.Click(string.Format("10{0:D4}_{0:D4}_{0:D8}_{0}", serials[1]));
+			Engine.Run(0.5f);
+			Assert.Equal(serials[1], CUserData.Instance.GetCurPanelBuffIdx(0));
+
+			Player.Session.Click("RightStateBtn");
+			Player.Session.Click("BtnDeleteOK");
+			GameHost.Until(() => !CUserData.Instance.aryBuffPanelData.ContainsKey(serials[2]));
+			Assert.False(account.Panels.ContainsKey(serials[2]));
+
+			// A panel a deck uses is refused by the server and stays.
+			Assert.StartsWith("110&", host.Server.Handle(new Dictionary<string, string> { { "action", "delpanel" }, { "userid", "decks03" }, { "panelserial", serials[0].ToString() } }));
+			Assert.True(account.Panels.ContainsKey(serials[0]));
+		}
+	}
+
+	[Fact]
+	public void CombatPowerWhileHeldSumsTheDeckAndItsPanelBuffs()
+	{
+		using (GameHost host = new GameHost())
+		{
+			DeckEditor(host, "decks04");
+			CCardControl control = (CCardControl)UnityEngine.Object.FindObjectOfType(typeof(CCardControl));
+			Vector3 at = control.TBtnCombatPower.transform.position;
+			Input.touches = new[] { new Touch { position = new Vector2(at.x, at.y) } };
+			Engine.Run(0.5f);
+			Input.touches = new Touch[0];
+
+			List<CCardData> cards = CUserData.Instance.listMyCardData;
+			CBuffTable buff = CTables.buffTables[CUserData.Instance.aryBuffPanelData[CUserData.Instance.GetCurPanelBuffIdx(0)].listPanelBuff[0]];
+			Assert.Equal(1f, control.CombatPowerAlpha.alpha);
+			Assert.Equal((cards.Sum(c => c.ATK) + (int)buff.Effect_value).ToString(), control.PowerLabels[0].text);
+			Assert.Equal((cards.Sum(c => c.CON) * CGlobalvariable.HP_CON_FACTOR).ToString(), control.PowerLabels[4].text);
+		}
+	}
+}
