@@ -911,9 +911,6 @@ public class CSelectCard : MonoBehaviour
                 builder.Remove(0, builder.Length);
                 builder.Append("Place_Select_"); builder.Append(GetCardInfo(go.name, 2));
                 SelectCardDisplay[(int)CCardCombatMenu.panelType].transform.FindChild(builder.ToString()).gameObject.active = false;
-                // This removes by key from the per-team dictionary, using the card id rather than
-                // a team index.
-                battleUniqueId.Remove(GetCardInfo(go.name, 1));
                 foreach (CGenerateCard cardInfo in CardObject[(int)CCardCombatMenu.panelType])
                 {
                     if (cardInfo.name.Contains("F"))

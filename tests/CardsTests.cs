@@ -152,12 +152,16 @@ public class CardsTests
 
 public class DeckTests
 {
-	// A new player with two more buff panels (2 and 1 buffs) in the deck editor, on the first deck.
+	// A new player with four more cards and two more buff panels (2 and 1 buffs) in the deck editor, on the first deck.
 	static GameServer.Account DeckEditor(GameHost host, string id)
 	{
 		host.Register(id, "pass1234", "Hero");
 		GameHost.Until(() => Application.loadedLevelName == "MenuScene");
 		GameServer.Account account = host.Server.Store.Find(id);
+		for (int i = 0; i < 4; i++)
+		{
+			account.Cards.Add(new GameServer.Card { UniqueId = account.NextUniqueId(), CardId = 1 + i % 3 });
+		}
 		account.Panels[account.NextUniqueId()] = new[] { 0, 2, 0, 0, 3, 0, 0, 0, 0 };
 		account.Panels[account.NextUniqueId()] = new[] { 4, 0, 0, 0, 0, 0, 0, 0, 0 };
 		host.Start();
@@ -167,6 +171,21 @@ public class DeckTests
 		GameHost.Until(() => Application.loadedLevelName == "CardCombatSetting");
 		Engine.Run(1f);
 		return account;
+	}
+
+	// Lifts the inventory card upward, drags it over the deck slot and lets it go, as NGUI reports the touch.
+	static void Drag(int uid, int slot)
+	{
+		GameObject item = ((CItemManager)UnityEngine.Object.FindObjectOfType(typeof(CItemManager))).generateItems.First(g => CUtil.GetCardUniqueID(g.name) == uid).gameObject;
+		UIEventListener listener = UIEventListener.Get(item);
+		listener.onPress(item, true);
+		listener.onDrag(item, new Vector2(0f, 40f));
+		Player.Session.Frames();
+		Vector3 delta = CCardControl.DRAG_PANEL_POSITION[slot] + new Vector3(-20f, -45f, 0f) - GameObject.Find("DragObject_" + uid).transform.localPosition;
+		listener.onDrag(item, new Vector2(delta.x * Screen.width / 480f, delta.y * Screen.height / 800f));
+		Player.Session.Frames();
+		listener.onPress(item, false);
+		Engine.Run(0.5f);
 	}
 
 	static string Deck(int index)
@@ -210,6 +229,26 @@ public class DeckTests
 			Player.Session.Click("BtnBack");
 			GameHost.Until(() => Application.loadedLevelName == "MenuScene");
 			Assert.All(account.Decks, deck => Assert.Equal(first, string.Join(",", deck)));
+		}
+	}
+
+	[Fact]
+	public void DraggedCardsFillTheDeckUpToSixOwnCards()
+	{
+		using (GameHost host = new GameHost())
+		{
+			GameServer.Account account = DeckEditor(host, "decks05");
+			int[] spare = account.Cards.Skip(3).Select(c => c.UniqueId).ToArray();
+			Drag(spare[0], 3);
+			Drag(spare[1], 4);
+			Drag(spare[2], 5);
+			Assert.Equal(string.Format("M_1,M_2,M_3,M_{0},M_{1},M_{2},0,0,0", spare[0], spare[1], spare[2]), Deck(0));
+			Assert.NotNull(Player.Session.Find(string.Format("3_{0}_{1}", account.Cards[3].CardId, spare[0])));
+
+			Drag(spare[3], 6);
+			Assert.Null(Player.Session.Find("DragObject_" + spare[3]));
+			Assert.Equal(6, CUserData.Instance.aryPanelData[0].ExistMyCardCount());
+			Assert.Equal("0", CUserData.Instance.aryPanelData[0].GetCardStringData(6));
 		}
 	}
 
@@ -264,7 +303,7 @@ public class DeckTests
 			Engine.Run(0.5f);
 			Input.touches = new Touch[0];
 
-			List<CCardData> cards = CUserData.Instance.listMyCardData;
+			List<CCardData> cards = Enumerable.Range(0, 9).Select(k => CUserData.Instance.aryPanelData[0].GetCardData(k)).Where(uid => uid != 0).Select(uid => CUserData.Instance.aryMyCardData[uid]).ToList();
 			CBuffTable buff = CTables.buffTables[CUserData.Instance.aryBuffPanelData[CUserData.Instance.GetCurPanelBuffIdx(0)].listPanelBuff[0]];
 			Assert.Equal(1f, control.CombatPowerAlpha.alpha);
 			Assert.Equal((cards.Sum(c => c.ATK) + (int)buff.Effect_value).ToString(), control.PowerLabels[0].text);

@@ -283,6 +283,9 @@ namespace Player
 			control.CardTemplate.GetComponent<CGenerateCard>();
 			GameObject.Find("Items").GetComponent<CCreateInvenCardMag>().BuffPanelTemplate.GetComponent<CBuffPanelInven>();
 			control.CardTemplate.transform.parent = null;
+			// The drop marks stay on when the dragged card's buff list is switched off.
+			control.DragCardBuff.PossibleArea.transform.parent = control.transform;
+			control.DragCardBuff.ImpossibleArea.transform.parent = control.transform;
 			Message(Engine.AddSceneObject("BtnDeckCopy"), control.gameObject, "OnClickDeckCopy").transform.parent = control.transform;
 			Message(Engine.AddSceneObject("BtnDeckInit"), control.gameObject, "OnClickDeckInitialize").transform.parent = control.transform;
 			Wire(control, "DeckCopyPopup", () => UnityEngine.Object.FindObjectOfType(typeof(CDeckCopyPopup)));
