@@ -32,6 +32,7 @@ public class CCardPanelData
 		if(pos < 0 || pos >= MAX_CARD)
 			return;
 		
+		int preUniqueId = GetCardData(pos);
 		if(uniqueId == 0)
 		{
 			slots[pos] = "0";
@@ -44,6 +45,33 @@ public class CCardPanelData
 		{
 			slots[pos] = string.Format("F_{0}", uniqueId);
 		}
+		MarkBattleCard(preUniqueId);
+		MarkBattleCard(uniqueId);
+	}
+	
+	/// <summary>
+	/// An own card is a battle card while any deck holds it.
+	/// </summary>
+	private void MarkBattleCard(int uniqueId)
+	{
+		CCardData card;
+		if(!CUserData.Instance.aryMyCardData.TryGetValue(uniqueId, out card) && !CUserData.Instance.aryCardData.TryGetValue(uniqueId, out card))
+			return;
+		
+		bool isInDeck = HasCard(uniqueId);
+		foreach(CCardPanelData deck in CUserData.Instance.aryPanelData)
+			isInDeck = isInDeck || deck.HasCard(uniqueId);
+		card.IsBattleCard = isInDeck;
+	}
+	
+	private bool HasCard(int uniqueId)
+	{
+		for(int i = 0; i < MAX_CARD; i++)
+		{
+			if(GetCardData(i) == uniqueId)
+				return true;
+		}
+		return false;
 	}
 	
 	/// <summary>

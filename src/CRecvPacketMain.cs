@@ -95,6 +95,15 @@ public partial class CRecvPacket
 				case PacketType.TYPE.DELETE_BUFFPANEL:
 					DeleteBuffPanelProcess();
 					break;
+				case PacketType.TYPE.CARD_MIX:
+					CardMixProcess();
+					break;
+				case PacketType.TYPE.CARD_ENCHANT:
+					CardEnchantProcess();
+					break;
+				case PacketType.TYPE.SELL_CARD:
+					SellCardProcess();
+					break;
 				default:
 					Debug.Log("no reply handler: " + curType);
 					break;

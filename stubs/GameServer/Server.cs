@@ -35,6 +35,7 @@ namespace GameServer
 		{
 			AddStartActions();
 			AddCardsActions();
+			AddCardWorkActions();
 		}
 
 		public string Start(int port)

@@ -231,7 +231,7 @@ namespace GameServer
 		{
 			Dictionary<string, string> row = Tables.Row("CardTable", "id", card.CardId);
 			int grade = Tables.Int(row, "grade_id");
-			int con = Tables.Int(row, "con") + card.Stat[3];
+			int con = Enchanted(row, "con", card) + card.Stat[3];
 			int maxLevel = Tables.Int(Tables.Row("CardGradTable", "id", grade), "Max_level");
 			int maxExp = Tables.Int(Tables.Row("CardGrowthTable", "level", card.Level + 1), "EXP");
 			StringBuilder builder = new StringBuilder();
@@ -240,7 +240,7 @@ namespace GameServer
 			{
 				builder.Append('^').Append(buff);
 			}
-			builder.Append('^').Append(Tables.Int(row, "atk") + card.Stat[0]).Append('^').Append(Tables.Int(row, "dps") + card.Stat[1]).Append('^').Append(Tables.Int(row, "spd") + card.Stat[2])
+			builder.Append('^').Append(Enchanted(row, "atk", card) + card.Stat[0]).Append('^').Append(Enchanted(row, "dps", card) + card.Stat[1]).Append('^').Append(Enchanted(row, "spd", card) + card.Stat[2])
 				.Append('^').Append(con).Append('^').Append(card.Level).Append('^').Append(maxLevel).Append('^').Append(card.Inchant)
 				.Append('^').Append(card.Exp).Append('^').Append(maxExp).Append('^').Append(con * HP_CON_FACTOR).Append('^').Append(con * HP_CON_FACTOR)
 				.Append('^').Append(card.StatusPoint).Append("^0^").Append(card.IsLock ? 1 : 0);

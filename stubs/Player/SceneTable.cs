@@ -196,6 +196,7 @@ namespace Player
 				{ "DeckPanels", 3 }, { "buffLabels", 9 }, { "Tables", 9 }, { "uiDragPanels", 9 }, { "uiLabel", 9 }, { "uiSprite", 9 },
 				{ "ImgIndexs", 3 }, { "uiLabels", 9 },
 			} },
+			{ "CardMixScene", new Dictionary<string, int> { { "BlankCard", 5 }, { "MixBackground", 5 } } },
 		};
 
 		// The values the scenes' objects hold in the editor that the code relies on.
@@ -214,7 +215,7 @@ namespace Player
 			{ "MenuScene", LeaderSetup },
 			{ "CardInventory", CardInventorySetup },
 			{ "CardCombatSetting", CombatSetup },
-			{ "CardMixScene", InventorySetup },
+			{ "CardMixScene", MixSetup },
 			{ "CardInchantScene", InventorySetup },
 		};
 
@@ -320,6 +321,26 @@ namespace Player
 				side.AddComponent<UIImageButton>().target = background.GetComponent<UISprite>();
 			}
 			Message(Engine.AddSceneObject("BtnDeleteOK"), delete.gameObject, "OnClickDeleteOK").transform.parent = delete.deleteBuffLabel.transform;
+		}
+
+		// The mix screen: its five slots are the cards the rotator spins, the mix button, the result card and its confirm button.
+		static void MixSetup()
+		{
+			InventorySetup();
+			CSelectMixCard mix = (CSelectMixCard)UnityEngine.Object.FindObjectOfType(typeof(CSelectMixCard));
+			Wire(mix, "RotateMag", () => UnityEngine.Object.FindObjectOfType(typeof(CRotateManager)));
+			string[] slots = { "_FirstMixCard", "_SecondMixCard", "_ThirdMixCard", "_FourthMixCard", "_FifthMixCard" };
+			string[] spun = { "FirstCard", "SecondCard", "ThirdCard", "FourCard", "FifCard" };
+			for (int i = 0; i < slots.Length; i++)
+			{
+				GameObject slot = (GameObject)typeof(CSelectMixCard).GetField(slots[i]).GetValue(mix);
+				slot.GetComponent<CGenerateCard>();
+				slot.GetComponent<CMovingMixCard>();
+				Message(slot, mix.gameObject, "OnClickCard");
+				Wire(mix.RotateMag, spun[i], () => slot);
+			}
+			Message(mix.RotateMag.BtnMix, mix.gameObject, "OnClickMixBtn");
+			mix.ResultCard.name = "_ResultCard";
 		}
 
 		// The inventory and deck scenes: the list's own buttons, the centre card and the status popup.
