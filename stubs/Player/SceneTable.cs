@@ -197,6 +197,7 @@ namespace Player
 				{ "ImgIndexs", 3 }, { "uiLabels", 9 },
 			} },
 			{ "CardMixScene", new Dictionary<string, int> { { "BlankCard", 5 }, { "MixBackground", 5 } } },
+			{ "CardInchantScene", new Dictionary<string, int> { { "preLabel", 4 }, { "newLabel", 4 } } },
 		};
 
 		// The values the scenes' objects hold in the editor that the code relies on.
@@ -216,7 +217,7 @@ namespace Player
 			{ "CardInventory", CardInventorySetup },
 			{ "CardCombatSetting", CombatSetup },
 			{ "CardMixScene", MixSetup },
-			{ "CardInchantScene", InventorySetup },
+			{ "CardInchantScene", InchantSetup },
 		};
 
 		// The card list "Items" refers to the scene's objects and to its item templates, which are prefabs outside the list.
@@ -341,6 +342,23 @@ namespace Player
 			}
 			Message(mix.RotateMag.BtnMix, mix.gameObject, "OnClickMixBtn");
 			mix.ResultCard.name = "_ResultCard";
+		}
+
+		// The enchant screen: target and material slots named as it tells them apart, its success popup.
+		static void InchantSetup()
+		{
+			InventorySetup();
+			CSelectInchantCard inchant = (CSelectInchantCard)UnityEngine.Object.FindObjectOfType(typeof(CSelectInchantCard));
+			Wire(inchant, "EnchantSuccessPopup", () => UnityEngine.Object.FindObjectOfType(typeof(CSuccessPopup)));
+			Message(Engine.AddSceneObject("BtnSuccessConfirm"), inchant.EnchantSuccessPopup.gameObject, "OnConfirm").transform.parent = inchant.EnchantSuccessPopup.transform;
+			inchant.DestInchantCard.name = "_DestInchantCard";
+			inchant.MatInchantCard.name = "_MatInchantCard";
+			foreach (GameObject slot in new[] { inchant.DestInchantCard, inchant.MatInchantCard })
+			{
+				slot.GetComponent<CGenerateCard>();
+				slot.GetComponent<CMovingEnchantCard>();
+				Message(slot, inchant.gameObject, "OnClickCard");
+			}
 		}
 
 		// The inventory and deck scenes: the list's own buttons, the centre card and the status popup.
