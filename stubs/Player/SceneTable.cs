@@ -218,6 +218,7 @@ namespace Player
 			{ "CardCombatSetting", CombatSetup },
 			{ "CardMixScene", MixSetup },
 			{ "CardInchantScene", InchantSetup },
+			{ "CardSellScene", SellSetup },
 		};
 
 		// The card list "Items" refers to the scene's objects and to its item templates, which are prefabs outside the list.
@@ -359,6 +360,26 @@ namespace Player
 				slot.GetComponent<CMovingEnchantCard>();
 				Message(slot, inchant.gameObject, "OnClickCard");
 			}
+		}
+
+		// The sale list: its row and card prefabs (a row waits hidden until the list shows it), the list panel and the sell button.
+		static void SellSetup()
+		{
+			CSellCardMng sell = (CSellCardMng)UnityEngine.Object.FindObjectOfType(typeof(CSellCardMng));
+			Wire(sell, "SellList", () => UnityEngine.Object.FindObjectOfType(typeof(CSellCardCreate)));
+			CSellCardCreate list = sell.SellList;
+			Wire(sell, "SellListPanel", () => list.sellListPanel);
+			list.sellListPanel.transform.parent = null;
+			list.sellListPanel.GetComponent<UIPanel>();
+			GameObject row = list.SellListObj;
+			row.transform.parent = null;
+			row.GetComponent<CGenerateSellCard>();
+			Engine.AddSceneObject("BG").transform.parent = row.transform;
+			row.SetActiveRecursively(false);
+			GameObject card = list.SellListCard;
+			card.transform.parent = null;
+			Engine.AddSceneObject("CardTemplate", typeof(CGenerateCard)).transform.parent = card.transform;
+			Message(Engine.AddSceneObject("BtnSellCard"), sell.gameObject, "CardSellClick").transform.parent = sell.transform;
 		}
 
 		// The inventory and deck scenes: the list's own buttons, the centre card and the status popup.
