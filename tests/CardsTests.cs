@@ -308,6 +308,8 @@ public class DeckTests
 			Assert.Equal(1f, control.CombatPowerAlpha.alpha);
 			Assert.Equal((cards.Sum(c => c.ATK) + (int)buff.Effect_value).ToString(), control.PowerLabels[0].text);
 			Assert.Equal((cards.Sum(c => c.CON) * CGlobalvariable.HP_CON_FACTOR).ToString(), control.PowerLabels[4].text);
+			string panel = GameObject.Find("CPanelCalculate").GetComponent<UILabel>().text;
+			Assert.Equal(string.Format("[FFE100]{0}\n[2CA6FC]{1}\n[00FF00]{2}\n[FFB308]{3}\n[FF0000]{4}", control.PowerLabels.Select(l => l.text).ToArray()), panel);
 		}
 	}
 }

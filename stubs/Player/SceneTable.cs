@@ -276,6 +276,7 @@ namespace Player
 			panel.SetActiveRecursively(false);
 			leader.MenuButton.SetActiveRecursively(true);
 			CLeaderCard.isVisible = false;
+			BuildList((CCardStatusMng)UnityEngine.Object.FindObjectOfType(typeof(CCardStatusMng)));
 		}
 
 		// The deck editor: its card prefab outside the scene, the menu's buttons.
@@ -409,12 +410,7 @@ namespace Player
 			}
 
 			// The status popup: buttons named as it matches them, the build list, confirm and auto build.
-			GameObject list = Engine.AddSceneObject("Popup List", typeof(UIPopupList));
-			list.transform.parent = status.transform;
-			UIPopupList build = list.GetComponent<UIPopupList>();
-			build.items.AddRange(status.POPUP_LIST_NAME);
-			build.eventReceiver = status.gameObject;
-			build.functionName = "AutoDivisionStat";
+			BuildList(status);
 			foreach (string stat in new[] { "ATK", "DEF", "DEX", "CON" })
 			{
 				foreach (string sign in new[] { "_P_", "_M_" })
@@ -426,6 +422,17 @@ namespace Player
 			}
 			Message(Engine.AddSceneObject("BtnIdentify"), status.gameObject, "OnIdenfityClick").transform.parent = status.transform;
 			Message(Engine.AddSceneObject("BtnAutoDivision"), status.gameObject, "OnClickAutoDivision").transform.parent = status.transform;
+		}
+
+		/// The status popup's list of auto builds, which reports a choice to the popup.
+		static void BuildList(CCardStatusMng status)
+		{
+			GameObject list = Engine.AddSceneObject("Popup List", typeof(UIPopupList));
+			list.transform.parent = status.transform;
+			UIPopupList build = list.GetComponent<UIPopupList>();
+			build.items.AddRange(status.POPUP_LIST_NAME);
+			build.eventReceiver = status.gameObject;
+			build.functionName = "AutoDivisionStat";
 		}
 
 		/// A button whose click sends the message to the target, as a UIButtonMessage set in the editor does.
