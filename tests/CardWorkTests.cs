@@ -22,13 +22,7 @@ public class CardWorkTests
 			change(account);
 		}
 		host.Start();
-		GameHost.Until(() => Application.loadedLevelName == "MenuScene");
-		Engine.Run(1f);
-		while (WebMediator.IsVisible())
-		{
-			WebMediator.PostMessage("/close");
-			Engine.Run(0.5f);
-		}
+		CardsTests.InMenu();
 		Player.Session.Send("CButtonLoad", "OnCardManagerClick");
 		GameHost.Until(() => Application.loadedLevelName == "CardInventory");
 		Engine.Run(1f);

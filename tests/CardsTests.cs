@@ -16,9 +16,20 @@ public class CardsTests
 		GameServer.Card friend = new GameServer.Card { UniqueId = account.NextUniqueId(), CardId = 3 };
 		account.FriendCards.Add(new GameServer.FriendCard { Card = friend, LimitTime = 86400 });
 		host.Start();
+		InMenu();
+		return account;
+	}
+
+	/// In the menu, with the pages it opens on arrival closed as the player closes them.
+	internal static void InMenu()
+	{
 		GameHost.Until(() => Application.loadedLevelName == "MenuScene");
 		Engine.Run(1f);
-		return account;
+		for (int i = 0; i < 5 && WebMediator.IsVisible(); i++)
+		{
+			WebMediator.PostMessage("/close");
+			Engine.Run(0.5f);
+		}
 	}
 
 	static void Inventory()
@@ -165,7 +176,7 @@ public class DeckTests
 		account.Panels[account.NextUniqueId()] = new[] { 0, 2, 0, 0, 3, 0, 0, 0, 0 };
 		account.Panels[account.NextUniqueId()] = new[] { 4, 0, 0, 0, 0, 0, 0, 0, 0 };
 		host.Start();
-		GameHost.Until(() => Application.loadedLevelName == "MenuScene");
+		CardsTests.InMenu();
 		CCardCombatMenu.panelType = CCardCombatMenu.PANEL_TYPE.FIRST_TYPE;
 		Player.Session.Send("CButtonLoad", "OnCardSettingClick");
 		GameHost.Until(() => Application.loadedLevelName == "CardCombatSetting");
