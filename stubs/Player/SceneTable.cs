@@ -499,7 +499,7 @@ namespace Player
 			}
 			foreach (Assembly assembly in assemblies)
 			{
-				Type type = assembly.GetType(typeName);
+				Type type = assembly.GetType(typeName) ?? assembly.GetType("UnityEngine." + typeName);
 				if (type != null && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
 				{
 					return type;
