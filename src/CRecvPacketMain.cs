@@ -80,41 +80,111 @@ public partial class CRecvPacket
 				case PacketType.TYPE.DUNGEON_LEAVE:
 					DungeonLeaveProcess();
 					break;
-				case PacketType.TYPE.MAILBOX_LIST: MailListProcess(); break;
-				case PacketType.TYPE.SUPERBOSS_NOTI_LIST: NoticeListProcess(); break;
-				case PacketType.TYPE.DELETE_SUPERBOSS_NOTI_LIST: DeleteNoticeListProcess(); break;
-				case PacketType.TYPE.MAILBOX_CHECK_MSG: MailRemoveProcess(); break;
-				case PacketType.TYPE.MAILBOX_GET_ITEM: MailGetItemProcess(); break;
-				case PacketType.TYPE.MAILBOX_DELETE_ITEM: MailRemoveProcess(); break;
-				case PacketType.TYPE.GACHA_LIST: GachaListProcess(); break;
-				case PacketType.TYPE.GACHA_OPEN: GachaOpenProcess(); break;
-				case PacketType.TYPE.ALBUM_LIST: AlbumListProcess(); break;
-				case PacketType.TYPE.FRIEND_LIST: FriendListProcess(); break;
-				case PacketType.TYPE.FRIEND_HEALLIST: FriendHealListProcess(); break;
-				case PacketType.TYPE.FRIEND_REQUEST_LIST: FriendRequestListProcess(); break;
-				case PacketType.TYPE.FIND_FRIEND: FindFriendProcess(); break;
-				case PacketType.TYPE.FRIEND_ADD: FriendChangeProcess(); break;
-				case PacketType.TYPE.FRIEND_ACCEPT: FriendChangeProcess(); break;
-				case PacketType.TYPE.FRIEND_REFUSE: FriendChangeProcess(); break;
-				case PacketType.TYPE.FRIEND_DELETE: FriendChangeProcess(); break;
-				case PacketType.TYPE.FRIEND_HEALING: FriendHealingProcess(); break;
-				case PacketType.TYPE.FRIEND_CARD_COPY: FriendCardCopyProcess(); break;
-				case PacketType.TYPE.DELETE_FRIEND_CARD: DeleteFriendCardProcess(); break;
-				case PacketType.TYPE.QUEST_LIST: QuestListProcess(); break;
-				case PacketType.TYPE.QUEST_CHECK: QuestStateProcess(); break;
-				case PacketType.TYPE.QUEST_SUCCESS: QuestSuccessProcess(); break;
-				case PacketType.TYPE.ROULETTE_ENTER: RouletteEnterProcess(); break;
-				case PacketType.TYPE.ROULETTE_START: RouletteStartProcess(); break;
-				case PacketType.TYPE.PVP_ENTER: PvpEnterProcess(); break;
-				case PacketType.TYPE.PVP_FIGHTERS: PvpFightersProcess(); break;
-				case PacketType.TYPE.PVP_RANKING: PvpRankingProcess(); break;
-				case PacketType.TYPE.PVP_RECORD: PvpRecordProcess(); break;
-				case PacketType.TYPE.PVP_START: PvpStartProcess(); break;
-				case PacketType.TYPE.PVP_PAYSTAR: PvpStartProcess(); break;
-				case PacketType.TYPE.PVP_SPARING_START: PvpStartProcess(); break;
-				case PacketType.TYPE.PVP_RESULT: PvpResultProcess(); break;
-				case PacketType.TYPE.CHECK_REVIEW: StatusProcess(); break;
-				case PacketType.TYPE.PAYMENT_TEAR: StatusProcess(); break;
+				case PacketType.TYPE.MAILBOX_LIST:
+					MailListProcess();
+					break;
+				case PacketType.TYPE.SUPERBOSS_NOTI_LIST:
+					NoticeListProcess();
+					break;
+				case PacketType.TYPE.DELETE_SUPERBOSS_NOTI_LIST:
+					DeleteNoticeListProcess();
+					break;
+				case PacketType.TYPE.MAILBOX_CHECK_MSG:
+					MailRemoveProcess();
+					break;
+				case PacketType.TYPE.MAILBOX_GET_ITEM:
+					MailGetItemProcess();
+					break;
+				case PacketType.TYPE.MAILBOX_DELETE_ITEM:
+					MailRemoveProcess();
+					break;
+				case PacketType.TYPE.GACHA_LIST:
+					GachaListProcess();
+					break;
+				case PacketType.TYPE.GACHA_OPEN:
+					GachaOpenProcess();
+					break;
+				case PacketType.TYPE.ALBUM_LIST:
+					AlbumListProcess();
+					break;
+				case PacketType.TYPE.FRIEND_LIST:
+					FriendListProcess();
+					break;
+				case PacketType.TYPE.FRIEND_HEALLIST:
+					FriendHealListProcess();
+					break;
+				case PacketType.TYPE.FRIEND_REQUEST_LIST:
+					FriendRequestListProcess();
+					break;
+				case PacketType.TYPE.FIND_FRIEND:
+					FindFriendProcess();
+					break;
+				case PacketType.TYPE.FRIEND_ADD:
+					FriendChangeProcess();
+					break;
+				case PacketType.TYPE.FRIEND_ACCEPT:
+					FriendChangeProcess();
+					break;
+				case PacketType.TYPE.FRIEND_REFUSE:
+					FriendChangeProcess();
+					break;
+				case PacketType.TYPE.FRIEND_DELETE:
+					FriendChangeProcess();
+					break;
+				case PacketType.TYPE.FRIEND_HEALING:
+					FriendHealingProcess();
+					break;
+				case PacketType.TYPE.FRIEND_CARD_COPY:
+					FriendCardCopyProcess();
+					break;
+				case PacketType.TYPE.DELETE_FRIEND_CARD:
+					DeleteFriendCardProcess();
+					break;
+				case PacketType.TYPE.QUEST_LIST:
+					QuestListProcess();
+					break;
+				case PacketType.TYPE.QUEST_CHECK:
+					QuestStateProcess();
+					break;
+				case PacketType.TYPE.QUEST_SUCCESS:
+					QuestSuccessProcess();
+					break;
+				case PacketType.TYPE.ROULETTE_ENTER:
+					RouletteEnterProcess();
+					break;
+				case PacketType.TYPE.ROULETTE_START:
+					RouletteStartProcess();
+					break;
+				case PacketType.TYPE.PVP_ENTER:
+					PvpEnterProcess();
+					break;
+				case PacketType.TYPE.PVP_FIGHTERS:
+					PvpFightersProcess();
+					break;
+				case PacketType.TYPE.PVP_RANKING:
+					PvpRankingProcess();
+					break;
+				case PacketType.TYPE.PVP_RECORD:
+					PvpRecordProcess();
+					break;
+				case PacketType.TYPE.PVP_START:
+					PvpStartProcess();
+					break;
+				case PacketType.TYPE.PVP_PAYSTAR:
+					PvpStartProcess();
+					break;
+				case PacketType.TYPE.PVP_SPARING_START:
+					PvpStartProcess();
+					break;
+				case PacketType.TYPE.PVP_RESULT:
+					PvpResultProcess();
+					break;
+				case PacketType.TYPE.CHECK_REVIEW:
+					StatusProcess();
+					break;
+				case PacketType.TYPE.PAYMENT_TEAR:
+					StatusProcess();
+					break;
 				case PacketType.TYPE.REG_PROFILE:
 					RegProfileProcess();
 					break;
@@ -123,6 +193,12 @@ public partial class CRecvPacket
 					break;
 				case PacketType.TYPE.EXTEND_INVEN:
 					ExtendInvenProcess();
+					break;
+				case PacketType.TYPE.CARD_STAT_DIVISION:
+					CardStatDivisionProcess();
+					break;
+				case PacketType.TYPE.STAT_RESET:
+					StatResetProcess();
 					break;
 				case PacketType.TYPE.CHANGE_PANEL:
 					ChangePanelProcess();
@@ -135,6 +211,18 @@ public partial class CRecvPacket
 					break;
 				case PacketType.TYPE.WITHDRAW_ACCOUNT:
 					WithdrawAccountProcess();
+					break;
+				case PacketType.TYPE.DELETE_BUFFPANEL:
+					DeleteBuffPanelProcess();
+					break;
+				case PacketType.TYPE.CARD_MIX:
+					CardMixProcess();
+					break;
+				case PacketType.TYPE.CARD_ENCHANT:
+					CardEnchantProcess();
+					break;
+				case PacketType.TYPE.SELL_CARD:
+					SellCardProcess();
 					break;
 				default:
 					Debug.Log("no reply handler: " + curType);

@@ -58,6 +58,7 @@ public sealed class GameHost : IDisposable
 		CButtonLoad.CheckOnceWebAttend = true;
 		CWebPollMsgProcess.isClickCloseBtn = false;
 		CGlobalvariable.isEventScene = false;
+		CGlobalvariable.isNonEscape = false;
 		WebMediator.Hide();
 		foreach (Type type in typeof(CUserData).Assembly.GetTypes())
 		{

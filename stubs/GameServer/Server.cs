@@ -43,6 +43,8 @@ namespace GameServer
 			AddPvpActions();
 			AddWebActions();
 			AddMenuActions();
+			AddCardsActions();
+			AddCardWorkActions();
 		}
 
 		public string Start(int port)

@@ -22,7 +22,7 @@ namespace Player
 		static readonly string[] Inventory =
 		{
 			"Items=UITable,CItemManager,CCreateInvenCardMag", "SortList=UIPopupList", "SubCamera=UIDraggableCamera",
-			"CChangeInvenCard=CGenerateCard,CChangeInvenCard", "OverCenterCard=UISprite", "Finger=UISprite", "CFingerState",
+			"OverCenterCard=UISprite", "Finger=UISprite", "CFingerState",
 			"CInvenExtend=BoxCollider,UIEventListener,UISprite,CInvenExtend", "CCardMagMenu",
 		};
 
@@ -59,7 +59,7 @@ namespace Player
 			} } },
 			{ "CardInventory", new[] { MenuBar, Inventory, new[]
 			{
-				"CCreateCardType", "CDeleteFriendCard", "CCardStatusMng", "CStatReset", "CBuffReset", "CPanelBuffDraw",
+				"CChangeInvenCard=CGenerateCard,CChangeInvenCard", "CCreateCardType", "CDeleteFriendCard", "CCardStatusMng", "CStatReset", "CBuffReset", "CPanelBuffDraw",
 				"CDeleteBuffPanel", "CTutorial",
 			} } },
 			{ "CardCombatSetting", new[] { MenuBar, Inventory, new[]
@@ -70,11 +70,11 @@ namespace Player
 			} } },
 			{ "CardMixScene", new[] { MenuBar, Inventory, new[]
 			{
-				"CSelectMixCard", "CRotateManager",
+				"CChangeInvenCard=CGenerateCard,CChangeInvenCard", "CSelectMixCard", "CRotateManager",
 			} } },
 			{ "CardInchantScene", new[] { MenuBar, Inventory, new[]
 			{
-				"CSelectInchantCard", "CSuccessPopup=UIPanelAlpha,CSuccessPopup",
+				"CChangeInvenCard=CGenerateCard,CChangeInvenCard", "CSelectInchantCard", "CSuccessPopup=UIPanelAlpha,CSuccessPopup",
 			} } },
 			{ "CardSellScene", new[] { MenuBar, new[]
 			{
@@ -160,6 +160,12 @@ namespace Player
 			{
 				return;
 			}
+			Dictionary<string, int> counts;
+			Counts.TryGetValue(sceneName, out counts);
+			foreach (KeyValuePair<string, int> count in counts ?? new Dictionary<string, int>())
+			{
+				Engine.ArrayCounts[count.Key] = count.Value;
+			}
 			var done = new HashSet<string>();
 			foreach (string[] list in lists)
 			{
@@ -187,6 +193,10 @@ namespace Player
 			if (popMenu != null)
 			{
 				PopMenuButtons(popMenu);
+			}
+			foreach (string key in (counts ?? new Dictionary<string, int>()).Keys)
+			{
+				Engine.ArrayCounts.Remove(key);
 			}
 		}
 
@@ -241,6 +251,19 @@ namespace Player
 			alpha.from = 0f;
 			alpha.to = 1f;
 		}
+
+		// The element counts of a scene's reference arrays, by field name, as the editor holds them.
+		static readonly Dictionary<string, Dictionary<string, int>> Counts = new Dictionary<string, Dictionary<string, int>>
+		{
+			{ "CardCombatSetting", new Dictionary<string, int>
+			{
+				{ "ParentTransform", 3 }, { "CardPutEffects", 3 }, { "CardPutEffect", 9 }, { "CardFPutEffect", 9 }, { "PowerLabels", 5 },
+				{ "DeckPanels", 3 }, { "buffLabels", 9 }, { "Tables", 9 }, { "uiDragPanels", 9 }, { "uiLabel", 9 }, { "uiSprite", 9 },
+				{ "ImgIndexs", 3 }, { "uiLabels", 9 },
+			} },
+			{ "CardMixScene", new Dictionary<string, int> { { "BlankCard", 5 }, { "MixBackground", 5 } } },
+			{ "CardInchantScene", new Dictionary<string, int> { { "preLabel", 4 }, { "newLabel", 4 } } },
+		};
 
 		// The values the scenes' objects hold in the editor that the code relies on.
 		static readonly SetupList Setups = new SetupList
@@ -374,6 +397,11 @@ namespace Player
 				// The card status popup finds its sort list by name.
 				Get<CCardStatusMng>().popupList.gameObject.name = "Popup List";
 			} },
+			{ "CardInventory", CardInventorySetup },
+			{ "CardCombatSetting", CombatSetup },
+			{ "CardMixScene", MixSetup },
+			{ "CardInchantScene", InchantSetup },
+			{ "CardSellScene", SellSetup },
 		};
 
 		// The colosseum: the list panels' row prefabs (each row's battle button calls its row), the reward tabs with their
@@ -500,6 +528,221 @@ namespace Player
 			{
 				yield return t.GetChild(i);
 			}
+		}
+
+		// The card list "Items" refers to the scene's objects and to its item templates, which are prefabs outside the list.
+		static void InventorySetup()
+		{
+			GameObject items = GameObject.Find("Items");
+			ListSetup(items);
+			GameObject menu = GameObject.Find("CCardMagMenu");
+			foreach (string name in new[] { "BtnGacha", "BtnMix", "BtnInchant", "BtnBack", "BtnSell" })
+			{
+				Engine.AddSceneObject(name, typeof(UIEventListener)).transform.parent = menu.transform;
+			}
+			foreach (MonoBehaviour owner in UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)))
+			{
+				foreach (FieldInfo field in owner.GetType().GetFields())
+				{
+					bool list = field.FieldType == typeof(CItemManager) || field.FieldType == typeof(CCreateInvenCardMag);
+					if (owner.gameObject != items && (list || (field.Name == "Items" && field.FieldType == typeof(GameObject))) && field.GetValue(owner) != null)
+					{
+						Wire(owner, field.Name, () => list ? (object)items.GetComponent(field.FieldType) : items);
+					}
+				}
+			}
+		}
+
+		static void ListSetup(GameObject items)
+		{
+			items.GetComponent<UITable>().repositionNow = true;
+			CCreateInvenCardMag mag = items.GetComponent<CCreateInvenCardMag>();
+			foreach (GameObject template in new[] { mag.CardTemplate, mag.BuffPanelTemplate, mag.InvenCard })
+			{
+				template.transform.parent = null;
+			}
+			Wire(mag, "SortList", () => null);
+			Wire(mag, "OverCenterCard", () => GameObject.Find("OverCenterCard").GetComponent<UISprite>());
+			Wire(mag, "selectInchantCard", () => UnityEngine.Object.FindObjectOfType(typeof(CSelectInchantCard)));
+			Wire(mag, "selectMixCard", () => UnityEngine.Object.FindObjectOfType(typeof(CSelectMixCard)));
+		}
+
+		// The deck editor: its card prefab outside the scene, the menu's buttons.
+		static void CombatSetup()
+		{
+			CardInventorySetup();
+			CCardControl control = (CCardControl)UnityEngine.Object.FindObjectOfType(typeof(CCardControl));
+			control.CardTemplate.GetComponent<CGenerateCard>();
+			GameObject.Find("Items").GetComponent<CCreateInvenCardMag>().BuffPanelTemplate.GetComponent<CBuffPanelInven>();
+			control.CardTemplate.transform.parent = null;
+			// The drop marks stay on when the dragged card's buff list is switched off.
+			control.DragCardBuff.PossibleArea.transform.parent = control.transform;
+			control.DragCardBuff.ImpossibleArea.transform.parent = control.transform;
+			Message(Engine.AddSceneObject("BtnDeckCopy"), control.gameObject, "OnClickDeckCopy").transform.parent = control.transform;
+			Message(Engine.AddSceneObject("BtnDeckInit"), control.gameObject, "OnClickDeckInitialize").transform.parent = control.transform;
+			Wire(control, "DeckCopyPopup", () => UnityEngine.Object.FindObjectOfType(typeof(CDeckCopyPopup)));
+			CDeckCopyPopup copy = control.DeckCopyPopup;
+			Wire(control, "BuffPanelControl", () => UnityEngine.Object.FindObjectOfType(typeof(CBuffPanelControl)));
+			Message(copy.Deck01.gameObject, copy.gameObject, "OnClickFirstDeck");
+			Message(copy.Deck02.gameObject, copy.gameObject, "OnClickSecondDeck");
+			Message(copy.Deck03.gameObject, copy.gameObject, "OnClickThirdDeck");
+			Message(Engine.AddSceneObject("BtnCopyConfirm"), control.gameObject, "OnClickCopyConfirm").transform.parent = copy.transform;
+			copy.gameObject.SetActiveRecursively(false);
+
+			// The deck menu's buttons, named as it matches them; the deck button starts on the card view.
+			CCardCombatMenu combat = (CCardCombatMenu)UnityEngine.Object.FindObjectOfType(typeof(CCardCombatMenu));
+			foreach (string name in new[] { "_BBFriend", "_BBtnMyCard", "_BtnSecond", "_BtnFirst", "_BtnThird", "_MBtnAutoSet", "_MBtnBuff", "_MBtnDeck", "_TBtnCombatPower" })
+			{
+				FieldInfo field = typeof(CCardCombatMenu).GetField(name);
+				GameObject button = field != null ? ((Component)field.GetValue(combat)).gameObject : Engine.AddSceneObject(name);
+				button.transform.parent = combat.transform;
+				button.AddComponent<UIEventListener>();
+			}
+			combat._MBtnDeck.normalSprite = "action_bt_panel_off";
+			Wire(combat, "PanelBuffView", () => ((Component)UnityEngine.Object.FindObjectOfType(typeof(CPanelBuffDraw))).gameObject);
+
+			// The buff panel deletion: its side buttons named as it tells them apart, and its confirm button.
+			CDeleteBuffPanel delete = (CDeleteBuffPanel)UnityEngine.Object.FindObjectOfType(typeof(CDeleteBuffPanel));
+			delete.DeleteLeftBtn.name = "LeftStateBtn";
+			delete.DeleteRightBtn.name = "RightStateBtn";
+			foreach (GameObject side in new[] { delete.DeleteLeftBtn, delete.DeleteRightBtn })
+			{
+				GameObject background = Engine.AddSceneObject("Background", typeof(UISprite));
+				background.transform.parent = side.transform;
+				side.AddComponent<UIImageButton>().target = background.GetComponent<UISprite>();
+			}
+			Message(Engine.AddSceneObject("BtnDeleteOK"), delete.gameObject, "OnClickDeleteOK").transform.parent = delete.deleteBuffLabel.transform;
+		}
+
+		// The mix screen: its five slots are the cards the rotator spins, the mix button, the result card and its confirm button.
+		static void MixSetup()
+		{
+			InventorySetup();
+			CSelectMixCard mix = (CSelectMixCard)UnityEngine.Object.FindObjectOfType(typeof(CSelectMixCard));
+			Wire(mix, "RotateMag", () => UnityEngine.Object.FindObjectOfType(typeof(CRotateManager)));
+			string[] slots = { "_FirstMixCard", "_SecondMixCard", "_ThirdMixCard", "_FourthMixCard", "_FifthMixCard" };
+			string[] spun = { "FirstCard", "SecondCard", "ThirdCard", "FourCard", "FifCard" };
+			for (int i = 0; i < slots.Length; i++)
+			{
+				GameObject slot = (GameObject)typeof(CSelectMixCard).GetField(slots[i]).GetValue(mix);
+				slot.GetComponent<CGenerateCard>();
+				slot.GetComponent<CMovingMixCard>();
+				Message(slot, mix.gameObject, "OnClickCard");
+				Wire(mix.RotateMag, spun[i], () => slot);
+			}
+			Message(mix.RotateMag.BtnMix, mix.gameObject, "OnClickMixBtn");
+			mix.ResultCard.name = "_ResultCard";
+		}
+
+		// The enchant screen: target and material slots named as it tells them apart, its success popup.
+		static void InchantSetup()
+		{
+			InventorySetup();
+			CSelectInchantCard inchant = (CSelectInchantCard)UnityEngine.Object.FindObjectOfType(typeof(CSelectInchantCard));
+			Wire(inchant, "EnchantSuccessPopup", () => UnityEngine.Object.FindObjectOfType(typeof(CSuccessPopup)));
+			Message(Engine.AddSceneObject("BtnSuccessConfirm"), inchant.EnchantSuccessPopup.gameObject, "OnConfirm").transform.parent = inchant.EnchantSuccessPopup.transform;
+			inchant.DestInchantCard.name = "_DestInchantCard";
+			inchant.MatInchantCard.name = "_MatInchantCard";
+			foreach (GameObject slot in new[] { inchant.DestInchantCard, inchant.MatInchantCard })
+			{
+				slot.GetComponent<CGenerateCard>();
+				slot.GetComponent<CMovingEnchantCard>();
+				Message(slot, inchant.gameObject, "OnClickCard");
+			}
+		}
+
+		// The sale list: its row and card prefabs (a row waits hidden until the list shows it), the list panel and the sell button.
+		static void SellSetup()
+		{
+			CSellCardMng sell = (CSellCardMng)UnityEngine.Object.FindObjectOfType(typeof(CSellCardMng));
+			Wire(sell, "SellList", () => UnityEngine.Object.FindObjectOfType(typeof(CSellCardCreate)));
+			CSellCardCreate list = sell.SellList;
+			Wire(sell, "SellListPanel", () => list.sellListPanel);
+			list.sellListPanel.transform.parent = null;
+			list.sellListPanel.GetComponent<UIPanel>();
+			GameObject row = list.SellListObj;
+			row.transform.parent = null;
+			row.GetComponent<CGenerateSellCard>();
+			Engine.AddSceneObject("BG").transform.parent = row.transform;
+			row.SetActiveRecursively(false);
+			GameObject card = list.SellListCard;
+			card.transform.parent = null;
+			Engine.AddSceneObject("CardTemplate", typeof(CGenerateCard)).transform.parent = card.transform;
+			Message(Engine.AddSceneObject("BtnSellCard"), sell.gameObject, "CardSellClick").transform.parent = sell.transform;
+		}
+
+		// The inventory and deck scenes: the list's own buttons, the centre card and the status popup.
+		static void CardInventorySetup()
+		{
+			InventorySetup();
+			GameObject items = GameObject.Find("Items");
+			UIPopupList sort = GameObject.Find("SortList").GetComponent<UIPopupList>();
+			sort.eventReceiver = items;
+			CCreateCardType cardType = (CCreateCardType)UnityEngine.Object.FindObjectOfType(typeof(CCreateCardType));
+			Message(cardType.MyCardBtn.gameObject, cardType.gameObject, "OnClickMyCard");
+			Message(cardType.FriendCardBtn.gameObject, cardType.gameObject, "OnClickFriendCard");
+
+			// The centre card (the inventory's, not the deck editor's): its stat button opens the status popup, its back-face
+			// button the others show their buttons by.
+			CChangeInvenCard center = (CChangeInvenCard)UnityEngine.Object.FindObjectOfType(typeof(CChangeInvenCard));
+			CStatReset statReset = (CStatReset)UnityEngine.Object.FindObjectOfType(typeof(CStatReset));
+			Message(statReset.BtnStatReset.gameObject, statReset.gameObject, "OnClickStatReset");
+			CCardStatusMng status = (CCardStatusMng)UnityEngine.Object.FindObjectOfType(typeof(CCardStatusMng));
+			if (center != null)
+			{
+				Message(Engine.AddSceneObject("BtnStat"), center.gameObject, "OnClickStat").transform.parent = center.transform;
+				Wire(statReset, "BtnBackface", () => center.BtnBackface);
+				Wire((CBuffReset)UnityEngine.Object.FindObjectOfType(typeof(CBuffReset)), "BtnBackface", () => center.BtnBackface);
+				Wire(status, "generateCard", () => center.GetComponent<CGenerateCard>());
+				Wire(status, "BackFaceBtn", () => center.BtnBackface);
+			}
+
+			// The status popup: buttons named as it matches them, the build list, confirm and auto build.
+			BuildList(status);
+			foreach (string stat in new[] { "ATK", "DEF", "DEX", "CON" })
+			{
+				foreach (string sign in new[] { "_P_", "_M_" })
+				{
+					UIImageButton button = (UIImageButton)typeof(CCardStatusMng).GetField(stat + sign + "BTN").GetValue(status);
+					button.name = stat + sign + "Btn";
+					button.gameObject.AddComponent<UIEventListener>();
+				}
+			}
+			Message(Engine.AddSceneObject("BtnIdentify"), status.gameObject, "OnIdenfityClick").transform.parent = status.transform;
+			Message(Engine.AddSceneObject("BtnAutoDivision"), status.gameObject, "OnClickAutoDivision").transform.parent = status.transform;
+		}
+
+		/// The status popup's list of auto builds, which reports a choice to the popup.
+		static void BuildList(CCardStatusMng status)
+		{
+			GameObject list = Engine.AddSceneObject("Popup List", typeof(UIPopupList));
+			list.transform.parent = status.transform;
+			UIPopupList build = list.GetComponent<UIPopupList>();
+			build.items.AddRange(status.POPUP_LIST_NAME);
+			build.eventReceiver = status.gameObject;
+			build.functionName = "AutoDivisionStat";
+		}
+
+		/// A button whose click sends the message to the target, as a UIButtonMessage set in the editor does.
+		static GameObject Message(GameObject button, GameObject target, string functionName)
+		{
+			UIButtonMessage message = button.AddComponent<UIButtonMessage>();
+			message.target = target;
+			message.functionName = functionName;
+			return button;
+		}
+
+		/// Points a reference at another scene object, as the editor wires it, and drops the blank made for it.
+		static void Wire(Component owner, string fieldName, Func<object> target)
+		{
+			FieldInfo field = owner.GetType().GetField(fieldName);
+			object blank = field.GetValue(owner);
+			GameObject blankObject = blank is Component ? ((Component)blank).gameObject : blank as GameObject;
+			if (blankObject != null && blankObject.transform.parent == owner.transform)
+			{
+				UnityEngine.Object.DestroyImmediate(blankObject);
+			}
+			field.SetValue(owner, target());
 		}
 
 		/// The types of an entry found in the game's and the stand-ins' assemblies; one not in the build is left out.
