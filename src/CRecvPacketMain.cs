@@ -80,6 +80,10 @@ public partial class CRecvPacket
 				case PacketType.TYPE.DUNGEON_LEAVE:
 					DungeonLeaveProcess();
 					break;
+				case PacketType.TYPE.DUNGEON_LIST: DungeonListProcess(); break;
+				case PacketType.TYPE.DUNGEON_ENTER_FLOOR_PRE: DungeonEnterPreProcess(); break;
+				case PacketType.TYPE.DUNGEON_ENTER_FLOOR: DungeonEnterProcess(); break;
+				case PacketType.TYPE.DUNGEON_CLEAR_FLOOR_PRE: DungeonContinueFloor(); break;
 				default:
 					Debug.Log("no reply handler: " + curType);
 					break;

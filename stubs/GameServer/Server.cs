@@ -34,6 +34,7 @@ namespace GameServer
 		public Server()
 		{
 			AddStartActions();
+			AddDungeonActions();
 		}
 
 		public string Start(int port)

@@ -53,6 +53,9 @@ namespace GameServer
 		public SortedDictionary<int, int[]> Panels = new SortedDictionary<int, int[]>();
 		public SortedDictionary<int, int> Items = new SortedDictionary<int, int>();
 		public List<string> Mail = new List<string>();
+		// The dungeon run the account is in, and when each dungeon that resets is free to enter again.
+		public DungeonRun Dungeon;
+		public Dictionary<int, System.DateTime> DungeonReadyAt = new Dictionary<int, System.DateTime>();
 
 		public int NextUniqueId()
 		{

@@ -190,7 +190,62 @@ namespace Player
 				CRigisterProcess register = (CRigisterProcess)UnityEngine.Object.FindObjectOfType(typeof(CRigisterProcess));
 				register.InputRecommandNickname.text = Localization.instance.Get("recommand_nickname");
 			} },
+			{ "DungeonListScene", () =>
+			{
+				CardSelectSetup();
+				// The dungeon row prefab: a CGenerateDungeon whose time bar has its foreground sprite.
+				CMakeDungeon list = (CMakeDungeon)UnityEngine.Object.FindObjectOfType(typeof(CMakeDungeon));
+				CGenerateDungeon row = list.DungeonBase.GetComponent<CGenerateDungeon>();
+				row.TimeBar.foreground = row.TimeBar.transform.Find("Foreground");
+			} },
+			{ "PreBattleScene", () =>
+			{
+				CardSelectSetup();
+				// The walk works on the scene's own background and labels, not on blank stand-ins.
+				CProgressDungeon walk = (CProgressDungeon)UnityEngine.Object.FindObjectOfType(typeof(CProgressDungeon));
+				UnityEngine.Object.DestroyImmediate(walk.scrollBG.gameObject);
+				walk.scrollBG = (CScrollBG)UnityEngine.Object.FindObjectOfType(typeof(CScrollBG));
+				UnityEngine.Object.DestroyImmediate(walk.labelInit.gameObject);
+				walk.labelInit = (CDungeonLabel)UnityEngine.Object.FindObjectOfType(typeof(CDungeonLabel));
+				AddChildren(walk.scrollBG.gameObject, null, "BG_Object_1", "BG_Object_2", "BG_Object_3");
+				AddChildren(((CDungeonBGChange)UnityEngine.Object.FindObjectOfType(typeof(CDungeonBGChange))).gameObject, typeof(UISprite),
+					"_Wall_LeftTop", "_Wall_RightTop", "Wall_Bottom", "Wall_Left", "Wall_Right");
+				// The give-up panel holds the popup layout and the rewards so far; it is hidden until a loss or a give-up.
+				((CDungeonPopupType)UnityEngine.Object.FindObjectOfType(typeof(CDungeonPopupType))).transform.parent = walk.DungeonGiveUpPanel.transform;
+				((CDungeonGiveUpChest)UnityEngine.Object.FindObjectOfType(typeof(CDungeonGiveUpChest))).transform.parent = walk.DungeonGiveUpPanel.transform;
+				walk.DungeonGiveUpPanel.SetActiveRecursively(false);
+				// The chest prefab's result box grows from nothing and shrinks back, which ends the chest contact.
+				TweenScale box = walk.ChestObj.GetComponent<CDungeonChest>().ChestObj.AddComponent<TweenScale>();
+				box.from = Vector3.zero;
+				box.enabled = false;
+			} },
 		};
+
+		static void AddChildren(GameObject parent, Type component, params string[] names)
+		{
+			foreach (string name in names)
+			{
+				GameObject child = new GameObject(name);
+				child.transform.parent = parent.transform;
+				if (component != null)
+				{
+					child.AddComponent(component);
+				}
+			}
+		}
+
+		// The card selection's three deck panels, named as the deck swipe reads them.
+		static void CardSelectSetup()
+		{
+			CDragDeck drag = (CDragDeck)UnityEngine.Object.FindObjectOfType(typeof(CDragDeck));
+			drag.DeckPanels = new GameObject[3];
+			string[] names = { "__FirstDeckPanel", "__SecondDeckPanel", "__ThirdDeckPanel" };
+			for (int i = 0; i < names.Length; i++)
+			{
+				drag.DeckPanels[i] = new GameObject(names[i]);
+				drag.DeckPanels[i].transform.parent = drag.transform;
+			}
+		}
 
 		/// The types of an entry found in the game's and the stand-ins' assemblies; one not in the build is left out.
 		static Type[] Resolve(string entry, out string name)

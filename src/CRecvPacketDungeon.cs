@@ -1,0 +1,76 @@
+using UnityEngine;
+using System;
+
+/// <summary>
+/// The dungeon replies of CRecvPacket: the dungeon list, the entry and the floor clear. The floor
+/// records themselves are read by DungeonContinueFloor.
+/// </summary>
+public partial class CRecvPacket
+{
+	// 0&dungeons&superBosses; dungeons '#', each id^limitTime^openType^eventLimitTime^couponId^own^event(0|1)^new(0|1)^quest(0|1);
+	// superBosses '#', each dungeonId^type^limitTime^raidIdx
+	private void DungeonListProcess()
+	{
+		string[] split = recvText.Split('&');
+		int recv = Convert.ToInt32(split[0]);
+		if (recv != 0)
+		{
+			ErrorProcess(recv);
+			return;
+		}
+
+		CUserData user = CUserData.Instance;
+		user.DungeonDataList.Clear();
+		foreach (string record in Records(split[1], '#'))
+		{
+			int[] v = Array.ConvertAll(record.Split('^'), Convert.ToInt32);
+			CDungeonData dungeon = new CDungeonData(v[0], v[1], v[2], v[3], v[4], v[5]);
+			dungeon.IsEventDungeon = v[6] != 0;
+			dungeon.IsNewDungeon = v[7] != 0;
+			dungeon.IsQuestCheck = v[8] != 0;
+			user.DungeonDataList.Add(dungeon);
+		}
+
+		user.superBossData.Clear();
+		foreach (string record in Records(split[2], '#'))
+		{
+			int[] v = Array.ConvertAll(record.Split('^'), Convert.ToInt32);
+			CGlobalvariable.SuperBossData boss = new CGlobalvariable.SuperBossData();
+			boss.type = (CGlobalvariable.DUNGEON_ENTER_TYPE)v[1];
+			boss.limitTime = v[2];
+			boss.raidIdx = v[3];
+			user.superBossData[v[0]] = boss;
+		}
+
+		StartCoroutine(CUtil.AsyncLoadLevel("DungeonListScene"));
+	}
+
+	// 0&star: the entry is paid; the first floor is asked for.
+	private void DungeonEnterPreProcess()
+	{
+		string[] split = recvText.Split('&');
+		int recv = Convert.ToInt32(split[0]);
+		if (recv != 0)
+		{
+			ErrorProcess(recv);
+			return;
+		}
+
+		CUserData.Instance.star = CUserData.Instance.preStar = Convert.ToInt32(split[1]);
+		CSendPacket.Instance.AddPacketDatas("action", "enterfloor");
+		CSendPacket.Instance.AddPacketDatas("userid", CUserData.Instance.userId);
+		CSendPacket.Instance.AddPacketDatas("dungeonid", string.Format("{0:D4}", CUserData.Instance.dungeonSelectNum));
+		CSendPacket.Instance.AddPacketDatas("floorid", CUserData.Instance.dungeonSelectFloor);
+		CSendPacket.Instance.SendMessage(PacketType.TYPE.DUNGEON_ENTER_FLOOR, true);
+	}
+
+	// The floor record, as DungeonContinueFloor reads it; success lets CSelectCard load the walk.
+	private void DungeonEnterProcess()
+	{
+		DungeonContinueFloor();
+		if (recvText.Split('&')[0] == "0")
+		{
+			CSelectCard.isServerConnect = true;
+		}
+	}
+}
