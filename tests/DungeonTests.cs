@@ -1,33 +1,292 @@
-using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 public class DungeonTests
 {
+	// Floor draws of the server stand-in (one player, dungeon 1): 6690 gives two floors of chests and empty slots,
+	// 2 a chest then a monster, 8 (with a second player) a friend contact first.
+	const int CHEST_FLOORS = 6690, CHEST_THEN_MONSTER = 2, FRIEND_FIRST = 8;
+
+	// A new player at the menu, its web pages closed, then the dungeon list.
+	static GameServer.Account ToDungeonList(GameHost host, string id)
+	{
+		// The walk's statics as a new process has them.
+		CProgressDungeon.ObjectIdx = 0;
+		CProgressDungeon.isPopupCeck = CProgressDungeon.isPause = CProgressDungeon.isContinueDungeon = false;
+		CGlobalvariable.isBattleWin = false;
+		host.Register(id, "pass1234", "Walker");
+		GameHost.Until(() => Application.loadedLevelName == "MenuScene");
+		Engine.Run(1f);
+		for (int i = 0; i < 5 && WebMediator.IsVisible(); i++)
+		{
+			WebMediator.PostMessage("/close");
+			Engine.Run(1f);
+		}
+		Player.Session.Send("CButtonLoad", "OnDungeunClick");
+		GameHost.Until(() => Application.loadedLevelName == "DungeonListScene");
+		return host.Server.Store.Find(id);
+	}
+
+	// Dungeon 1 confirmed, the given cards of the first deck picked, then the start button.
+	static void PickAndStart(GameHost host, int seed, params string[] cards)
+	{
+		Player.Session.Send("N_4999_N", "DungeonClick");
+		Player.Session.Click("BtnConfirm");
+		foreach (string card in cards)
+		{
+			Player.Session.Click(card);
+		}
+		host.Server.DungeonRandom = new System.Random(seed);
+		Player.Session.Send("CSelectCard", "OnClickDungeonStart");
+	}
+
+	static void Enter(GameHost host, int seed)
+	{
+		PickAndStart(host, seed, "M_1_1", "M_2_2");
+		GameHost.Until(() => Application.loadedLevelName == "PreBattleScene");
+	}
+
+	static CDungeonProcessData Walk
+	{
+		get { return CDungeonProcessData.Instance; }
+	}
+
 	[Fact]
-	public void Debug1()
+	public void TheListShowsTheOpenDungeonsAndItsTabs()
 	{
 		using (GameHost host = new GameHost())
 		{
-			host.Register("dun01", "pass1234", "Walker");
-			GameHost.Until(() => Application.loadedLevelName == "MenuScene");
-			Engine.Run(1f); for (int k = 0; k < 5 && WebMediator.IsVisible(); k++) { WebMediator.PostMessage("/close"); Engine.Run(1f); }System.Console.Error.WriteLine("DBG M2 " + CLoadingCircle.Instance.IsShowCircle());Player.Session.Send("CButtonLoad", "OnDungeunClick");System.Console.Error.WriteLine("DBG M3 " + CLoadingCircle.Instance.IsShowCircle()+Application.loadedLevelName);
-			GameHost.Until(() => Application.loadedLevelName == "DungeonListScene");
+			ToDungeonList(host, "dun01");
 			Engine.Run(1f);
-			System.Console.Error.WriteLine("DBG A " + CLoadingCircle.Instance.IsShowCircle());
-			Player.Session.Send("N_4999_N", "DungeonClick");System.Console.Error.WriteLine("DBG B " + CLoadingCircle.Instance.IsShowCircle());
-			Player.Session.Click("BtnConfirm");
-			Engine.Run(1f);
-			System.Console.Error.WriteLine("DBG C " + CLoadingCircle.Instance.IsShowCircle());Player.Session.Click("M_1_1");
-			Player.Session.Click("M_2_2");
-			host.Server.DungeonRandom = new System.Random(6690);
-			Player.Session.Send("CSelectCard", "OnClickDungeonStart");
-			for (int i = 0; i < 30; i++) { Engine.Frame(); System.Console.Error.WriteLine("DBG f" + i + " " + CSendPacket.Instance.IsNetProcess + " " + CLoadingCircle.Instance.IsShowCircle() + " " + CSelectCard.isServerConnect); }
-			Engine.Run(3f);
-			System.Console.Error.WriteLine("DBG types " + string.Join(",", CDungeonProcessData.Instance.DungeonProcessList));
-			for (int t = 0; t < 80; t++) { Engine.Run(1f); System.Console.Error.WriteLine("DBG t" + t + " " + Application.loadedLevelName + " idx " + CProgressDungeon.ObjectIdx + " start " + CProgressDungeon.Player_Start + " pop " + CProgressDungeon.isPopupCeck + " creating " + CProgressDungeon.ObjectCreating + " floor " + CDungeonProcessData.Instance.currFloor + " boss " + CDungeonProcessData.Instance.DungeonBossCheck + " circle " + CLoadingCircle.Instance.IsShowCircle() + " popup " + CImagePopup.isVisible + " gold " + CDungeonProcessData.Instance.DungeonRewardGold + " star " + CDungeonProcessData.Instance.DungeonRewardStar + " cards " + CDungeonProcessData.Instance.DungeonRewardCard.Count + " sel " + CSelectCard.instance.isVisible + " floorid " + CUserData.Instance.dungeonSelectFloor); }
-			foreach (System.Exception e in Engine.Exceptions) System.Console.Error.WriteLine("DBG EX " + e.GetType().Name + " " + e.StackTrace.Split('\n')[0]);
-System.Console.Error.WriteLine("DBG " + CSelectCard.isServerConnect + " circle " + CLoadingCircle.Instance.IsShowCircle() + " popup " + CImagePopup.isVisible + " " + CImagePopup.LabelPopupMsg.text + " run " + (host.Server.Store.Find("dun01").Dungeon != null) + " sel " + string.Join(",", CUserData.Instance.SelectCardPosition)+ " lvl " + Application.loadedLevelName);
+
+			Assert.Equal(new[] { 1 }, CUserData.Instance.DungeonDataList.Select(d => d.id));
+			CGenerateDungeon row = Player.Session.Find("N_4999_N").GetComponent<CGenerateDungeon>();
+			Assert.Equal("Forest of Beginnings", row.Dungeon_name.text);
+			Assert.Same(row, CUserData.Instance.DungeonDataDic[1]);
+			Assert.Equal("dungeon_select_ready", row.ready_Dungeon.spriteName);
+
+			Player.Session.Send("CMakeDungeon", "NormalDungeonClick");
+			Assert.Equal("dungeon_tap_normal_on", ((CMakeDungeon)Object.FindObjectOfType(typeof(CMakeDungeon))).NormalBtn.normalSprite);
+			Player.Session.Send("CMakeDungeon", "SuperBossDungeonClick");
+			Assert.Equal(Localization.instance.Get("superboss_not_dungeon"), CImagePopup.LabelPopupMsg.text);
 		}
+	}
+
+	[Fact]
+	public void PickingATeamEntersTheFirstFloor()
+	{
+		using (GameHost host = new GameHost())
+		{
+			GameServer.Account account = ToDungeonList(host, "dun02");
+			Enter(host, CHEST_FLOORS);
+
+			Assert.Equal(new[] { 0, 1 }, CUserData.Instance.SelectCardPosition);
+			Assert.Equal(101, account.Dungeon.FloorId);
+			Assert.Equal(3, Walk.MaxFloorLength);
+			Assert.Equal(1, Walk.currFloor);
+			Assert.Equal(account.Dungeon.Slots.Select(s => s.Type), Walk.DungeonProcessList);
+			GameHost.Until(() => CProgressDungeon.Player_Start);
+			Assert.Equal("Forest Path 1F", CDungeonLabel.instance.dungeon_Name.text);
+			Assert.Equal(account.Star.ToString(), CDungeonLabel.instance.dungeon_Star.text);
+		}
+	}
+
+	[Fact]
+	public void ChestsCreditTheirRewardsAndAClearedFloorLeadsToTheNext()
+	{
+		using (GameHost host = new GameHost())
+		{
+			GameServer.Account account = ToDungeonList(host, "dun03");
+			Enter(host, CHEST_FLOORS);
+			var first = account.Dungeon.Slots.ToList();
+			GameHost.Until(() => Walk.currFloor == 2, 120f);
+
+			Assert.Equal(first.Sum(s => s.Gold), Walk.DungeonRewardGold);
+			Assert.Equal(first.Sum(s => s.Star), Walk.DungeonRewardStar);
+			Assert.Equal(first.Where(s => s.CardId != 0).Select(s => s.CardId), Walk.DungeonRewardCard.Select(c => c.cardID));
+			Assert.Equal(first, account.Dungeon.Cleared);
+			Assert.Equal("102", CUserData.Instance.dungeonSelectFloor);
+			Assert.Equal(102, account.Dungeon.FloorId);
+		}
+	}
+
+	[Fact]
+	public void ClearingTheLastFloorMeetsTheBossAndItsTeamPick()
+	{
+		using (GameHost host = new GameHost())
+		{
+			GameServer.Account account = ToDungeonList(host, "dun04");
+			Enter(host, CHEST_FLOORS);
+			GameHost.Until(() => CSelectCard.instance.isVisible, 240f);
+
+			Assert.True(Walk.DungeonBossCheck);
+			Assert.True(account.Dungeon.Boss);
+			Assert.Equal("103", CUserData.Instance.dungeonSelectFloor);
+			Assert.Equal(account.Dungeon.BossReward.Exp, Walk.DungeonBossCardExp);
+			Assert.Equal("ment_2", CSelectCard.instance.MentSprite.spriteName);
+		}
+	}
+
+	[Fact]
+	public void AFriendContactOpensTheFriendsCard()
+	{
+		using (GameHost host = new GameHost())
+		{
+			host.Server.NewAccount("pal01", "pass1234", "Pal");
+			ToDungeonList(host, "dun05");
+			Enter(host, FRIEND_FIRST);
+			GameHost.Until(() => CFriendDetail.instance != null && CFriendDetail.instance.isShowPopUp, 30f);
+
+			Assert.Equal("Pal", CFriendDetail.instance.userNameLabel.text);
+			Assert.Equal(1, CFriendDetail.instance.currFriendData.userLeaderCard.cardID);
+			Player.Session.Click("CloseButton");
+			GameHost.Until(() => CProgressDungeon.Player_Start);
+		}
+	}
+
+	[Fact]
+	public void AMonsterStartsTheBattleWithTheFloorsMonsters()
+	{
+		using (GameHost host = new GameHost())
+		{
+			GameServer.Account account = ToDungeonList(host, "dun06");
+			Enter(host, CHEST_THEN_MONSTER);
+			GameHost.Until(() => Application.loadedLevelName == "BattleScene", 60f);
+
+			Assert.Equal(CGlobalvariable.BATTLE_TYPE.NORMAL_MODE, CGlobalvariable.battleType);
+			Assert.Equal(account.Dungeon.Slots[1].Ids.Split('#').Select(m => int.Parse(m.Split('^')[0])), CGlobalvariable.monster.Select(m => m.monsterId));
+		}
+	}
+
+	[Fact]
+	public void LeavingReturnsToTheMenuWithTheClearedFloorsRewards()
+	{
+		using (GameHost host = new GameHost())
+		{
+			GameServer.Account account = ToDungeonList(host, "dun07");
+			int gold = account.Gold, cards = account.Cards.Count;
+			Enter(host, CHEST_FLOORS);
+			GameHost.Until(() => Walk.currFloor == 2 && CProgressDungeon.Player_Start, 120f);
+			var cleared = account.Dungeon.Cleared.ToList();
+
+			Player.Session.Send("CProgressDungeon", "GiveUpDungeonClick");
+			Assert.True(Player.Session.Find("GiveUpPanel") != null);
+			Player.Session.Send("CProgressDungeon", "LeaveDungeonClick");
+			GameHost.Until(() => Application.loadedLevelName == "MenuScene");
+
+			Assert.Null(account.Dungeon);
+			Assert.Equal(gold + cleared.Sum(s => s.Gold), account.Gold);
+			Assert.Equal(cards + cleared.Count(s => s.CardId != 0), account.Cards.Count);
+			Assert.Equal(0, Walk.DungeonRewardGold);
+		}
+	}
+
+	// The battle's loss, as BattleScene ends it: back to the walk, not won.
+	static void LoseTheBattle()
+	{
+		GameHost.Until(() => Application.loadedLevelName == "BattleScene", 60f);
+		CGlobalvariable.isBattleWin = false;
+		Application.LoadLevel("PreBattleScene");
+		GameHost.Until(() => Player.Session.Find("FailPanel") != null);
+	}
+
+	[Fact]
+	public void ContinuingAfterALossTakesStarsAndRollsTheFloorsRewardsBack()
+	{
+		using (GameHost host = new GameHost())
+		{
+			GameServer.Account account = ToDungeonList(host, "dun08");
+			Enter(host, CHEST_THEN_MONSTER);
+			int stars = account.Star;
+			LoseTheBattle();
+			Assert.Equal(account.Dungeon.Slots[0].Gold, Walk.DungeonRewardGold);
+			Assert.NotEqual(0, Walk.DungeonRewardGold);
+
+			Player.Session.Send("CProgressDungeon", "DungeonContinueClick");
+			GameHost.Until(() => CProgressDungeon.Player_Start, 30f);
+
+			Assert.Equal(stars - CTables.dungeonTable[1].continue_fee, account.Star);
+			Assert.Equal(account.Star, CUserData.Instance.preStar);
+			Assert.Equal(0, Walk.DungeonRewardGold);
+			Assert.Equal(1, Walk.currFloor);
+			Assert.Equal("101", CUserData.Instance.dungeonSelectFloor);
+			Assert.Equal(account.Dungeon.Slots.Select(s => s.Type), Walk.DungeonProcessList.Take(5).Select(t => t == 4 ? 2 : t));
+		}
+	}
+
+	[Fact]
+	public void ContinuingWithTooFewStarsShowsLackOfStarAndSendsNothing()
+	{
+		using (GameHost host = new GameHost())
+		{
+			GameServer.Account account = ToDungeonList(host, "dun09");
+			account.Star = 0;
+			Enter(host, CHEST_THEN_MONSTER);
+			LoseTheBattle();
+			var slots = account.Dungeon.Slots.ToList();
+
+			Player.Session.Send("CProgressDungeon", "DungeonContinueClick");
+			Assert.Equal(Localization.instance.Get("lackofstar"), CImagePopup.LabelPopupMsg.text);
+			Engine.Run(1f);
+			Assert.Equal(0, account.Star);
+			Assert.Equal(slots, account.Dungeon.Slots);
+		}
+	}
+
+	[Fact]
+	public void EnteringWithFewerThanTwoOwnCardsShowsThePopupAndSendsNothing()
+	{
+		using (GameHost host = new GameHost())
+		{
+			GameServer.Account account = ToDungeonList(host, "dun10");
+			PickAndStart(host, CHEST_FLOORS, "M_1_1");
+			Engine.Run(1f);
+
+			Assert.Equal(Localization.instance.Get("dungeon_card_enough"), CImagePopup.LabelPopupMsg.text);
+			Assert.Null(account.Dungeon);
+			Assert.Equal("DungeonListScene", Application.loadedLevelName);
+		}
+	}
+
+	[Fact]
+	public void FloorsAreDrawnFromTheFloorTableAndAResettingDungeonTakesItsFee()
+	{
+		GameServer.Server server = new GameServer.Server();
+		GameServer.Account account = server.NewAccount("rule01", "p", "Rules");
+		var form = new System.Collections.Generic.Dictionary<string, string> { { "userid", "rule01" }, { "dungeonid", "0001" } };
+		var floor = server.Tables.Row("DungeonFloorTable", "id", 101);
+		int[] monsters = { 1, 2 };
+		for (int seed = 0; seed < 50; seed++)
+		{
+			server.DungeonRandom = new System.Random(seed);
+			form["action"] = "enterfloor_pre";
+			server.Handle(form);
+			form["action"] = "enterfloor";
+			string[] reply = server.Handle(form).Split('&');
+			Assert.Equal(GameServer.Server.FLOOR_SLOTS, reply[3].Split('^').Length);
+			foreach (GameServer.DungeonSlot slot in account.Dungeon.Slots)
+			{
+				Assert.InRange(slot.Type, 0, 2);
+				int[] ids = slot.Ids.Split('#').Select(m => int.Parse(m.Split('^')[0])).ToArray();
+				Assert.True(slot.Type != 1 || (ids.Length <= 3 && ids.All(monsters.Contains)));
+				Assert.True(slot.Type != 2 || slot.Ids == "1^1" || slot.Ids == "2^1");
+				Assert.True(slot.Type == 2 || slot.Gold + slot.Star + slot.CardId == 0);
+			}
+		}
+
+		// Dungeon 2 (fee 2, coupon 2003) while it resets: a coupon first, then the fee, then a refusal.
+		account.Level = 3;
+		account.DungeonReadyAt[2] = System.DateTime.UtcNow.AddHours(1);
+		account.Items[2003] = 1;
+		account.Star = 3;
+		form["action"] = "enterfloor_pre";
+		form["dungeonid"] = "0002";
+		form["itemid"] = "2003";
+		Assert.Equal("0&3", server.Handle(form));
+		Assert.Equal(0, account.Items[2003]);
+		Assert.Equal("0&1", server.Handle(form));
+		Assert.StartsWith("406&", server.Handle(form));
+		Assert.Equal(1, account.Star);
 	}
 }
