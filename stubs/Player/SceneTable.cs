@@ -212,7 +212,13 @@ namespace Player
 					"_Wall_LeftTop", "_Wall_RightTop", "Wall_Bottom", "Wall_Left", "Wall_Right");
 				// The give-up panel holds the popup layout and the rewards so far; it is hidden until a loss or a give-up.
 				((CDungeonPopupType)UnityEngine.Object.FindObjectOfType(typeof(CDungeonPopupType))).transform.parent = walk.DungeonGiveUpPanel.transform;
-				((CDungeonGiveUpChest)UnityEngine.Object.FindObjectOfType(typeof(CDungeonGiveUpChest))).transform.parent = walk.DungeonGiveUpPanel.transform;
+				CDungeonGiveUpChest rewards = (CDungeonGiveUpChest)UnityEngine.Object.FindObjectOfType(typeof(CDungeonGiveUpChest));
+				rewards.transform.parent = walk.DungeonGiveUpPanel.transform;
+				// Its templates are prefabs, not rows of the list it clears (its first OnEnable cleared the blank ones).
+				rewards.DungeonGiveUpPanel = walk.DungeonGiveUpPanel;
+				rewards.cardTemplate = Prefab(rewards.cardTemplate, walk.transform);
+				rewards.panelTemplate = Prefab(rewards.panelTemplate, walk.transform);
+				rewards.resultTemp = Prefab(rewards.resultTemp, walk.transform);
 				walk.DungeonGiveUpPanel.SetActiveRecursively(false);
 				// The chest prefab's result box grows from nothing and shrinks back, which ends the chest contact.
 				TweenScale box = walk.ChestObj.GetComponent<CDungeonChest>().ChestObj.AddComponent<TweenScale>();
@@ -220,6 +226,13 @@ namespace Player
 				box.enabled = false;
 			} },
 		};
+
+		static GameObject Prefab(GameObject blank, Transform parent)
+		{
+			GameObject prefab = (GameObject)UnityEngine.Object.Instantiate(blank);
+			prefab.transform.parent = parent;
+			return prefab;
+		}
 
 		static void AddChildren(GameObject parent, Type component, params string[] names)
 		{
