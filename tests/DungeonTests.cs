@@ -105,6 +105,7 @@ public class DungeonTests
 			Assert.Equal(first.Sum(s => s.Gold), Walk.DungeonRewardGold);
 			Assert.Equal(first.Sum(s => s.Star), Walk.DungeonRewardStar);
 			Assert.Equal(first.Where(s => s.CardId != 0).Select(s => s.CardId), Walk.DungeonRewardCard.Select(c => c.cardID));
+			Assert.All(Walk.DungeonRewardCard, c => Assert.Equal((1, CTables.cardtables[c.cardID].con * 5), (c.Level, (int)c.Hp)));
 			Assert.Equal(first, account.Dungeon.Cleared);
 			Assert.Equal("102", CUserData.Instance.dungeonSelectFloor);
 			Assert.Equal(102, account.Dungeon.FloorId);
