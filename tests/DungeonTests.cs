@@ -251,6 +251,33 @@ public class DungeonTests
 	}
 
 	[Fact]
+	public void ContinuingAtTheBossGivesTheBossRewardsBackWithoutAFloor()
+	{
+		using (GameHost host = new GameHost())
+		{
+			host.Start();
+			GameServer.Account account = host.Server.NewAccount("rule02", "p", "Boss");
+			var form = new System.Collections.Generic.Dictionary<string, string> { { "userid", "rule02" }, { "dungeonid", "0001" } };
+			foreach (string action in new[] { "enterfloor_pre", "enterfloor", "clearfloor_pre", "clearfloor_pre" })
+			{
+				form["action"] = action;
+				CRecvPacket.Instance.recvText = host.Server.Handle(form);
+			}
+			Assert.True(account.Dungeon.Boss);
+			form["action"] = "continuefloor";
+			CRecvPacket.Instance.recvText = host.Server.Handle(form);
+			CRecvPacket.Instance.curType = PacketType.TYPE.DUNGEON_CONTINUE;
+			CRecvPacket.Instance.RecvProcess();
+
+			Assert.StartsWith("403&", CRecvPacket.Instance.recvText);
+			Assert.True(Walk.DungeonBossCheck);
+			Assert.Equal(account.Star, CUserData.Instance.preStar);
+			Assert.Equal(account.Dungeon.BossReward.Power, Walk.DungeonBossPower);
+			Assert.False(CImagePopup.isVisible);
+		}
+	}
+
+	[Fact]
 	public void FloorsAreDrawnFromTheFloorTableAndAResettingDungeonTakesItsFee()
 	{
 		GameServer.Server server = new GameServer.Server();
