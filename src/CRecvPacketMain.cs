@@ -224,6 +224,10 @@ public partial class CRecvPacket
 				case PacketType.TYPE.SELL_CARD:
 					SellCardProcess();
 					break;
+				case PacketType.TYPE.DUNGEON_LIST: DungeonListProcess(); break;
+				case PacketType.TYPE.DUNGEON_ENTER_FLOOR_PRE: DungeonEnterPreProcess(); break;
+				case PacketType.TYPE.DUNGEON_ENTER_FLOOR: DungeonEnterProcess(); break;
+				case PacketType.TYPE.DUNGEON_CLEAR_FLOOR_PRE: DungeonContinueFloor(); break;
 				default:
 					Debug.Log("no reply handler: " + curType);
 					break;

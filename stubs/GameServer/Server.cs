@@ -45,6 +45,7 @@ namespace GameServer
 			AddMenuActions();
 			AddCardsActions();
 			AddCardWorkActions();
+			AddDungeonActions();
 		}
 
 		public string Start(int port)

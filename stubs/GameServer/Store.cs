@@ -133,6 +133,9 @@ namespace GameServer
 		public string GoogleId = string.Empty;
 		public string FacebookId = string.Empty;
 		public bool LevelUpEventDone;
+		// The dungeon run the account is in, and when each dungeon that resets is free to enter again.
+		public DungeonRun Dungeon;
+		public Dictionary<int, System.DateTime> DungeonReadyAt = new Dictionary<int, System.DateTime>();
 
 		public int NextUniqueId()
 		{
