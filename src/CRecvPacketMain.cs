@@ -113,6 +113,11 @@ public partial class CRecvPacket
 				case PacketType.TYPE.PVP_PAYSTAR: PvpStartProcess(); break;
 				case PacketType.TYPE.PVP_SPARING_START: PvpStartProcess(); break;
 				case PacketType.TYPE.PVP_RESULT: PvpResultProcess(); break;
+				case PacketType.TYPE.SUPERBOSS_DETECT: SuperBossDetectProcess(); break;
+				case PacketType.TYPE.SUPERBOSS_INFO: SuperBossInfoProcess(); break;
+				case PacketType.TYPE.SUPERBOSS_JOIN: SuperBossJoinProcess(); break;
+				case PacketType.TYPE.SUPERBOSS_BATTLE_END: SuperBossBattleEndProcess(); break;
+				case PacketType.TYPE.SUPERBOSS_RESUlT: SuperBossResultProcess(); break;
 				default:
 					Debug.Log("no reply handler: " + curType);
 					break;

@@ -39,6 +39,7 @@ namespace GameServer
 			AddFriendActions();
 			AddQuestActions();
 			AddPvpActions();
+			AddRaidActions();
 		}
 
 		public string Start(int port)

@@ -70,6 +70,24 @@ namespace GameServer
 		public System.DateTime Time;
 	}
 
+	// A super boss raid: found by one player in a dungeon, joined by the finder and friends, each player's damage summed;
+	// it succeeds when the boss's HP reaches 0 and fails at its time limit. Notified once it has ended; the players who took
+	// its result no longer list it.
+	public class Raid
+	{
+		public int Idx;
+		public int DungeonId;
+		public int BossId;
+		public int MaxHp;
+		public int Hp;
+		public string FinderId = string.Empty;
+		public System.DateTime Ends;
+		public List<string> Players = new List<string>();
+		public Dictionary<string, int> Damage = new Dictionary<string, int>();
+		public HashSet<string> Closed = new HashSet<string>();
+		public bool Notified;
+	}
+
 	public class Account
 	{
 		public string UserId = string.Empty;
@@ -158,6 +176,8 @@ namespace GameServer
 		public readonly object Lock = new object();
 		public Dictionary<string, Account> Accounts = new Dictionary<string, Account>();
 		public int GuestCount;
+		public List<Raid> Raids = new List<Raid>();
+		public int LastRaidIdx;
 
 		public Account Find(string userId)
 		{

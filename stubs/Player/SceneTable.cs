@@ -275,6 +275,26 @@ namespace Player
 				// The quest panel's mail button opens the menu's mailbox.
 				quests.mailBox = GameObject.Find("CMailBoxIcon").GetComponent<CMailBoxIcon>();
 			} },
+			{ "ResultScene", () =>
+			{
+				// The super boss alert's buttons: the boss shows at once, then its battle starts.
+				GameObject appear = GameObject.Find("CAppearSuperboss");
+				foreach (string handler in new[] { "OnClickSBAppear", "OnClickStartSBattle" })
+				{
+					GameObject button = new GameObject(handler.Substring(7) + "Btn");
+					button.transform.parent = appear.transform;
+					Message(button.transform, appear, handler);
+				}
+			} },
+			{ "DungeonListScene", RaidSetup },
+			{ "BattleScene", () =>
+			{
+				// The battle's super boss result is the scene's raid result panel.
+				CBattleMng battle = UnityEngine.Object.FindObjectOfType<CBattleMng>();
+				CSuperbossResult result = GameObject.Find("CSuperbossResult").GetComponent<CSuperbossResult>();
+				battle.SuperBossResult = Replace(battle.SuperBossResult, result);
+				RaidResultSetup(result);
+			} },
 			{ "RouletteScene", () =>
 			{
 				// The prize panel shows only when a spin ends.
@@ -330,6 +350,58 @@ namespace Player
 				GameObject button = new GameObject(handler.Substring(7) + "Btn");
 				button.transform.parent = menuObject.transform;
 				Message(button.transform, menuObject, handler);
+			}
+		}
+
+		// The raids of the dungeon list: the raid panel holds the boss's info and its damage list "_SBossDamageList"; the
+		// reward panel holds its list.
+		static void RaidSetup()
+		{
+			CSuperbossResult result = GameObject.Find("CSuperbossResult").GetComponent<CSuperbossResult>();
+			result.SuperBossInfo = Replace(result.SuperBossInfo, UnityEngine.Object.FindObjectOfType<CSbossInfo>());
+			result.SuperBossInfo.transform.parent = result.SuperBossRaidPanel.transform;
+			result.SBossDamageList = Replace(result.SBossDamageList, GameObject.Find("CCreateDamageList").GetComponent<CCreateDamageList>());
+			result.SBossDamageList.name = "_SBossDamageList";
+			result.SBossDamageList.transform.parent = result.SuperBossRaidPanel.transform;
+			result.SBossRewardList = Replace(result.SBossRewardList, GameObject.Find("CCreateRewardList").GetComponent<CCreateRewardList>());
+			result.SBossRewardList.transform.parent = result.RewardPanel.transform;
+			RaidResultSetup(result);
+		}
+
+		// The raid result panels (dungeon list and battle): the friend damage list holds its retreat/confirm and retry buttons;
+		// the rows are prefabs apart, a reward row with six chests; each button sends its handler's message.
+		static void RaidResultSetup(CSuperbossResult result)
+		{
+			GameObject resultObject = result.gameObject;
+			GameObject prefabs = new GameObject("RaidPrefabs");
+			prefabs.SetActive(false);
+			result.createDamageList.transform.parent = result.FriendDamageList.transform;
+			GameObject row = Prefab(prefabs, "DLItem", typeof(CSbossDLItem));
+			foreach (CCreateDamageList list in new[] { result.SBossDamageList, result.createDamageList })
+			{
+				UnityEngine.Object.DestroyImmediate(list.DLItem);
+				list.DLItem = row;
+			}
+			CCreateRewardList rewards = result.SBossRewardList;
+			UnityEngine.Object.DestroyImmediate(rewards.RewardItem);
+			rewards.RewardItem = Prefab(prefabs, "RewardItem", typeof(CSbossRewardItem));
+			foreach (CSbossRewardItem item in new[] { rewards.RewardItem.GetComponent<CSbossRewardItem>(), rewards.MyRewardItem, rewards.FinderRewardItem })
+			{
+				item.RewardBoxs = new UISprite[6];
+				for (int i = 0; i < item.RewardBoxs.Length; i++)
+				{
+					item.RewardBoxs[i] = Engine.AddSceneObject("RewardBox" + i, typeof(UISprite)).GetComponent<UISprite>();
+					item.RewardBoxs[i].transform.parent = item.transform;
+				}
+			}
+			result.SBossBtn.transform.parent = result.RetryBtn.transform.parent = result.FriendDamageList.transform;
+			Message(result.SBossBtn, resultObject, "OnClickFDList");
+			Message(result.RetryBtn, resultObject, "OnClickRetry");
+			foreach (string handler in new[] { "OnClickSBossAttack", "OnClickCloseRaid", "OnClickReward" })
+			{
+				GameObject button = new GameObject(handler.Substring(7) + "Btn");
+				button.transform.parent = (handler == "OnClickReward" ? result.RewardPanel : result.SuperBossRaidPanel).transform;
+				Message(button.transform, resultObject, handler);
 			}
 		}
 
