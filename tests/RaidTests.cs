@@ -13,6 +13,13 @@ public class RaidTests
 	{
 		host.Register(id, "pass1234", nickname);
 		GameHost.Until(() => Application.loadedLevelName == "MenuScene");
+		// The player closes the web pages the menu opens.
+		Engine.Run(1f);
+		while (WebMediator.IsVisible())
+		{
+			WebMediator.PostMessage("/close");
+			Engine.Run(1f);
+		}
 		Settle();
 		return host.Server.Store.Find(id);
 	}
@@ -56,6 +63,52 @@ public class RaidTests
 			Assert.Equal(raid.MaxHp, (int)CGlobalvariable.monster[0].monsterMaxHp);
 			Assert.True(Player.Session.Click("StartSBattleBtn"));
 			GameHost.Until(() => Application.loadedLevelName == "BattleScene");
+		}
+	}
+
+	// The dungeon list as DUNGEON_LIST would leave it (the dungeon owned, the raid rows the server lists) with the dungeon's
+	// row as CMakeDungeon makes it, then the row's click.
+	static void DungeonList(GameHost host, Account account)
+	{
+		CUserData.Instance.DungeonDataList.Clear();
+		CUserData.Instance.DungeonDataList.Add(new CDungeonData(DUNGEON, 0, 0, 0, 0, 1));
+		CRecvPacket.Instance.ReadRaidRows(host.Server.RaidRows(account));
+		Load("DungeonListScene");
+		CGenerateDungeon row = Engine.AddSceneObject("DungeonRow", typeof(CGenerateDungeon)).GetComponent<CGenerateDungeon>();
+		row.transform.parent = Object.FindObjectOfType<CMakeDungeon>().transform;
+		row.TimeBar.foreground = row.TimeBar.transform;
+		row.GenerateDungeon(DUNGEON);
+		CUserData.Instance.DungeonDataDic[DUNGEON] = row;
+		row.SendMessage("DungeonClick");
+		Settle();
+	}
+
+	[Fact]
+	public void AFriendJoinsARaidFromTheDungeonListWithTheFee()
+	{
+		using (GameHost host = new GameHost())
+		{
+			Account finder = host.Server.NewAccount("finder01", "pass1234", "Finder");
+			Raid raid = host.Server.StartRaid(finder, DUNGEON);
+			raid.Damage["finder01"] = 30;
+			raid.Hp -= 30;
+			Account hero = Menu(host);
+			hero.Friends.Add("finder01");
+			CUserData.Instance.gold = CUserData.Instance.preGold = hero.Gold = 300;
+			DungeonList(host, hero);
+			Player.Session.Send("CDungeonSelect", "OnSuperBossClick");
+			Settle();
+			CSbossInfo info = Object.FindObjectOfType<CSbossInfo>();
+			Assert.Equal((raid.MaxHp - 30) + " / " + raid.MaxHp, info.SBossHpLabel.text);
+			Assert.Equal("Finder", Player.Session.Find("_SBossDamageList/1").GetComponent<CSbossDLItem>().Nickname.text);
+			Click("SBossAttackBtn");
+			Player.Session.Send("CSelectCard", "OnClickDungeonStart");
+			Assert.True(Player.Session.Click("BtnConfirm"));
+			GameHost.Until(() => Application.loadedLevelName == "BattleScene");
+			Assert.Equal(200, hero.Gold);
+			Assert.Equal(CGlobalvariable.BATTLE_TYPE.SUPER_BOSS_MODE, CGlobalvariable.battleType);
+			Assert.Equal(raid.MaxHp - 30, (int)CGlobalvariable.monster[0].monsterHp);
+			Assert.Contains("hero01", raid.Players);
 		}
 	}
 }

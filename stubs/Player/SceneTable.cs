@@ -358,7 +358,7 @@ namespace Player
 		static void RaidSetup()
 		{
 			CSuperbossResult result = GameObject.Find("CSuperbossResult").GetComponent<CSuperbossResult>();
-			result.SuperBossInfo = Replace(result.SuperBossInfo, UnityEngine.Object.FindObjectOfType<CSbossInfo>());
+			result.SuperBossInfo = Replace(result.SuperBossInfo, GameObject.Find("CSbossInfo").GetComponent<CSbossInfo>());
 			result.SuperBossInfo.transform.parent = result.SuperBossRaidPanel.transform;
 			result.SBossDamageList = Replace(result.SBossDamageList, GameObject.Find("CCreateDamageList").GetComponent<CCreateDamageList>());
 			result.SBossDamageList.name = "_SBossDamageList";
@@ -369,7 +369,8 @@ namespace Player
 		}
 
 		// The raid result panels (dungeon list and battle): the friend damage list holds its retreat/confirm and retry buttons;
-		// the rows are prefabs apart, a reward row with six chests; each button sends its handler's message.
+		// the rows are prefabs apart, a reward row with six chests; the lists hold only their rows, which the panel finds by
+		// rank, their other parts beside them; each button sends its handler's message.
 		static void RaidResultSetup(CSuperbossResult result)
 		{
 			GameObject resultObject = result.gameObject;
@@ -392,6 +393,13 @@ namespace Player
 				{
 					item.RewardBoxs[i] = Engine.AddSceneObject("RewardBox" + i, typeof(UISprite)).GetComponent<UISprite>();
 					item.RewardBoxs[i].transform.parent = item.transform;
+				}
+			}
+			foreach (Component list in new Component[] { result.SBossDamageList, result.createDamageList, rewards })
+			{
+				foreach (Transform child in new List<Transform>(Children(list.transform)))
+				{
+					child.parent = list.transform.parent;
 				}
 			}
 			result.SBossBtn.transform.parent = result.RetryBtn.transform.parent = result.FriendDamageList.transform;
