@@ -50,7 +50,9 @@ public class RaidTests
 		using (GameHost host = new GameHost())
 		{
 			Raid raid = host.Server.StartRaid(Menu(host), DUNGEON);
+			// As the dungeon's boss battle leaves them, its entry having drawn the raid.
 			CUserData.Instance.dungeonSelectNum = DUNGEON;
+			CGlobalvariable.battleType = CGlobalvariable.BATTLE_TYPE.BOSS_MODE;
 			CDungeonProcessData.Instance.DungeonSuperBossCheck = true;
 			Load("ResultScene");
 			Player.Session.Send("CResultChest", "ButtonClick");
