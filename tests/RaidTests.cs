@@ -113,4 +113,113 @@ public class RaidTests
 			Assert.Contains("hero01", raid.Players);
 		}
 	}
+
+	static string Handle(GameHost host, string action, string userId, Raid raid, int damage = 0)
+	{
+		return host.Server.Handle(new System.Collections.Generic.Dictionary<string, string> { { "action", action }, { "userid", userId },
+			{ "sbossraididx", raid.Idx.ToString() }, { "totdamage", damage.ToString() } });
+	}
+
+	[Fact]
+	public void ADefeatedRaidShowsTheDamageListAndTheRewardsByRankThenLeavesTheList()
+	{
+		using (GameHost host = new GameHost())
+		{
+			Account finder = host.Server.NewAccount("finder01", "pass1234", "Finder");
+			Raid raid = host.Server.StartRaid(finder, DUNGEON);
+			Account hero = Menu(host);
+			hero.Friends.Add("finder01");
+			raid.Players.Add("hero01");
+			Handle(host, "endsuperboss", "finder01", raid, 40);
+			Handle(host, "endsuperboss", "hero01", raid, raid.Hp);
+			DungeonList(host, hero);
+			Assert.Equal(2, CSuperbossResult.damageList.Count);
+			Assert.True(CGlobalvariable.isBattleWin);
+			Assert.Equal(raid.MaxHp - 40 + "", Player.Session.Find("createDamageList/1").GetComponent<CSbossDLItem>().Damage.text);
+			Assert.Equal("40", Player.Session.Find("createDamageList/2").GetComponent<CSbossDLItem>().Damage.text);
+			Click("SBossBtn");
+			CSbossRewardItem first = Player.Session.Find("CCreateRewardList/1").GetComponent<CSbossRewardItem>();
+			Assert.Equal("Hero", first.Nickname.text);
+			Assert.Equal(4, first.RewardBoxs.Count(box => box.enabled));
+			Assert.Equal(3, Player.Session.Find("CCreateRewardList/2").GetComponent<CSbossRewardItem>().RewardBoxs.Count(box => box.enabled));
+			Click("RewardBtn");
+			Assert.False(CSuperbossResult.isSBpssResult);
+			Assert.False(CUserData.Instance.superBossData.ContainsKey(DUNGEON));
+			Assert.Equal("", host.Server.RaidRows(hero));
+			Letter won = hero.Mail.Single(l => l.Type == Letter.RAID_SUCCESS);
+			Assert.Equal(4, won.Items.Count);
+			Assert.Equal(3, finder.Mail.Single(l => l.Type == Letter.RAID_SUCCESS).Items.Count);
+			Assert.Single(finder.Mail, l => l.Type == Letter.RAID_FIND_REWARD);
+		}
+	}
+
+	[Fact]
+	public void ARaidPastItsTimeFailsWithANoticeAndLeavesTheListOnRetreat()
+	{
+		using (GameHost host = new GameHost())
+		{
+			Account hero = Menu(host);
+			Raid raid = host.Server.StartRaid(hero, DUNGEON);
+			Handle(host, "endsuperboss", "hero01", raid, 25);
+			raid.Ends = System.DateTime.UtcNow.AddSeconds(-1);
+			DungeonList(host, hero);
+			Assert.False(CGlobalvariable.isBattleWin);
+			Assert.Equal("25", Player.Session.Find("createDamageList/1").GetComponent<CSbossDLItem>().Damage.text);
+			Click("SBossBtn");
+			Assert.False(CUserData.Instance.superBossData.ContainsKey(DUNGEON));
+			Assert.DoesNotContain(raid, host.Server.Store.Raids);
+			Assert.Equal("Ancient Dragon,Forest of Beginnings", hero.Mail.Single(l => l.Type == Letter.RAID_FAIL).ExtendStr);
+		}
+	}
+
+	[Fact]
+	public void JoiningWithTooLittleGoldIsRefusedAndSendsNothing()
+	{
+		using (GameHost host = new GameHost())
+		{
+			Raid raid = host.Server.StartRaid(host.Server.NewAccount("finder01", "pass1234", "Finder"), DUNGEON);
+			Account hero = Menu(host);
+			hero.Friends.Add("finder01");
+			CUserData.Instance.gold = CUserData.Instance.preGold = hero.Gold = 50;
+			DungeonList(host, hero);
+			Player.Session.Send("CDungeonSelect", "OnSuperBossClick");
+			Settle();
+			Click("SBossAttackBtn");
+			Player.Session.Send("CSelectCard", "OnClickDungeonStart");
+			Click("BtnConfirm");
+			Assert.Equal(Localization.instance.Get("card_pull_gold_err"), CImagePopup.LabelPopupMsg.text);
+			Assert.DoesNotContain("hero01", raid.Players);
+			Assert.StartsWith(Server.ERR_LACK_GOLD + "&", Handle(host, "joinsuperboss", "hero01", raid));
+			Assert.Equal(50, hero.Gold);
+		}
+	}
+
+	[Fact]
+	public void DamageIsSummedUntilTheBossFallsAndARaidFailsAtItsTimeLimit()
+	{
+		using (GameHost host = new GameHost())
+		{
+			Account a = host.Server.NewAccount("a01", "pass1234", "A"), b = host.Server.NewAccount("b01", "pass1234", "B");
+			a.Friends.Add("b01");
+			b.Friends.Add("a01");
+			Raid raid = host.Server.StartRaid(a, DUNGEON);
+			Assert.Equal(2000, raid.MaxHp);
+			Assert.Single(b.Mail, l => l.Type == Letter.RAID_FIND && l.ExtendStr == "A,Ancient Dragon");
+			b.Gold = 100;
+			Assert.StartsWith("0&0&1&2000&2000&", Handle(host, "joinsuperboss", "b01", raid));
+			Handle(host, "endsuperboss", "a01", raid, 300);
+			Handle(host, "endsuperboss", "b01", raid, 300);
+			Assert.StartsWith("0&0&10&1^^1^A^700#2^^1^B^300", Handle(host, "endsuperboss", "a01", raid, 400));
+			Assert.StartsWith("0&1&10&1^^1^B^1300#2^^1^A^700", Handle(host, "endsuperboss", "b01", raid, 1000));
+			Assert.Equal(0, raid.Hp);
+			Assert.StartsWith("0&1&10&1^^1^B^1300#2^^1^A^700", Handle(host, "endsuperboss", "a01", raid, 50));
+			Assert.Single(a.Mail, l => l.Type == Letter.RAID_SUCCESS);
+			Raid late = host.Server.StartRaid(a, DUNGEON);
+			late.Ends = System.DateTime.UtcNow.AddSeconds(-1);
+			Assert.StartsWith("0&2&", Handle(host, "endsuperboss", "a01", late, 100));
+			Assert.Equal(late.MaxHp, late.Hp);
+			Assert.StartsWith(Server.ERR_RAID_OVER + "&", Handle(host, "joinsuperboss", "b01", late));
+			Assert.Single(a.Mail, l => l.Type == Letter.RAID_FAIL);
+		}
+	}
 }
