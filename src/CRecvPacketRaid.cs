@@ -8,7 +8,7 @@ using System;
 /// </summary>
 public partial class CRecvPacket
 {
-	// 0&raidIdx&finderNickname
+	// 0&raidIdx&finderNickname; the raid is in the dungeon just played, whose fee a retry pays
 	private void SuperBossDetectProcess()
 	{
 		string[] split = recvText.Split('&');
@@ -20,6 +20,7 @@ public partial class CRecvPacket
 		}
 
 		CSuperbossResult.curSBossRaidIdx = Convert.ToInt32(split[1]);
+		CSuperbossResult.selDungeonId = CUserData.Instance.dungeonSelectNum;
 		CGlobalvariable.SBossFinderNickName = split[2];
 		CAppearSuperboss.isAppearSuperBoss = true;
 	}

@@ -53,12 +53,14 @@ public class RaidTests
 			// As the dungeon's boss battle leaves them, its entry having drawn the raid.
 			CUserData.Instance.dungeonSelectNum = DUNGEON;
 			CGlobalvariable.battleType = CGlobalvariable.BATTLE_TYPE.BOSS_MODE;
+			CSuperbossResult.selDungeonId = 20;
 			CDungeonProcessData.Instance.DungeonSuperBossCheck = true;
 			Load("ResultScene");
 			Player.Session.Send("CResultChest", "ButtonClick");
 			Settle();
 			Assert.True(CAppearSuperboss.isAppearSuperBoss);
 			Assert.Equal(raid.Idx, CSuperbossResult.curSBossRaidIdx);
+			Assert.Equal(DUNGEON, CSuperbossResult.selDungeonId);
 			Assert.Equal("Hero", CGlobalvariable.SBossFinderNickName);
 			Click("SBAppearBtn");
 			Assert.Equal(CGlobalvariable.BATTLE_TYPE.SUPER_BOSS_MODE, CGlobalvariable.battleType);
