@@ -9,9 +9,9 @@ public class RaidTests
 	const int DUNGEON = 1;
 	static readonly Regex Ours = new Regex(@"at (CAppearSuperboss|CSuperbossResult|CSboss\w+|CCreate(Damage|Reward)List|CRecvPacket\.(SuperBoss|Read))\.");
 
-	static Account Menu(GameHost host, string id = "hero01", string nickname = "Hero")
+	static Account Menu(GameHost host)
 	{
-		host.Register(id, "pass1234", nickname);
+		host.Register("hero01", "pass1234", "Hero");
 		GameHost.Until(() => Application.loadedLevelName == "MenuScene");
 		// The player closes the web pages the menu opens.
 		Engine.Run(1f);
@@ -21,7 +21,7 @@ public class RaidTests
 			Engine.Run(1f);
 		}
 		Settle();
-		return host.Server.Store.Find(id);
+		return host.Server.Store.Find("hero01");
 	}
 
 	static void Settle()
