@@ -224,10 +224,33 @@ public partial class CRecvPacket
 				case PacketType.TYPE.SELL_CARD:
 					SellCardProcess();
 					break;
-				case PacketType.TYPE.DUNGEON_LIST: DungeonListProcess(); break;
-				case PacketType.TYPE.DUNGEON_ENTER_FLOOR_PRE: DungeonEnterPreProcess(); break;
-				case PacketType.TYPE.DUNGEON_ENTER_FLOOR: DungeonEnterProcess(); break;
-				case PacketType.TYPE.DUNGEON_CLEAR_FLOOR_PRE: DungeonContinueFloor(); break;
+				case PacketType.TYPE.DUNGEON_LIST:
+					DungeonListProcess();
+					break;
+				case PacketType.TYPE.DUNGEON_ENTER_FLOOR_PRE:
+					DungeonEnterPreProcess();
+					break;
+				case PacketType.TYPE.DUNGEON_ENTER_FLOOR:
+					DungeonEnterProcess();
+					break;
+				case PacketType.TYPE.DUNGEON_CLEAR_FLOOR_PRE:
+					DungeonContinueFloor();
+					break;
+				case PacketType.TYPE.SUPERBOSS_DETECT:
+					SuperBossDetectProcess();
+					break;
+				case PacketType.TYPE.SUPERBOSS_INFO:
+					SuperBossInfoProcess();
+					break;
+				case PacketType.TYPE.SUPERBOSS_JOIN:
+					SuperBossJoinProcess();
+					break;
+				case PacketType.TYPE.SUPERBOSS_BATTLE_END:
+					SuperBossBattleEndProcess();
+					break;
+				case PacketType.TYPE.SUPERBOSS_RESUlT:
+					SuperBossResultProcess();
+					break;
 				default:
 					Debug.Log("no reply handler: " + curType);
 					break;

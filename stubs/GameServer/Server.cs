@@ -46,6 +46,7 @@ namespace GameServer
 			AddCardsActions();
 			AddCardWorkActions();
 			AddDungeonActions();
+			AddRaidActions();
 		}
 
 		public string Start(int port)

@@ -72,6 +72,24 @@ namespace GameServer
 		public System.DateTime Time;
 	}
 
+	// A super boss raid: found by one player in a dungeon, joined by the finder and friends, each player's damage summed;
+	// it succeeds when the boss's HP reaches 0 and fails at its time limit. Notified once it has ended; the players who took
+	// its result no longer list it.
+	public class Raid
+	{
+		public int Idx;
+		public int DungeonId;
+		public int BossId;
+		public int MaxHp;
+		public int Hp;
+		public string FinderId = string.Empty;
+		public System.DateTime Ends;
+		public List<string> Players = new List<string>();
+		public Dictionary<string, int> Damage = new Dictionary<string, int>();
+		public HashSet<string> Closed = new HashSet<string>();
+		public bool Notified;
+	}
+
 	public class Account
 	{
 		public string UserId = string.Empty;
@@ -182,6 +200,8 @@ namespace GameServer
 		// The event notices shown at login, each its id and its page text.
 		public List<KeyValuePair<string, string>> Events = new List<KeyValuePair<string, string>>();
 		public List<Broadcast> Broadcasts = new List<Broadcast>();
+		public List<Raid> Raids = new List<Raid>();
+		public int LastRaidIdx;
 
 		public Account Find(string userId)
 		{
