@@ -113,6 +113,7 @@ public partial class CRecvPacket
 				case PacketType.TYPE.PVP_PAYSTAR: PvpStartProcess(); break;
 				case PacketType.TYPE.PVP_SPARING_START: PvpStartProcess(); break;
 				case PacketType.TYPE.PVP_RESULT: PvpResultProcess(); break;
+				case PacketType.TYPE.CLEAR_TUTORIAL: ClearTutorialProcess(); break;
 				default:
 					Debug.Log("no reply handler: " + curType);
 					break;

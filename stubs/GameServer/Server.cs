@@ -39,6 +39,7 @@ namespace GameServer
 			AddFriendActions();
 			AddQuestActions();
 			AddPvpActions();
+			AddTutorialActions();
 		}
 
 		public string Start(int port)

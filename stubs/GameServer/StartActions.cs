@@ -176,6 +176,7 @@ namespace GameServer
 			account.UserId = userId;
 			account.Password = password;
 			account.Nickname = nickname;
+			account.IsTutorial = NewAccountTutorial;
 			account.Level = System.Math.Max(1, Tables.Int(start, "Start_lv"));
 			account.Gold = Tables.Int(start, "Start_Gold");
 			account.Star = Tables.Int(start, "Start_Star");

@@ -280,6 +280,14 @@ namespace Player
 				// The prize panel shows only when a spin ends.
 				GameObject.Find("roulette/Roulettepanel").SetActive(false);
 			} },
+			{ "MenuScene", TutorialSetup },
+			{ "CardCombatSetting", TutorialSetup },
+			{ "DungeonListScene", TutorialSetup },
+			{ "PreBattleScene", TutorialSetup },
+			{ "BattleScene", TutorialSetup },
+			{ "ResultScene", TutorialSetup },
+			{ "CardInventory", TutorialSetup },
+			{ "CardGachaScene", TutorialSetup },
 		};
 
 		// The colosseum: the list panels' row prefabs (each row's battle button calls its row), the reward tabs with their
@@ -330,6 +338,32 @@ namespace Player
 				GameObject button = new GameObject(handler.Substring(7) + "Btn");
 				button.transform.parent = menuObject.transform;
 				Message(button.transform, menuObject, handler);
+			}
+		}
+
+		// The tutorial: its message box moves it on and its end button ends it; it sits under a parent. The pop
+		// menu's buttons its steps point at, each with its sprite.
+		static void TutorialSetup()
+		{
+			CTutorial tutorial = UnityEngine.Object.FindObjectOfType<CTutorial>();
+			if (tutorial == null)
+			{
+				return;
+			}
+			tutorial.transform.parent = new GameObject("Tutorial").transform;
+			tutorial.LabelBg.AddComponent<BoxCollider>();
+			Message(tutorial.LabelBg.transform, tutorial.gameObject, "OnClickNext");
+			Message(tutorial.EndTutorialBtn.transform, tutorial.gameObject, "OnClickEndTutorial");
+			CPopMenu menu = UnityEngine.Object.FindObjectOfType<CPopMenu>();
+			if (menu == null)
+			{
+				return;
+			}
+			foreach (string[] button in new[] { new[] { "MenuBtn", "m_main menu" }, new[] { "SettingBtn", "m_strategy set" } })
+			{
+				GameObject go = Engine.AddSceneObject(button[0], typeof(UIImageButton), typeof(BoxCollider), typeof(UIEventListener));
+				go.transform.parent = menu.Button.transform;
+				go.GetComponent<UIImageButton>().normalSprite = button[1];
 			}
 		}
 
