@@ -35,7 +35,12 @@ public class CGachaButtonMng : MonoBehaviour
 			return;
 
 		if (ResultCode == 0)
+		{
 			waitPopup.SetActiveRecursively(true);
+			// The tutorial's premium gacha step waits for its popup to open.
+			if (CGlobalvariable.isTutorialUser && waitPopup == rarePopup)
+				CTutorial.isOpenRareGacha = true;
+		}
 		waitPopup = null;
 	}
 

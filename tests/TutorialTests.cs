@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
@@ -62,6 +63,86 @@ public class TutorialTests
 			Engine.Run(1f);
 			Assert.Equal(CTutorial.TUTORIAL_STEP.STEP_1, CTutorial.tutorialStep);
 			Assert.Equal(Msg("00500"), Shown());
+			Assert.DoesNotContain(Engine.Exceptions, e => e.ToString().Contains("Tutorial"));
+		}
+	}
+
+	static void Next(int clicks)
+	{
+		for (int i = 0; i < clicks; i++)
+		{
+			Player.Session.Click("LabelBg");
+		}
+	}
+
+	// From the menu's other-menu step (as the card inventory's menu button leaves it) through the mail claim and
+	// the premium draw to the end button; the clear is stored and the next login starts without the tutorial.
+	[Fact]
+	public void TheMailAndGachaStepsLeadToTheEndAndTheClear()
+	{
+		using (GameHost host = new GameHost())
+		{
+			Enter(host, "tuto02");
+			CTutorial.tutorialStep = CTutorial.TUTORIAL_STEP.STEP_11;
+			CTutorialType.tutorialMsg = CTutorialType.TUTORIAL_MSG.MSG_06600;
+			Application.LoadLevel("MenuScene");
+			Settle();
+			Assert.Equal(Msg("06700"), Shown());
+			Next(2);
+			Player.Session.Send("CNewCardMng", "OnClickOtherMenu");
+			Player.Session.Click("CMailBoxIcon");
+			Settle();
+			Assert.Equal(Msg("06900"), Shown());
+			Next(2);
+			Player.Session.Click(CMailBoxIcon.dicMailList.Keys.First() + "/boxCollider");
+			Engine.Run(0.5f);
+			Player.Session.Click("LeftReceiptBtn");
+			Settle();
+			Assert.Equal(0u, CGlobalvariable.totalMailItem);
+			Assert.Empty(host.Server.Store.Find("tuto02").Mail);
+			Assert.Equal(Msg("07100"), Shown());
+			Next(2);
+			Player.Session.Click("mailListCloseBtn");
+			Engine.Run(1f);
+			Assert.Equal(Msg("07300"), Shown());
+			Next(2);
+			Player.Session.Send("CButtonLoad", "OnCardPullClick");
+			GameHost.Until(() => Application.loadedLevelName == "CardGachaScene");
+			Settle();
+			Assert.Equal(CTutorial.TUTORIAL_STEP.STEP_12, CTutorial.tutorialStep);
+			Assert.Equal(Msg("07500"), Shown());
+			Next(4);
+			Player.Session.Send("CGachaButtonMng", "OnClickRareGacha");
+			Settle();
+			Assert.Equal(Msg("07900"), Shown());
+			Next(2);
+			Player.Session.Send("PanelPopupRarePull", "OnCardPullClick");
+			GameHost.Until(() => Shown() == Msg("08100"), 60f);
+			Next(2);
+			Player.Session.Send("PanelPopupRarePull", "OnCardClick");
+			Assert.Equal(Msg("08300"), Shown());
+			Next(2);
+			Player.Session.Send("PanelPopupRarePull", "OnRareCloseClick");
+			GameHost.Until(() => Application.loadedLevelName == "CardGachaScene" && !CGachaButtonMng.isPopupGacha);
+			Settle();
+			Assert.Equal(Msg("08500"), Shown());
+			Next(1);
+			Player.Session.Send("CMenuBotton", "OnClickMenu");
+			Player.Session.Click("MenuBtn");
+			GameHost.Until(() => Application.loadedLevelName == "MenuScene");
+			Settle();
+			Assert.Equal(CTutorial.TUTORIAL_STEP.STEP_13, CTutorial.tutorialStep);
+			Assert.Equal(Msg("08600"), Shown());
+			Next(4);
+			Player.Session.Click("EndTutorialBtn");
+			GameHost.Until(() => !CGlobalvariable.isTutorialUser && Player.Session.Find("CTutorial") == null);
+			Assert.Equal("MenuScene", Application.loadedLevelName);
+			Assert.False(host.Server.Store.Find("tuto02").IsTutorial);
+			host.Start();
+			GameHost.Until(() => Application.loadedLevelName == "MenuScene");
+			Engine.Run(0.5f);
+			Assert.False(CGlobalvariable.isTutorialUser);
+			Assert.Null(Player.Session.Find("CTutorial"));
 			Assert.DoesNotContain(Engine.Exceptions, e => e.ToString().Contains("Tutorial"));
 		}
 	}
