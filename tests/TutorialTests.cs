@@ -48,21 +48,24 @@ public class TutorialTests
 			Enter(host, "tuto01");
 			Assert.True(CGlobalvariable.isTutorialUser);
 			Assert.Equal(Msg("00000"), Shown());
-			for (int i = 0; i < 3; i++)
-			{
-				Player.Session.Click("LabelBg");
-			}
+			Next(3);
 			Assert.Equal(Msg("00300"), Shown());
-			Player.Session.Click("LabelBg");
+			Next(1);
 			Assert.Null(Shown());
 			Player.Session.Send("CMenuBotton", "OnClickMenu");
 			Assert.Equal(Msg("00400"), Shown());
-			Player.Session.Click("LabelBg");
+			Next(1);
+			Player.Session.Click("AlbumBtn");
+			Settle();
+			Assert.Equal("MenuScene", Application.loadedLevelName);
 			Player.Session.Click("SettingBtn");
 			GameHost.Until(() => Application.loadedLevelName == "CardCombatSetting");
 			Engine.Run(1f);
 			Assert.Equal(CTutorial.TUTORIAL_STEP.STEP_1, CTutorial.tutorialStep);
 			Assert.Equal(Msg("00500"), Shown());
+			Assert.Equal(0, CUserData.Instance.aryPanelData[0].GetCardData(0));
+			Next(2);
+			Assert.Equal(Msg("00700"), Shown());
 			Assert.DoesNotContain(Engine.Exceptions, e => e.ToString().Contains("Tutorial"));
 		}
 	}
@@ -144,6 +147,31 @@ public class TutorialTests
 			Assert.False(CGlobalvariable.isTutorialUser);
 			Assert.Null(Player.Session.Find("CTutorial"));
 			Assert.DoesNotContain(Engine.Exceptions, e => e.ToString().Contains("Tutorial"));
+		}
+	}
+
+	// From the menu's card step (as the battle result leaves it): the card manager opens only once its message asks,
+	// and the inventory carries the tutorial on.
+	[Fact]
+	public void TheCardStepOpensTheInventoryOnlyWhenAsked()
+	{
+		using (GameHost host = new GameHost())
+		{
+			Enter(host, "tuto03");
+			CTutorial.tutorialStep = CTutorial.TUTORIAL_STEP.STEP_9;
+			Application.LoadLevel("MenuScene");
+			Settle();
+			Assert.Equal(Msg("05100"), Shown());
+			Player.Session.Send("CButtonLoad", "OnCardManagerClick");
+			Settle();
+			Assert.Equal("MenuScene", Application.loadedLevelName);
+			Next(3);
+			Player.Session.Send("CButtonLoad", "OnCardManagerClick");
+			GameHost.Until(() => Application.loadedLevelName == "CardInventory");
+			Settle();
+			Assert.Equal(CTutorial.TUTORIAL_STEP.STEP_10, CTutorial.tutorialStep);
+			Assert.Equal(Msg("05400"), Shown());
+			Assert.False(GameObject.Find("PanelSortList").GetComponentInChildren<BoxCollider>().enabled);
 		}
 	}
 }
