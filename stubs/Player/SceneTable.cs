@@ -342,18 +342,17 @@ namespace Player
 		}
 
 		// The tutorial: its message box moves it on and its end button ends it; it sits under a parent. The pop
-		// menu's buttons its steps point at, each with its sprite.
+		// menu's buttons its steps point at, each with its sprite, where the menu does not have them yet.
 		static void TutorialSetup()
 		{
 			CTutorial tutorial = UnityEngine.Object.FindObjectOfType<CTutorial>();
-			if (tutorial == null)
+			if (tutorial != null)
 			{
-				return;
+				tutorial.transform.parent = new GameObject("Tutorial").transform;
+				tutorial.LabelBg.AddComponent<BoxCollider>();
+				Message(tutorial.LabelBg.transform, tutorial.gameObject, "OnClickNext");
+				Message(tutorial.EndTutorialBtn.transform, tutorial.gameObject, "OnClickEndTutorial");
 			}
-			tutorial.transform.parent = new GameObject("Tutorial").transform;
-			tutorial.LabelBg.AddComponent<BoxCollider>();
-			Message(tutorial.LabelBg.transform, tutorial.gameObject, "OnClickNext");
-			Message(tutorial.EndTutorialBtn.transform, tutorial.gameObject, "OnClickEndTutorial");
 			CPopMenu menu = UnityEngine.Object.FindObjectOfType<CPopMenu>();
 			if (menu == null)
 			{
@@ -361,9 +360,17 @@ namespace Player
 			}
 			foreach (string[] button in new[] { new[] { "MenuBtn", "m_main menu" }, new[] { "SettingBtn", "m_strategy set" } })
 			{
-				GameObject go = Engine.AddSceneObject(button[0], typeof(UIImageButton), typeof(BoxCollider), typeof(UIEventListener));
-				go.transform.parent = menu.Button.transform;
-				go.GetComponent<UIImageButton>().normalSprite = button[1];
+				bool found = false;
+				foreach (Transform child in Children(menu.Button.transform))
+				{
+					found |= child.name == button[0];
+				}
+				if (!found)
+				{
+					GameObject go = Engine.AddSceneObject(button[0], typeof(UIImageButton), typeof(BoxCollider), typeof(UIEventListener));
+					go.transform.parent = menu.Button.transform;
+					go.GetComponent<UIImageButton>().normalSprite = button[1];
+				}
 			}
 		}
 
