@@ -137,7 +137,7 @@ public class TutorialTests
 			Assert.Equal(CTutorial.TUTORIAL_STEP.STEP_13, CTutorial.tutorialStep);
 			Assert.Equal(Msg("08600"), Shown());
 			Next(4);
-			Player.Session.Click("EndTutorialBtn");
+			Assert.True(Player.Session.Click("EndTutorialBtn"));
 			GameHost.Until(() => !CGlobalvariable.isTutorialUser && Player.Session.Find("CTutorial") == null);
 			Assert.Equal("MenuScene", Application.loadedLevelName);
 			Assert.False(host.Server.Store.Find("tuto02").IsTutorial);
@@ -172,6 +172,26 @@ public class TutorialTests
 			Assert.Equal(CTutorial.TUTORIAL_STEP.STEP_10, CTutorial.tutorialStep);
 			Assert.Equal(Msg("05400"), Shown());
 			Assert.False(GameObject.Find("PanelSortList").GetComponentInChildren<BoxCollider>().enabled);
+		}
+	}
+
+	// A clear the server refuses shows its message and leaves the player in the tutorial.
+	[Fact]
+	public void ARefusedClearKeepsTheTutorial()
+	{
+		using (GameHost host = new GameHost())
+		{
+			Enter(host, "tuto04");
+			CTutorial.tutorialStep = CTutorial.TUTORIAL_STEP.STEP_13;
+			Application.LoadLevel("MenuScene");
+			Settle();
+			Next(4);
+			host.Server.Store.Accounts.Remove("tuto04");
+			Assert.True(Player.Session.Click("EndTutorialBtn"));
+			Settle();
+			Assert.Equal("No account has this id.", CImagePopup.LabelPopupMsg.text);
+			Assert.True(CGlobalvariable.isTutorialUser);
+			Assert.NotNull(Player.Session.Find("CTutorial"));
 		}
 	}
 }
