@@ -47,6 +47,7 @@ public class TutorialTests
 		{
 			Enter(host, "tuto01");
 			Assert.True(CGlobalvariable.isTutorialUser);
+			Assert.True(host.Server.Store.Find("tuto01").IsTutorial);
 			Assert.Equal(Msg("00000"), Shown());
 			Next(3);
 			Assert.Equal(Msg("00300"), Shown());
