@@ -251,6 +251,9 @@ public partial class CRecvPacket
 				case PacketType.TYPE.SUPERBOSS_RESUlT:
 					SuperBossResultProcess();
 					break;
+				case PacketType.TYPE.CLEAR_TUTORIAL:
+					ClearTutorialProcess();
+					break;
 				default:
 					Debug.Log("no reply handler: " + curType);
 					break;

@@ -16,6 +16,8 @@ public sealed class GameHost : IDisposable
 	{
 		Environment.SetEnvironmentVariable("GAME_DATA_PATH", DataPath);
 		Environment.SetEnvironmentVariable("GAME_LOG", "0");
+		// The areas' tests register plain players; a tutorial test turns the tutorial on for its server.
+		Server.NewAccountTutorial = false;
 		Server.Start(0);
 	}
 

@@ -47,6 +47,7 @@ namespace GameServer
 			AddCardWorkActions();
 			AddDungeonActions();
 			AddRaidActions();
+			AddTutorialActions();
 		}
 
 		public string Start(int port)

@@ -457,6 +457,14 @@ namespace Player
 				box.from = Vector3.zero;
 				box.enabled = false;
 			} },
+			{ "MenuScene", TutorialSetup },
+			{ "CardCombatSetting", TutorialSetup },
+			{ "DungeonListScene", TutorialSetup },
+			{ "PreBattleScene", TutorialSetup },
+			{ "BattleScene", TutorialSetup },
+			{ "ResultScene", TutorialSetup },
+			{ "CardInventory", TutorialSetup },
+			{ "CardGachaScene", TutorialSetup },
 		};
 
 		// The colosseum: the list panels' row prefabs (each row's battle button calls its row), the reward tabs with their
@@ -567,6 +575,19 @@ namespace Player
 				GameObject button = new GameObject(handler.Substring(7) + "Btn");
 				button.transform.parent = (handler == "OnClickReward" ? result.RewardPanel : result.SuperBossRaidPanel).transform;
 				Message(button.transform, resultObject, handler);
+			}
+		}
+
+		// The tutorial: its message box moves it on and its end button ends it; it sits under a parent.
+		static void TutorialSetup()
+		{
+			CTutorial tutorial = UnityEngine.Object.FindObjectOfType<CTutorial>();
+			if (tutorial != null)
+			{
+				tutorial.transform.parent = new GameObject("Tutorial").transform;
+				tutorial.LabelBg.AddComponent<BoxCollider>();
+				Message(tutorial.LabelBg.transform, tutorial.gameObject, "OnClickNext");
+				Message(tutorial.EndTutorialBtn.transform, tutorial.gameObject, "OnClickEndTutorial");
 			}
 		}
 
