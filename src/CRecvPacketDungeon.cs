@@ -8,7 +8,7 @@ using System;
 public partial class CRecvPacket
 {
 	// 0&dungeons&superBosses; dungeons '#', each id^limitTime^openType^eventLimitTime^couponId^own^event(0|1)^new(0|1)^quest(0|1);
-	// superBosses '#', each dungeonId^type^limitTime^raidIdx
+	// superBosses as ReadRaidRows reads them
 	private void DungeonListProcess()
 	{
 		string[] split = recvText.Split('&');
@@ -31,16 +31,7 @@ public partial class CRecvPacket
 			user.DungeonDataList.Add(dungeon);
 		}
 
-		user.superBossData.Clear();
-		foreach (string record in Records(split[2], '#'))
-		{
-			int[] v = Array.ConvertAll(record.Split('^'), Convert.ToInt32);
-			CGlobalvariable.SuperBossData boss = new CGlobalvariable.SuperBossData();
-			boss.type = (CGlobalvariable.DUNGEON_ENTER_TYPE)v[1];
-			boss.limitTime = v[2];
-			boss.raidIdx = v[3];
-			user.superBossData[v[0]] = boss;
-		}
+		ReadRaidRows(split[2]);
 
 		StartCoroutine(CUtil.AsyncLoadLevel("DungeonListScene"));
 	}

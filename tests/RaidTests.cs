@@ -70,21 +70,13 @@ public class RaidTests
 		}
 	}
 
-	// The dungeon list as DUNGEON_LIST would leave it (the dungeon owned, the raid rows the server lists) with the dungeon's
-	// row as CMakeDungeon makes it, then the row's click.
+	// From the menu the dungeon list (its raid rows from the server), then the raid dungeon's row.
 	static void DungeonList(GameHost host, Account account)
 	{
-		CUserData.Instance.DungeonDataList.Clear();
-		CUserData.Instance.DungeonDataList.Add(new CDungeonData(DUNGEON, 0, 0, 0, 0, 1));
-		CRecvPacket.Instance.ReadRaidRows(host.Server.RaidRows(account));
-		Load("DungeonListScene");
-		CGenerateDungeon row = Engine.AddSceneObject("DungeonRow", typeof(CGenerateDungeon)).GetComponent<CGenerateDungeon>();
-		row.transform.parent = Object.FindObjectOfType<CMakeDungeon>().transform;
-		row.TimeBar.foreground = row.TimeBar.transform;
-		row.GenerateDungeon(DUNGEON);
-		CUserData.Instance.DungeonDataDic[DUNGEON] = row;
-		row.SendMessage("DungeonClick");
+		Player.Session.Send("CButtonLoad", "OnDungeunClick");
+		GameHost.Until(() => Application.loadedLevelName == "DungeonListScene");
 		Settle();
+		Click("N_4999_B");
 	}
 
 	[Fact]

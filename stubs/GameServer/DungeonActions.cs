@@ -55,7 +55,7 @@ namespace GameServer
 
 		// DUNGEON_LIST {action=dungeonlist, userid}
 		// reply: 0&dungeons&superBosses; dungeons '#', each id^limitTime^openType^eventLimitTime^couponId^own^event(0|1)^new(0|1)^quest(0|1);
-		//   superBosses '#', each dungeonId^type^limitTime^raidIdx (none kept here)
+		//   superBosses: RaidRows
 		private string DungeonList(Dictionary<string, string> form)
 		{
 			Account account = Store.Find(Get(form, "userid"));
@@ -73,7 +73,7 @@ namespace GameServer
 				int id = Tables.Int(row, "id");
 				rows.Add(string.Join("^", id, LimitTime(account, id), 0, 0, Tables.Int(row, "Coupon_id"), 1, id >= 1000 ? 1 : 0, 0, 0));
 			}
-			return OK + "&" + string.Join("#", rows) + "&";
+			return OK + "&" + string.Join("#", rows) + "&" + RaidRows(account);
 		}
 
 		private static int LimitTime(Account account, int dungeonId)

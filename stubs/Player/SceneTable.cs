@@ -425,10 +425,11 @@ namespace Player
 			{ "DungeonListScene", () =>
 			{
 				CardSelectSetup();
-				// The dungeon row prefab: a CGenerateDungeon whose time bar has its foreground sprite.
+				// The dungeon row prefab: a CGenerateDungeon whose time bar has its foreground sprite; its click is DungeonClick.
 				CMakeDungeon list = (CMakeDungeon)UnityEngine.Object.FindObjectOfType(typeof(CMakeDungeon));
 				CGenerateDungeon row = list.DungeonBase.GetComponent<CGenerateDungeon>();
 				row.TimeBar.foreground = row.TimeBar.transform.Find("Foreground");
+				Message(row.gameObject, row.gameObject, "DungeonClick");
 			} },
 			{ "PreBattleScene", () =>
 			{
