@@ -21,7 +21,7 @@ public class FriendTests
 	}
 
 	// The menu's friend button, as CPopMenu.OnClick knows it by name: FRIEND_LIST, whose reply loads FriendMngScnene.
-	static void OpenFriends()
+	internal static void OpenFriends()
 	{
 		GameObject button = new GameObject("FriendBtn");
 		button.AddComponent<UIImageButton>().normalSprite = "m_friend supervision_off";

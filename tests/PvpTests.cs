@@ -225,17 +225,21 @@ public class PvpTests
 	}
 
 	[Fact]
-	public void SparringPlaysTheFriendsDeckAndAWinMailsTheReward()
+	public void SparringFromTheFriendListPlaysTheFriendsDeckAndAWinMailsTheReward()
 	{
 		using (GameHost host = new GameHost())
 		{
-			Account account = Enter(host);
-			CSendPacket.Instance.AddPacketDatas("action", "sparringstart");
-			CSendPacket.Instance.AddPacketDatas("userid", "hero01");
-			CSendPacket.Instance.AddPacketDatas("friendid", "rival01");
-			CSendPacket.Instance.AddPacketDatas("battleset", "0");
-			CSendPacket.Instance.SendMessage(PacketType.TYPE.PVP_SPARING_START, true);
+			host.Server.NewAccount("rival01", "pass1234", "Rival").Friends.Add("hero01");
+			host.Register("hero01", "pass1234", "Hero");
+			GameHost.Until(() => Application.loadedLevelName == "MenuScene");
+			Account account = host.Server.Store.Find("hero01");
+			account.Friends.Add("rival01");
+			FriendTests.OpenFriends();
+			UICamera.Click(Assert.Single(CUserData.Instance.aryfriendList).imageButton.gameObject);
+			Click("BtnConfirm");
+			Player.Session.Send("CSelectCard", "OnClickDungeonStart");
 			GameHost.Until(() => Application.loadedLevelName == "BattleScene");
+			Assert.Equal("Rival", CGlobalvariable.EnemyName);
 			Assert.Equal(CGlobalvariable.BATTLE_TYPE.SPARING_MODE, CGlobalvariable.battleType);
 			Assert.Equal(host.Server.Store.Find("rival01").Cards.Count, CGlobalvariable.pvpCardData.Count(c => c != null));
 
@@ -250,6 +254,19 @@ public class PvpTests
 			Assert.Equal(Letter.SPARING_REWARD, account.Mail.Last().Type);
 			Assert.Equal("Rival", account.Mail.Last().ExtendStr);
 			Assert.Equal(0, account.Pvp.Wins);
+		}
+	}
+
+	[Fact]
+	public void SparringWithAPlayerWhoIsNoFriendIsRefused()
+	{
+		using (GameHost host = new GameHost())
+		{
+			host.Server.NewAccount("rival01", "pass1234", "Rival");
+			host.Server.NewAccount("hero01", "pass1234", "Hero").Friends.Add("rival01");
+			string reply = host.Server.Handle(new Dictionary<string, string> { { "action", "sparringstart" }, { "userid", "rival01" },
+				{ "friendid", "hero01" }, { "battleset", "0" } });
+			Assert.StartsWith(Server.ERR_PVP_NOT_FRIEND + "&", reply);
 		}
 	}
 

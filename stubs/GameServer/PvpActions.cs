@@ -12,6 +12,7 @@ namespace GameServer
 		public const int ERR_PVP_NO_COUPON = 131;
 		public const int ERR_PVP_IN_BATTLE = 132;
 		public const int ERR_PVP_NO_STAR = 133;
+		public const int ERR_PVP_NOT_FRIEND = 134;
 		// The wait after a free battle (the client's bar runs over 1200 s), the star price of a battle within it, the coupon,
 		// and the points a battle gives: a win, and each enemy card killed.
 		public const int PVP_COOLDOWN = 1200;
@@ -127,8 +128,8 @@ namespace GameServer
 			return BattleReply(account, fighter, battle.Serial);
 		}
 
-		// PVP_SPARING_START {action=sparringstart, userid, friendid, battleset}: a battle with no points, cost or record
-		// reply: as PVP_START, serial 0
+		// PVP_SPARING_START {action=sparringstart, userid, friendid, battleset}: a battle with a friend, no points, cost or record
+		// reply: as PVP_START, serial 0 | 134&message (not a friend)
 		private string SparringStart(Dictionary<string, string> form)
 		{
 			Account account = Store.Find(Get(form, "userid"));
@@ -136,6 +137,10 @@ namespace GameServer
 			if (account == null || friend == null || friend == account)
 			{
 				return Error(ERR_NO_USER, "No account has this id.");
+			}
+			if (!account.Friends.Contains(friend.UserId))
+			{
+				return Error(ERR_PVP_NOT_FRIEND, "Sparring is with friends only.");
 			}
 			return BattleReply(account, friend, 0);
 		}
