@@ -35,17 +35,14 @@ public partial class CRecvPacket
 		return true;
 	}
 
-	// 0&items('#' itemId^count)
+	// 0: the reward is in the mail box
 	private void QuestSuccessProcess()
 	{
-		string[] split = recvText.Split('&');
-		int recv = Convert.ToInt32(split[0]);
+		int recv = Convert.ToInt32(recvText.Split('&')[0]);
 		if (recv != 0)
 		{
 			ErrorProcess(recv);
-			return;
 		}
-		SetItems(split[1]);
 	}
 
 	// 0&roulettePoints&dailySpinUsed(Y|N)

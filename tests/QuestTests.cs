@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -91,7 +92,9 @@ public class QuestTests
 			Assert.Null(Player.Session.Find("Quest0003"));
 			Assert.Equal(1, CGlobalvariable.SuccessQuest);
 			Assert.Contains(3, account.QuestsClaimed);
-			Assert.Equal(account.Items[2006], CUserData.Instance.ItemDic[2006]);
+			GameServer.Letter reward = account.Mail.Single(l => l.Type == GameServer.Letter.QUEST_REWARD);
+			Assert.Equal("3", reward.ExtendStr);
+			Assert.Equal(new List<string> { "2006" }, reward.Items);
 
 			Player.Session.Click("CSuccessQuestMng");
 			GameHost.Until(() => !CSuccessQuestMng.instance.isVisable);
@@ -152,10 +155,10 @@ public class QuestTests
 			Assert.Equal(new List<int> { 1 }, account.QuestsDone);
 			Assert.False(account.Quests.ContainsKey(2));
 
-			Assert.StartsWith("0&2001^", host.Server.Handle(Form("cfmcompletequest", "quest03", "0001")));
-			int coupons = account.Items[2001];
+			Assert.Equal("0", host.Server.Handle(Form("cfmcompletequest", "quest03", "0001")));
+			int mails = account.Mail.Count;
 			Assert.StartsWith("201&", host.Server.Handle(Form("cfmcompletequest", "quest03", "0001")));
-			Assert.Equal(coupons, account.Items[2001]);
+			Assert.Equal(mails, account.Mail.Count);
 			host.Server.QuestEvent(account, GameServer.Server.QUEST_END_DUNGEON, 1);
 			Assert.Empty(account.QuestsDone);
 

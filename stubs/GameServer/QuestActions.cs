@@ -62,8 +62,9 @@ namespace GameServer
 			return OK + "&" + QuestState(account);
 		}
 
-		// QUEST_SUCCESS {action=cfmcompletequest, userid, cardid, questid (0000)}: a completed quest's reward items, once.
-		// reply: 0&items('#' itemId^count, the new counts) | 101&message | 201&message (not completed or claimed)
+		// QUEST_SUCCESS {action=cfmcompletequest, userid, cardid, questid (0000)}: a completed quest's reward items, once, by mail
+		// (its text the quest id, as CMailItem reads it).
+		// reply: 0 | 101&message | 201&message (not completed or claimed)
 		private string CompleteQuest(Dictionary<string, string> form)
 		{
 			Account account = Store.Find(Get(form, "userid"));
@@ -79,16 +80,16 @@ namespace GameServer
 			}
 			account.QuestsClaimed.Add(questId);
 			Dictionary<string, string> row = Tables.Row("QuestTable", "id", questId);
-			List<string> items = new List<string>();
+			Letter letter = account.AddMail(Letter.QUEST_REWARD, questId.ToString());
 			for (int i = 1; i <= 3; i++)
 			{
 				int itemId = Tables.Int(row, "Quest_reward_item" + i + "_id");
 				if (itemId != 0)
 				{
-					items.Add(itemId + "^" + AddItem(account, itemId, Tables.Int(row, "item" + i + "_count")));
+					letter.Add(Letter.TABLE_ITEM, itemId, Tables.Int(row, "item" + i + "_count"));
 				}
 			}
-			return OK + "&" + string.Join("#", items);
+			return OK.ToString();
 		}
 
 		// ROULETTE_ENTER {action=getroulettepoint, userid}
