@@ -170,6 +170,24 @@ public class QuestTests
 	}
 
 	[Fact]
+	public void TheDungeonListMarksTheDungeonAStartedQuestNeedsUntilItIsDone()
+	{
+		using (GameHost host = new GameHost())
+		{
+			GameServer.Account account = Menu(host, "quest04");
+			Player.Session.Send("CButtonLoad", "OnDungeunClick");
+			GameHost.Until(() => Application.loadedLevelName == "DungeonListScene");
+			Assert.True(CUserData.Instance.DungeonDataDic[1].QuestSprite.enabled);
+			host.Server.QuestEvent(account, GameServer.Server.QUEST_END_DUNGEON, 1);
+			Application.LoadLevel("MenuScene");
+			Player.Session.Send("CButtonLoad", "OnDungeunClick");
+			GameHost.Until(() => Application.loadedLevelName == "DungeonListScene" && !CSendPacket.Instance.IsNetProcess);
+			Engine.Run(0.5f);
+			Assert.False(CUserData.Instance.DungeonDataDic[1].QuestSprite.enabled);
+		}
+	}
+
+	[Fact]
 	public void TheFreeSpinComesOncePerDayAndASpinNeedsATicketOrStars()
 	{
 		using (GameHost host = new GameHost())

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Text;
 
 namespace GameServer
@@ -54,7 +55,7 @@ namespace GameServer
 		}
 
 		// DUNGEON_LIST {action=dungeonlist, userid}
-		// reply: 0&dungeons&superBosses; dungeons '#', each id^limitTime^openType^eventLimitTime^couponId^own^event(0|1)^new(0|1)^quest(0|1);
+		// reply: 0&dungeons&superBosses; dungeons '#', each id^limitTime^openType^eventLimitTime^couponId^own^event(0|1)^new(0|1)^quest(0|1, a started quest clears it);
 		//   superBosses: RaidRows
 		private string DungeonList(Dictionary<string, string> form)
 		{
@@ -63,6 +64,7 @@ namespace GameServer
 			{
 				return Error(ERR_NO_USER, "No account has this id.");
 			}
+			StartQuests(account);
 			List<string> rows = new List<string>();
 			foreach (Dictionary<string, string> row in Tables.Rows("DungeonTable"))
 			{
@@ -71,7 +73,9 @@ namespace GameServer
 					continue;
 				}
 				int id = Tables.Int(row, "id");
-				rows.Add(string.Join("^", id, LimitTime(account, id), 0, 0, Tables.Int(row, "Coupon_id"), 1, id >= 1000 ? 1 : 0, 0, 0));
+				bool quest = account.Quests.Keys.Select(q => Tables.Row("QuestTable", "id", q))
+					.Any(q => Tables.Int(q, "end_condition") == QUEST_END_DUNGEON && Tables.Int(q, "end_condition_id") == id);
+				rows.Add(string.Join("^", id, LimitTime(account, id), 0, 0, Tables.Int(row, "Coupon_id"), 1, id >= 1000 ? 1 : 0, 0, quest ? 1 : 0));
 			}
 			return OK + "&" + string.Join("#", rows) + "&" + RaidRows(account);
 		}
