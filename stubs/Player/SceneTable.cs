@@ -55,7 +55,9 @@ namespace Player
 				"CSuccessQuestPopUp=TweenAlpha,TweenScale,CSuccessQuestPopUp", "CHiddendQuestPopUp", "CUserLVUpPopup=TweenAlpha,TweenScale,CUserLVUpPopup", "CProfilePopup",
 				"SortList=UIPopupList", "SubCamera=UIDraggableCamera", "!CLeaderCard=CLeaderCard,CEraseNewIcon",
 				"Items=UITable,CItemManager,CCreateInvenCardMag", "CInvenExtend=BoxCollider,UIEventListener,UISprite,CInvenExtend", "CCardStatusMng",
-				"CDeleteFriendCard", "CFridCardTimeMng", "CRoulette", "Roulett=UISprite,Roulett", "CColosseum", "CTutorial",
+				"CDeleteFriendCard", "CFridCardTimeMng", "CRoulette", "Roulett=UISprite,Roulett", "CColosseum",
+				"BtnDungeun=BoxCollider", "BtnCardManager=BoxCollider", "BtnCardPull=BoxCollider", "_OtherPanel=BoxCollider", "ButtonPanel=UIPanel",
+				"CTutorial",
 			} } },
 			{ "CardInventory", new[] { MenuBar, Inventory, new[]
 			{
@@ -94,6 +96,7 @@ namespace Player
 				"CMakeDungeon=UIGrid,CMakeDungeon", "CDungeonListMng", "CDungeonSelect=TweenScale,CDungeonSelect", "CSuperbossResult",
 				"CSbossInfo", "CSbossReward", "CCreateDamageList=UIDraggablePanel,CCreateDamageList",
 				"CCreateRewardList=UIDraggablePanel,CCreateRewardList", "CCouponCount=UILabel,CCouponCount", "CTutorial",
+				"SelectTutorial=CTutorial",
 			} } },
 			{ "PreBattleScene", new[] { CardSelect, new[]
 			{
@@ -433,6 +436,7 @@ namespace Player
 			{ "PreBattleScene", () =>
 			{
 				CardSelectSetup();
+				BuildList((CCardStatusMng)UnityEngine.Object.FindObjectOfType(typeof(CCardStatusMng)));
 				// The walk works on the scene's own background and labels, not on blank stand-ins.
 				CProgressDungeon walk = (CProgressDungeon)UnityEngine.Object.FindObjectOfType(typeof(CProgressDungeon));
 				UnityEngine.Object.DestroyImmediate(walk.scrollBG.gameObject);
@@ -457,6 +461,9 @@ namespace Player
 				box.from = Vector3.zero;
 				box.enabled = false;
 			} },
+			{ "MenuScene", MenuButtonsSetup },
+			{ "CardCombatSetting", SortPanelSetup },
+			{ "CardInventory", SortPanelSetup },
 			{ "MenuScene", TutorialSetup },
 			{ "CardCombatSetting", TutorialSetup },
 			{ "DungeonListScene", TutorialSetup },
@@ -578,13 +585,40 @@ namespace Player
 			}
 		}
 
-		// The tutorial: its message box moves it on and its end button ends it; it sits under a parent.
+		// The menu's scene buttons, named as the tutorial finds them; the other menu's button, and its button panel that
+		// holds the mail icon.
+		static void MenuButtonsSetup()
+		{
+			CButtonLoad menu = Get<CButtonLoad>();
+			foreach (string[] button in new[] { new[] { "dungeunButton", "BtnDungeun", "OnDungeunClick" },
+				new[] { "cardMButton", "BtnCardManager", "OnCardManagerClick" }, new[] { "cardPullButton", "BtnCardPull", "OnCardPullClick" } })
+			{
+				Wire(menu, button[0], () => Message(GameObject.Find(button[1]), menu.gameObject, button[2]));
+			}
+			GameObject other = GameObject.Find("CNewCardMng");
+			Message(GameObject.Find("_OtherPanel"), other, "OnClickOtherMenu").transform.parent = other.transform;
+			GameObject.Find("ButtonPanel").transform.parent = other.transform;
+			GameObject.Find("CMailBoxIcon").transform.parent = GameObject.Find("ButtonPanel").transform;
+		}
+
+		// The sort list sits in its panel (the deck menu's, which hides it with the buff view), behind its collider.
+		static void SortPanelSetup()
+		{
+			CCardCombatMenu combat = Get<CCardCombatMenu>();
+			GameObject panel = combat != null ? combat.PanelSortList : Engine.AddSceneObject("PanelSortList");
+			GameObject sort = GameObject.Find("SortList");
+			sort.AddComponent<BoxCollider>();
+			sort.transform.parent = panel.transform;
+		}
+
+		// The tutorial: its message box moves it on and its end button ends it; it sits under the scene's Anchor. The
+		// dungeon list's card selection popup carries a second one, which goes on with the messages once the popup opens.
 		static void TutorialSetup()
 		{
-			CTutorial tutorial = UnityEngine.Object.FindObjectOfType<CTutorial>();
-			if (tutorial != null)
+			CTutorial[] tutorials = UnityEngine.Object.FindObjectsOfType<CTutorial>();
+			foreach (CTutorial tutorial in tutorials)
 			{
-				tutorial.transform.parent = new GameObject("Tutorial").transform;
+				tutorial.transform.parent = tutorial == tutorials[0] ? new GameObject("Anchor").transform : Get<CSelectCard>().transform;
 				tutorial.LabelBg.AddComponent<BoxCollider>();
 				Message(tutorial.LabelBg.transform, tutorial.gameObject, "OnClickNext");
 				Message(tutorial.EndTutorialBtn.transform, tutorial.gameObject, "OnClickEndTutorial");
