@@ -5,15 +5,18 @@ using Xunit;
 public class TutorialTests
 {
 	// A new player in the tutorial, on the menu at its first message, as a new process starts it.
-	static void Enter(GameHost host, string id)
+	static GameServer.Account Enter(GameHost host, string id)
 	{
 		host.Server.NewAccountTutorial = true;
 		CTutorial.tutorialStep = CTutorial.TUTORIAL_STEP.NONE;
 		CTutorialType.tutorialMsg = CTutorialType.TUTORIAL_MSG.MSG_00000;
+		CProgressDungeon.ObjectIdx = 0;
+		CProgressDungeon.isPopupCeck = CProgressDungeon.isPause = CProgressDungeon.isContinueDungeon = false;
 		WebMediator.Hide();
 		host.Register(id, "pass1234", id);
 		GameHost.Until(() => Application.loadedLevelName == "MenuScene" && CPopMenu.Instance != null);
 		Settle();
+		return host.Server.Store.Find(id);
 	}
 
 	static void Settle()
@@ -32,35 +35,10 @@ public class TutorialTests
 		return Localization.instance.Get("tutorial_MSG_" + key);
 	}
 
-	[Fact]
-	public void ANewPlayerIsLedFromTheMenuToTheDeckSetting()
+	static void Step(CTutorial.TUTORIAL_STEP step, string key)
 	{
-		using (GameHost host = new GameHost())
-		{
-			Enter(host, "tuto01");
-			Assert.True(CGlobalvariable.isTutorialUser);
-			Assert.True(host.Server.Store.Find("tuto01").IsTutorial);
-			Assert.Equal(Msg("00000"), Shown());
-			Next(3);
-			Assert.Equal(Msg("00300"), Shown());
-			Next(1);
-			Assert.Null(Shown());
-			Player.Session.Send("CMenuBotton", "OnClickMenu");
-			Assert.Equal(Msg("00400"), Shown());
-			Next(1);
-			Player.Session.Click("AlbumBtn");
-			Settle();
-			Assert.Equal("MenuScene", Application.loadedLevelName);
-			Player.Session.Click("SettingBtn");
-			GameHost.Until(() => Application.loadedLevelName == "CardCombatSetting");
-			Engine.Run(1f);
-			Assert.Equal(CTutorial.TUTORIAL_STEP.STEP_1, CTutorial.tutorialStep);
-			Assert.Equal(Msg("00500"), Shown());
-			Assert.Equal(0, CUserData.Instance.aryPanelData[0].GetCardData(0));
-			Next(2);
-			Assert.Equal(Msg("00700"), Shown());
-			Assert.DoesNotContain(Engine.Exceptions, e => e.ToString().Contains("Tutorial"));
-		}
+		Assert.Equal(step, CTutorial.tutorialStep);
+		Assert.Equal(Msg(key), Shown());
 	}
 
 	static void Next(int clicks)
@@ -71,21 +49,140 @@ public class TutorialTests
 		}
 	}
 
-	// From the menu's other-menu step (as the card inventory's menu button leaves it) through the mail claim and
-	// the premium draw to the end button; the clear is stored and the next login starts without the tutorial.
+	static void ToScene(string button, string scene)
+	{
+		Player.Session.Click(button);
+		GameHost.Until(() => Application.loadedLevelName == scene);
+		Settle();
+	}
+
+	// Lifts the inventory card, drags it over the deck slot and lets it go, as NGUI reports the touch.
+	static void Drag(int uid, int slot)
+	{
+		GameObject item = ((CItemManager)Object.FindObjectOfType(typeof(CItemManager))).generateItems.First(g => CUtil.GetCardUniqueID(g.name) == uid).gameObject;
+		UIEventListener listener = UIEventListener.Get(item);
+		listener.onPress(item, true);
+		listener.onDrag(item, new Vector2(0f, 40f));
+		Player.Session.Frames();
+		Vector3 delta = CCardControl.DRAG_PANEL_POSITION[slot] + new Vector3(-20f, -45f, 0f) - GameObject.Find("DragObject_" + uid).transform.localPosition;
+		listener.onDrag(item, new Vector2(delta.x * Screen.width / 480f, delta.y * Screen.height / 800f));
+		Player.Session.Frames();
+		listener.onPress(item, false);
+		Engine.Run(0.5f);
+	}
+
+	// Steps 0 to 4: the menu (its pop menu keeps to the asked button), the deck (a drop off the asked slot is refused),
+	// the way back to the menu, which saves the deck, the dungeon list and its team pick, and the walk up to the first
+	// monster, where the battle takes over.
 	[Fact]
-	public void TheMailAndGachaStepsLeadToTheEndAndTheClear()
+	public void ANewPlayerSetsTheDeckAndIsLedIntoTheFirstDungeon()
 	{
 		using (GameHost host = new GameHost())
 		{
-			Enter(host, "tuto02");
-			CTutorial.tutorialStep = CTutorial.TUTORIAL_STEP.STEP_11;
-			CTutorialType.tutorialMsg = CTutorialType.TUTORIAL_MSG.MSG_06600;
+			GameServer.Account account = Enter(host, "tuto01");
+			Assert.True(CGlobalvariable.isTutorialUser);
+			Assert.True(account.IsTutorial);
+			Step(CTutorial.TUTORIAL_STEP.NONE, "00000");
+			Next(4);
+			Assert.Null(Shown());
+			Player.Session.Send("CMenuBotton", "OnClickMenu");
+			Assert.Equal(Msg("00400"), Shown());
+			Next(1);
+			Player.Session.Click("AlbumBtn");
+			Settle();
+			Assert.Equal("MenuScene", Application.loadedLevelName);
+			ToScene("SettingBtn", "CardCombatSetting");
+			Step(CTutorial.TUTORIAL_STEP.STEP_1, "00500");
+			Assert.Equal(0, CUserData.Instance.aryPanelData[0].GetCardData(0));
+			Assert.False(GameObject.Find("PanelSortList").GetComponentInChildren<BoxCollider>().enabled);
+			Next(3);
+			Drag(account.Cards[0].UniqueId, 3);
+			Assert.Equal(CTutorialType.TUTORIAL_MSG.MSG_00700, CTutorialType.tutorialMsg);
+			Assert.Equal(0, CUserData.Instance.aryPanelData[0].GetCardData(3));
+			Drag(account.Cards[0].UniqueId, 0);
+			Assert.Equal(Msg("00900"), Shown());
+			Next(1);
+			Drag(account.Cards[1].UniqueId, 1);
+			Assert.Equal(Msg("01000"), Shown());
+			Next(4);
+			Player.Session.Send("CMenuBotton", "OnClickMenu");
+			Engine.Run(0.5f);
+			Assert.Equal(Msg("01400"), Shown());
+			ToScene("MenuBtn", "MenuScene");
+			Assert.Equal("M_1,M_2,0,0,0,0,0,0,0", string.Join(",", account.Decks[0]));
+			Step(CTutorial.TUTORIAL_STEP.STEP_2, "01500");
+			Next(2);
+			ToScene("BtnDungeun", "DungeonListScene");
+			Step(CTutorial.TUTORIAL_STEP.STEP_3, "01700");
+			Assert.NotNull(Player.Session.Find("Anchor/CTutorial"));
+			Next(2);
+			Player.Session.Send("DungeonBase(Clone)", "DungeonClick");
+			Player.Session.Click("BtnConfirm");
+			Engine.Run(0.5f);
+			Assert.Equal(Msg("01900"), Shown());
+			Assert.Null(Player.Session.Find("Anchor/CTutorial"));
+			Next(5);
+			Player.Session.Click("M_1_1");
+			Player.Session.Click("M_2_2");
+			Engine.Run(0.5f);
+			Assert.Equal(Msg("02201"), Shown());
+			Next(3);
+			host.Server.DungeonRandom = new System.Random(2);
+			Player.Session.Send("CSelectCard", "OnClickDungeonStart");
+			GameHost.Until(() => Application.loadedLevelName == "PreBattleScene");
+			Settle();
+			Step(CTutorial.TUTORIAL_STEP.STEP_4, "02400");
+			Assert.False(CProgressDungeon.Player_Start);
+			Next(3);
+			GameHost.Until(() => Application.loadedLevelName == "BattleScene", 60f);
+			Assert.Equal(CTutorial.TUTORIAL_STEP.STEP_5, CTutorial.tutorialStep);
+			Assert.Equal(CTutorialType.TUTORIAL_MSG.MSG_02700, CTutorialType.tutorialMsg);
+			Assert.DoesNotContain(Engine.Exceptions, e => e.ToString().Contains("Tutorial"));
+		}
+	}
+
+	// Steps 9 to 13, from the menu as the battle's result leaves it (its level-up gave the first card a stat point):
+	// the card manager opens only once asked, the point is spent in the stat window, then the other menu, the mail
+	// claim, the premium draw and the end button; the clear is stored and the next login starts without the tutorial.
+	[Fact]
+	public void TheCardMailAndGachaStepsLeadToTheEndAndTheClear()
+	{
+		using (GameHost host = new GameHost())
+		{
+			GameServer.Account account = Enter(host, "tuto02");
+			account.Cards[0].StatusPoint = CUserData.Instance.aryCardData[account.Cards[0].UniqueId].StatusPoint = 1;
+			CTutorial.tutorialStep = CTutorial.TUTORIAL_STEP.STEP_9;
 			Application.LoadLevel("MenuScene");
 			Settle();
-			Assert.Equal(Msg("06700"), Shown());
+			Assert.Equal(Msg("05100"), Shown());
+			Player.Session.Click("BtnCardManager");
+			Settle();
+			Assert.Equal("MenuScene", Application.loadedLevelName);
+			Next(3);
+			ToScene("BtnCardManager", "CardInventory");
+			Step(CTutorial.TUTORIAL_STEP.STEP_10, "05400");
+			Assert.False(GameObject.Find("PanelSortList").GetComponentInChildren<BoxCollider>().enabled);
+			Next(4);
+			Player.Session.Click("110001_0001_00000001_0");
+			Engine.Run(0.5f);
+			Player.Session.Click("BtnStat");
+			Engine.Run(0.5f);
+			Assert.Equal(Msg("05800"), Shown());
+			Next(7);
+			Player.Session.Click("BtnIdentify");
+			Engine.Run(0.5f);
+			Assert.True(CCardStatusMng.instance.isVisable);
+			Player.Session.Click("ATK_P_Btn");
+			Player.Session.Click("BtnIdentify");
+			Settle();
+			Assert.Equal(new[] { 1, 0, 0, 0 }, account.Cards[0].Stat);
+			Assert.Equal(Msg("06500"), Shown());
 			Next(2);
-			Player.Session.Send("CNewCardMng", "OnClickOtherMenu");
+			Player.Session.Send("CMenuBotton", "OnClickMenu");
+			ToScene("MenuBtn", "MenuScene");
+			Step(CTutorial.TUTORIAL_STEP.STEP_11, "06700");
+			Next(2);
+			Player.Session.Click("_OtherPanel");
 			Player.Session.Click("CMailBoxIcon");
 			Settle();
 			Assert.Equal(Msg("06900"), Shown());
@@ -95,18 +192,15 @@ public class TutorialTests
 			Player.Session.Click("LeftReceiptBtn");
 			Settle();
 			Assert.Equal(0u, CGlobalvariable.totalMailItem);
-			Assert.Empty(host.Server.Store.Find("tuto02").Mail);
+			Assert.Empty(account.Mail);
 			Assert.Equal(Msg("07100"), Shown());
 			Next(2);
 			Player.Session.Click("mailListCloseBtn");
 			Engine.Run(1f);
 			Assert.Equal(Msg("07300"), Shown());
 			Next(2);
-			Player.Session.Send("CButtonLoad", "OnCardPullClick");
-			GameHost.Until(() => Application.loadedLevelName == "CardGachaScene");
-			Settle();
-			Assert.Equal(CTutorial.TUTORIAL_STEP.STEP_12, CTutorial.tutorialStep);
-			Assert.Equal(Msg("07500"), Shown());
+			ToScene("BtnCardPull", "CardGachaScene");
+			Step(CTutorial.TUTORIAL_STEP.STEP_12, "07500");
 			Next(4);
 			Player.Session.Send("CGachaButtonMng", "OnClickRareGacha");
 			Settle();
@@ -124,47 +218,19 @@ public class TutorialTests
 			Assert.Equal(Msg("08500"), Shown());
 			Next(1);
 			Player.Session.Send("CMenuBotton", "OnClickMenu");
-			Player.Session.Click("MenuBtn");
-			GameHost.Until(() => Application.loadedLevelName == "MenuScene");
-			Settle();
-			Assert.Equal(CTutorial.TUTORIAL_STEP.STEP_13, CTutorial.tutorialStep);
-			Assert.Equal(Msg("08600"), Shown());
+			ToScene("MenuBtn", "MenuScene");
+			Step(CTutorial.TUTORIAL_STEP.STEP_13, "08600");
 			Next(4);
 			Assert.True(Player.Session.Click("EndTutorialBtn"));
 			GameHost.Until(() => !CGlobalvariable.isTutorialUser && Player.Session.Find("CTutorial") == null);
 			Assert.Equal("MenuScene", Application.loadedLevelName);
-			Assert.False(host.Server.Store.Find("tuto02").IsTutorial);
+			Assert.False(account.IsTutorial);
 			host.Start();
 			GameHost.Until(() => Application.loadedLevelName == "MenuScene");
 			Engine.Run(0.5f);
 			Assert.False(CGlobalvariable.isTutorialUser);
 			Assert.Null(Player.Session.Find("CTutorial"));
 			Assert.DoesNotContain(Engine.Exceptions, e => e.ToString().Contains("Tutorial"));
-		}
-	}
-
-	// From the menu's card step (as the battle result leaves it): the card manager opens only once its message asks,
-	// and the inventory carries the tutorial on.
-	[Fact]
-	public void TheCardStepOpensTheInventoryOnlyWhenAsked()
-	{
-		using (GameHost host = new GameHost())
-		{
-			Enter(host, "tuto03");
-			CTutorial.tutorialStep = CTutorial.TUTORIAL_STEP.STEP_9;
-			Application.LoadLevel("MenuScene");
-			Settle();
-			Assert.Equal(Msg("05100"), Shown());
-			Player.Session.Send("CButtonLoad", "OnCardManagerClick");
-			Settle();
-			Assert.Equal("MenuScene", Application.loadedLevelName);
-			Next(3);
-			Player.Session.Send("CButtonLoad", "OnCardManagerClick");
-			GameHost.Until(() => Application.loadedLevelName == "CardInventory");
-			Settle();
-			Assert.Equal(CTutorial.TUTORIAL_STEP.STEP_10, CTutorial.tutorialStep);
-			Assert.Equal(Msg("05400"), Shown());
-			Assert.False(GameObject.Find("PanelSortList").GetComponentInChildren<BoxCollider>().enabled);
 		}
 	}
 
