@@ -12,6 +12,7 @@ public class TutorialTests
 		CTutorialType.tutorialMsg = CTutorialType.TUTORIAL_MSG.MSG_00000;
 		CProgressDungeon.ObjectIdx = 0;
 		CProgressDungeon.isPopupCeck = CProgressDungeon.isPause = CProgressDungeon.isContinueDungeon = false;
+		CGlobalvariable.isBattleWin = false;
 		WebMediator.Hide();
 		host.Register(id, "pass1234", id);
 		GameHost.Until(() => Application.loadedLevelName == "MenuScene" && CPopMenu.Instance != null);
@@ -73,7 +74,7 @@ public class TutorialTests
 
 	// Steps 0 to 4: the menu (its pop menu keeps to the asked button), the deck (a drop off the asked slot is refused),
 	// the way back to the menu, which saves the deck, the dungeon list and its team pick, and the walk up to the first
-	// monster, where the battle takes over.
+	// monster, where the battle takes over; then the walk again as the battle's win returns to it at step 6.
 	[Fact]
 	public void ANewPlayerSetsTheDeckAndIsLedIntoTheFirstDungeon()
 	{
@@ -137,6 +138,14 @@ public class TutorialTests
 			GameHost.Until(() => Application.loadedLevelName == "BattleScene", 60f);
 			Assert.Equal(CTutorial.TUTORIAL_STEP.STEP_5, CTutorial.tutorialStep);
 			Assert.Equal(CTutorialType.TUTORIAL_MSG.MSG_02700, CTutorialType.tutorialMsg);
+
+			// The battle's win, as its last message (03300) leaves the tutorial: the walk goes on with the message hidden.
+			CTutorial.tutorialStep = CTutorial.TUTORIAL_STEP.STEP_6;
+			CGlobalvariable.isBattleWin = true;
+			Application.LoadLevel("PreBattleScene");
+			GameHost.Until(() => CProgressDungeon.Player_Start);
+			Assert.Equal(CTutorialType.TUTORIAL_MSG.MSG_03400, CTutorialType.tutorialMsg);
+			Assert.Null(Shown());
 			Assert.DoesNotContain(Engine.Exceptions, e => e.ToString().Contains("Tutorial"));
 		}
 	}
