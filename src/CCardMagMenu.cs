@@ -218,7 +218,7 @@ public class CCardMagMenu : MonoBehaviour
 		for (int j = 0; j < 3; j++)
 		{
 			CSendPacket.Instance.AddPacketDatas(string.Format("panelserial{0}", j + 1), CUserData.Instance.GetCurPanelBuffIdx(j).ToString());
-			CSendPacket.Instance.AddPacketDatas(string.Format("battletype{0}", j + 1), j.ToString());
+			CSendPacket.Instance.AddPacketDatas(string.Format("battletype{0}", j + 1), (j + 1).ToString());
 			for (int k = 0; k < 9; k++)
 			{
 				CSendPacket.Instance.AddPacketDatas(string.Format("slot{0}{1}", j + 1, k + 1), CUserData.Instance.aryPanelData[j].GetCardData(k).ToString());

@@ -36,7 +36,8 @@ public class COpenningMsg : MonoBehaviour
 			string msg=Localization.instance.Get(string.Format("tutorial_openning_{0:D2}",i));
 			openningMsgs.Add(msg);
 		}
-		SpeechLabel.text=openningMsgs[curMsgIndex];
+		// The stored strings are already localized and are passed through Get a second time.
+		SpeechLabel.text=Localization.instance.Get(openningMsgs[curMsgIndex]);
 	}
 
 	// Update is called once per frame
@@ -68,7 +69,7 @@ public class COpenningMsg : MonoBehaviour
 		// After the final message, the speech UI hides and the goddess fades out. That fade's
 		// finish leads to the title animation.
 		if(curMsgIndex<openningMsgs.Count)
-			SpeechLabel.text=openningMsgs[curMsgIndex];
+			SpeechLabel.text=Localization.instance.Get(openningMsgs[curMsgIndex]);
 		else
 		{
 			MsgArrow.active=false;

@@ -126,8 +126,8 @@ public partial class CRecvPacket : MonoBehaviour
                         var cardData = new CCardData(cardUserNo, cardID, cardAtk, cardFriendCheck, cardDef1, 
                                                      cardDef2, cardMdef1, cardMdef2, cardSpeed, cardCritical, 
                                                      cardInchant, cardStarGrade, cardStarGradeExp, cardAtk1, cardAtk2, 
-                                                     cardMatk1, cardMatk2, cardLv, cardMaxLv, cardInchant, 
-                                                     cardExp, cardAwakenCheck, cardHp, cardHp, 0, cardStarGrading, false);
+                                                     cardMatk1, cardMatk2, cardType, cardHp, cardBossCheck, 
+                                                     cardAwakenCheck, cardExp, cardMaxLv, cardLv, 0, cardStarGrading, false);
                         
                         // Cards with ID 0 are still stored, so list positions stay aligned with
                         // the server's slots, but they are not counted toward the download total.
@@ -339,8 +339,8 @@ public partial class CRecvPacket : MonoBehaviour
                         var cardData = new CCardData(cardUserNo, cardID, cardAtk, cardFriendCheck, cardDef1, 
                                                      cardDef2, cardMdef1, cardMdef2, cardSpeed, cardCritical, 
                                                      cardInchant, cardStarGrade, cardStarGradeExp, cardAtk1, cardAtk2, 
-                                                     cardMatk1, cardMatk2, cardLv, cardMaxLv, cardInchant, 
-                                                     cardExp, cardAwakenCheck, cardHp, cardHp, 0, cardStarGrading, false);
+                                                     cardMatk1, cardMatk2, cardType, cardHp, cardBossCheck, 
+                                                     cardAwakenCheck, cardExp, cardMaxLv, cardLv, 0, cardStarGrading, false);
 
                         parseList.Add(cardData);
                         // itemMaxCnt counts reward cards with a nonzero ID across all floors, and
@@ -439,12 +439,13 @@ public partial class CRecvPacket : MonoBehaviour
                     cardBossCheck = Convert.ToInt32(rankingDungeonSplit[parseIdx++]);
                     cardMaxLv = Convert.ToInt32(rankingDungeonSplit[parseIdx++]);
 
-                    // The level fills both level positions and exp is fixed at 1. Max level fills
-                    // both of the slots that reward cards fill with cardHp.
+                    // The level argument is passed in the position that reward cards use for
+                    // cardType, and exp is fixed at 1. Max level fills both of the slots that
+                    // reward cards fill with cardMaxLv and cardLv.
                     var friendCard = new CCardData(cardUserNo, cardID, cardAtk, cardFriendCheck, cardDef1, 
                                                    cardDef2, cardMdef1, cardMdef2, cardSpeed, cardCritical, 
                                                    cardInchant, cardStarGrade, cardStarGradeExp, cardAtk1, cardAtk2, 
-                                                   cardMatk1, cardMatk2, cardLv, cardLv, cardInchant, 
+                                                   cardMatk1, cardMatk2, cardLv, cardLv, cardBossCheck, 
                                                    0, 1, cardMaxLv, cardMaxLv, 0, false, false);
                     var friendDungeonData = new CFriendData(userNo, userName, userlevel, string.Empty, string.Empty, guildName, friendCard);
 
@@ -543,7 +544,7 @@ public partial class CRecvPacket : MonoBehaviour
 
                     var cardj = new CCardData(cardUserNo, cardID, cardAtk, cardFriendCheck, cardDef1, 
                         cardDef2, cardMdef1, cardMdef2, cardSpeed, cardCritical, cardInchant, cardStarGrade, cardStarGradeExp, 
-                        cardAtk1, cardAtk2, cardMatk1, cardMatk2, cardLv, cardMaxLv, cardInchant, cardExp, cardAwakenCheck, cardHp, cardHp, 0, cardStarGrading, false);
+                        cardAtk1, cardAtk2, cardMatk1, cardMatk2, cardType, cardHp, cardBossCheck, cardAwakenCheck, cardExp, cardMaxLv, cardLv, 0, cardStarGrading, false);
                     CDungeonProcessData.Instance.DungeonBossRewardCard.Add(cardj);
                     if (cardID != 0) {
                         itemMaxCnt++;

@@ -55,12 +55,13 @@ public sealed class GameHost : IDisposable
 	static void Clear()
 	{
 		Engine.Reset();
-		// The once-a-run flags of the menu's page chain, and the web view, as a new start has them.
+		// The once-a-run flags that the jobs' tests meet, and the web view, as a new start has them.
 		CButtonLoad.CheckOnceWebNotice = true;
 		CButtonLoad.CheckOnceWebAttend = true;
 		CWebPollMsgProcess.isClickCloseBtn = false;
 		CGlobalvariable.isEventScene = false;
 		CGlobalvariable.isNonEscape = false;
+		CTutorial.selCardCnt = 0;
 		WebMediator.Hide();
 		foreach (Type type in typeof(CUserData).Assembly.GetTypes())
 		{

@@ -417,14 +417,16 @@ namespace GameServer
 				RewardCardRecord(boss.CardId), PanelRecord(boss.PanelLevel));
 		}
 
-		// atk^id^hp^lv^exp^atk1^atk2^matk1^matk2^def1^def2^mdef1^mdef2^speed^critical^inchant^starGrade^starGradeExp (all 0 for none);
-		// atk1..matk2 carry the card's atk, dps, spd and con.
+		// A reward card as the client builds it (a new card: level 1, no enchant, no exp):
+		// grade^id^maxLevel^hp^maxExp^atk^dps^spd^con^buff1..buff9 (all 0 for none).
 		private string RewardCardRecord(int cardId)
 		{
 			Dictionary<string, string> row = Tables.Row("CardTable", "id", cardId);
-			int con = Tables.Int(row, "con");
-			return string.Join("^", Tables.Int(row, "atk"), cardId, con * HP_CON_FACTOR, row == null ? 0 : 1, 0, Tables.Int(row, "atk"),
-				Tables.Int(row, "dps"), Tables.Int(row, "spd"), con, 0, 0, 0, 0, Tables.Int(row, "spd"), 0, 0, 0, 0);
+			int grade = Tables.Int(row, "grade_id");
+			int maxLevel = Tables.Int(Tables.Row("CardGradTable", "id", grade), "Max_level");
+			int maxExp = Tables.Int(Tables.Row("CardGrowthTable", "level", 2), "EXP");
+			return string.Join("^", grade, cardId, maxLevel, Tables.Int(row, "con") * HP_CON_FACTOR, maxExp, Tables.Int(row, "atk"),
+				Tables.Int(row, "dps"), Tables.Int(row, "spd"), Tables.Int(row, "con"), 0, 0, 0, 0, 0, 0, 0, 0, 0);
 		}
 
 		// panelLevel^floorLevel^atk1^atk2^matk1^matk2^def1^def2^mdef1^mdef2 (level 0 for none)
@@ -433,8 +435,8 @@ namespace GameServer
 			return level + "^" + level + "^0^0^0^0^0^0^0^0";
 		}
 
-		// userNo^name^level^guild^cardId^uniqueId^atk^friendCheck^def1^def2^mdef1^mdef2^speed^critical^inchant^starGrade^starGradeExp
-		//   ^atk1^atk2^matk1^matk2^lv^bossCheck^maxLv: the player and the leader card; userNo 0 for none.
+		// userNo^name^level^guild^cardId^uniqueId then the leader card as the client builds it:
+		//   grade^skill^buff1..buff9^atk^dps^spd^con^level^inchant^hp; userNo 0 for none.
 		private string FriendRecord(Account friend)
 		{
 			if (friend == null)
@@ -443,10 +445,9 @@ namespace GameServer
 			}
 			Card card = friend.Cards.Find(c => c.UniqueId == friend.LeaderCard) ?? friend.Cards[0];
 			Dictionary<string, string> row = Tables.Row("CardTable", "id", card.CardId);
-			int maxLevel = Tables.Int(Tables.Row("CardGradTable", "id", Tables.Int(row, "grade_id")), "Max_level");
-			return string.Join("^", friend.UserId, friend.Nickname, friend.Level, string.Empty, card.CardId, card.UniqueId, Tables.Int(row, "atk"),
-				1, 0, 0, 0, 0, Tables.Int(row, "spd"), 0, card.Inchant, 0, 0, Tables.Int(row, "atk"), Tables.Int(row, "dps"),
-				Tables.Int(row, "spd"), Tables.Int(row, "con"), card.Level, 0, maxLevel);
+			return string.Join("^", friend.UserId, friend.Nickname, friend.Level, string.Empty, card.CardId, card.UniqueId, Tables.Int(row, "grade_id"),
+				Tables.Int(row, "Skill_id"), 0, 0, 0, 0, 0, 0, 0, 0, 0, Tables.Int(row, "atk"), Tables.Int(row, "dps"),
+				Tables.Int(row, "spd"), Tables.Int(row, "con"), card.Level, card.Inchant, Tables.Int(row, "con") * HP_CON_FACTOR);
 		}
 	}
 }
