@@ -10,11 +10,17 @@ public class UIPanelAlpha : MonoBehaviour
 		get { return mAlpha; }
 		set
 		{
-			mAlpha = Mathf.Clamp01(value);
+			// As NGUI keeps it: the value as set until its next Update clamps it, passed on clamped.
+			mAlpha = value;
 			foreach (UIWidget w in GetComponentsInChildren<UIWidget>(true))
 			{
-				w.alpha = mAlpha;
+				w.alpha = Mathf.Clamp01(mAlpha);
 			}
 		}
+	}
+
+	void Update()
+	{
+		mAlpha = Mathf.Clamp01(mAlpha);
 	}
 }

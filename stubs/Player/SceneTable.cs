@@ -1,6 +1,7 @@
 // Stands in for the game's Unity scenes: for each scene name the code loads, the game's components that scene runs.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -104,10 +105,10 @@ namespace Player
 			} } },
 			{ "BattleScene", new[] { new[]
 			{
-				"CParseTable", "CBattleMng", "BattleCommon=CBattleCommon,CDefeatMng", "MyDeck=CMyDeckMng", "CMonsterDeckMng",
+				"CParseTable", "CBattleMng", "BattleCommon=CBattleCommon,CDefeatMng", "MyDeck=CMyDeckMng,CMonsterDeckMng",
 				"CMonsterInterface=UIPanel,CMonsterInterface", "CBattleCameraControl", "CBattleTxtInfo", "CCameraType", "CHpControl",
 				"CSpeedUp", "CUserItem", "CUserStartBuff", "CDeckCardInfo", "CStatLabelMng", "CBuffPanelControl",
-				"CTweenFadeInOut=TweenAlpha,CTweenFadeInOut", "CSuperbossResult", "ShakeCamera=UIAnchor,ShakeCamera",
+				"!CTweenFadeInOut=UISprite,TweenAlpha,CTweenFadeInOut", "CSuperbossResult", "ShakeCamera=UIAnchor,ShakeCamera",
 				"ShakeSecondCamera=UIAnchor,ShakeSecondCamera", "CTutorial",
 			} } },
 			{ "ResultScene", new[] { new[]
@@ -263,6 +264,14 @@ namespace Player
 			} },
 			{ "CardMixScene", new Dictionary<string, int> { { "BlankCard", 5 }, { "MixBackground", 5 } } },
 			{ "CardInchantScene", new Dictionary<string, int> { { "preLabel", 4 }, { "newLabel", 4 } } },
+			{ "BattleScene", new Dictionary<string, int>
+			{
+				{ "MyCards", 9 }, { "EnemyCards", 9 }, { "MonsterPlaces", 9 }, { "EnemyPlaces", 9 }, { "MyPlaces", 9 }, { "Shadows", 9 },
+				{ "EnemyReadyCircles", 9 }, { "MonsterHp", 6 }, { "HpGageForeSprites", 6 }, { "HpGageBackSprites", 6 }, { "MonsterName", 6 },
+				{ "MonsterNameBg", 6 }, { "MonsterStatus", 9 }, { "EnemySelects", 9 }, { "MySelects", 9 }, { "MonsterHps", 9 }, { "Tables", 9 },
+				{ "uiDragPanels", 9 }, { "uiEventListener", 9 }, { "StatLabels", 9 }, { "StatBgs", 9 }, { "generateCards", 9 }, { "StatusButtons", 9 },
+				{ "Statuses", 3 }, { "StatusCnt", 3 },
+			} },
 		};
 
 		// The values the scenes' objects hold in the editor that the code relies on.
@@ -369,6 +378,72 @@ namespace Player
 				CSuperbossResult result = GameObject.Find("CSuperbossResult").GetComponent<CSuperbossResult>();
 				battle.SuperBossResult = Replace(battle.SuperBossResult, result);
 				RaidResultSetup(result);
+				WireSceneComponents();
+				// Both decks sit on one object, which the deck info reads; the curtains are a root of their own, put away when open.
+				CDeckCardInfo info = UnityEngine.Object.FindObjectOfType<CDeckCardInfo>();
+				Wire(info, "DeckMng", () => GameObject.Find("MyDeck"));
+				CMyDeckMng deck = UnityEngine.Object.FindObjectOfType<CMyDeckMng>();
+				Transform curtain = new GameObject("BlackBg").transform;
+				deck.BlackLeftBg.transform.parent = curtain;
+				deck.BlackRightBg.transform.parent = curtain;
+				// The scene leaves the deck's test effects unset.
+				foreach (string effect in new[] { "bind2", "weakness2", "wind2" })
+				{
+					Wire(deck, effect, () => null);
+				}
+				// The fight sign fades in when the battle starts, then out, which starts the turns.
+				CBattleMng battleMng = UnityEngine.Object.FindObjectOfType<CBattleMng>();
+				GameObject fight = Get<CTweenFadeInOut>().gameObject;
+				battleMng.FightImage = Replace(battleMng.FightImage, fight.GetComponent<UISprite>());
+				TweenAlpha fade = fight.GetComponent<TweenAlpha>();
+				fade.from = 0f;
+				fade.eventReceiver = fight;
+				fade.callWhenFinished = "OnFinishFightTween";
+				// Each monster's HP bar carries its status icons: the interface, the HP control and the defeat manager share them.
+				CMonsterInterface bars = UnityEngine.Object.FindObjectOfType<CMonsterInterface>();
+				CHpControl hp = UnityEngine.Object.FindObjectOfType<CHpControl>();
+				CDefeatMng defeat = UnityEngine.Object.FindObjectOfType<CDefeatMng>();
+				foreach (Component blank in new List<Component>(hp.MonsterHps).Concat(bars.MonsterHp).Concat(defeat.MonsterStatus))
+				{
+					UnityEngine.Object.DestroyImmediate(blank.gameObject);
+				}
+				hp.MonsterHps = new UISlider[bars.MonsterHp.Length];
+				defeat.MonsterStatus = new CMonsterStatus[bars.MonsterHp.Length];
+				for (int i = 0; i < bars.MonsterHp.Length; i++)
+				{
+					GameObject bar = Engine.AddSceneObject("MonsterHp_" + i, typeof(UISlider), typeof(CMonsterStatus));
+					bar.transform.parent = bars.transform;
+					new GameObject("Gauge").AddComponent<UISprite>().transform.parent = bar.transform;
+					hp.MonsterHps[i] = bars.MonsterHp[i] = bar.GetComponent<UISlider>();
+					defeat.MonsterStatus[i] = bar.GetComponent<CMonsterStatus>();
+				}
+				// A skill's name slides in and out; its slide out ends the skill's show.
+				CBattleCommon common = UnityEngine.Object.FindObjectOfType<CBattleCommon>();
+				foreach (UILabel skillName in new[] { common.TopSkillName, common.BottomSkillName })
+				{
+					TweenPosition slide = skillName.gameObject.AddComponent<TweenPosition>();
+					slide.eventReceiver = common.gameObject;
+					slide.callWhenFinished = "OnFinishSkill";
+					slide.enabled = false;
+				}
+				// The monsters' models (loaded by path, then copied) have a body that fades out when they fall.
+				foreach (CGlobalvariable.MonsterData monster in CGlobalvariable.monster)
+				{
+					string model = CTables.monsTertables.ContainsKey(monster.monsterId) ? CTables.monsTertables[monster.monsterId].monster_resource_num : null;
+					GameObject prefab = model == null ? null : Resources.Load("PacherData/Monster/" + model + "/" + model, typeof(GameObject)) as GameObject;
+					if (prefab != null && prefab.GetComponentsInChildren<MeshRenderer>().Length == 0)
+					{
+						prefab.AddComponent<MeshRenderer>();
+						prefab.AddComponent<Animation>();
+					}
+				}
+				// The monster slots are empty until the monsters load.
+				CMonsterDeckMng monsters = deck.GetComponent<CMonsterDeckMng>();
+				for (int i = 0; i < monsters.monsterObject.Length; i++)
+				{
+					UnityEngine.Object.DestroyImmediate(monsters.monsterObject[i]);
+					monsters.monsterObject[i] = null;
+				}
 			} },
 			{ "RouletteScene", () =>
 			{
@@ -886,6 +961,40 @@ namespace Player
 			message.target = target;
 			message.functionName = functionName;
 			return button;
+		}
+
+		/// Each component's references to the game's own components that the scene holds at its top point at those, not at blanks.
+		static void WireSceneComponents()
+		{
+			var scene = new Dictionary<Type, Component>();
+			foreach (GameObject go in new List<GameObject>(Engine.Objects))
+			{
+				if (go != null && go.transform.parent == null)
+				{
+					foreach (MonoBehaviour c in go.GetComponents<MonoBehaviour>())
+					{
+						if (c.GetType().Assembly != typeof(UIWidget).Assembly && !scene.ContainsKey(c.GetType()))
+						{
+							scene[c.GetType()] = c;
+						}
+					}
+				}
+			}
+			foreach (GameObject go in new List<GameObject>(Engine.Objects))
+			{
+				foreach (MonoBehaviour owner in go == null ? new MonoBehaviour[0] : go.GetComponents<MonoBehaviour>())
+				{
+					foreach (FieldInfo field in owner.GetType().GetFields())
+					{
+						Component used;
+						Component blank = field.GetValue(owner) as Component;
+						if (scene.TryGetValue(field.FieldType, out used) && used != owner && blank != null && blank != used && blank.transform.parent == owner.transform)
+						{
+							Wire(owner, field.Name, () => used);
+						}
+					}
+				}
+			}
 		}
 
 		/// Points a reference at another scene object, as the editor wires it, and drops the blank made for it.

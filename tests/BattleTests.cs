@@ -1,0 +1,54 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class BattleTests
+{
+	// A new player at the dungeon's first monster (floor draw 2: a chest then a monster), in BattleScene.
+	static GameServer.Account ToBattle(GameHost host, string id)
+	{
+		CProgressDungeon.ObjectIdx = 0;
+		CProgressDungeon.isPopupCeck = CProgressDungeon.isPause = CProgressDungeon.isContinueDungeon = false;
+		CGlobalvariable.isBattleWin = false;
+		host.Register(id, "pass1234", "Fighter");
+		GameHost.Until(() => Application.loadedLevelName == "MenuScene");
+		Engine.Run(1f);
+		for (int i = 0; i < 5 && WebMediator.IsVisible(); i++)
+		{
+			WebMediator.PostMessage("/close");
+			Engine.Run(1f);
+		}
+		Player.Session.Send("CButtonLoad", "OnDungeunClick");
+		GameHost.Until(() => Application.loadedLevelName == "DungeonListScene");
+		Player.Session.Send("N_4999_N", "DungeonClick");
+		Player.Session.Click("BtnConfirm");
+		Player.Session.Click("M_1_1");
+		Player.Session.Click("M_2_2");
+		host.Server.DungeonRandom = new System.Random(2);
+		Player.Session.Send("CSelectCard", "OnClickDungeonStart");
+		GameHost.Until(() => Application.loadedLevelName == "BattleScene", 80f);
+		return host.Server.Store.Find(id);
+	}
+
+	[Fact]
+	public void ABattleAgainstTheFirstMonsterIsWonAndTheWalkGoesOn()
+	{
+		using (GameHost host = new GameHost())
+		{
+			ToBattle(host, "bat01");
+			CMyDeckMng deck = Object.FindObjectOfType<CMyDeckMng>();
+			CMonsterDeckMng monsters = deck.GetComponent<CMonsterDeckMng>();
+			GameHost.Until(() => Application.loadedLevelName == "PreBattleScene", 120f);
+
+			Assert.True(CGlobalvariable.isBattleWin);
+			Assert.All(monsters.monsterBattleStat.Values, m => Assert.Equal(0f, m.HP));
+			Assert.Contains(deck.myBattleStat.Values, c => c.HP > 0);
+			foreach (CBattleStat card in deck.myBattleStat.Values)
+			{
+				CCardData data = CUserData.Instance.aryCardData[card.CardUniqueId];
+				Assert.Equal(card.HP * data.MaxHp / card.MAXHP, data.Hp, 3);
+			}
+			GameHost.Until(() => CProgressDungeon.Player_Start, 30f);
+		}
+	}
+}
