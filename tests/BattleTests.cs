@@ -5,7 +5,7 @@ using Xunit;
 public class BattleTests
 {
 	// A new player at the dungeon's first monster (floor draw 2: a chest then a monster), in BattleScene.
-	static GameServer.Account ToBattle(GameHost host, string id)
+	static GameServer.Account ToBattle(GameHost host, string id, bool wounded = false)
 	{
 		CProgressDungeon.ObjectIdx = 0;
 		CProgressDungeon.isPopupCeck = CProgressDungeon.isPause = CProgressDungeon.isContinueDungeon = false;
@@ -26,7 +26,14 @@ public class BattleTests
 		Player.Session.Click("M_2_2");
 		host.Server.DungeonRandom = new System.Random(2);
 		Player.Session.Send("CSelectCard", "OnClickDungeonStart");
+		GameHost.Until(() => Application.loadedLevelName == "PreBattleScene", 30f);
+		foreach (CCardData card in wounded ? CUserData.Instance.aryCardData.Values.ToArray() : new CCardData[0])
+		{
+			card.Hp = 1;
+			card.ATK = 1;
+		}
 		GameHost.Until(() => Application.loadedLevelName == "BattleScene", 80f);
+		Engine.Exceptions.Clear();
 		return host.Server.Store.Find(id);
 	}
 
@@ -49,6 +56,24 @@ public class BattleTests
 				Assert.Equal(card.HP * data.MaxHp / card.MAXHP, data.Hp, 3);
 			}
 			GameHost.Until(() => CProgressDungeon.Player_Start, 30f);
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void WoundedCardsLoseTheBattleAndTheWalkOffersGiveUpOrContinue()
+	{
+		using (GameHost host = new GameHost())
+		{
+			ToBattle(host, "bat02", true);
+			CMyDeckMng deck = Object.FindObjectOfType<CMyDeckMng>();
+			GameHost.Until(() => Application.loadedLevelName == "PreBattleScene", 120f);
+
+			Assert.False(CGlobalvariable.isBattleWin);
+			Assert.All(deck.myBattleStat.Values, c => Assert.Equal(0f, c.HP));
+			Assert.All(deck.myBattleStat.Values, c => Assert.Equal(0f, CUserData.Instance.aryCardData[c.CardUniqueId].Hp));
+			GameHost.Until(() => Player.Session.Find("FailPanel") != null);
+			Assert.Empty(Engine.Exceptions);
 		}
 	}
 }

@@ -532,6 +532,8 @@ namespace Player
 				box.from = Vector3.zero;
 				box.enabled = false;
 			} },
+			{ "PreBattleScene", StatusListSetup },
+			{ "ResultScene", StatusListSetup },
 			{ "MenuScene", TutorialSetup },
 			{ "CardCombatSetting", TutorialSetup },
 			{ "DungeonListScene", TutorialSetup },
@@ -941,6 +943,12 @@ namespace Player
 			}
 			Message(Engine.AddSceneObject("BtnIdentify"), status.gameObject, "OnIdenfityClick").transform.parent = status.transform;
 			Message(Engine.AddSceneObject("BtnAutoDivision"), status.gameObject, "OnClickAutoDivision").transform.parent = status.transform;
+		}
+
+		// The card status popup finds its build list by name.
+		static void StatusListSetup()
+		{
+			Get<CCardStatusMng>().popupList.gameObject.name = "Popup List";
 		}
 
 		/// The status popup's list of auto builds, which reports a choice to the popup.
