@@ -254,6 +254,9 @@ public partial class CRecvPacket
 				case PacketType.TYPE.CLEAR_TUTORIAL:
 					ClearTutorialProcess();
 					break;
+				case PacketType.TYPE.BOSS_CLEAR:
+					BossClearProcess();
+					break;
 				default:
 					Debug.Log("no reply handler: " + curType);
 					break;

@@ -5,7 +5,7 @@ using Xunit;
 public class BattleTests
 {
 	// A new player at the dungeon's first monster (floor draw 2: a chest then a monster), in BattleScene.
-	static GameServer.Account ToBattle(GameHost host, string id, bool wounded = false)
+	static GameServer.Account ToBattle(GameHost host, string id, bool wounded = false, int seed = 2, string scene = "BattleScene")
 	{
 		CProgressDungeon.ObjectIdx = 0;
 		CProgressDungeon.isPopupCeck = CProgressDungeon.isPause = CProgressDungeon.isContinueDungeon = false;
@@ -24,7 +24,7 @@ public class BattleTests
 		Player.Session.Click("BtnConfirm");
 		Player.Session.Click("M_1_1");
 		Player.Session.Click("M_2_2");
-		host.Server.DungeonRandom = new System.Random(2);
+		host.Server.DungeonRandom = new System.Random(seed);
 		Player.Session.Send("CSelectCard", "OnClickDungeonStart");
 		GameHost.Until(() => Application.loadedLevelName == "PreBattleScene", 30f);
 		foreach (CCardData card in wounded ? CUserData.Instance.aryCardData.Values.ToArray() : new CCardData[0])
@@ -32,9 +32,24 @@ public class BattleTests
 			card.Hp = 1;
 			card.ATK = 1;
 		}
-		GameHost.Until(() => Application.loadedLevelName == "BattleScene", 80f);
+		GameHost.Until(() => Application.loadedLevelName == scene, 80f);
 		Engine.Exceptions.Clear();
 		return host.Server.Store.Find(id);
+	}
+
+	// A new player at the dungeon's boss (floor draws of chests only), the boss battle started with the first two cards.
+	static GameServer.Account ToBoss(GameHost host, string id)
+	{
+		GameServer.Account account = ToBattle(host, id, false, 6690, "PreBattleScene");
+		GameHost.Until(() => CProgressDungeon.Player_Start, 30f);
+		GameHost.Until(() => account.Dungeon.Boss && CSelectCard.instance.isVisible, 240f);
+		Player.Session.Click("M_1_1");
+		Player.Session.Click("M_2_2");
+		Player.Session.Send("CSelectCard", "OnClickBossBattleStart");
+		GameHost.Until(() => Application.loadedLevelName == "BattleScene", 60f);
+		Assert.True(CGlobalvariable.battleType == CGlobalvariable.BATTLE_TYPE.BOSS_MODE, $"{CGlobalvariable.battleType} {account.Dungeon?.Boss} {account.Dungeon?.FloorNo} {string.Join(",", CGlobalvariable.monster.Select(m => m.monsterId))}");
+		Engine.Exceptions.Clear();
+		return account;
 	}
 
 	[Fact]
@@ -73,6 +88,28 @@ public class BattleTests
 			Assert.All(deck.myBattleStat.Values, c => Assert.Equal(0f, c.HP));
 			Assert.All(deck.myBattleStat.Values, c => Assert.Equal(0f, CUserData.Instance.aryCardData[c.CardUniqueId].Hp));
 			GameHost.Until(() => Player.Session.Find("FailPanel") != null);
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void TheBossWonSendsTheClearAndTheResultSceneOpensItsChests()
+	{
+		using (GameHost host = new GameHost())
+		{
+			GameServer.Account account = ToBoss(host, "bat03");
+			int gold = account.Gold, level = account.Level;
+			var rewards = account.Dungeon.Cleared.Concat(new[] { account.Dungeon.BossReward }).ToList();
+			GameHost.Until(() => Application.loadedLevelName == "ResultScene", 180f);
+
+			Assert.Null(account.Dungeon);
+			Assert.Equal(gold + rewards.Sum(s => s.Gold), account.Gold);
+			Assert.Equal(account.Gold, CUserData.Instance.gold);
+			Assert.Equal(account.Level, CUserData.Instance.userLv);
+			Assert.Equal(level, CUserData.Instance.preLevel);
+			Assert.NotEmpty(account.DungeonCards);
+			Assert.All(account.DungeonCards, id => Assert.Equal(account.Cards.First(c => c.UniqueId == id).Exp, CUserData.Instance.aryCardData[id].Exp));
+			Engine.Run(30f);
 			Assert.Empty(Engine.Exceptions);
 		}
 	}

@@ -1,6 +1,7 @@
 // Stands in for the game server's dungeon actions: the list, entry (fee or coupon), the floors built from the tables, floor clear, leave and continue.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Globalization;
 using System.Text;
 
@@ -157,6 +158,7 @@ namespace GameServer
 				return Error(ERR_BAD_REQUEST, "No floor is being walked.");
 			}
 			run.Cleared.AddRange(run.Slots);
+			account.DungeonCards = Enumerable.Range(1, 4).Where(i => Get(form, "cardtype" + i) == "M").Select(i => ParseInt(Get(form, "cardserial" + i))).ToList();
 			run.FloorId = Tables.Int(Tables.Row("DungeonFloorTable", "id", run.FloorId), "Next_Floor_id");
 			run.FloorNo++;
 			if (run.FloorNo >= run.MaxFloors)

@@ -47,6 +47,7 @@ namespace GameServer
 			AddCardWorkActions();
 			AddDungeonActions();
 			AddRaidActions();
+			AddBattleActions();
 			AddTutorialActions();
 		}
 

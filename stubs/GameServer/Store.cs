@@ -154,6 +154,8 @@ namespace GameServer
 		// The dungeon run the account is in, and when each dungeon that resets is free to enter again.
 		public DungeonRun Dungeon;
 		public Dictionary<int, System.DateTime> DungeonReadyAt = new Dictionary<int, System.DateTime>();
+		// The own cards of the dungeon run's last floor report, which share the boss clear's exp.
+		public List<int> DungeonCards = new List<int>();
 
 		public int NextUniqueId()
 		{
