@@ -47,7 +47,7 @@ public class BattleTests
 		Player.Session.Click("M_2_2");
 		Player.Session.Send("CSelectCard", "OnClickBossBattleStart");
 		GameHost.Until(() => Application.loadedLevelName == "BattleScene", 60f);
-		Assert.True(CGlobalvariable.battleType == CGlobalvariable.BATTLE_TYPE.BOSS_MODE, $"{CGlobalvariable.battleType} {account.Dungeon?.Boss} {account.Dungeon?.FloorNo} {string.Join(",", CGlobalvariable.monster.Select(m => m.monsterId))}");
+		Assert.Equal(CGlobalvariable.BATTLE_TYPE.BOSS_MODE, CGlobalvariable.battleType);
 		Engine.Exceptions.Clear();
 		return account;
 	}
@@ -109,7 +109,15 @@ public class BattleTests
 			Assert.Equal(level, CUserData.Instance.preLevel);
 			Assert.NotEmpty(account.DungeonCards);
 			Assert.All(account.DungeonCards, id => Assert.Equal(account.Cards.First(c => c.UniqueId == id).Exp, CUserData.Instance.aryCardData[id].Exp));
-			Engine.Run(30f);
+			Engine.Run(1f);
+			Transform chests = Object.FindObjectOfType<CResultChest>().transform;
+			Assert.NotEqual(0, chests.childCount);
+			Player.Session.Send("CResultChest", "OnClickAllChest");
+			GameHost.Until(() => chests.childCount == 0, 30f);
+			Assert.Equal(account.Gold, CUserData.Instance.preGold);
+			Assert.Equal(account.Star, CUserData.Instance.preStar);
+			Player.Session.Send("CResultChest", "ButtonClick");
+			GameHost.Until(() => Application.loadedLevelName == "MenuScene", 30f);
 			Assert.Empty(Engine.Exceptions);
 		}
 	}

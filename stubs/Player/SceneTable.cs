@@ -534,6 +534,16 @@ namespace Player
 			} },
 			{ "PreBattleScene", StatusListSetup },
 			{ "ResultScene", StatusListSetup },
+			{ "ResultScene", () =>
+			{
+				// The chest list's children are its chests only: its templates and effects are prefabs beside it.
+				Transform chests = Get<CResultChest>().transform;
+				Transform prefabs = new GameObject("ResultPrefabs").transform;
+				while (chests.childCount > 0)
+				{
+					chests.GetChild(0).SetParent(prefabs, false);
+				}
+			} },
 			{ "MenuScene", TutorialSetup },
 			{ "CardCombatSetting", TutorialSetup },
 			{ "DungeonListScene", TutorialSetup },
