@@ -1111,7 +1111,7 @@ using System.Linq;
             castObject.transform.position = MonsterDeckMng.monsterObject[attackIndex].transform.position;
         }
 
-        DelayDestroyEffect(castObject);
+        StartCoroutine(DelayDestroyEffect(castObject));
     }
 
     /// <summary>

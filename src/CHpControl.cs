@@ -102,7 +102,7 @@ public class CHpControl : MonoBehaviour {
 				}
 			}
 		} else {
-			foreach (KeyValuePair<int, CBattleStat> value in BattleMngCommon.enemyBattleStat) {
+			foreach (KeyValuePair<int, CBattleStat> value in MonsterDeckMng.monsterBattleStat) {
 				if (MonsterDeckMng.EnemyCards[value.Key].SliderHp.sliderValue != value.Value.HP / value.Value.MAXHP) {
 					MonsterDeckMng.EnemyCards[value.Key].SliderHp.sliderValue = value.Value.HP / value.Value.MAXHP;
 				}

@@ -198,7 +198,7 @@ public class CUserStartBuff : MonoBehaviour
                     // Labels stack upward on the card: the n-th sits 0.15 * n above the card plus
                     // 0.02, e.g. the third at y +0.32.
                     label.transform.position = (MyDeckMng.MyCards[i].transform.position) + (LABEL_GAP * listCount) + LABEL_CENTER_GAP;
-                    DelayDestory(label);
+                    StartCoroutine(DelayDestory(label));
 
                     //UILabel의 로테이션을 카메라 로테이션으로 초기화
                     Vector3 rotate = label.transform.localRotation.eulerAngles;

@@ -121,4 +121,28 @@ public class BattleTests
 			Assert.Empty(Engine.Exceptions);
 		}
 	}
+
+	[Fact]
+	public void TheSpeedButtonCyclesItsGearsAndTheBattleRunsFaster()
+	{
+		using (GameHost host = new GameHost())
+		{
+			ToBattle(host, "bat04");
+			UISprite gear = Object.FindObjectOfType<CSpeedUp>().GearSprite;
+			foreach (float speed in new[] { 2f, 5f, 10f, 1.3f })
+			{
+				Player.Session.Send("CSpeedUp", "OnClickSpeedUp");
+				Assert.Equal(speed, Time.timeScale);
+				Assert.Equal(speed, PlayerPrefs.GetFloat("BattleSpeed"));
+			}
+			Assert.Equal("choice_bt_1speed", gear.spriteName);
+			Player.Session.Send("CSpeedUp", "OnClickSpeedUp");
+			Player.Session.Send("CSpeedUp", "OnClickSpeedUp");
+			Assert.True(CSpeedUp.isMaxSpeed == false && CGlobalvariable.BATTLE_SPEED == 5f);
+			GameHost.Until(() => Application.loadedLevelName == "PreBattleScene", 120f);
+			Assert.True(CGlobalvariable.isBattleWin);
+			Assert.Empty(Engine.Exceptions);
+			CGlobalvariable.BATTLE_SPEED = 1.3f;
+		}
+	}
 }
