@@ -145,4 +145,55 @@ public class BattleTests
 			CGlobalvariable.BATTLE_SPEED = 1.3f;
 		}
 	}
+
+	// The battle's own damage and dodge rules on a battle's CBattleCommon, attacker 0 against target 0, with a seeded Random.
+	static object Call(CBattleCommon c, string method, params object[] args)
+	{
+		return typeof(CBattleCommon).GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).Invoke(c, args);
+	}
+
+	static void Set(CBattleCommon c, string field, object value)
+	{
+		typeof(CBattleCommon).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(c, value);
+	}
+
+	static CBattleStat Stat(float atk, float def, float dex, float critical)
+	{
+		return new CBattleStat(atk, def, dex, 100, 100, 10, 1, 0, 0, 0, 0, 0, 0, 0, 0, critical);
+	}
+
+	[Fact]
+	public void DamageCriticalsAndDodgesFollowTheStats()
+	{
+		using (GameHost host = new GameHost())
+		{
+			ToBattle(host, "bat05");
+			CBattleCommon c = Object.FindObjectOfType<CBattleCommon>();
+			Random.seed = 7;
+			Set(c, "isNormalAttack", true);
+			Set(c, "lockonType", CGlobalvariable.LOCKON_TYPE.ENEMY_LOCK);
+			Set(c, "targetIndex", new int[9]);
+			Set(c, "attackIndex", 0);
+			bool[] critical = (bool[])typeof(CBattleCommon).GetField("isDefeatCritical", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(c);
+			c.enemyBattleStat[0] = Stat(10, 40, 0, 0);
+
+			c.commonBattleStat[0] = Stat(100, 0, 10, -1);
+			for (int i = 0; i < 50; i++)
+			{
+				critical[0] = false;
+				float damage = (float)Call(c, "DamageAndCriCalculate", 0);
+				Assert.InRange(damage, critical[0] ? 100 * 0.85f * 0.85f : 80 * 0.85f, critical[0] ? 100 * 1.15f * 1.15f : 80 * 1.15f);
+			}
+			c.commonBattleStat[0] = Stat(100, 0, 10, 100);
+			critical[0] = false;
+			Assert.InRange((float)Call(c, "DamageAndCriCalculate", 0), 100 * 0.85f * 0.85f, 100 * 1.15f * 1.15f);
+			Assert.True(critical[0]);
+
+			Assert.Equal(0, Enumerable.Range(0, 50).Count(i => (bool)Call(c, "AvoidCalculate", 0)));
+			c.enemyBattleStat[0] = Stat(10, 40, 1000, 0);
+			int dodges = Enumerable.Range(0, 200).Count(i => (bool)Call(c, "AvoidCalculate", 0));
+			Assert.InRange(dodges, 110, 170);
+			CBattleCommon.avoid = false;
+		}
+	}
 }
