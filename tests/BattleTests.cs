@@ -196,4 +196,26 @@ public class BattleTests
 			CBattleCommon.avoid = false;
 		}
 	}
+
+	[Fact]
+	public void ASideWhoseLivingCardsAllSleepEndsItsTurn()
+	{
+		using (GameHost host = new GameHost())
+		{
+			ToBattle(host, "bat06");
+			CBattleCommon c = Object.FindObjectOfType<CBattleCommon>();
+			CMyDeckMng deck = Object.FindObjectOfType<CMyDeckMng>();
+			deck.IsMyTurnAttack = true;
+			c.commonBattleStat.Clear();
+			c.commonBattleStat[0] = Stat(10, 10, 10, 0);
+			c.commonBattleStat[1] = Stat(10, 10, 10, 0);
+			c.myTurnSkip.Clear();
+			c.myTurnSkip[0] = new GameObject("Sleep0");
+
+			Assert.False((bool)Call(c, "IsEndTurn"));
+			c.myTurnSkip[1] = new GameObject("Sleep1");
+			Assert.True((bool)Call(c, "IsEndTurn"));
+			Assert.True(deck.GetComponent<CMonsterDeckMng>().IsMonsterAttack);
+		}
+	}
 }
