@@ -218,4 +218,25 @@ public class BattleTests
 			Assert.True(deck.GetComponent<CMonsterDeckMng>().IsMonsterAttack);
 		}
 	}
+
+	[Fact]
+	public void ADebuffOnAMonsterWearsOffOnItsLastTurn()
+	{
+		using (GameHost host = new GameHost())
+		{
+			ToBattle(host, "bat07");
+			CBattleCommon c = Object.FindObjectOfType<CBattleCommon>();
+			Object.FindObjectOfType<CMyDeckMng>().IsMyTurnAttack = true;
+			CBattleStat monster = c.enemyBattleStat[0] = Stat(20, 10, 10, 0);
+			CBattleStat debuff = Stat(-5, 0, 0, 0);
+			monster.AddBuffData(debuff);
+			c.BuffStat.Add(debuff);
+			c.removeBuffs.Add(new CRemoveBuff { remainTurn = c.turnCount + 2, removeBuffIndex = c.BuffStat.Count - 1 });
+
+			Call(c, "RemoveBuffOrDebuff");
+			Assert.Equal(15f, monster.ATK);
+			Call(c, "RemoveBuffOrDebuff");
+			Assert.Equal(20f, monster.ATK);
+		}
+	}
 }
