@@ -4,7 +4,8 @@ using Xunit;
 
 public class BattleTests
 {
-	// A new player at the dungeon's first monster (floor draw 2: a chest then a monster), in BattleScene.
+	// A new player at the dungeon's first monster (floor draw 2: a chest then a monster), in BattleScene; wounded cards
+	// have 1 HP and 1 ATK.
 	static GameServer.Account ToBattle(GameHost host, string id, bool wounded = false, int seed = 2, string scene = "BattleScene")
 	{
 		CProgressDungeon.ObjectIdx = 0;
@@ -238,5 +239,23 @@ public class BattleTests
 			Call(c, "RemoveBuffOrDebuff");
 			Assert.Equal(20f, monster.ATK);
 		}
+	}
+
+	[Fact]
+	public void AClearBeforeTheBossIsRefusedAndCreditsNothing()
+	{
+		GameServer.Server server = new GameServer.Server();
+		GameServer.Account account = server.NewAccount("rule09", "p", "Rules");
+		var form = new System.Collections.Generic.Dictionary<string, string> { { "userid", "rule09" }, { "dungeonid", "0001" } };
+		form["action"] = "enterfloor_pre";
+		server.Handle(form);
+		form["action"] = "enterfloor";
+		server.Handle(form);
+		int gold = account.Gold;
+		form["action"] = "clearboss";
+
+		Assert.StartsWith("100&", server.Handle(form));
+		Assert.Equal(gold, account.Gold);
+		Assert.NotNull(account.Dungeon);
 	}
 }
