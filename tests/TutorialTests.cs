@@ -72,11 +72,14 @@ public class TutorialTests
 		Engine.Run(0.5f);
 	}
 
-	// Steps 0 to 4: the menu (its pop menu keeps to the asked button), the deck (a drop off the asked slot is refused),
-	// the way back to the menu, which saves the deck, the dungeon list and its team pick, and the walk up to the first
-	// monster, where the battle takes over; then the walk again as the battle's win returns to it at step 6.
+	// The whole tutorial of a new player: the menu (its pop menu keeps to the asked button), the deck (a drop off the
+	// asked slot is refused), the way back to the menu, which saves the deck, the dungeon list and its team pick, the walk
+	// up to the tutorial floor's monsters, the battle held at its messages and paused at each kill, the boss pick, the boss
+	// battle, the result's chests, then (the level-ups gave two stat points) the card manager opened only once asked, the
+	// points spent in the stat window (confirmed only once all are spent), the other menu, the mail claim, the premium
+	// draw and the end button; the clear is stored and the next login starts without the tutorial.
 	[Fact]
-	public void ANewPlayerSetsTheDeckAndIsLedIntoTheFirstDungeon()
+	public void ANewPlayerFollowsEveryStepToTheClear()
 	{
 		using (GameHost host = new GameHost())
 		{
@@ -136,34 +139,56 @@ public class TutorialTests
 			Assert.False(CProgressDungeon.Player_Start);
 			Next(3);
 			GameHost.Until(() => Application.loadedLevelName == "BattleScene", 60f);
-			Assert.Equal(CTutorial.TUTORIAL_STEP.STEP_5, CTutorial.tutorialStep);
-			Assert.Equal(CTutorialType.TUTORIAL_MSG.MSG_02700, CTutorialType.tutorialMsg);
-
-			// The battle's win, as its last message (03300) leaves the tutorial: the walk goes on with the message hidden.
-			CTutorial.tutorialStep = CTutorial.TUTORIAL_STEP.STEP_6;
-			CGlobalvariable.isBattleWin = true;
-			Application.LoadLevel("PreBattleScene");
-			GameHost.Until(() => CProgressDungeon.Player_Start);
-			Assert.Equal(CTutorialType.TUTORIAL_MSG.MSG_03400, CTutorialType.tutorialMsg);
+			Engine.Run(2f);
+			Step(CTutorial.TUTORIAL_STEP.STEP_5, "02700");
+			Next(2);
+			Engine.Run(30f);
+			Assert.All(Object.FindObjectOfType<CMonsterDeckMng>().monsterBattleStat.Values, m => Assert.Equal(m.MAXHP, m.HP));
+			Next(1);
 			Assert.Null(Shown());
-			Assert.DoesNotContain(Engine.Exceptions, e => e.ToString().Contains("Tutorial"));
-		}
-	}
-
-	// Steps 9 to 13, from the menu as the battle's result leaves it (its level-up gave the first card a stat point):
-	// the card manager opens only once asked, the point is spent in the stat window, then the other menu, the mail
-	// claim, the premium draw and the end button; the clear is stored and the next login starts without the tutorial.
-	[Fact]
-	public void TheCardMailAndGachaStepsLeadToTheEndAndTheClear()
-	{
-		using (GameHost host = new GameHost())
-		{
-			GameServer.Account account = Enter(host, "tuto02");
-			account.Cards[0].StatusPoint = CUserData.Instance.aryCardData[account.Cards[0].UniqueId].StatusPoint = 1;
-			CTutorial.tutorialStep = CTutorial.TUTORIAL_STEP.STEP_9;
-			Application.LoadLevel("MenuScene");
+			GameHost.Until(() => Shown() == Msg("03000"), 120f);
+			Assert.Equal(0f, Time.timeScale);
+			Next(2);
+			GameHost.Until(() => Shown() == Msg("03200"), 120f);
+			Assert.Equal(0f, Time.timeScale);
+			Next(2);
+			Assert.Equal(CTutorial.TUTORIAL_STEP.STEP_6, CTutorial.tutorialStep);
+			GameHost.Until(() => Application.loadedLevelName == "PreBattleScene", 120f);
+			Assert.True(CGlobalvariable.isBattleWin);
+			GameHost.Until(() => CProgressDungeon.Player_Start, 30f);
+			Assert.Null(Shown());
+			GameHost.Until(() => Shown() == Msg("03400"), 240f);
+			Assert.True(account.Dungeon.Boss);
+			Next(3);
+			Assert.True(CSelectCard.instance.isVisible);
+			Next(3);
+			Assert.Equal(Msg("04000"), Shown());
+			Next(1);
+			Player.Session.Click("M_1_1");
+			Player.Session.Click("M_2_2");
+			Engine.Run(0.5f);
+			Assert.Equal(Msg("04100"), Shown());
+			Next(1);
+			Player.Session.Send("CSelectCard", "OnClickBossBattleStart");
+			GameHost.Until(() => Application.loadedLevelName == "BattleScene", 60f);
+			Engine.Run(2f);
+			Step(CTutorial.TUTORIAL_STEP.STEP_7, "04200");
+			Next(3);
+			GameHost.Until(() => Shown() == Msg("04500"), 180f);
+			Assert.Equal(0f, Time.timeScale);
+			Next(3);
+			GameHost.Until(() => Application.loadedLevelName == "ResultScene", 180f);
+			Assert.Null(account.Dungeon);
+			Engine.Run(1f);
+			Step(CTutorial.TUTORIAL_STEP.STEP_8, "04800");
+			Next(3);
+			Assert.Null(Shown());
+			Player.Session.Send("CResultChest", "OnClickAllChest");
+			GameHost.Until(() => Object.FindObjectOfType<CResultChest>().transform.childCount == 0, 30f);
+			Player.Session.Send("CResultChest", "ButtonClick");
+			GameHost.Until(() => Application.loadedLevelName == "MenuScene", 30f);
 			Settle();
-			Assert.Equal(Msg("05100"), Shown());
+			Step(CTutorial.TUTORIAL_STEP.STEP_9, "05100");
 			Player.Session.Click("BtnCardManager");
 			Settle();
 			Assert.Equal("MenuScene", Application.loadedLevelName);
@@ -183,8 +208,11 @@ public class TutorialTests
 			Assert.True(CCardStatusMng.instance.isVisable);
 			Player.Session.Click("ATK_P_Btn");
 			Player.Session.Click("BtnIdentify");
+			Assert.True(CCardStatusMng.instance.isVisable);
+			Player.Session.Click("ATK_P_Btn");
+			Player.Session.Click("BtnIdentify");
 			Settle();
-			Assert.Equal(new[] { 1, 0, 0, 0 }, account.Cards[0].Stat);
+			Assert.Equal(new[] { 2, 0, 0, 0 }, account.Cards[0].Stat);
 			Assert.Equal(Msg("06500"), Shown());
 			Next(2);
 			Player.Session.Send("CMenuBotton", "OnClickMenu");

@@ -132,6 +132,11 @@ namespace GameServer
 			{
 				run.MaxFloors++;
 			}
+			if (account.IsTutorial)
+			{
+				// The tutorial's run: its first floor, then the boss.
+				run.MaxFloors = 1;
+			}
 			account.Dungeon = run;
 			return OK + "&" + account.Star;
 		}
@@ -247,11 +252,12 @@ namespace GameServer
 			for (int i = 0; i < FLOOR_SLOTS; i++)
 			{
 				DungeonSlot slot = new DungeonSlot();
-				int pick = Pick(floor, "Monster_spawn_ratio", "Chest_spawn_ratio", "None_spawn_ratio");
+				// The tutorial's floor: one slot of two monsters (the battle's two kill messages), the others empty.
+				int pick = account.IsTutorial ? (i == 0 ? 0 : 2) : Pick(floor, "Monster_spawn_ratio", "Chest_spawn_ratio", "None_spawn_ratio");
 				if (pick == 0)
 				{
 					slot.Type = 1;
-					int count = 1 + Pick(floor, "Monster_count1_ratio", "Monster_count2_ratio", "Monster_count3_ratio",
+					int count = account.IsTutorial ? 2 : 1 + Pick(floor, "Monster_count1_ratio", "Monster_count2_ratio", "Monster_count3_ratio",
 						"Monster_count4_ratio", "Monster_count5_ratio", "Monster_count6_ratio");
 					List<string> ids = new List<string>();
 					List<string> expPower = new List<string>();
@@ -276,7 +282,7 @@ namespace GameServer
 					slot.Ids = chestId + "^" + Tables.Int(floor, "Chest" + which + "_Lv");
 					Drop(slot, chestId);
 				}
-				else if (others.Count > 0 && DungeonRandom.Next(2) == 0)
+				else if (!account.IsTutorial && others.Count > 0 && DungeonRandom.Next(2) == 0)
 				{
 					slot.Type = 3;
 					slot.Friend = others[DungeonRandom.Next(others.Count)];
