@@ -257,6 +257,9 @@ public partial class CRecvPacket
 				case PacketType.TYPE.BOSS_CLEAR:
 					BossClearProcess();
 					break;
+				case PacketType.TYPE.USE_ITEM:
+					UseItemProcess();
+					break;
 				default:
 					Debug.Log("no reply handler: " + curType);
 					break;

@@ -6,7 +6,7 @@ public class BattleTests
 {
 	// A new player at the dungeon's first monster (floor draw 2: a chest then a monster), in BattleScene; wounded cards
 	// have 1 HP and 1 ATK.
-	static GameServer.Account ToBattle(GameHost host, string id, bool wounded = false, int seed = 2, string scene = "BattleScene")
+	internal static GameServer.Account ToBattle(GameHost host, string id, bool wounded = false, int seed = 2, string scene = "BattleScene")
 	{
 		CProgressDungeon.ObjectIdx = 0;
 		CProgressDungeon.isPopupCeck = CProgressDungeon.isPause = CProgressDungeon.isContinueDungeon = false;

@@ -49,6 +49,7 @@ namespace GameServer
 			AddRaidActions();
 			AddBattleActions();
 			AddTutorialActions();
+			AddItemActions();
 		}
 
 		public string Start(int port)

@@ -448,6 +448,7 @@ namespace Player
 					monsters.monsterObject[i] = null;
 				}
 			} },
+			{ "BattleScene", ItemSetup },
 			{ "RouletteScene", () =>
 			{
 				// The prize panel shows only when a spin ends.
@@ -1015,6 +1016,33 @@ namespace Player
 		}
 
 		/// Each component's references to the game's own components that the scene holds at its top point at those, not at blanks.
+		// The battle item bar: its six icons, the item button outside the bar that opens it, the skill text's own panel, and
+		// the all-target buttons hidden.
+		static void ItemSetup()
+		{
+			CUserItem bar = Get<CUserItem>();
+			bar.UsingItemBtn.transform.parent = null;
+			bar.UsingItemBtn.target.spriteName = "game_item_off";
+			Message(bar.UsingItemBtn, bar.gameObject, "OnPressUsingItem");
+			foreach (CItemSelectButton select in new[] { bar.MyCardSelected, bar.EnemySelected })
+			{
+				Wire(select, "UsingItemBtn", () => bar.UsingItemBtn);
+				select.AllSelectBtn.gameObject.SetActive(false);
+			}
+			Transform explain = new GameObject("SkillExplainPanel").transform;
+			explain.parent = bar.transform;
+			bar.SkillExplainBg.transform.parent = bar.SkillExplain.transform.parent = explain;
+			foreach (string name in new[] { "UserItem00_Healing01", "UserItem01_Healing02", "UserItem02_Healing03", "UserItem03_Strength", "UserItem04_Shield", "UserItem05_Haste" })
+			{
+				GameObject icon = Engine.AddSceneObject(name, typeof(UISprite), typeof(UIImageButton), typeof(UIEventListener), typeof(UIDragCamera));
+				icon.transform.parent = bar.transform;
+				icon.transform.localPosition = new Vector3(0f, -34f, 0f);
+				UIImageButton button = icon.GetComponent<UIImageButton>();
+				button.target = icon.GetComponent<UISprite>();
+				button.target.spriteName = button.normalSprite = button.hoverSprite = button.pressedSprite = name;
+			}
+		}
+
 		static void WireSceneComponents()
 		{
 			var scene = new Dictionary<Type, Component>();
