@@ -1015,7 +1015,6 @@ namespace Player
 			return button;
 		}
 
-		/// Each component's references to the game's own components that the scene holds at its top point at those, not at blanks.
 		// The battle item bar: its six icons, the item button outside the bar that opens it, the skill text's own panel, and
 		// the all-target buttons hidden.
 		static void ItemSetup()
@@ -1043,6 +1042,7 @@ namespace Player
 			}
 		}
 
+		/// Each component's references to the game's own components that the scene holds at its top point at those, not at blanks.
 		static void WireSceneComponents()
 		{
 			var scene = new Dictionary<Type, Component>();
