@@ -105,6 +105,18 @@ public class RaidTests
 			Assert.Equal(CGlobalvariable.BATTLE_TYPE.SUPER_BOSS_MODE, CGlobalvariable.battleType);
 			Assert.Equal(raid.MaxHp - 30, (int)CGlobalvariable.monster[0].monsterHp);
 			Assert.Contains("hero01", raid.Players);
+			GameHost.Until(() => raid.Damage.ContainsKey("hero01"), 240f);
+			Settle();
+			Assert.Equal(raid.Damage["hero01"], CGlobalvariable.sBossSumDamage);
+			Assert.Equal(raid.MaxHp - 30 - raid.Damage["hero01"], raid.Hp);
+			Assert.Equal(2, CSuperbossResult.damageList.Count);
+			GameHost.Until(() => Player.Session.Find("createDamageList/2") != null, 30f);
+			Assert.Equal("Finder", Player.Session.Find("createDamageList/2").GetComponent<CSbossDLItem>().Nickname.text);
+			Assert.Equal(raid.Damage["hero01"] + "", Player.Session.Find("createDamageList/1").GetComponent<CSbossDLItem>().Damage.text);
+			Assert.Equal("retreat_on", Object.FindObjectOfType<CSuperbossResult>().SBossBtn.normalSprite);
+			Assert.True(Player.Session.Click("SBossBtn"));
+			GameHost.Until(() => Application.loadedLevelName == "MenuScene", 30f);
+			Assert.Empty(Engine.Exceptions);
 		}
 	}
 
