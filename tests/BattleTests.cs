@@ -39,7 +39,7 @@ public class BattleTests
 	}
 
 	// A new player at the dungeon's boss (floor draws of chests only), the boss battle started with the first two cards.
-	static GameServer.Account ToBoss(GameHost host, string id)
+	internal static GameServer.Account ToBoss(GameHost host, string id)
 	{
 		GameServer.Account account = ToBattle(host, id, false, 6690, "PreBattleScene");
 		GameHost.Until(() => CProgressDungeon.Player_Start, 30f);

@@ -49,24 +49,27 @@ public class RaidTests
 	{
 		using (GameHost host = new GameHost())
 		{
-			Raid raid = host.Server.StartRaid(Menu(host), DUNGEON);
-			// As the dungeon's boss battle leaves them, its entry having drawn the raid.
-			CUserData.Instance.dungeonSelectNum = DUNGEON;
-			CGlobalvariable.battleType = CGlobalvariable.BATTLE_TYPE.BOSS_MODE;
-			CSuperbossResult.selDungeonId = 20;
-			CDungeonProcessData.Instance.DungeonSuperBossCheck = true;
-			Load("ResultScene");
+			Account hero = BattleTests.ToBoss(host, "hero01");
+			// The boss clear's raid draw comes out under the dungeon's super boss ratio.
+			host.Server.RaidRandom = new System.Random(14);
+			GameHost.Until(() => Application.loadedLevelName == "ResultScene", 180f);
+			Raid raid = host.Server.Store.Raids.Single();
+			Assert.True(CDungeonProcessData.Instance.DungeonSuperBossCheck);
 			Player.Session.Send("CResultChest", "ButtonClick");
 			Settle();
 			Assert.True(CAppearSuperboss.isAppearSuperBoss);
 			Assert.Equal(raid.Idx, CSuperbossResult.curSBossRaidIdx);
 			Assert.Equal(DUNGEON, CSuperbossResult.selDungeonId);
-			Assert.Equal("Hero", CGlobalvariable.SBossFinderNickName);
+			Assert.Equal("Fighter", CGlobalvariable.SBossFinderNickName);
 			Click("SBAppearBtn");
 			Assert.Equal(CGlobalvariable.BATTLE_TYPE.SUPER_BOSS_MODE, CGlobalvariable.battleType);
 			Assert.Equal(raid.MaxHp, (int)CGlobalvariable.monster[0].monsterMaxHp);
 			Assert.True(Player.Session.Click("StartSBattleBtn"));
 			GameHost.Until(() => Application.loadedLevelName == "BattleScene");
+			GameHost.Until(() => raid.Damage.ContainsKey("hero01"), 240f);
+			Assert.Equal(raid.MaxHp - raid.Damage["hero01"], raid.Hp);
+			Assert.Equal(hero.Nickname, CSuperbossResult.damageList.Single().nickName);
+			Assert.Empty(Engine.Exceptions);
 		}
 	}
 
