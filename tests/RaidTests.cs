@@ -123,6 +123,36 @@ public class RaidTests
 		}
 	}
 
+	[Fact]
+	public void ABattleThatFellsTheBossShowsTheConfirmThenTheRewardsAndTakesTheResult()
+	{
+		using (GameHost host = new GameHost())
+		{
+			Account hero = Menu(host);
+			Raid raid = host.Server.StartRaid(hero, DUNGEON);
+			raid.Hp = 1;
+			DungeonList(host, hero);
+			Player.Session.Send("CDungeonSelect", "OnSuperBossClick");
+			Settle();
+			Click("SBossAttackBtn");
+			Player.Session.Send("CSelectCard", "OnClickDungeonStart");
+			Assert.True(Player.Session.Click("BtnConfirm"));
+			GameHost.Until(() => Application.loadedLevelName == "BattleScene");
+			GameHost.Until(() => Player.Session.Find("createDamageList/1") != null, 240f);
+			Assert.Equal(0, raid.Hp);
+			Assert.True(CGlobalvariable.isBattleWin);
+			Assert.Equal(CGlobalvariable.sBossSumDamage + "", Player.Session.Find("createDamageList/1").GetComponent<CSbossDLItem>().Damage.text);
+			CSuperbossResult result = Object.FindObjectOfType<CSuperbossResult>();
+			Assert.Equal("confirmation_on", result.SBossBtn.normalSprite);
+			Click("SBossBtn");
+			Assert.Equal(4, result.SBossRewardList.transform.Find("1").GetComponent<CSbossRewardItem>().RewardBoxs.Count(box => box.enabled));
+			Click("RewardBtn");
+			Assert.Contains("hero01", raid.Closed);
+			Assert.Single(hero.Mail, l => l.Type == Letter.RAID_SUCCESS);
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+
 	static string Handle(GameHost host, string action, string userId, Raid raid, int damage = 0)
 	{
 		return host.Server.Handle(new System.Collections.Generic.Dictionary<string, string> { { "action", action }, { "userid", userId },

@@ -433,6 +433,10 @@ namespace Player
 				foreach (CGlobalvariable.MonsterData monster in CGlobalvariable.monster)
 				{
 					string model = CTables.monsTertables.ContainsKey(monster.monsterId) ? CTables.monsTertables[monster.monsterId].monster_resource_num : null;
+					if (CGlobalvariable.battleType == CGlobalvariable.BATTLE_TYPE.SUPER_BOSS_MODE && CTables.superBossTables.ContainsKey(monster.monsterId))
+					{
+						model = CTables.superBossTables[monster.monsterId].monster_resource_num;
+					}
 					GameObject prefab = model == null ? null : Resources.Load("PacherData/Monster/" + model + "/" + model, typeof(GameObject)) as GameObject;
 					if (prefab != null && prefab.GetComponentsInChildren<MeshRenderer>().Length == 0)
 					{
