@@ -49,24 +49,27 @@ public class RaidTests
 	{
 		using (GameHost host = new GameHost())
 		{
-			Raid raid = host.Server.StartRaid(Menu(host), DUNGEON);
-			// As the dungeon's boss battle leaves them, its entry having drawn the raid.
-			CUserData.Instance.dungeonSelectNum = DUNGEON;
-			CGlobalvariable.battleType = CGlobalvariable.BATTLE_TYPE.BOSS_MODE;
-			CSuperbossResult.selDungeonId = 20;
-			CDungeonProcessData.Instance.DungeonSuperBossCheck = true;
-			Load("ResultScene");
+			Account hero = BattleTests.ToBoss(host, "hero01");
+			// The boss clear's raid draw comes out under the dungeon's super boss ratio.
+			host.Server.RaidRandom = new System.Random(14);
+			GameHost.Until(() => Application.loadedLevelName == "ResultScene", 180f);
+			Raid raid = host.Server.Store.Raids.Single();
+			Assert.True(CDungeonProcessData.Instance.DungeonSuperBossCheck);
 			Player.Session.Send("CResultChest", "ButtonClick");
 			Settle();
 			Assert.True(CAppearSuperboss.isAppearSuperBoss);
 			Assert.Equal(raid.Idx, CSuperbossResult.curSBossRaidIdx);
 			Assert.Equal(DUNGEON, CSuperbossResult.selDungeonId);
-			Assert.Equal("Hero", CGlobalvariable.SBossFinderNickName);
+			Assert.Equal("Fighter", CGlobalvariable.SBossFinderNickName);
 			Click("SBAppearBtn");
 			Assert.Equal(CGlobalvariable.BATTLE_TYPE.SUPER_BOSS_MODE, CGlobalvariable.battleType);
 			Assert.Equal(raid.MaxHp, (int)CGlobalvariable.monster[0].monsterMaxHp);
 			Assert.True(Player.Session.Click("StartSBattleBtn"));
 			GameHost.Until(() => Application.loadedLevelName == "BattleScene");
+			GameHost.Until(() => raid.Damage.ContainsKey("hero01"), 240f);
+			Assert.Equal(raid.MaxHp - raid.Damage["hero01"], raid.Hp);
+			Assert.Equal(hero.Nickname, CSuperbossResult.damageList.Single().nickName);
+			Assert.Empty(Engine.Exceptions);
 		}
 	}
 
@@ -105,6 +108,48 @@ public class RaidTests
 			Assert.Equal(CGlobalvariable.BATTLE_TYPE.SUPER_BOSS_MODE, CGlobalvariable.battleType);
 			Assert.Equal(raid.MaxHp - 30, (int)CGlobalvariable.monster[0].monsterHp);
 			Assert.Contains("hero01", raid.Players);
+			GameHost.Until(() => raid.Damage.ContainsKey("hero01"), 240f);
+			Settle();
+			Assert.Equal(raid.Damage["hero01"], CGlobalvariable.sBossSumDamage);
+			Assert.Equal(raid.MaxHp - 30 - raid.Damage["hero01"], raid.Hp);
+			Assert.Equal(2, CSuperbossResult.damageList.Count);
+			GameHost.Until(() => Player.Session.Find("createDamageList/2") != null, 30f);
+			Assert.Equal("Finder", Player.Session.Find("createDamageList/2").GetComponent<CSbossDLItem>().Nickname.text);
+			Assert.Equal(raid.Damage["hero01"] + "", Player.Session.Find("createDamageList/1").GetComponent<CSbossDLItem>().Damage.text);
+			Assert.Equal("retreat_on", Object.FindObjectOfType<CSuperbossResult>().SBossBtn.normalSprite);
+			Assert.True(Player.Session.Click("SBossBtn"));
+			GameHost.Until(() => Application.loadedLevelName == "MenuScene", 30f);
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void ABattleThatFellsTheBossShowsTheConfirmThenTheRewardsAndTakesTheResult()
+	{
+		using (GameHost host = new GameHost())
+		{
+			Account hero = Menu(host);
+			Raid raid = host.Server.StartRaid(hero, DUNGEON);
+			raid.Hp = 1;
+			DungeonList(host, hero);
+			Player.Session.Send("CDungeonSelect", "OnSuperBossClick");
+			Settle();
+			Click("SBossAttackBtn");
+			Player.Session.Send("CSelectCard", "OnClickDungeonStart");
+			Assert.True(Player.Session.Click("BtnConfirm"));
+			GameHost.Until(() => Application.loadedLevelName == "BattleScene");
+			GameHost.Until(() => Player.Session.Find("createDamageList/1") != null, 240f);
+			Assert.Equal(0, raid.Hp);
+			Assert.True(CGlobalvariable.isBattleWin);
+			Assert.Equal(CGlobalvariable.sBossSumDamage + "", Player.Session.Find("createDamageList/1").GetComponent<CSbossDLItem>().Damage.text);
+			CSuperbossResult result = Object.FindObjectOfType<CSuperbossResult>();
+			Assert.Equal("confirmation_on", result.SBossBtn.normalSprite);
+			Click("SBossBtn");
+			Assert.Equal(4, result.SBossRewardList.transform.Find("1").GetComponent<CSbossRewardItem>().RewardBoxs.Count(box => box.enabled));
+			Click("RewardBtn");
+			Assert.Contains("hero01", raid.Closed);
+			Assert.Single(hero.Mail, l => l.Type == Letter.RAID_SUCCESS);
+			Assert.Empty(Engine.Exceptions);
 		}
 	}
 
