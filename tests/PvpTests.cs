@@ -188,31 +188,49 @@ public class PvpTests
 		}
 	}
 
+	// The player's cards outfight a new player's, so the battle's draws cannot turn it.
+	static void Strong()
+	{
+		foreach (CCardData card in CUserData.Instance.aryCardData.Values)
+		{
+			card.ATK = card.DEF = card.CON = 5000;
+		}
+	}
+
+	// The battle plays itself out: CBattleMng sends the result, then ResultScene; its button leaves it.
+	static void PlayOut(string back)
+	{
+		GameHost.Until(() => Application.loadedLevelName == "ResultScene", 200f);
+		Assert.False(CBattleMng.isSendResultPacket);
+		Engine.Run(1f);
+		Player.Session.Send("CResultChest", "ButtonClick");
+		GameHost.Until(() => Application.loadedLevelName == back, 30f);
+		Settle();
+		Assert.Empty(Engine.Exceptions);
+	}
+
 	[Fact]
-	public void TheResultCountsForBothSidesAndMailsTheJoinReward()
+	public void AWonBattleCountsForBothSidesMailsTheJoinRewardAndReturnsToTheColosseum()
 	{
 		using (GameHost host = new GameHost())
 		{
 			Account account = Enter(host, a => a.Pvp.Wins = 4);
 			Account rival = host.Server.Store.Find("rival01");
-			string start = host.Server.Handle(new Dictionary<string, string> { { "action", "pvpstart" }, { "userid", "hero01" },
-				{ "fighterid", "rival01" } });
-			CGlobalvariable.pvpUniqueId = ulong.Parse(start.Split('&')[1]);
 			int mails = account.Mail.Count;
+			Strong();
+			Click("PvPModeBtn");
+			Battle();
+			Engine.Exceptions.Clear();
+			CMonsterDeckMng enemy = UnityEngine.Object.FindObjectOfType<CMonsterDeckMng>();
+			GameHost.Until(() => enemy.monsterBattleStat.Count > 0);
+			Assert.Equal(rival.Cards.Select(c => c.UniqueId), enemy.monsterBattleStat.Values.Select(m => m.CardUniqueId));
+			PlayOut("ColosseumScene");
 
-			CBattleMng.isSendResultPacket = true;
-			CSendPacket.Instance.AddPacketDatas("action", "pvpresult");
-			CSendPacket.Instance.AddPacketDatas("pvpleague", CGlobalvariable.pvpleague.ToString());
-			CSendPacket.Instance.AddPacketDatas("userid", "hero01");
-			CSendPacket.Instance.AddPacketDatas("pvpserial", CGlobalvariable.pvpUniqueId.ToString());
-			CSendPacket.Instance.AddPacketDatas("pvpresult", "W");
-			CSendPacket.Instance.AddPacketDatas("killcardid", "1,2");
-			CSendPacket.Instance.SendMessage(PacketType.TYPE.PVP_RESULT, true);
-			GameHost.Until(() => !CBattleMng.isSendResultPacket);
-
-			Assert.Equal(5, CPvpRecordInfo.matchWin);
-			Assert.Equal(1, CPvpRecordInfo.matchRanking);
-			Assert.Equal(Server.PVP_WIN_POINT + 2 * Server.PVP_KILL_POINT, CPvpRecordInfo.matchSumPotin);
+			Assert.Equal(5, account.Pvp.Wins);
+			Assert.Equal(rival.Cards.Select(c => c.UniqueId).OrderBy(i => i), CBattleMng.DestroyECardList.OrderBy(i => i));
+			Assert.Equal(Server.PVP_WIN_POINT + rival.Cards.Count * Server.PVP_KILL_POINT, account.Pvp.Point);
+			Assert.Equal("5", Text("MatchWinLabel"));
+			Assert.Equal(account.Pvp.Point.ToString(), Text("MtchSumPotin"));
 			Assert.Null(account.PvpCurrent);
 			Assert.Equal(1, rival.Pvp.Losses);
 			Assert.False(rival.PvpRecords.Single().Win);
@@ -221,6 +239,23 @@ public class PvpTests
 			Assert.Equal(Letter.PVP_CHAMGA_REWARD, reward.Type);
 			Assert.Equal("5", reward.ExtendStr);
 			Assert.Equal("500", reward.Items[0]);
+		}
+	}
+
+	[Fact]
+	public void AStrongerRivalWinsAndTheLossEarnsNoWinPoints()
+	{
+		using (GameHost host = new GameHost())
+		{
+			Account account = Enter(host, a => host.Server.Store.Find("rival01").Cards.ForEach(c => c.Stat = new[] { 5000, 5000, 0, 5000 }));
+			Click("PvPModeBtn");
+			Battle();
+			PlayOut("ColosseumScene");
+
+			Assert.Equal(1, account.Pvp.Losses);
+			Assert.Equal(CBattleMng.DestroyECardList.Count * Server.PVP_KILL_POINT, account.Pvp.Point);
+			Assert.Equal(1, host.Server.Store.Find("rival01").Pvp.Wins);
+			Assert.Equal("1", Text("MatchLoseLabel"));
 		}
 	}
 
@@ -234,6 +269,7 @@ public class PvpTests
 			GameHost.Until(() => Application.loadedLevelName == "MenuScene");
 			Account account = host.Server.Store.Find("hero01");
 			account.Friends.Add("rival01");
+			Strong();
 			FriendTests.OpenFriends();
 			UICamera.Click(Assert.Single(CUserData.Instance.aryfriendList).imageButton.gameObject);
 			Click("BtnConfirm");
@@ -243,16 +279,9 @@ public class PvpTests
 			Assert.Equal(CGlobalvariable.BATTLE_TYPE.SPARING_MODE, CGlobalvariable.battleType);
 			Assert.Equal(host.Server.Store.Find("rival01").Cards.Count, CGlobalvariable.pvpCardData.Count(c => c != null));
 
-			CBattleMng.isSendResultPacket = true;
-			CSendPacket.Instance.AddPacketDatas("action", "sparringresult");
-			CSendPacket.Instance.AddPacketDatas("userid", "hero01");
-			CSendPacket.Instance.AddPacketDatas("friendid", "rival01");
-			CSendPacket.Instance.AddPacketDatas("pvpresult", "W");
-			CSendPacket.Instance.AddPacketDatas("killcardid", "0");
-			CSendPacket.Instance.SendMessage(PacketType.TYPE.PVP_RESULT, true);
-			GameHost.Until(() => !CBattleMng.isSendResultPacket);
-			Assert.Equal(Letter.SPARING_REWARD, account.Mail.Last().Type);
-			Assert.Equal("Rival", account.Mail.Last().ExtendStr);
+			GameHost.Until(() => Application.loadedLevelName == "ResultScene", 200f);
+			PlayOut("MenuScene");
+			Assert.Equal("Rival", Assert.Single(account.Mail, m => m.Type == Letter.SPARING_REWARD).ExtendStr);
 			Assert.Equal(0, account.Pvp.Wins);
 		}
 	}

@@ -302,6 +302,9 @@ namespace Player
 				Message(colosseum.transform, colosseum, "OnClickColosseumBtn");
 			} },
 			{ "ColosseumScene", ColosseumSetup },
+			// The card selection of the colosseum and of the friend list's sparring start.
+			{ "ColosseumScene", CardSelectSetup },
+			{ "FriendMngScnene", CardSelectSetup },
 			{ "MenuScene", () =>
 			{
 				// The popup holder CMenuBotton looks for, closed.
