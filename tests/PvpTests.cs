@@ -216,6 +216,8 @@ public class PvpTests
 		{
 			Account account = Enter(host, a => a.Pvp.Wins = 4);
 			Account rival = host.Server.Store.Find("rival01");
+			// The rival's deck panel gives each slot an ATK +5 buff.
+			rival.Panels[rival.DeckPanels[0]] = Enumerable.Repeat(1, 9).ToArray();
 			int mails = account.Mail.Count;
 			Strong();
 			Click("PvPModeBtn");
@@ -224,6 +226,7 @@ public class PvpTests
 			CMonsterDeckMng enemy = UnityEngine.Object.FindObjectOfType<CMonsterDeckMng>();
 			GameHost.Until(() => enemy.monsterBattleStat.Count > 0);
 			Assert.Equal(rival.Cards.Select(c => c.UniqueId), enemy.monsterBattleStat.Values.Select(m => m.CardUniqueId));
+			Assert.All(enemy.monOriginBattleStat, m => Assert.Equal(CGlobalvariable.pvpCardData[m.Key].ATK + 5, m.Value.ATK));
 			PlayOut("ColosseumScene");
 
 			Assert.Equal(5, account.Pvp.Wins);
