@@ -55,6 +55,8 @@ public sealed class GameHost : IDisposable
 	static void Clear()
 	{
 		Engine.Reset();
+		// Each test's draws repeat, whatever ran before it.
+		UnityEngine.Random.seed = 1;
 		// The once-a-run flags that the jobs' tests meet, and the web view, as a new start has them.
 		CButtonLoad.CheckOnceWebNotice = true;
 		CButtonLoad.CheckOnceWebAttend = true;
