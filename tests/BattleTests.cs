@@ -12,13 +12,7 @@ public class BattleTests
 		CProgressDungeon.isPopupCeck = CProgressDungeon.isPause = CProgressDungeon.isContinueDungeon = false;
 		CGlobalvariable.isBattleWin = false;
 		host.Register(id, "pass1234", "Fighter");
-		GameHost.Until(() => Application.loadedLevelName == "MenuScene");
-		Engine.Run(1f);
-		for (int i = 0; i < 5 && WebMediator.IsVisible(); i++)
-		{
-			WebMediator.PostMessage("/close");
-			Engine.Run(1f);
-		}
+		GameHost.OnMenu();
 		Player.Session.Send("CButtonLoad", "OnDungeunClick");
 		GameHost.Until(() => Application.loadedLevelName == "DungeonListScene");
 		Player.Session.Send("N_4999_N", "DungeonClick");

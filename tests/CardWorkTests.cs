@@ -22,7 +22,7 @@ public class CardWorkTests
 			change(account);
 		}
 		host.Start();
-		CardsTests.InMenu();
+		GameHost.OnMenu();
 		Player.Session.Send("CButtonLoad", "OnCardManagerClick");
 		GameHost.Until(() => Application.loadedLevelName == "CardInventory");
 		Engine.Run(1f);

@@ -16,20 +16,8 @@ public class CardsTests
 		GameServer.Card friend = new GameServer.Card { UniqueId = account.NextUniqueId(), CardId = 3 };
 		account.FriendCards.Add(new GameServer.FriendCard { Card = friend, LimitTime = 86400 });
 		host.Start();
-		InMenu();
+		GameHost.OnMenu();
 		return account;
-	}
-
-	/// In the menu, with the pages it opens on arrival closed as the player closes them.
-	internal static void InMenu()
-	{
-		GameHost.Until(() => Application.loadedLevelName == "MenuScene");
-		Engine.Run(1f);
-		for (int i = 0; i < 5 && WebMediator.IsVisible(); i++)
-		{
-			WebMediator.PostMessage("/close");
-			Engine.Run(0.5f);
-		}
 	}
 
 	static void Inventory()
@@ -160,7 +148,7 @@ public class DeckTests
 		account.Panels[account.NextUniqueId()] = new[] { 0, 2, 0, 0, 3, 0, 0, 0, 0 };
 		account.Panels[account.NextUniqueId()] = new[] { 4, 0, 0, 0, 0, 0, 0, 0, 0 };
 		host.Start();
-		CardsTests.InMenu();
+		GameHost.OnMenu();
 		CCardCombatMenu.panelType = CCardCombatMenu.PANEL_TYPE.FIRST_TYPE;
 		Player.Session.Send("CButtonLoad", "OnCardSettingClick");
 		GameHost.Until(() => Application.loadedLevelName == "CardCombatSetting");

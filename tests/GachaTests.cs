@@ -21,24 +21,13 @@ public class GachaTests : IDisposable
 		change(account);
 		host.Start();
 		GameHost.Until(() => Application.loadedLevelName == "MenuScene");
-		ClosePages();
+		GameHost.OnMenu();
 		Player.Session.Send("CButtonLoad", "OnCardPullClick");
 		GameHost.Until(() => Application.loadedLevelName == "CardGachaScene");
 		Player.Session.Send("CGachaButtonMng", rare ? "OnClickRareGacha" : "OnClickNormalGacha");
 		GameHost.Until(() => CGachaButtonMng.isPopupGacha);
 		Assert.Equal(0, CGachaButtonMng.ResultCode);
 		return account;
-	}
-
-	// The menu's web pages (notice, attendance) closed as their close button does.
-	static void ClosePages()
-	{
-		Engine.Run(1f);
-		while (WebMediator.IsVisible())
-		{
-			WebMediator.PostMessage("/close");
-			Engine.Run(1f);
-		}
 	}
 
 	static string Popup(bool rare)
@@ -207,7 +196,7 @@ public class GachaTests : IDisposable
 		{
 			host.Register("gacha07", "pass1234", "gacha07");
 			GameHost.Until(() => Application.loadedLevelName == "MenuScene");
-			ClosePages();
+			GameHost.OnMenu();
 			Player.Session.Send("CButtonLoad", "OnCardPullClick");
 			GameHost.Until(() => Application.loadedLevelName == "CardGachaScene");
 			host.Server.Store.Accounts.Remove("gacha07");
@@ -228,7 +217,7 @@ public class GachaTests : IDisposable
 		{
 			host.Register("album01", "pass1234", "album01");
 			GameHost.Until(() => Application.loadedLevelName == "MenuScene");
-			ClosePages();
+			GameHost.OnMenu();
 			Player.Session.Send("CMenuBotton", "OnClickMenu");
 			Player.Session.Click("AlbumBtn");
 			GameHost.Until(() => Application.loadedLevelName == "CardAlbumScene");

@@ -34,6 +34,23 @@ public sealed class GameHost : IDisposable
 		Assert.True(Engine.RunUntil(condition, seconds), "timed out");
 	}
 
+	/// On the menu, its web pages (notice, attendance) closed as their close link does.
+	public static void OnMenu()
+	{
+		Until(() => Application.loadedLevelName == "MenuScene");
+		ClosePages();
+	}
+
+	public static void ClosePages()
+	{
+		Engine.Run(1f);
+		for (int i = 0; i < 5 && WebMediator.IsVisible(); i++)
+		{
+			WebMediator.PostMessage("/close");
+			Engine.Run(1f);
+		}
+	}
+
 	/// The first start of a new player: terms, register, then MenuScene.
 	public void Register(string id, string password, string nickname)
 	{

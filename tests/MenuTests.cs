@@ -8,20 +8,7 @@ public class MenuTests
 	static void ToMenu(GameHost host, string id)
 	{
 		host.Register(id, "pass1234", "Hero");
-		OnMenu();
-	}
-
-	static void OnMenu()
-	{
-		GameHost.Until(() => Application.loadedLevelName == "MenuScene");
-		for (int i = 0; i < 4; i++)
-		{
-			Engine.Run(0.5f);
-			if (WebMediator.IsVisible())
-			{
-				WebMediator.PostMessage("/close");
-			}
-		}
+		GameHost.OnMenu();
 	}
 
 	static T Find<T>() where T : Object
@@ -54,7 +41,7 @@ public class MenuTests
 			Assert.Equal(CTables.cardtables[CUserData.Instance.aryCardData[leader].cardID].Name, menu.generateCard.Name.text);
 			Assert.Equal("0", menu.currPowerLabel.text);
 			Assert.Contains("A raid opens tonight", Session.LabelTexts());
-			OnMenu();
+			GameHost.OnMenu();
 			Engine.Run(9f);
 			Assert.Empty(Engine.Exceptions);
 		}

@@ -9,23 +9,8 @@ public class QuestTests
 	{
 		host.Register(id, "pass1234", "N" + id);
 		GameHost.Until(() => Application.loadedLevelName == "MenuScene");
-		CloseWebPages();
+		GameHost.OnMenu();
 		return host.Server.Store.Find(id);
-	}
-
-	// The player closes the notice and attendance pages the menu opens.
-	static void CloseWebPages()
-	{
-		for (int i = 0; i < 3; i++)
-		{
-			Engine.Run(1f);
-			if (WebMediator.IsVisible())
-			{
-				WebMediator.PostMessage("/close");
-			}
-		}
-		Engine.Run(1f);
-		Assert.False(WebMediator.IsVisible());
 	}
 
 	static void Spin()
@@ -111,7 +96,7 @@ public class QuestTests
 			account.Star = 150;
 			host.Start();
 			GameHost.Until(() => Application.loadedLevelName == "MenuScene");
-			CloseWebPages();
+			GameHost.OnMenu();
 			Player.Session.Send("CRoulette", "OnRouletteClick");
 			GameHost.Until(() => Application.loadedLevelName == "RouletteScene");
 			Assert.Equal("N", CGlobalvariable.onedayroulette);
@@ -137,7 +122,7 @@ public class QuestTests
 			Player.Session.Send("roulette", "OnclickTearConfirm");
 			Assert.True(WebMediator.IsVisible());
 			Assert.Equal(stars - 100 + prize[1], account.Star);
-			CloseWebPages();
+			GameHost.ClosePages();
 			Player.Session.Send("roulette", "OnClickReturnBtn");
 			GameHost.Until(() => Application.loadedLevelName == "MenuScene");
 		}

@@ -12,14 +12,7 @@ public class RaidTests
 	static Account Menu(GameHost host)
 	{
 		host.Register("hero01", "pass1234", "Hero");
-		GameHost.Until(() => Application.loadedLevelName == "MenuScene");
-		// The player closes the web pages the menu opens.
-		Engine.Run(1f);
-		while (WebMediator.IsVisible())
-		{
-			WebMediator.PostMessage("/close");
-			Engine.Run(1f);
-		}
+		GameHost.OnMenu();
 		Settle();
 		return host.Server.Store.Find("hero01");
 	}
