@@ -33,25 +33,10 @@ public class CCommonSoundManager : MonoBehaviour
 		DontDestroyOnLoad(gameObject);
 	}
 
-	private AudioSource GetSound(string soundName)
-	{
-		Transform child = transform.Find(soundName);
-		if (child == null)
-		{
-			return null;
-		}
-		return child.GetComponent<AudioSource>();
-	}
-
-	private bool IsPlayable(string soundName)
-	{
-		return soundName.Contains("BGM") ? CSoundManager.isBGMPlay : CSoundManager.isEFFPlay;
-	}
-
 	public void Play(string soundName)
 	{
-		AudioSource sound = GetSound(soundName);
-		if (sound != null && IsPlayable(soundName))
+		AudioSource sound = CSoundManager.GetSound(transform, soundName);
+		if (sound != null && CSoundManager.IsPlayable(soundName))
 		{
 			sound.Play();
 		}
@@ -64,7 +49,7 @@ public class CCommonSoundManager : MonoBehaviour
 
 	public void Stop(string soundName)
 	{
-		AudioSource sound = GetSound(soundName);
+		AudioSource sound = CSoundManager.GetSound(transform, soundName);
 		if (sound != null)
 		{
 			sound.Stop();
@@ -73,7 +58,7 @@ public class CCommonSoundManager : MonoBehaviour
 
 	public void SetVolume(string soundName, float volume)
 	{
-		AudioSource sound = GetSound(soundName);
+		AudioSource sound = CSoundManager.GetSound(transform, soundName);
 		if (sound != null)
 		{
 			sound.volume = volume;
@@ -82,35 +67,11 @@ public class CCommonSoundManager : MonoBehaviour
 
 	public IEnumerator SetFadeInVolume(string soundName)
 	{
-		AudioSource sound = GetSound(soundName);
-		if (sound == null || !IsPlayable(soundName))
-		{
-			yield break;
-		}
-		sound.volume = 0f;
-		sound.Play();
-		while (sound != null && sound.volume < 1f)
-		{
-			sound.volume = Mathf.Min(1f, sound.volume + Time.deltaTime);
-			yield return null;
-		}
+		return CSoundManager.FadeIn(transform, soundName);
 	}
 
 	public IEnumerator SetFadeOutVolume(string soundName)
 	{
-		AudioSource sound = GetSound(soundName);
-		if (sound == null)
-		{
-			yield break;
-		}
-		while (sound != null && sound.volume > 0f)
-		{
-			sound.volume = Mathf.Max(0f, sound.volume - Time.deltaTime);
-			yield return null;
-		}
-		if (sound != null)
-		{
-			sound.Stop();
-		}
+		return CSoundManager.FadeOut(transform, soundName);
 	}
 }

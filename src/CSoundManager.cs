@@ -37,9 +37,10 @@ public class CSoundManager : MonoBehaviour
 		}
 	}
 
-	private AudioSource GetSound(string soundName)
+	// The AudioSource of owner's child object named soundName; CCommonSoundManager keeps its sounds the same way.
+	internal static AudioSource GetSound(Transform owner, string soundName)
 	{
-		Transform child = transform.Find(soundName);
+		Transform child = owner.Find(soundName);
 		if (child == null)
 		{
 			return null;
@@ -47,14 +48,14 @@ public class CSoundManager : MonoBehaviour
 		return child.GetComponent<AudioSource>();
 	}
 
-	private bool IsPlayable(string soundName)
+	internal static bool IsPlayable(string soundName)
 	{
 		return soundName.Contains("BGM") ? isBGMPlay : isEFFPlay;
 	}
 
 	public void Play(string soundName)
 	{
-		AudioSource sound = GetSound(soundName);
+		AudioSource sound = GetSound(transform, soundName);
 		if (sound != null && IsPlayable(soundName))
 		{
 			sound.Play();
@@ -87,7 +88,7 @@ public class CSoundManager : MonoBehaviour
 
 	public void Stop(string soundName)
 	{
-		AudioSource sound = GetSound(soundName);
+		AudioSource sound = GetSound(transform, soundName);
 		if (sound != null)
 		{
 			sound.Stop();
@@ -96,7 +97,17 @@ public class CSoundManager : MonoBehaviour
 
 	public IEnumerator SetFadeInVolume(string soundName)
 	{
-		AudioSource sound = GetSound(soundName);
+		return FadeIn(transform, soundName);
+	}
+
+	public IEnumerator SetFadeOutVolume(string soundName)
+	{
+		return FadeOut(transform, soundName);
+	}
+
+	internal static IEnumerator FadeIn(Transform owner, string soundName)
+	{
+		AudioSource sound = GetSound(owner, soundName);
 		if (sound == null || !IsPlayable(soundName))
 		{
 			yield break;
@@ -110,9 +121,9 @@ public class CSoundManager : MonoBehaviour
 		}
 	}
 
-	public IEnumerator SetFadeOutVolume(string soundName)
+	internal static IEnumerator FadeOut(Transform owner, string soundName)
 	{
-		AudioSource sound = GetSound(soundName);
+		AudioSource sound = GetSound(owner, soundName);
 		if (sound == null)
 		{
 			yield break;
