@@ -34,19 +34,7 @@ public class UIGrid : MonoBehaviour
 
 	public void Reposition()
 	{
-		List<Transform> list = new List<Transform>();
-		for (int i = 0; i < transform.childCount; i++)
-		{
-			Transform t = transform.GetChild(i);
-			if (!hideInactive || t.gameObject.activeSelf)
-			{
-				list.Add(t);
-			}
-		}
-		if (sorted)
-		{
-			list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
-		}
+		List<Transform> list = Children(transform, hideInactive, sorted);
 		int x = 0;
 		int y = 0;
 		foreach (Transform t in list)
@@ -61,5 +49,24 @@ public class UIGrid : MonoBehaviour
 				y++;
 			}
 		}
+	}
+
+	// The children a grid or a table lays out: the active ones unless asked otherwise, by name when sorted.
+	internal static List<Transform> Children(Transform parent, bool hideInactive, bool sorted)
+	{
+		List<Transform> list = new List<Transform>();
+		for (int i = 0; i < parent.childCount; i++)
+		{
+			Transform t = parent.GetChild(i);
+			if (!hideInactive || t.gameObject.activeSelf)
+			{
+				list.Add(t);
+			}
+		}
+		if (sorted)
+		{
+			list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
+		}
+		return list;
 	}
 }

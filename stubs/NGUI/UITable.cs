@@ -26,19 +26,7 @@ public class UITable : MonoBehaviour
 
 	public void Reposition()
 	{
-		List<Transform> list = new List<Transform>();
-		for (int i = 0; i < transform.childCount; i++)
-		{
-			Transform t = transform.GetChild(i);
-			if (!hideInactive || t.gameObject.activeSelf)
-			{
-				list.Add(t);
-			}
-		}
-		if (sorted)
-		{
-			list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
-		}
+		List<Transform> list = UIGrid.Children(transform, hideInactive, sorted);
 		// No widget has a drawn size here, so a child's size is its scale.
 		float x = 0f;
 		float y = 0f;
