@@ -11,11 +11,9 @@ public partial class CRecvPacket
 	// 0&gold&star&level&power&needPower&superBoss(Y|N)&cards ('#' card records)
 	private void BossClearProcess()
 	{
-		string[] split = recvText.Split('&');
-		int recv = Convert.ToInt32(split[0]);
-		if (recv != 0)
+		string[] split = Fields();
+		if (split == null)
 		{
-			ErrorProcess(recv);
 			return;
 		}
 

@@ -32,11 +32,9 @@ public partial class CRecvPacket
 	// 0&Y|N (success)&gold&materialSerial&card (the target, 27 '^' fields as at login)
 	private void CardEnchantProcess()
 	{
-		string[] split = recvText.Split('&');
-		int recv = Convert.ToInt32(split[0]);
-		if (recv != 0)
+		string[] split = Fields();
+		if (split == null)
 		{
-			ErrorProcess(recv);
 			return;
 		}
 		CUserData user = CUserData.Instance;
@@ -51,11 +49,9 @@ public partial class CRecvPacket
 	// 0&gold
 	private void SellCardProcess()
 	{
-		string[] split = recvText.Split('&');
-		int recv = Convert.ToInt32(split[0]);
-		if (recv != 0)
+		string[] split = Fields();
+		if (split == null)
 		{
-			ErrorProcess(recv);
 			return;
 		}
 		CUserData.Instance.gold = CUserData.Instance.preGold = Convert.ToInt32(split[1]);

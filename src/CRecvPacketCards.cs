@@ -9,11 +9,9 @@ public partial class CRecvPacket
 	// 0&card (27 '^' fields, as at login)
 	private void CardStatDivisionProcess()
 	{
-		string[] split = recvText.Split('&');
-		int recv = Convert.ToInt32(split[0]);
-		if (recv != 0)
+		string[] split = Fields();
+		if (split == null)
 		{
-			ErrorProcess(recv);
 			return;
 		}
 		UpdateCardStat(ParseCard(split[1].Split('^')));
@@ -22,11 +20,9 @@ public partial class CRecvPacket
 	// 0&card (27 '^' fields, as at login)
 	private void StatResetProcess()
 	{
-		string[] split = recvText.Split('&');
-		int recv = Convert.ToInt32(split[0]);
-		if (recv != 0)
+		string[] split = Fields();
+		if (split == null)
 		{
-			ErrorProcess(recv);
 			return;
 		}
 		CStatSetting.statCardData = UpdateCardStat(ParseCard(split[1].Split('^')));

@@ -11,11 +11,9 @@ public partial class CRecvPacket
 	// superBosses as ReadRaidRows reads them
 	private void DungeonListProcess()
 	{
-		string[] split = recvText.Split('&');
-		int recv = Convert.ToInt32(split[0]);
-		if (recv != 0)
+		string[] split = Fields();
+		if (split == null)
 		{
-			ErrorProcess(recv);
 			return;
 		}
 
@@ -39,11 +37,9 @@ public partial class CRecvPacket
 	// 0&star: the entry is paid; the first floor is asked for.
 	private void DungeonEnterPreProcess()
 	{
-		string[] split = recvText.Split('&');
-		int recv = Convert.ToInt32(split[0]);
-		if (recv != 0)
+		string[] split = Fields();
+		if (split == null)
 		{
-			ErrorProcess(recv);
 			return;
 		}
 

@@ -25,11 +25,9 @@ public partial class CRecvPacket
 	// 0&requests ('#' between friend records)
 	private void FriendRequestListProcess()
 	{
-		string[] split = recvText.Split('&');
-		int recv = Convert.ToInt32(split[0]);
-		if (recv != 0)
+		string[] split = Fields();
+		if (split == null)
 		{
-			ErrorProcess(recv);
 			return;
 		}
 		CUserData.Instance.requestFriendData = ParseFriends(split[1]);
@@ -58,11 +56,9 @@ public partial class CRecvPacket
 	// 0: a request sent, or a received one refused; 0&maxFriends&friends: one accepted or a friend deleted
 	private void FriendChangeProcess()
 	{
-		string[] split = recvText.Split('&');
-		int recv = Convert.ToInt32(split[0]);
-		if (recv != 0)
+		string[] split = Fields();
+		if (split == null)
 		{
-			ErrorProcess(recv);
 			return;
 		}
 		if (split.Length > 1 && FriendListRecv() && CMakeFriendList.instance != null)
@@ -93,11 +89,9 @@ public partial class CRecvPacket
 	// 0&uniqueId of the copied card
 	private void FriendCardCopyProcess()
 	{
-		string[] split = recvText.Split('&');
-		int recv = Convert.ToInt32(split[0]);
-		if (recv != 0)
+		string[] split = Fields();
+		if (split == null)
 		{
-			ErrorProcess(recv);
 			return;
 		}
 		CActivityCard.instance.uniqueCardid = Convert.ToInt32(split[1]);

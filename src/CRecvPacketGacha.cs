@@ -29,11 +29,9 @@ public partial class CRecvPacket
 	// 0&gold&star&cards ('#' card records as LOGIN has them)
 	private void GachaOpenProcess()
 	{
-		string[] split = recvText.Split('&');
-		int recv = Convert.ToInt32(split[0]);
-		if (recv != 0)
+		string[] split = Fields();
+		if (split == null)
 		{
-			ErrorProcess(recv);
 			return;
 		}
 
@@ -55,11 +53,9 @@ public partial class CRecvPacket
 	// 0&cards ('#' records, each cardId^highest inchant owned)
 	private void AlbumListProcess()
 	{
-		string[] split = recvText.Split('&');
-		int recv = Convert.ToInt32(split[0]);
-		if (recv != 0)
+		string[] split = Fields();
+		if (split == null)
 		{
-			ErrorProcess(recv);
 			return;
 		}
 

@@ -9,11 +9,9 @@ public partial class CRecvPacket
 	// 0&gold&star
 	private void UseItemProcess()
 	{
-		string[] split = recvText.Split('&');
-		int recv = Convert.ToInt32(split[0]);
-		if (recv != 0)
+		string[] split = Fields();
+		if (split == null)
 		{
-			ErrorProcess(recv);
 			return;
 		}
 		CUserData.Instance.gold = Convert.ToInt32(split[1]);

@@ -22,11 +22,9 @@ public partial class CRecvPacket
 	// The list shown is the tab the mail popup refreshes after a claim or delete.
 	private void MailListProcess(CGlobalvariable.MAILBOX_TAB_KIND tab)
 	{
-		string[] split = recvText.Split('&');
-		int recv = Convert.ToInt32(split[0]);
-		if (recv != 0)
+		string[] split = Fields();
+		if (split == null)
 		{
-			ErrorProcess(recv);
 			return;
 		}
 
@@ -58,11 +56,9 @@ public partial class CRecvPacket
 	// 0&mailCount
 	private void DeleteNoticeListProcess()
 	{
-		string[] split = recvText.Split('&');
-		int recv = Convert.ToInt32(split[0]);
-		if (recv != 0)
+		string[] split = Fields();
+		if (split == null)
 		{
-			ErrorProcess(recv);
 			return;
 		}
 
@@ -76,11 +72,9 @@ public partial class CRecvPacket
 	private void MailRemoveProcess()
 	{
 		CMailPopup.isRecvMailItem = false;
-		string[] split = recvText.Split('&');
-		int recv = Convert.ToInt32(split[0]);
-		if (recv != 0)
+		string[] split = Fields();
+		if (split == null)
 		{
-			ErrorProcess(recv);
 			return;
 		}
 
@@ -92,11 +86,9 @@ public partial class CRecvPacket
 	private void MailGetItemProcess()
 	{
 		CMailPopup.isRecvMailItem = false;
-		string[] split = recvText.Split('&');
-		int recv = Convert.ToInt32(split[0]);
-		if (recv != 0)
+		string[] split = Fields();
+		if (split == null)
 		{
-			ErrorProcess(recv);
 			return;
 		}
 

@@ -280,6 +280,21 @@ public partial class CRecvPacket
 	}
 
 	/// <summary>
+	/// The reply's '&' fields; null, once the server's message is shown, for a non-zero status.
+	/// </summary>
+	private string[] Fields()
+	{
+		string[] split = recvText.Split('&');
+		int recv = Convert.ToInt32(split[0]);
+		if (recv != 0)
+		{
+			ErrorProcess(recv);
+			return null;
+		}
+		return split;
+	}
+
+	/// <summary>
 	/// Shows the server's message for a non-zero status: field 1 of the reply, or the code.
 	/// </summary>
 	public void ErrorProcess(int code)
@@ -382,11 +397,9 @@ public partial class CRecvPacket
 	// broadcasts '#', each type^nickname^targetId^message.
 	private void LoginProcess()
 	{
-		string[] split = recvText.Split('&');
-		int recv = Convert.ToInt32(split[0]);
-		if (recv != 0)
+		string[] split = Fields();
+		if (split == null)
 		{
-			ErrorProcess(recv);
 			return;
 		}
 

@@ -40,11 +40,9 @@ public partial class CRecvPacket
 	// 0&newMaximum (of the slots CInvenExtend.invenType names)
 	private void ExtendInvenProcess()
 	{
-		string[] split = recvText.Split('&');
-		int recv = Convert.ToInt32(split[0]);
-		if (recv != 0)
+		string[] split = Fields();
+		if (split == null)
 		{
-			ErrorProcess(recv);
 			return;
 		}
 		int max = Convert.ToInt32(split[1]);
@@ -95,11 +93,9 @@ public partial class CRecvPacket
 	// each record userId^level^nickname^gold^star^power^cardCount^maxCardCount^bestGrade^bestGradeCount
 	private void TransferAccountProcess()
 	{
-		string[] split = recvText.Split('&');
-		int recv = Convert.ToInt32(split[0]);
-		if (recv != 0)
+		string[] split = Fields();
+		if (split == null)
 		{
-			ErrorProcess(recv);
 			return;
 		}
 		if (split[1] == "N")

@@ -14,11 +14,9 @@ public partial class CRecvPacket
 	// 0&league&matches&wins&losses&ranking&points&remainSeconds&gold&star&level
 	private void PvpEnterProcess()
 	{
-		string[] split = recvText.Split('&');
-		int recv = Convert.ToInt32(split[0]);
-		if (recv != 0)
+		string[] split = Fields();
+		if (split == null)
 		{
-			ErrorProcess(recv);
 			return;
 		}
 
@@ -78,11 +76,9 @@ public partial class CRecvPacket
 	private void PvpListProcess(Func<CCardData, string[], CPvPInfo> row, int rowsField)
 	{
 		CPvpMenu.isSendPvpPacket = false;
-		string[] split = recvText.Split('&');
-		int recv = Convert.ToInt32(split[0]);
-		if (recv != 0)
+		string[] split = Fields();
+		if (split == null)
 		{
-			ErrorProcess(recv);
 			return;
 		}
 
@@ -130,11 +126,9 @@ public partial class CRecvPacket
 	private void PvpResultProcess()
 	{
 		CBattleMng.isSendResultPacket = false;
-		string[] split = recvText.Split('&');
-		int recv = Convert.ToInt32(split[0]);
-		if (recv != 0)
+		string[] split = Fields();
+		if (split == null)
 		{
-			ErrorProcess(recv);
 			return;
 		}
 

@@ -48,11 +48,9 @@ public partial class CRecvPacket
 	// 0&roulettePoints&dailySpinUsed(Y|N)
 	private void RouletteEnterProcess()
 	{
-		string[] split = recvText.Split('&');
-		int recv = Convert.ToInt32(split[0]);
-		if (recv != 0)
+		string[] split = Fields();
+		if (split == null)
 		{
-			ErrorProcess(recv);
 			return;
 		}
 		CGlobalvariable.roulettepoint = Convert.ToInt32(split[1]);
@@ -63,11 +61,9 @@ public partial class CRecvPacket
 	// 0&prizeCode&roulettePoints&dailySpinUsed(Y|N)&gold&star&items('#' itemId^count)
 	private void RouletteStartProcess()
 	{
-		string[] split = recvText.Split('&');
-		int recv = Convert.ToInt32(split[0]);
-		if (recv != 0)
+		string[] split = Fields();
+		if (split == null)
 		{
-			ErrorProcess(recv);
 			return;
 		}
 		CGlobalvariable.rouletteproduct = split[1];

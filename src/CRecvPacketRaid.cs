@@ -11,11 +11,9 @@ public partial class CRecvPacket
 	// 0&raidIdx&finderNickname; the raid is in the dungeon just played, whose fee a retry pays
 	private void SuperBossDetectProcess()
 	{
-		string[] split = recvText.Split('&');
-		int recv = Convert.ToInt32(split[0]);
-		if (recv != 0)
+		string[] split = Fields();
+		if (split == null)
 		{
-			ErrorProcess(recv);
 			return;
 		}
 
@@ -28,11 +26,9 @@ public partial class CRecvPacket
 	// 0&bossId&hp&maxHp&remainSeconds&damageList
 	private void SuperBossInfoProcess()
 	{
-		string[] split = recvText.Split('&');
-		int recv = Convert.ToInt32(split[0]);
-		if (recv != 0)
+		string[] split = Fields();
+		if (split == null)
 		{
-			ErrorProcess(recv);
 			return;
 		}
 
@@ -44,11 +40,9 @@ public partial class CRecvPacket
 	// 0&gold&bossId&hp&maxHp&remainSeconds
 	private void SuperBossJoinProcess()
 	{
-		string[] split = recvText.Split('&');
-		int recv = Convert.ToInt32(split[0]);
-		if (recv != 0)
+		string[] split = Fields();
+		if (split == null)
 		{
-			ErrorProcess(recv);
 			return;
 		}
 
@@ -61,11 +55,9 @@ public partial class CRecvPacket
 	private void SuperBossBattleEndProcess()
 	{
 		CBattleMng.isSendResultPacket = false;
-		string[] split = recvText.Split('&');
-		int recv = Convert.ToInt32(split[0]);
-		if (recv != 0)
+		string[] split = Fields();
+		if (split == null)
 		{
-			ErrorProcess(recv);
 			return;
 		}
 
@@ -80,11 +72,9 @@ public partial class CRecvPacket
 	// 0: the raid leaves the dungeon list
 	private void SuperBossResultProcess()
 	{
-		string[] split = recvText.Split('&');
-		int recv = Convert.ToInt32(split[0]);
-		if (recv != 0)
+		string[] split = Fields();
+		if (split == null)
 		{
-			ErrorProcess(recv);
 			return;
 		}
 
