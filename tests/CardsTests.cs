@@ -157,7 +157,7 @@ public class DeckTests
 	}
 
 	// Lifts the inventory card upward, drags it over the deck slot and lets it go, as NGUI reports the touch.
-	static void Drag(int uid, int slot)
+	internal static void Drag(int uid, int slot)
 	{
 		GameObject item = ((CItemManager)UnityEngine.Object.FindObjectOfType(typeof(CItemManager))).generateItems.First(g => CUtil.GetCardUniqueID(g.name) == uid).gameObject;
 		UIEventListener listener = UIEventListener.Get(item);

@@ -57,21 +57,6 @@ public class TutorialTests
 		Settle();
 	}
 
-	// Lifts the inventory card, drags it over the deck slot and lets it go, as NGUI reports the touch.
-	static void Drag(int uid, int slot)
-	{
-		GameObject item = ((CItemManager)Object.FindObjectOfType(typeof(CItemManager))).generateItems.First(g => CUtil.GetCardUniqueID(g.name) == uid).gameObject;
-		UIEventListener listener = UIEventListener.Get(item);
-		listener.onPress(item, true);
-		listener.onDrag(item, new Vector2(0f, 40f));
-		Player.Session.Frames();
-		Vector3 delta = CCardControl.DRAG_PANEL_POSITION[slot] + new Vector3(-20f, -45f, 0f) - GameObject.Find("DragObject_" + uid).transform.localPosition;
-		listener.onDrag(item, new Vector2(delta.x * Screen.width / 480f, delta.y * Screen.height / 800f));
-		Player.Session.Frames();
-		listener.onPress(item, false);
-		Engine.Run(0.5f);
-	}
-
 	// The whole tutorial of a new player: the menu (its pop menu keeps to the asked button), the deck (a drop off the
 	// asked slot is refused), the way back to the menu, which saves the deck, the dungeon list and its team pick, the walk
 	// up to the tutorial floor's monsters, the battle held at its messages and paused at each kill, the boss pick, the boss
@@ -100,13 +85,13 @@ public class TutorialTests
 			Assert.Equal(0, CUserData.Instance.aryPanelData[0].GetCardData(0));
 			Assert.False(GameObject.Find("PanelSortList").GetComponentInChildren<BoxCollider>().enabled);
 			Next(3);
-			Drag(account.Cards[0].UniqueId, 3);
+			DeckTests.Drag(account.Cards[0].UniqueId, 3);
 			Assert.Equal(CTutorialType.TUTORIAL_MSG.MSG_00700, CTutorialType.tutorialMsg);
 			Assert.Equal(0, CUserData.Instance.aryPanelData[0].GetCardData(3));
-			Drag(account.Cards[0].UniqueId, 0);
+			DeckTests.Drag(account.Cards[0].UniqueId, 0);
 			Assert.Equal(Msg("00900"), Shown());
 			Next(1);
-			Drag(account.Cards[1].UniqueId, 1);
+			DeckTests.Drag(account.Cards[1].UniqueId, 1);
 			Assert.Equal(Msg("01000"), Shown());
 			Next(4);
 			Player.Session.Send("CMenuBotton", "OnClickMenu");
