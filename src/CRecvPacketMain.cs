@@ -307,84 +307,59 @@ public partial class CRecvPacket
 	// 0&serverVersion
 	private void VersionCheckProcess()
 	{
-		string[] split = recvText.Split('&');
-		int recv = Convert.ToInt32(split[0]);
-		if (recv == 0)
+		if (Fields() != null)
 		{
 			CPatcher.isVersionOk = true;
-		}
-		else
-		{
-			ErrorProcess(recv);
 		}
 	}
 
 	// 0&noticeUrl&attendUrl&shopUrl&miniShopUrl&termsUrl1^termsUrl2&showRecommander(Y|N)
 	private void ServerConfigProcess()
 	{
-		string[] split = recvText.Split('&');
-		int recv = Convert.ToInt32(split[0]);
-		if (recv == 0)
+		string[] split = Fields();
+		if (split == null)
 		{
-			CPatcher.noticeUrl = split[1];
-			CPatcher.attendUrl = split[2];
-			CPatcher.shopUrl = split[3];
-			CPatcher.miniShopUrl = split[4];
-			CProvisionProcess.PROVISION_URL = split[5].Split('^');
-			CGlobalvariable.isShowRecommandNickname = split[6] == "Y";
+			return;
 		}
-		else
-		{
-			ErrorProcess(recv);
-		}
+		CPatcher.noticeUrl = split[1];
+		CPatcher.attendUrl = split[2];
+		CPatcher.shopUrl = split[3];
+		CPatcher.miniShopUrl = split[4];
+		CProvisionProcess.PROVISION_URL = split[5].Split('^');
+		CGlobalvariable.isShowRecommandNickname = split[6] == "Y";
 	}
 
 	// 0&Y | 0&N
 	private void UserExistsProcess()
 	{
-		string[] split = recvText.Split('&');
-		int recv = Convert.ToInt32(split[0]);
-		if (recv == 0)
+		string[] split = Fields();
+		if (split != null)
 		{
 			CPatcher.isUserExists = split[1] == "Y";
-		}
-		else
-		{
-			ErrorProcess(recv);
 		}
 	}
 
 	// 0: the account is made; its id and password are kept and it logs in.
 	private void RegisterProcess()
 	{
-		string[] split = recvText.Split('&');
-		int recv = Convert.ToInt32(split[0]);
-		if (recv == 0)
+		if (Fields() != null)
 		{
 			CPatcher.SendLogin();
-		}
-		else
-		{
-			ErrorProcess(recv);
 		}
 	}
 
 	// 0&userid&password
 	private void RegisterGuestProcess()
 	{
-		string[] split = recvText.Split('&');
-		int recv = Convert.ToInt32(split[0]);
-		if (recv == 0)
+		string[] split = Fields();
+		if (split == null)
 		{
-			CUserData.Instance.userId = split[1];
-			CUserData.Instance.password = split[2];
-			ProjectData.onGuestLogin = true;
-			CPatcher.SendLogin();
+			return;
 		}
-		else
-		{
-			ErrorProcess(recv);
-		}
+		CUserData.Instance.userId = split[1];
+		CUserData.Instance.password = split[2];
+		ProjectData.onGuestLogin = true;
+		CPatcher.SendLogin();
 	}
 
 	// 0&nickname&profile&level&vipLevel&gold&star&currentPower&needPower&leaderUniqueId

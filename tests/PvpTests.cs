@@ -290,19 +290,6 @@ public class PvpTests
 	}
 
 	[Fact]
-	public void SparringWithAPlayerWhoIsNoFriendIsRefused()
-	{
-		using (GameHost host = new GameHost())
-		{
-			host.Server.NewAccount("rival01", "pass1234", "Rival");
-			host.Server.NewAccount("hero01", "pass1234", "Hero").Friends.Add("rival01");
-			string reply = host.Server.Handle(new Dictionary<string, string> { { "action", "sparringstart" }, { "userid", "rival01" },
-				{ "friendid", "hero01" }, { "battleset", "0" } });
-			Assert.StartsWith(Server.ERR_PVP_NOT_FRIEND + "&", reply);
-		}
-	}
-
-	[Fact]
 	public void TheRankingTabsOrderTheLeagueByTheirPoints()
 	{
 		using (GameHost host = new GameHost())

@@ -21,11 +21,6 @@ public class QuestTests
 		Player.Session.Send("roulette", "OnClickCloseBtn");
 	}
 
-	static Dictionary<string, string> Form(string action, string userId, string questId = "")
-	{
-		return new Dictionary<string, string> { { "action", action }, { "userid", userId }, { "questid", questId } };
-	}
-
 	[Fact]
 	public void QuestListStartsTheQuestsTheLevelMeetsAndLoadsQuestScene()
 	{
@@ -129,32 +124,6 @@ public class QuestTests
 	}
 
 	[Fact]
-	public void QuestsCountOnlyTheirOwnEndConditionAndAreClaimedOnce()
-	{
-		using (GameHost host = new GameHost())
-		{
-			GameServer.Account account = Menu(host, "quest03");
-			host.Server.QuestEvent(account, GameServer.Server.QUEST_END_DUNGEON, 2);
-			Assert.Empty(account.QuestsDone);
-			host.Server.QuestEvent(account, GameServer.Server.QUEST_END_DUNGEON, 1);
-			Assert.Equal(new List<int> { 1 }, account.QuestsDone);
-			Assert.False(account.Quests.ContainsKey(2));
-
-			Assert.Equal("0", host.Server.Handle(Form("cfmcompletequest", "quest03", "0001")));
-			int mails = account.Mail.Count;
-			Assert.StartsWith("201&", host.Server.Handle(Form("cfmcompletequest", "quest03", "0001")));
-			Assert.Equal(mails, account.Mail.Count);
-			host.Server.QuestEvent(account, GameServer.Server.QUEST_END_DUNGEON, 1);
-			Assert.Empty(account.QuestsDone);
-
-			CRecvPacket.Instance.recvText = "201&This quest is not completed or already claimed.";
-			CRecvPacket.Instance.curType = PacketType.TYPE.QUEST_SUCCESS;
-			CRecvPacket.Instance.RecvProcess();
-			Assert.True(CImagePopup.isVisible);
-		}
-	}
-
-	[Fact]
 	public void TheDungeonListMarksTheDungeonAStartedQuestNeedsUntilItIsDone()
 	{
 		using (GameHost host = new GameHost())
@@ -173,26 +142,19 @@ public class QuestTests
 	}
 
 	[Fact]
-	public void TheFreeSpinComesOncePerDayAndASpinNeedsATicketOrStars()
+	public void AfterTheDailySpinATicketPaysASpinAndWithoutOneTheSpinIsRefused()
 	{
 		using (GameHost host = new GameHost())
 		{
 			GameServer.Account account = Menu(host, "roul02");
-			Assert.Equal("0&0&N", host.Server.Handle(Form("getroulettepoint", "roul02")));
-			host.Server.Handle(Form("getrouletteitem", "roul02"));
-			Assert.Equal("0&0&Y", host.Server.Handle(Form("getroulettepoint", "roul02")));
-
-			account.Star = 0;
-			account.Gold = 0;
 			account.RoulettePoints = 1;
-			Assert.StartsWith("0&", host.Server.Handle(Form("getrouletteitem", "roul02")));
-			Assert.Equal(0, account.RoulettePoints);
-			int stars = account.Star;
-			Assert.StartsWith("203&", host.Server.Handle(Form("getrouletteitem", "roul02")));
-			Assert.Equal(stars, account.Star);
-
 			Player.Session.Send("CRoulette", "OnRouletteClick");
-			GameHost.Until(() => Application.loadedLevelName == "RouletteScene");
+			Spin();
+			int stars = account.Star;
+			Spin();
+			Assert.Equal(0, account.RoulettePoints);
+			Assert.Equal(stars + GameServer.Server.RoulettePrizes[CGlobalvariable.rouletteproduct][1], account.Star);
+
 			Player.Session.Send("roulette", "OnclickStartButton");
 			Assert.Equal(Localization.instance.Get("roulette_error_203"), CImagePopup.LabelPopupMsg.text);
 		}

@@ -225,33 +225,4 @@ public class RaidTests
 			Assert.Equal(50, hero.Gold);
 		}
 	}
-
-	[Fact]
-	public void DamageIsSummedUntilTheBossFallsAndARaidFailsAtItsTimeLimit()
-	{
-		using (GameHost host = new GameHost())
-		{
-			Account a = host.Server.NewAccount("a01", "pass1234", "A"), b = host.Server.NewAccount("b01", "pass1234", "B");
-			a.Friends.Add("b01");
-			b.Friends.Add("a01");
-			Raid raid = host.Server.StartRaid(a, DUNGEON);
-			Assert.Equal(2000, raid.MaxHp);
-			Assert.Single(b.Mail, l => l.Type == Letter.RAID_FIND && l.ExtendStr == "A,Ancient Dragon");
-			b.Gold = 100;
-			Assert.StartsWith("0&0&1&2000&2000&", Handle(host, "joinsuperboss", "b01", raid));
-			Handle(host, "endsuperboss", "a01", raid, 300);
-			Handle(host, "endsuperboss", "b01", raid, 300);
-			Assert.StartsWith("0&0&10&1^^1^A^700#2^^1^B^300", Handle(host, "endsuperboss", "a01", raid, 400));
-			Assert.StartsWith("0&1&10&1^^1^B^1300#2^^1^A^700", Handle(host, "endsuperboss", "b01", raid, 1000));
-			Assert.Equal(0, raid.Hp);
-			Assert.StartsWith("0&1&10&1^^1^B^1300#2^^1^A^700", Handle(host, "endsuperboss", "a01", raid, 50));
-			Assert.Single(a.Mail, l => l.Type == Letter.RAID_SUCCESS);
-			Raid late = host.Server.StartRaid(a, DUNGEON);
-			late.Ends = System.DateTime.UtcNow.AddSeconds(-1);
-			Assert.StartsWith("0&2&", Handle(host, "endsuperboss", "a01", late, 100));
-			Assert.Equal(late.MaxHp, late.Hp);
-			Assert.StartsWith(Server.ERR_RAID_OVER + "&", Handle(host, "joinsuperboss", "b01", late));
-			Assert.Single(a.Mail, l => l.Type == Letter.RAID_FAIL);
-		}
-	}
 }

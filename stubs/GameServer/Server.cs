@@ -24,7 +24,7 @@ namespace GameServer
 		public Tables Tables = new Tables();
 		public string Url = string.Empty;
 
-		// Action name (the form's "action" field) to its handler; each issue's file adds its own.
+		// Action name (the form's "action" field) to its handler; each area's file adds its own.
 		private Dictionary<string, Func<Dictionary<string, string>, string>> actions = new Dictionary<string, Func<Dictionary<string, string>, string>>();
 		// Plain pages served under the server's own URL (notice, attendance, shop, terms).
 		private Dictionary<string, string> pages = new Dictionary<string, string>();

@@ -89,11 +89,6 @@ namespace UnityEngine
 			get { return "1.0"; }
 		}
 
-		public static NetworkReachability internetReachability
-		{
-			get { return NetworkReachability.ReachableViaLocalAreaNetwork; }
-		}
-
 		public static void Quit()
 		{
 			isQuitting = true;
@@ -113,12 +108,5 @@ namespace UnityEngine
 		WindowsEditor = 7,
 		IPhonePlayer = 8,
 		Android = 11
-	}
-
-	public enum NetworkReachability
-	{
-		NotReachable = 0,
-		ReachableViaCarrierDataNetwork = 1,
-		ReachableViaLocalAreaNetwork = 2
 	}
 }

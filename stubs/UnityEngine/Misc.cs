@@ -181,7 +181,6 @@ namespace UnityEngine
 		public static float dpi { get; set; } = 320f;
 		public static int sleepTimeout { get; set; }
 		public static bool fullScreen { get; set; }
-		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
 
 		public static void SetResolution(int width, int height, bool fullscreen)
 		{
@@ -189,22 +188,6 @@ namespace UnityEngine
 			Screen.height = height;
 			fullScreen = fullscreen;
 		}
-	}
-
-	public enum ScreenOrientation
-	{
-		Unknown = 0,
-		Portrait = 1,
-		PortraitUpsideDown = 2,
-		LandscapeLeft = 3,
-		LandscapeRight = 4,
-		AutoRotation = 5
-	}
-
-	public static class SleepTimeout
-	{
-		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 
 	public enum KeyCode
@@ -499,14 +482,6 @@ namespace UnityEngine
 	{
 	}
 
-	public class ParticleRenderer : Renderer
-	{
-	}
-
-	public class LineRenderer : Renderer
-	{
-	}
-
 	public class TrailRenderer : Renderer
 	{
 		public float time { get; set; }
@@ -552,12 +527,6 @@ namespace UnityEngine
 		public Vector3 size { get; set; } = Vector3.one;
 	}
 
-	public class SphereCollider : Collider
-	{
-		public Vector3 center { get; set; }
-		public float radius { get; set; } = 0.5f;
-	}
-
 	public class Rigidbody : Component
 	{
 		public bool isKinematic { get; set; }
@@ -581,7 +550,6 @@ namespace UnityEngine
 		public float depth { get; set; }
 		public int cullingMask { get; set; } = -1;
 		public Color backgroundColor { get; set; } = Color.black;
-		public CameraClearFlags clearFlags { get; set; }
 		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 		public float aspect { get; set; } = 16f / 9f;
 
@@ -622,14 +590,6 @@ namespace UnityEngine
 		public void Render()
 		{
 		}
-	}
-
-	public enum CameraClearFlags
-	{
-		Skybox = 1,
-		SolidColor = 2,
-		Depth = 3,
-		Nothing = 4
 	}
 
 	public struct Ray
@@ -815,12 +775,6 @@ namespace UnityEngine
 			isPlaying = false;
 		}
 
-	}
-
-	public class AudioListener : Behaviour
-	{
-		public static float volume { get; set; } = 1f;
-		public static bool pause { get; set; }
 	}
 
 	public class ParticleSystem : Component
