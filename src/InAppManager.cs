@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The game's bridge to the phone: market and SIM details, toasts, mail and the push switches.
-/// Here no phone is behind it: the push switches are kept in PlayerPrefs as "True"/"False" (on
+/// Here no phone is behind it: a toast is printed on the console, the push switches are kept in PlayerPrefs as "True"/"False" (on
 /// until switched off), the phone is never rooted, and no purchase is ever pending or paid.
 /// </summary>
 public class InAppManager
@@ -58,7 +58,7 @@ public class InAppManager
 
 	public void ShowToast(string message)
 	{
-		Debug.Log("Toast : " + message);
+		System.Console.WriteLine("Toast : " + message);
 	}
 
 	public void SendMail(string address)

@@ -121,6 +121,7 @@ public class QuestTests
 			Player.Session.Click("BtnConfirm");
 			Player.Session.Send("roulette", "OnclickTearConfirm");
 			Assert.True(WebMediator.IsVisible());
+			Assert.Contains("Nroul01: " + account.Star + " stars", WebMediator.Page.Lines);
 			Assert.Equal(stars - 100 + prize[1], account.Star);
 			GameHost.ClosePages();
 			Player.Session.Send("roulette", "OnClickReturnBtn");

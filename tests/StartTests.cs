@@ -48,6 +48,7 @@ public class StartTests
 			host.Register("tester03", "pass1234", "");
 			Engine.Run(1f);
 			Assert.True(CImagePopup.isVisible);
+			Assert.Equal("Your nickname needs 4 to 8 letters or digits.", CImagePopup.LabelPopupMsg.text);
 			Assert.Null(host.Server.Store.Find("tester03"));
 
 			Player.Session.Click("BtnConfirm");

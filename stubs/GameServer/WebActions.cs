@@ -47,16 +47,18 @@ namespace GameServer
 				+ account.Mail.Count + "\n[Close] /close";
 		}
 
-		// shop|minishop?userid&market, both encoded as Cryption does (base64). Nothing is paid here.
+		// shop|minishop?userid&market, both encoded as Cryption does (base64); the roulette sends minishop?userid plain and
+		// no market. Nothing is paid here.
 		private string ShopPage(Dictionary<string, string> query)
 		{
-			Account account = Store.Find(Decode(Get(query, "userid")));
+			bool encoded = query.ContainsKey("market");
+			Account account = Store.Find(encoded ? Decode(Get(query, "userid")) : Get(query, "userid"));
 			if (account == null)
 			{
 				return "Shop\nNo account has this id.\n[Close] /close";
 			}
-			return "Shop (" + Decode(Get(query, "market")) + ")\n" + account.Nickname + ": " + account.Star + " stars\n"
-				+ "[Buy] /shop?pid=1\n[BuyPackage] /shop_package?pid=2&packagecode=1\n[Close] /close";
+			return "Shop" + (encoded ? " (" + Decode(Get(query, "market")) + ")" : "") + "\n" + account.Nickname + ": " + account.Star
+				+ " stars\n[Buy] /shop?pid=1\n[BuyPackage] /shop_package?pid=2&packagecode=1\n[Close] /close";
 		}
 
 		// event?id: the event notice's page; its close moves on to the next notice.
