@@ -390,7 +390,7 @@ public partial class CRecvPacket
 	// 0&nickname&profile&level&vipLevel&gold&star&currentPower&needPower&leaderUniqueId
 	//  &maxCardCount&maxFriendCardCount&maxPanelCount&friendCount
 	//  &cards&friendCards&decks&deckPanels&panels&items&tutorial(Y|N)&firstLogin(Y|N)&mailCount&lastUniqueId&events
-	//  &broadcasts&levelUpEvent(Y|N)
+	//  &broadcasts&levelUpEvent(Y|N)&referred(Y|N)
 	// cards '#', each 27 '^' fields in CCardData's constructor order; friendCards the same plus
 	// ^startTime^limitTime; decks '#' (3), each 9 '^' slots "0" | "M_uid" | "F_uid"; deckPanels '^'
 	// buff panel serials; panels '#', each serial^buff1..buff9; items '#', each itemId^count; events '#', each eventID^viewUrl;
@@ -502,6 +502,7 @@ public partial class CRecvPacket
 			user.listBroadCasting.Add(broadCasting);
 		}
 		CGlobalvariable.isLevelUpRewardPopup = split[idx++] == "Y";
+		CGlobalvariable.isRecommendUser = split[idx++] == "Y";
 		// The menu checks for a level gained since the level-up popup last showed.
 		CButtonLoad.CheckQuestPopUp = true;
 

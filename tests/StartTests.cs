@@ -58,6 +58,26 @@ public class StartTests
 			Assert.Contains("nickname", CImagePopup.LabelPopupMsg.text);
 			Assert.Equal("LoginScene", Application.loadedLevelName);
 			Assert.Null(host.Server.Store.Find("tester03"));
+
+			// The referrer must be a player's nickname; a referred player sees the invite once, after the day's pages.
+			Player.Session.Click("BtnConfirm");
+			Player.Session.Input("InputNickName", "Newbie");
+			Player.Session.Input("InputRecommandNickname", "Nobody");
+			Player.Session.Click("BtnJoin");
+			GameHost.Until(() => CImagePopup.isVisible);
+			Assert.Contains("referrer", CImagePopup.LabelPopupMsg.text);
+			Assert.Null(host.Server.Store.Find("tester03"));
+			Player.Session.Click("BtnConfirm");
+			Player.Session.Input("InputRecommandNickname", "Taken");
+			Player.Session.Click("BtnJoin");
+			GameHost.OnMenu();
+			GameHost.Until(() => CImagePopup.isVisible);
+			Assert.Equal(Localization.instance.Get("event_recommand_message"), CImagePopup.LabelPopupMsg.text);
+			Player.Session.Click("BtnConfirm");
+			Assert.Equal("Taken", host.Server.Store.Find("tester03").Recommander);
+			host.Start();
+			GameHost.Until(() => Application.loadedLevelName == "MenuScene");
+			Assert.False(CGlobalvariable.isRecommendUser);
 		}
 	}
 

@@ -40,7 +40,7 @@ namespace GameServer
 		private string ServerConfig(Dictionary<string, string> form)
 		{
 			return string.Join("&", new string[] { OK.ToString(), Url + "notice", Url + "attend", Url + "shop", Url + "minishop",
-				Url + "terms1^" + Url + "terms2", "N" });
+				Url + "terms1^" + Url + "terms2", "Y" });
 		}
 
 		// USEREXISTS {action=userexists, userid}
@@ -51,7 +51,7 @@ namespace GameServer
 		}
 
 		// REGISTER {action=regist|googleregist, userid, password, recommander, nickname, telecomid, phonenum[, email]}
-		// reply: 0 | 100&message (empty field) | 103&message (taken id) | 104&message (taken nickname)
+		// reply: 0 | 100&message (empty field) | 103&message (taken id) | 104&message (taken nickname) | 101&message (no player has the referrer's nickname)
 		private string Register(Dictionary<string, string> form)
 		{
 			string userId = Get(form, "userid");
@@ -69,8 +69,13 @@ namespace GameServer
 			{
 				return Error(ERR_TAKEN_NICKNAME, "This nickname is already taken.");
 			}
+			string recommander = Get(form, "recommander");
+			if (recommander != string.Empty && Store.FindByNickname(recommander) == null)
+			{
+				return Error(ERR_NO_USER, "No player has this referrer nickname.");
+			}
 			Account account = NewAccount(userId, password, nickname);
-			account.Recommander = Get(form, "recommander");
+			account.Recommander = recommander;
 			return OK.ToString();
 		}
 
@@ -94,9 +99,10 @@ namespace GameServer
 		// reply: 0&nickname&profile&level&vipLevel&gold&star&currentPower&needPower&leaderUniqueId
 		//   &maxCardCount&maxFriendCardCount&maxPanelCount&friendCount
 		//   &cards&friendCards&decks&deckPanels&panels&items&tutorial(Y|N)&firstLogin(Y|N)&mailCount&lastUniqueId&events
-		//   &broadcasts&levelUpEvent(Y|N)
+		//   &broadcasts&levelUpEvent(Y|N)&referred(Y|N)
 		// broadcasts: '#' between them, each type^nickname^targetId^message
 		// levelUpEvent: Y while the level 15 reward is still to be taken
+		// referred: Y at the first login of an account registered with a referrer
 		// cards: '#' between cards, each 27 '^' fields in CCardData's constructor order: uniqueId^cardId^grade^skill
 		//   ^buff1..buff9^atk^def^dex^con^level^maxLevel^inchant^exp^maxExp^hp^maxHp^statusPoint^completeHQ(0|1)^lock(0|1)
 		// friendCards: as cards, each with ^startTime^limitTime (seconds) added
@@ -164,7 +170,7 @@ namespace GameServer
 				account.IsTutorial ? "Y" : "N", account.IsFirstLogin || account.LastLogin.Date != System.DateTime.Now.Date ? "Y" : "N",
 				account.Mail.Count.ToString(), account.LastUniqueId.ToString(), EventRecords(),
 				string.Join("#", Store.Broadcasts.ConvertAll(b => b.Type + "^" + b.Nickname + "^" + b.TargetId + "^" + b.Message)),
-				account.Level <= 15 && !account.LevelUpEventDone ? "Y" : "N" });
+				account.Level <= 15 && !account.LevelUpEventDone ? "Y" : "N", account.IsFirstLogin && account.Recommander != string.Empty ? "Y" : "N" });
 			account.IsFirstLogin = false;
 			account.LastLogin = System.DateTime.Now;
 			return reply;

@@ -1,4 +1,4 @@
-// Stands in for NGUI's UIInput: its text and its label's text are kept the same.
+// Stands in for NGUI's UIInput: its text, shown by its label, which shows the label's first text (the hint) while the text is empty.
 using UnityEngine;
 
 public class UIInput : MonoBehaviour
@@ -6,13 +6,14 @@ public class UIInput : MonoBehaviour
 	public UILabel label;
 
 	string mText = "";
+	string mDefaultText;
 
 	public string text
 	{
 		get
 		{
 			FindLabel();
-			return label != null ? label.text : mText;
+			return mText;
 		}
 		set
 		{
@@ -20,7 +21,7 @@ public class UIInput : MonoBehaviour
 			FindLabel();
 			if (label != null)
 			{
-				label.text = mText;
+				label.text = mText == "" ? mDefaultText : mText;
 			}
 		}
 	}
@@ -30,6 +31,10 @@ public class UIInput : MonoBehaviour
 		if (label == null)
 		{
 			label = GetComponentInChildren<UILabel>();
+		}
+		if (mDefaultText == null && label != null)
+		{
+			mDefaultText = label.text;
 		}
 	}
 }

@@ -288,7 +288,8 @@ namespace Player
 				scale.to = Vector3.one;
 				// The recommender box shows its hint text, which the register check takes for an empty name.
 				CRigisterProcess register = (CRigisterProcess)UnityEngine.Object.FindObjectOfType(typeof(CRigisterProcess));
-				register.InputRecommandNickname.text = Localization.instance.Get("recommand_nickname");
+				register.InputRecommandNickname.label = register.InputRecommandNickname.GetComponentInChildren<UILabel>();
+				register.InputRecommandNickname.label.text = Localization.instance.Get("recommand_nickname");
 				// The web view layers start closed; the event notice layer holds the "hide today" box.
 				WebViewManager notices = UnityEngine.Object.FindObjectOfType<WebViewManager>();
 				notices.m_WebViewLayer.gameObject.SetActive(false);
