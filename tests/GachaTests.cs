@@ -79,6 +79,7 @@ public class GachaTests : IDisposable
 			Assert.Equal(900, CUserData.Instance.preGold);
 			Assert.Equal(14, account.Cards.Count);
 			Assert.Equal(14, CUserData.Instance.listCardData.Count);
+			Assert.Equal(account.Cards.Where(c => c.CardId == 5).Select(c => c.CardId), host.Server.Store.Broadcasts.Select(b => b.TargetId));
 
 			// Back in the menu, the new-card badge lights.
 			GameHost.Until(() => GameObject.Find("PanelPopupPull").GetComponent<CPopUpCardPull>().BackBtn.activeSelf, 600f);
@@ -103,6 +104,8 @@ public class GachaTests : IDisposable
 	{
 		using (GameHost host = new GameHost())
 		{
+			// The draw gives Dragon Lord, of the gacha cards' top grade.
+			host.Server.GachaRandom = new System.Random(0);
 			GameServer.Account account = OpenGacha(host, "gacha02", true, a => { });
 			Assert.Equal("5 Tear", Pull(true).oneBtnLabel.text);
 			Assert.Equal("45 Tear", Pull(true).manyBtnLabel.text);
@@ -112,6 +115,12 @@ public class GachaTests : IDisposable
 			Assert.Equal(5, account.Star);
 			Assert.Equal(5, CUserData.Instance.preStar);
 			Assert.Equal(1000, account.Gold);
+
+			// The next login's menu runs the banner.
+			host.Start();
+			GameHost.Until(() => Application.loadedLevelName == "MenuScene");
+			Engine.Run(0.2f);
+			Assert.Contains("gacha02 got the [00DFFF]([FF9600]E[00DFFF]) card Dragon Lord!", Player.Session.LabelTexts());
 		}
 	}
 

@@ -48,6 +48,8 @@ public class RaidTests
 			GameHost.Until(() => Application.loadedLevelName == "ResultScene", 180f);
 			Raid raid = host.Server.Store.Raids.Single();
 			Assert.True(CDungeonProcessData.Instance.DungeonSuperBossCheck);
+			Broadcast found = host.Server.Store.Broadcasts.Single();
+			Assert.Equal(new object[] { Broadcast.SUPERBOSS, hero.Nickname, raid.BossId }, new object[] { found.Type, found.Nickname, found.TargetId });
 			Player.Session.Send("CResultChest", "ButtonClick");
 			Settle();
 			Assert.True(CAppearSuperboss.isAppearSuperBoss);

@@ -1,6 +1,7 @@
 // Stands in for the game server's card gacha and card album actions: gacha list, gacha open, album list.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace GameServer
 {
@@ -41,7 +42,7 @@ namespace GameServer
 			{ "N", new[] { 0, 70, 25, 5 } }, { "P", new[] { 0, 0, 60, 30, 8, 2 } },
 		};
 
-		private readonly Random gachaRandom = new Random();
+		public Random GachaRandom = new Random();
 
 		private void AddGachaActions()
 		{
@@ -68,7 +69,8 @@ namespace GameServer
 			return gacha.Kind == "N" ? Tables.Int(Tables.Row("CardGachaTable", "id", gachaId), "gold") : gacha.Stars;
 		}
 
-		// GACHA_OPEN {action=gachaopen, userid, gachaid[, itemid]}: pays with coupons (one a card) or the kind's currency
+		// GACHA_OPEN {action=gachaopen, userid, gachaid[, itemid]}: pays with coupons (one a card) or the kind's currency; a card
+		// of the top grade among the gacha cards is broadcast
 		// reply: 0&gold&star&cards ('#' card records as LOGIN's) | 300, 301 (gold), 302 (stars), 303 (coupons)&message
 		private string GachaOpen(Dictionary<string, string> form)
 		{
@@ -111,6 +113,7 @@ namespace GameServer
 				account.Star -= gacha.Stars;
 			}
 
+			int topGrade = Tables.Rows("CardTable").Where(r => Tables.Int(r, "Gacha_on_off") == 1).Max(r => Tables.Int(r, "grade_id"));
 			List<string> cards = new List<string>();
 			for (int i = 0; i < gacha.Cards; i++)
 			{
@@ -119,6 +122,10 @@ namespace GameServer
 				card.CardId = DrawCard(GradeRatios[gacha.Kind]);
 				account.Cards.Add(card);
 				cards.Add(CardRecord(card));
+				if (Tables.Int(Tables.Row("CardTable", "id", card.CardId), "grade_id") == topGrade)
+				{
+					Store.Broadcasts.Add(new Broadcast { Type = Broadcast.GETCARD, Nickname = account.Nickname, TargetId = card.CardId });
+				}
 			}
 			return OK + "&" + account.Gold + "&" + account.Star + "&" + string.Join("#", cards);
 		}
@@ -142,13 +149,13 @@ namespace GameServer
 				}
 				byGrade[grade].Add(Tables.Int(row, "id"));
 			}
-			int roll = gachaRandom.Next(total);
+			int roll = GachaRandom.Next(total);
 			foreach (KeyValuePair<int, List<int>> grade in byGrade)
 			{
 				roll -= ratios[grade.Key];
 				if (roll < 0)
 				{
-					return grade.Value[gachaRandom.Next(grade.Value.Count)];
+					return grade.Value[GachaRandom.Next(grade.Value.Count)];
 				}
 			}
 			return 0;

@@ -41,7 +41,8 @@ namespace GameServer
 			return StartRaid(account, dungeonId);
 		}
 
-		// A raid found by the account in the dungeon: the dungeon's super boss at full HP; the finder's friends are told.
+		// A raid found by the account in the dungeon: the dungeon's super boss at full HP; the finder's friends are told, and
+		// every player by a broadcast.
 		public Raid StartRaid(Account finder, int dungeonId)
 		{
 			Raid raid = new Raid();
@@ -54,6 +55,7 @@ namespace GameServer
 			raid.Ends = DateTime.UtcNow.AddSeconds(RAID_TIME);
 			raid.Players.Add(finder.UserId);
 			Store.Raids.Add(raid);
+			Store.Broadcasts.Add(new Broadcast { Type = Broadcast.SUPERBOSS, Nickname = finder.Nickname, TargetId = raid.BossId });
 			foreach (string friendId in finder.Friends)
 			{
 				Account friend = Store.Find(friendId);

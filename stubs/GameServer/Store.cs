@@ -188,6 +188,7 @@ namespace GameServer
 	// A message every player's menu runs: type 1 super boss found, 2 card drawn, 3 text; its player's nickname and the boss or card id.
 	public class Broadcast
 	{
+		public const int SUPERBOSS = 1, GETCARD = 2, TEXT = 3;
 		public int Type;
 		public string Nickname = string.Empty;
 		public int TargetId;
