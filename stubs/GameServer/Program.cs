@@ -1,4 +1,5 @@
-// Stands in for the game server's process: starts the server stand-in on the port given and runs until killed.
+// Stands in for the game server's process: starts the server stand-in on the port given and runs until killed. Its operator
+// types "endday" or "endseason" to end the colosseum's day or season.
 using System;
 using System.Threading;
 
@@ -16,6 +17,20 @@ namespace GameServer
 
 			Server server = new Server();
 			Console.WriteLine(server.Start(port));
+			string line;
+			while ((line = Console.ReadLine()) != null)
+			{
+				if (line.Trim() == "endday")
+				{
+					server.EndPvpDay();
+					Console.WriteLine("day ended");
+				}
+				else if (line.Trim() == "endseason")
+				{
+					server.EndPvpSeason();
+					Console.WriteLine("season ended");
+				}
+			}
 			Thread.Sleep(Timeout.Infinite);
 		}
 	}
