@@ -122,7 +122,8 @@ public class CItemManager : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// A tap brings the item to the centre and picks it, unless it is greyed out.
+	/// A tap brings the item to the centre and picks it, unless it is greyed out; a tap on the
+	/// centred friend card offers to return it.
 	/// </summary>
 	void OnClickItem(GameObject go)
 	{
@@ -130,6 +131,8 @@ public class CItemManager : MonoBehaviour
 		if(idx < 0)
 			return;
 		
+		if(idx == centerCardIndex && CCardCombatMenu.cardType == CCardCombatMenu.CARD_TYPE.FRIENT_CARD && CDeleteFriendCard.instance != null)
+			CDeleteFriendCard.instance.DeleteFriendCard(itemUids[idx]);
 		centerCardIndex = idx;
 		RefreshCenter();
 		

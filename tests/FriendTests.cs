@@ -267,7 +267,15 @@ public class FriendTests
 			int stars = bobby.Star;
 			int price = CTables.priceEtcTable["F_Card_Delete"].Tear_Sale;
 
-			CDeleteFriendCard.instance.DeleteFriendCard(early.Card.UniqueId);
+			// The friend tab: a touch centres a card, a touch on the centred card offers its return.
+			Player.Session.Click("FriendCardBtn");
+			Settle();
+			string card = Object.FindObjectOfType<CItemManager>().generateItems.Select(item => item.name)
+				.Single(name => CUtil.GetCardUniqueID(name) == early.Card.UniqueId);
+			Assert.NotEqual(early.Card.UniqueId, CItemManager.centerCardId);
+			Player.Session.Click(card);
+			Assert.False(CImagePopup.isVisible);
+			Player.Session.Click(card);
 			Player.Session.Click("BtnConfirm");
 			Settle();
 			Assert.Equal(stars - price, bobby.Star);
