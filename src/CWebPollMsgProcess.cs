@@ -24,6 +24,12 @@ public class CWebPollMsgProcess : MonoBehaviour
             return;
         if (WebMediator.IsVisible())
         {
+            // The page shows once it has loaded; a buy counts from then on.
+            if (!isWebOpenFinish)
+            {
+                isWebOpenFinish = true;
+                sFinshTime = Time.realtimeSinceStartup;
+            }
             ProcessMessage();
             if (isSendPayment)
             {

@@ -153,8 +153,15 @@ public class WebTests
 			Player.Session.Send("CButtonLoad", "OnItemShopClick");
 			Assert.Equal(CPatcher.shopUrl + "?userid=" + Cryption.EncryptString("web06") + "&market=" + Cryption.EncryptString("google"), WebMediator.Url);
 			Assert.Contains("Nweb06: " + stars + " stars", WebMediator.Page.Lines);
+			// A buy counts half a second after the page has loaded; the phone's billing takes it and pays nothing.
+			AndroidJavaObject.Calls.Clear();
 			Player.Session.Click("Buy");
+			Assert.Empty(AndroidJavaObject.Calls);
+			Engine.Run(1f);
+			Player.Session.Click("Buy");
+			Engine.Run(1f);
 			Player.Session.Click("BuyPackage");
+			Assert.Equal(new[] { "purchaseLogin(1, 0, )", "purchaseLoginPackage(2, 0, 1)" }, AndroidJavaObject.Calls);
 			iOSManager.GetInstance().ResultBuyItem("receipt");
 			GameHost.Until(() => CImagePopup.isVisible);
 

@@ -1,4 +1,4 @@
-// Stands in for the engine's parts that do no work here (logging, input, screen, drawing, sound, effects):
+// Stands in for the engine's parts that do no work here (logging, input, screen, drawing, sound, effects, Java calls):
 // each keeps what the code sets so that the code can read it back.
 using System;
 using System.Collections;
@@ -66,14 +66,21 @@ namespace UnityEngine
 		}
 	}
 
+	// No Java side: a static field holding a Java object (UnityPlayer.currentActivity) gives a stand-in object, and each call
+	// on one is kept in Calls. The activity's billing (purchaseLogin, purchaseLoginPackage) is among them: it takes the buy
+	// and pays nothing, so a purchase stays unpaid.
 	public class AndroidJavaObject : IDisposable
 	{
+		public static List<string> Calls = new List<string>();
+
 		public AndroidJavaObject(string className, params object[] args)
 		{
 		}
 
 		public void Call(string methodName, params object[] args)
 		{
+			Calls.Add(methodName + "(" + string.Join(", ", args) + ")");
+			Debug.Log("Java " + Calls[Calls.Count - 1] + ": not paid");
 		}
 
 		public T Call<T>(string methodName, params object[] args)
@@ -83,7 +90,7 @@ namespace UnityEngine
 
 		public T GetStatic<T>(string fieldName)
 		{
-			return default(T);
+			return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(fieldName) : default(T);
 		}
 
 		public void CallStatic(string methodName, params object[] args)
