@@ -88,6 +88,9 @@ public partial class CRecvPacket
 				CUserData.Instance.superBossData.Remove(key);
 		}
 		CSuperbossResult.isSBpssResult = false;
+		// A raid won in battle leaves for the menu, as the damage list's retreat there does.
+		if (Application.loadedLevelName.Equals("BattleScene"))
+			StartCoroutine(CUtil.AsyncLoadLevel("MenuScene"));
 	}
 
 	/// <summary>

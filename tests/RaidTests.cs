@@ -117,7 +117,7 @@ public class RaidTests
 	}
 
 	[Fact]
-	public void ABattleThatFellsTheBossShowsTheConfirmThenTheRewardsAndTakesTheResult()
+	public void ABattleThatFellsTheBossShowsTheConfirmThenTheRewardsTakesTheResultAndReturnsToTheMenu()
 	{
 		using (GameHost host = new GameHost())
 		{
@@ -142,6 +142,7 @@ public class RaidTests
 			Click("RewardBtn");
 			Assert.Contains("hero01", raid.Closed);
 			Assert.Single(hero.Mail, l => l.Type == Letter.RAID_SUCCESS);
+			GameHost.Until(() => Application.loadedLevelName == "MenuScene");
 			Assert.Empty(Engine.Exceptions);
 		}
 	}
