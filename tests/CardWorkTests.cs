@@ -133,6 +133,13 @@ public class CardWorkTests
 			Assert.Equal(0, CUserData.Instance.aryCardData[5].Inchant);
 			Assert.False(CUserData.Instance.aryCardData.ContainsKey(7));
 			Assert.Equal(new[] { 0, 900, 5 }, new[] { account.Cards.Find(c => c.UniqueId == 5).Inchant, account.Gold, account.Cards.Count });
+
+			// The result stays until a touch of the screen, then the screen is reset for the next enchant.
+			Engine.Run(5f);
+			Assert.True(CSelectInchantCard.isEnchantEffect);
+			Player.Session.Click("BlackBg");
+			Engine.Run(0.5f);
+			Assert.False(CSelectInchantCard.isEnchantEffect);
 		}
 	}
 

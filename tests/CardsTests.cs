@@ -44,7 +44,7 @@ public class CardsTests
 			Assert.Equal(CItemManager.centerCardId, center.uniqueID);
 			Assert.Equal(CTables.cardtables[center.cardID].Name, center.Name.text);
 
-			GameObject.Find("SortList").GetComponent<UIPopupList>().selection = "plist_grade_low";
+			Assert.True(Player.Session.Input("SortList", "plist_grade_low"));
 			Engine.Run(0.5f);
 			Assert.Equal(new List<int> { 2, 1, 3 }, Shown());
 			Assert.Equal(1, PlayerPrefs.GetInt("cards01_sort"));
@@ -102,7 +102,7 @@ public class CardsTests
 			Player.Session.Click("110001_0002_00000002_0");
 			Engine.Run(0.5f);
 			Player.Session.Click("BtnStat");
-			GameObject.Find("Popup List").GetComponent<UIPopupList>().selection = "plist_ATK_type";
+			Player.Session.Input("Popup List", "plist_ATK_type");
 			Player.Session.Click("BtnAutoDivision");
 			Player.Session.Click("BtnIdentify");
 			GameHost.Until(() => !CCardStatusMng.instance.isVisable);
@@ -156,18 +156,11 @@ public class DeckTests
 		return account;
 	}
 
-	// Lifts the inventory card upward, drags it over the deck slot and lets it go, as NGUI reports the touch.
+	// Drags the inventory card onto the first deck's slot with the Player's drag, and lets the card settle.
 	internal static void Drag(int uid, int slot)
 	{
-		GameObject item = ((CItemManager)UnityEngine.Object.FindObjectOfType(typeof(CItemManager))).generateItems.First(g => CUtil.GetCardUniqueID(g.name) == uid).gameObject;
-		UIEventListener listener = UIEventListener.Get(item);
-		listener.onPress(item, true);
-		listener.onDrag(item, new Vector2(0f, 40f));
-		Player.Session.Frames();
-		Vector3 delta = CCardControl.DRAG_PANEL_POSITION[slot] + new Vector3(-20f, -45f, 0f) - GameObject.Find("DragObject_" + uid).transform.localPosition;
-		listener.onDrag(item, new Vector2(delta.x * Screen.width / 480f, delta.y * Screen.height / 800f));
-		Player.Session.Frames();
-		listener.onPress(item, false);
+		string item = ((CItemManager)UnityEngine.Object.FindObjectOfType(typeof(CItemManager))).generateItems.First(g => CUtil.GetCardUniqueID(g.name) == uid).name;
+		Assert.True(Player.Session.Drag(item, "CardPutEffects_0/CardPutEffect_" + slot));
 		Engine.Run(0.5f);
 	}
 

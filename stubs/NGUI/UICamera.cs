@@ -1,4 +1,4 @@
-// Stands in for NGUI's UICamera: the way a touch reaches an object; the host calls Click and Press for the player's touches.
+// Stands in for NGUI's UICamera: the way a touch reaches an object; the host calls Click, Press and Drag for the player's touches.
 using UnityEngine;
 
 public class UICamera : MonoBehaviour
@@ -22,5 +22,11 @@ public class UICamera : MonoBehaviour
 			return;
 		}
 		go.SendMessage("OnPress", pressed, SendMessageOptions.DontRequireReceiver);
+	}
+
+	/// <summary>A move of the pressed finger by delta screen pixels.</summary>
+	public static void Drag(GameObject go, Vector2 delta)
+	{
+		go.SendMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
 	}
 }

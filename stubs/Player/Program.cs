@@ -68,6 +68,10 @@ namespace Player
 				{
 					found = Session.Input(words[1], words.Length > 2 ? words[2] : "");
 				}
+				else if (command == "drag" && words.Length > 2)
+				{
+					found = Session.Drag(words[1], words[2]);
+				}
 				else if (command == "key" && words.Length > 1)
 				{
 					found = Session.Key(words[1]);
@@ -78,7 +82,7 @@ namespace Player
 				}
 				else
 				{
-					Console.WriteLine("commands: show, click NAME, send NAME METHOD [ARG], input NAME TEXT, key KEYCODE, wait SECONDS, quit");
+					Console.WriteLine("commands: show, click NAME, send NAME METHOD [ARG], input NAME TEXT, drag NAME TARGET, key KEYCODE, wait SECONDS, quit");
 					continue;
 				}
 				if (!found)

@@ -862,6 +862,14 @@ namespace Player
 			// The drop marks stay on when the dragged card's buff list is switched off.
 			control.DragCardBuff.PossibleArea.transform.parent = control.transform;
 			control.DragCardBuff.ImpossibleArea.transform.parent = control.transform;
+			// Each deck's slot marks sit where the editor takes a dragged card to be over the slot (20 left of and 45 below its hit place).
+			foreach (CCardPutEffect marks in control.CardPutEffects)
+			{
+				for (int i = 0; i < CCardControl.DRAG_PANEL_POSITION.Length; i++)
+				{
+					marks.CardPutEffect[i].transform.localPosition = marks.CardFPutEffect[i].transform.localPosition = CCardControl.DRAG_PANEL_POSITION[i] + new Vector3(-20f, -45f, 0f);
+				}
+			}
 			Message(Engine.AddSceneObject("BtnDeckCopy"), control.gameObject, "OnClickDeckCopy").transform.parent = control.transform;
 			Message(Engine.AddSceneObject("BtnDeckInit"), control.gameObject, "OnClickDeckInitialize").transform.parent = control.transform;
 			Wire(control, "DeckCopyPopup", () => UnityEngine.Object.FindObjectOfType(typeof(CDeckCopyPopup)));

@@ -31,12 +31,12 @@ namespace Player
 			}
 		}
 
-		/// The active object of that name, or whose path ends with it ("A/B").
-		public static GameObject Find(string name)
+		/// The active object of that name, or whose path ends with it ("A/B"); with hidden, an inactive one too.
+		public static GameObject Find(string name, bool hidden = false)
 		{
 			foreach (GameObject go in new List<GameObject>(Engine.Objects))
 			{
-				if (go != null && go.activeInHierarchy && (go.name == name || (name.Contains("/") && ("/" + PathOf(go)).EndsWith("/" + name))))
+				if (go != null && (hidden || go.activeInHierarchy) && (go.name == name || (name.Contains("/") && ("/" + PathOf(go)).EndsWith("/" + name))))
 				{
 					return go;
 				}
@@ -63,6 +63,31 @@ namespace Player
 				return false;
 			}
 			UICamera.Click(go);
+			Engine.Touch(go.transform.position);
+			Frames();
+			return true;
+		}
+
+		/// A press on NAME, a lift (40 pixels up, as a finger pulls a card out of its row), a move that carries it as far
+		/// as TARGET lies from it (a place whose mark is hidden counts), and the release. The screen shows the game's
+		/// 480x800 layout, as the game's own drags take it.
+		public static bool Drag(string name, string target)
+		{
+			GameObject go = Find(name);
+			GameObject to = Find(target) ?? Find(target, true);
+			if (go == null || to == null)
+			{
+				return false;
+			}
+			Vector3 move = to.transform.position - go.transform.position;
+			UICamera.Press(go, true);
+			Engine.Touch(go.transform.position);
+			foreach (Vector2 delta in new[] { new Vector2(0f, 40f), new Vector2(move.x * Screen.width / 480f, move.y * Screen.height / 800f) })
+			{
+				UICamera.Drag(go, delta);
+				Frames();
+			}
+			UICamera.Press(go, false);
 			Frames();
 			return true;
 		}
@@ -86,19 +111,24 @@ namespace Player
 			return true;
 		}
 
+		/// Types into a UIInput, or picks an entry of a UIPopupList as a touch on it does.
 		public static bool Input(string name, string text)
 		{
 			GameObject go = Find(name);
-			UIInput input = go == null ? null : go.GetComponent<UIInput>();
-			if (input == null && go != null)
+			UIPopupList list = go == null ? null : Array.Find(go.GetComponents<UIPopupList>(), l => l.items.Contains(text));
+			UIInput input = go == null || list != null ? null : go.GetComponent<UIInput>() ?? go.GetComponentInChildren<UIInput>();
+			if (list != null)
 			{
-				input = go.GetComponentInChildren<UIInput>();
+				list.selection = text;
 			}
-			if (input == null)
+			else if (input == null)
 			{
 				return false;
 			}
-			input.text = text;
+			else
+			{
+				input.text = text;
+			}
 			Frames();
 			return true;
 		}

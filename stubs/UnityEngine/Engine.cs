@@ -166,6 +166,22 @@ namespace UnityEngine
 			}
 		}
 
+		/// A touch of the screen at that point for one frame: Input.touches and GetMouseButtonDown(0) report it.
+		public static void Touch(Vector3 at)
+		{
+			Input.touches = new[] { new Touch { position = at, tapCount = 1 } };
+			Input.touched = true;
+			try
+			{
+				Frame();
+			}
+			finally
+			{
+				Input.touches = new Touch[0];
+				Input.touched = false;
+			}
+		}
+
 		public static void Run(float seconds)
 		{
 			int frames = (int)Math.Ceiling(seconds / FrameStep - 1e-4);

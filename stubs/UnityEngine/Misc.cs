@@ -110,6 +110,7 @@ namespace UnityEngine
 	public static class Input
 	{
 		internal static HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
+		internal static bool touched;
 
 		public static bool multiTouchEnabled { get; set; } = true;
 		public static Vector3 mousePosition { get; set; }
@@ -150,7 +151,7 @@ namespace UnityEngine
 
 		public static bool GetMouseButtonDown(int button)
 		{
-			return false;
+			return button == 0 && touched;
 		}
 
 	}
