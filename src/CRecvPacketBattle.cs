@@ -4,11 +4,11 @@ using System.Collections.Generic;
 
 /// <summary>
 /// The battle result part of CRecvPacket: the dungeon boss clear, which credits the dungeon's
-/// rewards and opens the result screen.
+/// rewards and opens the result screen, and the credit of a run that the leave reply carries too.
 /// </summary>
 public partial class CRecvPacket
 {
-	// 0&gold&star&level&power&needPower&superBoss(Y|N)&cards ('#' card records)
+	// 0&credit (see ReadCredit)&superBoss(Y|N)
 	private void BossClearProcess()
 	{
 		string[] split = Fields();
@@ -17,23 +17,31 @@ public partial class CRecvPacket
 			return;
 		}
 
+		ReadCredit(split);
+		CDungeonProcessData.Instance.DungeonSuperBossCheck = split[12] == "Y";
+		StartCoroutine(CUtil.AsyncLoadLevel("ResultScene"));
+	}
+
+	// Fields 1-11 of a run's end: gold&star&level&power&needPower&maxCardCount&maxFriendCardCount&maxPanelCount&friendCount
+	// &cards&panels; cards '#' the cards given exp and the new ones, as at login; panels '#' the new buff panels, as at login.
+	// A level gained is shown by the menu's level-up popup.
+	private void ReadCredit(string[] split)
+	{
 		CUserData user = CUserData.Instance;
 		user.gold = Convert.ToInt32(split[1]);
 		user.star = Convert.ToInt32(split[2]);
 		user.preLevel = user.userLv;
 		user.userLv = Convert.ToInt32(split[3]);
+		CButtonLoad.CheckQuestPopUp |= user.userLv > user.preLevel;
 		long power = Convert.ToInt64(split[4]);
 		user.increasePower = (int)(power - user.currentPower);
 		user.currentPower = power;
 		user.needPower = Convert.ToInt64(split[5]);
-		CDungeonProcessData.Instance.DungeonSuperBossCheck = split[6] == "Y";
-		foreach (string record in Records(split[7], '#'))
-		{
-			CCardData card = ParseCard(record.Split('^'));
-			user.listCardData[user.listCardData.IndexOf(user.aryCardData[card.uniqueID])] = card;
-			user.listMyCardData[user.listMyCardData.IndexOf(user.aryMyCardData[card.uniqueID])] = card;
-			user.aryCardData[card.uniqueID] = user.aryMyCardData[card.uniqueID] = card;
-		}
-		StartCoroutine(CUtil.AsyncLoadLevel("ResultScene"));
+		user.maxCardCount = Convert.ToInt32(split[6]);
+		user.maxFriendCardCount = Convert.ToInt32(split[7]);
+		user.maxPannelCount = Convert.ToInt32(split[8]);
+		user.friendCount = Convert.ToInt32(split[9]);
+		PutCards(split[10]);
+		PutPanels(split[11]);
 	}
 }

@@ -2,8 +2,8 @@ using UnityEngine;
 using System;
 
 /// <summary>
-/// The dungeon replies of CRecvPacket: the dungeon list, the entry and the floor clear. The floor
-/// records themselves are read by DungeonContinueFloor.
+/// The dungeon replies of CRecvPacket: the dungeon list, the entry, the floor clear and the leave. The
+/// floor records themselves are read by DungeonContinueFloor, the leave by DungeonLeaveProcess.
 /// </summary>
 public partial class CRecvPacket
 {
@@ -59,5 +59,19 @@ public partial class CRecvPacket
 		{
 			CSelectCard.isServerConnect = true;
 		}
+	}
+
+	// 0&credit (as ReadCredit reads it): the run's rewards reach the player's data and the labels, then
+	// DungeonLeaveProcess returns to the menu.
+	private void DungeonLeaveCreditProcess()
+	{
+		string[] split = recvText.Split('&');
+		if (split[0] == "0")
+		{
+			ReadCredit(split);
+			CUserData.Instance.preGold = CUserData.Instance.gold;
+			CUserData.Instance.preStar = CUserData.Instance.star;
+		}
+		DungeonLeaveProcess();
 	}
 }

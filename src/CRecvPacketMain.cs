@@ -78,7 +78,7 @@ public partial class CRecvPacket
 					DungeonContinueFloor();
 					break;
 				case PacketType.TYPE.DUNGEON_LEAVE:
-					DungeonLeaveProcess();
+					DungeonLeaveCreditProcess();
 					break;
 				case PacketType.TYPE.MAILBOX_LIST:
 					MailListProcess();
@@ -423,14 +423,7 @@ public partial class CRecvPacket
 		user.listCardData.Clear();
 		user.aryMyCardData.Clear();
 		user.listMyCardData.Clear();
-		foreach (string record in Records(split[idx++], '#'))
-		{
-			CCardData card = ParseCard(record.Split('^'));
-			user.aryCardData.Add(card.uniqueID, card);
-			user.listCardData.Add(card);
-			user.aryMyCardData.Add(card.uniqueID, card);
-			user.listMyCardData.Add(card);
-		}
+		PutCards(split[idx++]);
 
 		user.aryFriendCardData.Clear();
 		user.listFriendCardData.Clear();
@@ -471,11 +464,7 @@ public partial class CRecvPacket
 		}
 
 		user.aryBuffPanelData.Clear();
-		foreach (string record in Records(split[idx++], '#'))
-		{
-			int[] v = Array.ConvertAll(record.Split('^'), Convert.ToInt32);
-			user.aryBuffPanelData.Add(v[0], new CPanelData(v[1], v[2], v[3], v[4], v[5], v[6], v[7], v[8], v[9]));
-		}
+		PutPanels(split[idx++]);
 
 		user.ItemDic.Clear();
 		foreach (string record in Records(split[idx++], '#'))
@@ -519,6 +508,43 @@ public partial class CRecvPacket
 			return new string[0];
 		}
 		return field.Split(separator);
+	}
+
+	// Own cards, '#' card records as ParseCard reads them, each in the card lists and their copies in place of the card of
+	// the same unique id.
+	private static void PutCards(string field)
+	{
+		CUserData user = CUserData.Instance;
+		foreach (string record in Records(field, '#'))
+		{
+			CCardData card = ParseCard(record.Split('^'));
+			Put(user.aryCardData, user.listCardData, card);
+			Put(user.aryMyCardData, user.listMyCardData, card);
+		}
+	}
+
+	private static void Put(Dictionary<int, CCardData> ary, List<CCardData> list, CCardData card)
+	{
+		CCardData old;
+		if (ary.TryGetValue(card.uniqueID, out old))
+		{
+			list[list.IndexOf(old)] = card;
+		}
+		else
+		{
+			list.Add(card);
+		}
+		ary[card.uniqueID] = card;
+	}
+
+	// Buff panels, '#' records each serial^buff1..buff9.
+	private static void PutPanels(string field)
+	{
+		foreach (string record in Records(field, '#'))
+		{
+			int[] v = Array.ConvertAll(record.Split('^'), Convert.ToInt32);
+			CUserData.Instance.aryBuffPanelData[v[0]] = new CPanelData(v[1], v[2], v[3], v[4], v[5], v[6], v[7], v[8], v[9]);
+		}
 	}
 
 	// uniqueId^cardId^grade^skill^buff1..buff9^atk^def^dex^con^level^maxLevel^inchant^exp^maxExp^hp^maxHp^statusPoint^completeHQ^lock

@@ -79,13 +79,13 @@ public partial class CRecvPacket
 		}
 	}
 
-	// 0
+	// 0&star: the level 15 reward credited
 	private void LevelUpEventProcess()
 	{
-		int recv = Convert.ToInt32(recvText.Split('&')[0]);
-		if (recv != 0)
+		string[] split = Fields();
+		if (split != null)
 		{
-			ErrorProcess(recv);
+			CUserData.Instance.star = CUserData.Instance.preStar = Convert.ToInt32(split[1]);
 		}
 	}
 

@@ -95,6 +95,10 @@ public class BattleTests
 			GameServer.Account account = ToBoss(host, "bat03");
 			// The raid draw comes out past the dungeon's super boss ratio: no super boss is found here.
 			host.Server.RaidRandom = new System.Random(0);
+			// One power short of level 2, and a level 2 panel in the first chest.
+			account.Power = host.Server.PowerAtLevel(2) - 1;
+			account.Dungeon.Cleared[0].PanelLevel = 2;
+			account.Dungeon.Cleared[0].Panel = new[] { 0, 1, 0, 0, 0, 0, 3, 0, 0 };
 			int gold = account.Gold, level = account.Level;
 			var rewards = account.Dungeon.Cleared.Concat(new[] { account.Dungeon.BossReward }).ToList();
 			GameHost.Until(() => Application.loadedLevelName == "ResultScene", 180f);
@@ -106,6 +110,10 @@ public class BattleTests
 			Assert.Equal(level, CUserData.Instance.preLevel);
 			Assert.NotEmpty(account.DungeonCards);
 			Assert.All(account.DungeonCards, id => Assert.Equal(account.Cards.First(c => c.UniqueId == id).Exp, CUserData.Instance.aryCardData[id].Exp));
+			Assert.Equal(account.Cards.Select(c => c.UniqueId), CUserData.Instance.listMyCardData.Select(c => c.uniqueID));
+			Assert.Equal(account.Cards.Select(c => c.UniqueId), CUserData.Instance.aryCardData.Keys);
+			Assert.Equal(account.Panels.Select(p => p.Key + ":" + string.Join(",", p.Value)),
+				CUserData.Instance.aryBuffPanelData.Select(p => p.Key + ":" + string.Join(",", p.Value.listPanelBuff)));
 			Engine.Run(1f);
 			Transform chests = Object.FindObjectOfType<CResultChest>().transform;
 			Assert.NotEqual(0, chests.childCount);
@@ -115,6 +123,12 @@ public class BattleTests
 			Assert.Equal(account.Star, CUserData.Instance.preStar);
 			Player.Session.Send("CResultChest", "ButtonClick");
 			GameHost.Until(() => Application.loadedLevelName == "MenuScene", 30f);
+			// The level gained: the popup shows the growth table's maxima of levels 1 and 2.
+			GameHost.Until(() => CUserLVUpPopup.instance != null && CUserLVUpPopup.instance.isVisable);
+			CUserLVUpPopup popup = CUserLVUpPopup.instance;
+			Assert.Equal(new[] { "Level 1", "Level 2", "30", "35", "10", "11", "5", "6" }, new[] { popup.prevUserLvLabel, popup.userLvLabel,
+				popup.preCardCountLabel, popup.currCardCountLabel, popup.preFriendCountLabel, popup.currFriendCountLabel, popup.preFMaxCardLabel,
+				popup.currFMaxCardLabel }.Select(l => l.text));
 			Assert.Empty(Engine.Exceptions);
 		}
 	}

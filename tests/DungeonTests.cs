@@ -154,26 +154,54 @@ public class DungeonTests
 		}
 	}
 
+	// Give up on the second floor, then leave for the menu.
+	static void Leave()
+	{
+		GameHost.Until(() => Walk.currFloor == 2 && CProgressDungeon.Player_Start, 120f);
+		Player.Session.Send("CProgressDungeon", "GiveUpDungeonClick");
+		Assert.True(Player.Session.Find("GiveUpPanel") != null);
+		Player.Session.Send("CProgressDungeon", "LeaveDungeonClick");
+		GameHost.Until(() => Application.loadedLevelName == "MenuScene");
+		Engine.Run(0.5f);
+	}
+
 	[Fact]
-	public void LeavingReturnsToTheMenuWithTheClearedFloorsRewards()
+	public void LeavingReturnsToTheMenuWithTheClearedFloorsRewardsAndASecondEntryTakesTheCouponThenTheFee()
 	{
 		using (GameHost host = new GameHost())
 		{
 			GameServer.Account account = ToDungeonList(host, "dun07");
 			int gold = account.Gold, cards = account.Cards.Count;
 			Enter(host, CHEST_FLOORS);
-			GameHost.Until(() => Walk.currFloor == 2 && CProgressDungeon.Player_Start, 120f);
+			GameHost.Until(() => Walk.currFloor == 2, 120f);
 			var cleared = account.Dungeon.Cleared.ToList();
-
-			Player.Session.Send("CProgressDungeon", "GiveUpDungeonClick");
-			Assert.True(Player.Session.Find("GiveUpPanel") != null);
-			Player.Session.Send("CProgressDungeon", "LeaveDungeonClick");
-			GameHost.Until(() => Application.loadedLevelName == "MenuScene");
+			Leave();
 
 			Assert.Null(account.Dungeon);
 			Assert.Equal(gold + cleared.Sum(s => s.Gold), account.Gold);
 			Assert.Equal(cards + cleared.Count(s => s.CardId != 0), account.Cards.Count);
 			Assert.Equal(0, Walk.DungeonRewardGold);
+			Assert.Equal(account.Gold.ToString(), Object.FindObjectOfType<CLabelInit>().goldPoint.text);
+			Assert.Equal(account.Cards.Select(c => c.UniqueId), CUserData.Instance.listMyCardData.Select(c => c.uniqueID));
+
+			// Within the reset time: the coupon is offered and taken, then, with none left, the fee in stars.
+			Player.Session.Send("CButtonLoad", "OnDungeunClick");
+			GameHost.Until(() => Application.loadedLevelName == "DungeonListScene");
+			// The team picked before is kept.
+			PickAndStart(host, CHEST_FLOORS);
+			Assert.Equal(string.Format(Localization.instance.Get("item_dungeon_coupon_message"), "Dungeon Coupon", 1), CImagePopup.LabelPopupMsg.text);
+			Player.Session.Click("BtnConfirm");
+			GameHost.Until(() => Application.loadedLevelName == "PreBattleScene");
+			Assert.Equal(0, account.Items[2003]);
+			Leave();
+			int stars = account.Star;
+			Player.Session.Send("CButtonLoad", "OnDungeunClick");
+			GameHost.Until(() => Application.loadedLevelName == "DungeonListScene");
+			PickAndStart(host, CHEST_FLOORS);
+			Assert.Equal(string.Format(Localization.instance.Get("dungeon_error_406"), "Forest of Beginnings", 1), CImagePopup.LabelPopupMsg.text);
+			Player.Session.Click("BtnConfirm");
+			GameHost.Until(() => Application.loadedLevelName == "PreBattleScene");
+			Assert.Equal(stars - CTables.dungeonTable[1].fee, account.Star);
 		}
 	}
 

@@ -134,7 +134,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void LevelUpPopupShowsTheNewMaximaAgainstTheOldAndLevel15SendsTheReward()
+	public void LevelUpPopupShowsTheNewMaximaAgainstTheOldAndLevel15CreditsTheReward()
 	{
 		using (GameHost host = new GameHost())
 		{
@@ -164,9 +164,14 @@ public class MenuTests
 			Assert.Equal(CTables.userGrowthtables[15].Max_Card_count.ToString(), popup.currCardCountLabel.text);
 			Assert.Equal(15, CUserData.Instance.preLevel);
 
+			// The reward: the level's bonus in stars, shown at once.
+			int stars = account.Star + CTables.userGrowthtables[15].Lv_UP_Bonus;
 			Session.Click("CUserLVUpPopup");
 			GameHost.Until(() => account.LevelUpEventDone);
 			Assert.False(popup.isVisable);
+			Engine.Run(1f);
+			Assert.Equal(stars, account.Star);
+			Assert.Equal(stars, CUserData.Instance.preStar);
 		}
 	}
 

@@ -12,9 +12,9 @@ namespace GameServer
 		}
 
 		// BOSS_CLEAR {action=clearboss, userid, dungeonid, bossmonid}
-		// The rewards of the floors and the boss are credited: gold, stars, cards, power (a level gained where it passes the
-		// next level) and the exp split over the cards of the last floor report; the run ends; a super boss may be found.
-		// reply: 0&gold&star&level&power&needPower&superBoss(Y|N)&cards ('#' card records of the cards given exp) | 100&message
+		// The rewards of the floors and the boss are credited (see Settle) with the exp split over the cards of the last floor
+		// report; the run ends; a super boss may be found.
+		// reply: 0&credit (see Settle; its cards: those given exp and the new ones)&superBoss(Y|N) | 100&message
 		private string ClearBoss(Dictionary<string, string> form)
 		{
 			Account account;
@@ -24,14 +24,6 @@ namespace GameServer
 				return Error(ERR_BAD_REQUEST, "No boss is met.");
 			}
 			List<DungeonSlot> rewards = new List<DungeonSlot>(run.Cleared) { run.BossReward };
-			foreach (DungeonSlot slot in rewards)
-			{
-				Credit(account, slot);
-			}
-			while (Tables.Row("UserGrowthTable", "Lv", account.Level + 1) != null && account.Power >= PowerAtLevel(account.Level + 1))
-			{
-				account.Level++;
-			}
 			List<Card> cards = account.Cards.Where(c => account.DungeonCards.Contains(c.UniqueId)).ToList();
 			foreach (Card card in cards)
 			{
@@ -43,11 +35,10 @@ namespace GameServer
 					card.StatusPoint += Tables.Int(next, "bonus_point");
 				}
 			}
-			account.Dungeon = null;
+			string credit = Settle(account, rewards, cards);
 			QuestEvent(account, QUEST_END_DUNGEON, run.DungeonId);
 			bool superBoss = DrawRaid(account, run.DungeonId) != null;
-			return string.Join("&", OK, account.Gold, account.Star, account.Level, account.Power, NeedPower(account), superBoss ? "Y" : "N",
-				string.Join("#", cards.Select(CardRecord)));
+			return OK + "&" + credit + "&" + (superBoss ? "Y" : "N");
 		}
 	}
 }

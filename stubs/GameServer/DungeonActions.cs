@@ -19,6 +19,7 @@ namespace GameServer
 		public int Power;
 		public int CardId;
 		public int PanelLevel;
+		public int[] Panel = new int[9];
 		public Account Friend;
 	}
 
@@ -182,7 +183,7 @@ namespace GameServer
 
 		// DUNGEON_LEAVE {action=leavedungeon, userid, dungeonid, floorid, cardtype1..6, cardserial1..6}
 		// The rewards of the floors cleared are credited and the run ends.
-		// reply: 0 | 100&message
+		// reply: 0&credit (see Settle) | 100&message
 		private string LeaveDungeon(Dictionary<string, string> form)
 		{
 			Account account;
@@ -191,12 +192,7 @@ namespace GameServer
 			{
 				return Error(ERR_BAD_REQUEST, "No dungeon is entered.");
 			}
-			foreach (DungeonSlot slot in run.Cleared)
-			{
-				Credit(account, slot);
-			}
-			account.Dungeon = null;
-			return OK.ToString();
+			return OK + "&" + Settle(account, run.Cleared, new List<Card>());
 		}
 
 		// DUNGEON_CONTINUE {action=continuefloor, userid, dungeonid, floorid}
@@ -333,26 +329,56 @@ namespace GameServer
 				case 3:
 					slot.PanelLevel = Pick(drop, "Lv0_pannel_ratio", "Lv1_pannel_ratio", "Lv2_pannel_ratio", "Lv3_pannel_ratio", "Lv4_pannel_ratio",
 						"Lv5_pannel_ratio", "Lv6_pannel_ratio", "Lv7_pannel_ratio", "Lv8_pannel_ratio", "Lv9_pannel_ratio");
+					// A panel of level n has n of its 9 slots, drawn at random, each given a buff of the buff table's panel rows.
+					List<int> buffs = Tables.Rows("BuffTable").Where(r => Tables.Int(r, "buff_purpose_pannel") != 0).Select(r => Tables.Int(r, "id")).ToList();
+					foreach (int at in Enumerable.Range(0, slot.Panel.Length).OrderBy(i => DungeonRandom.Next()).Take(slot.PanelLevel).ToList())
+					{
+						slot.Panel[at] = buffs[DungeonRandom.Next(buffs.Count)];
+					}
 					break;
 			}
 		}
 
-		private void Credit(Account account, DungeonSlot slot)
+		// The run ends with the given slots' rewards credited: a level gained where the power passes the next level, each
+		// level raising the maxima by its UserGrowthTable row. cards holds the cards given exp; the new ones are added to it.
+		// returns gold&star&level&power&needPower&maxCardCount&maxFriendCardCount&maxPanelCount&friendCount&cards&panels:
+		// cards '#' card records as at login; panels '#' the new buff panels, each serial^buff1..buff9 as at login.
+		private string Settle(Account account, List<DungeonSlot> slots, List<Card> cards)
 		{
-			account.Gold += slot.Gold;
-			account.Star += slot.Star;
-			account.Power += slot.Power;
-			if (slot.CardId != 0)
+			List<string> panels = new List<string>();
+			foreach (DungeonSlot slot in slots)
 			{
-				Card card = new Card();
-				card.UniqueId = account.NextUniqueId();
-				card.CardId = slot.CardId;
-				account.Cards.Add(card);
+				account.Gold += slot.Gold;
+				account.Star += slot.Star;
+				account.Power += slot.Power;
+				if (slot.CardId != 0)
+				{
+					Card card = new Card();
+					card.UniqueId = account.NextUniqueId();
+					card.CardId = slot.CardId;
+					account.Cards.Add(card);
+					cards.Add(card);
+				}
+				if (slot.PanelLevel != 0)
+				{
+					int serial = account.NextUniqueId();
+					account.Panels[serial] = slot.Panel;
+					panels.Add(serial + "^" + string.Join("^", slot.Panel));
+				}
 			}
-			if (slot.PanelLevel != 0)
+			Dictionary<string, string> row = Tables.Row("UserGrowthTable", "Lv", account.Level), next;
+			while ((next = Tables.Row("UserGrowthTable", "Lv", account.Level + 1)) != null && account.Power >= PowerAtLevel(account.Level + 1))
 			{
-				account.Panels[account.NextUniqueId()] = new int[9];
+				account.Level++;
+				account.MaxCardCount += Tables.Int(next, "Max_Card_count") - Tables.Int(row, "Max_Card_count");
+				account.MaxFriendCardCount += Tables.Int(next, "Max_Fcard_count") - Tables.Int(row, "Max_Fcard_count");
+				account.MaxPanelCount += Tables.Int(next, "Max_Pannel_count") - Tables.Int(row, "Max_Pannel_count");
+				account.FriendCount += Tables.Int(next, "Friend_count") - Tables.Int(row, "Friend_count");
+				row = next;
 			}
+			account.Dungeon = null;
+			return string.Join("&", account.Gold, account.Star, account.Level, account.Power, NeedPower(account), account.MaxCardCount,
+				account.MaxFriendCardCount, account.MaxPanelCount, account.FriendCount, string.Join("#", cards.Select(CardRecord)), string.Join("#", panels));
 		}
 
 		// The index drawn by the columns' ratios (blank or "null" counts 0).
@@ -408,7 +434,7 @@ namespace GameServer
 				gold.Add(slot.Gold.ToString());
 				star.Add(slot.Star.ToString());
 				cards.Add(RewardCardRecord(slot.CardId));
-				panels.Add(PanelRecord(slot.PanelLevel));
+				panels.Add(PanelRecord(slot));
 				friends.Add(FriendRecord(slot.Friend));
 			}
 			return string.Join("&", OK.ToString(), account.Star.ToString(), run.MaxFloors + "^" + run.FloorNo, string.Join("^", types),
@@ -421,7 +447,7 @@ namespace GameServer
 		{
 			DungeonSlot boss = run.BossReward;
 			return string.Join("&", head, boss.Exp + "^" + boss.Power, boss.Gold.ToString(), boss.Star.ToString(),
-				RewardCardRecord(boss.CardId), PanelRecord(boss.PanelLevel));
+				RewardCardRecord(boss.CardId), PanelRecord(boss));
 		}
 
 		// A reward card as the client builds it (a new card: level 1, no enchant, no exp):
@@ -436,10 +462,10 @@ namespace GameServer
 				Tables.Int(row, "dps"), Tables.Int(row, "spd"), Tables.Int(row, "con"), 0, 0, 0, 0, 0, 0, 0, 0, 0);
 		}
 
-		// panelLevel^floorLevel^atk1^atk2^matk1^matk2^def1^def2^mdef1^mdef2 (level 0 for none)
-		private static string PanelRecord(int level)
+		// panelLevel^buff1..buff9, the 9 values the client gives CPanelData (level 0 for none)
+		private static string PanelRecord(DungeonSlot slot)
 		{
-			return level + "^" + level + "^0^0^0^0^0^0^0^0";
+			return slot.PanelLevel + "^" + string.Join("^", slot.Panel);
 		}
 
 		// userNo^name^level^guild^cardId^uniqueId then the leader card as the client builds it:

@@ -117,7 +117,8 @@ namespace GameServer
 		}
 
 		// LEVELUP_EVENT {action=levelupevent, userid}
-		// reply: 0 | 112&message (below level 15 or already taken)
+		// The level's reward, in the stars (the level-up popup's levelUpStar) of its UserGrowthTable row's Lv_UP_Bonus.
+		// reply: 0&star | 112&message (below level 15 or already taken)
 		private string LevelUpEvent(Dictionary<string, string> form)
 		{
 			Account account = Store.Find(Get(form, "userid"));
@@ -126,7 +127,8 @@ namespace GameServer
 				return Error(ERR_NO_EVENT, "There is no level-up reward for you.");
 			}
 			account.LevelUpEventDone = true;
-			return OK.ToString();
+			account.Star += Tables.Int(Tables.Row("UserGrowthTable", "Lv", account.Level), "Lv_UP_Bonus");
+			return OK + "&" + account.Star;
 		}
 
 		// TRANSFER_ACCOUNT {action=transferaccount, userid, email | facebookid, accountplatform google|facebook, forceflag Y|N, sourceid}
