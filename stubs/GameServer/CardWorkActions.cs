@@ -49,11 +49,7 @@ namespace GameServer
 		// reply: 0&gold&card (the new card's record) | 110&message | 111&message (too little gold)
 		private string MixCards(Dictionary<string, string> form)
 		{
-			Account account = Store.Find(Get(form, "userid"));
-			if (account == null)
-			{
-				return Error(ERR_NO_USER, "No account has this id.");
-			}
+			Account account = User(form);
 			List<Card> materials = new List<Card>();
 			for (int i = 1; i <= 5; i++)
 			{
@@ -146,11 +142,7 @@ namespace GameServer
 		// reply: 0&gold | 110&message
 		private string SellCards(Dictionary<string, string> form)
 		{
-			Account account = Store.Find(Get(form, "userid"));
-			if (account == null)
-			{
-				return Error(ERR_NO_USER, "No account has this id.");
-			}
+			Account account = User(form);
 			List<Card> sold = new List<Card>();
 			foreach (string serial in Get(form, "sellcards").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
 			{

@@ -60,11 +60,7 @@ namespace GameServer
 		//   superBosses: RaidRows
 		private string DungeonList(Dictionary<string, string> form)
 		{
-			Account account = Store.Find(Get(form, "userid"));
-			if (account == null)
-			{
-				return Error(ERR_NO_USER, "No account has this id.");
-			}
+			Account account = User(form);
 			StartQuests(account);
 			List<string> rows = new List<string>();
 			foreach (Dictionary<string, string> row in Tables.Rows("DungeonTable"))

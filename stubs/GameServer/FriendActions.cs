@@ -66,11 +66,7 @@ namespace GameServer
 		// reply: 0&maxFriends&friends ('#' between friend records) | 101&message
 		private string FriendList(Dictionary<string, string> form)
 		{
-			Account me = Store.Find(Get(form, "userid"));
-			if (me == null)
-			{
-				return Error(ERR_NO_USER, "No account has this id.");
-			}
+			Account me = User(form);
 			return OK + "&" + me.FriendCount + "&" + Records(me, me.Friends);
 		}
 
@@ -78,11 +74,7 @@ namespace GameServer
 		// reply: 0&requests ('#' between the records of the players who asked this one) | 101&message
 		private string FriendRequestList(Dictionary<string, string> form)
 		{
-			Account me = Store.Find(Get(form, "userid"));
-			if (me == null)
-			{
-				return Error(ERR_NO_USER, "No account has this id.");
-			}
+			Account me = User(form);
 			List<string> askers = new List<string>();
 			foreach (Account other in Store.Accounts.Values)
 			{

@@ -165,11 +165,7 @@ namespace GameServer
 		// reply: 0&cards ('#' records, each cardId^highest inchant owned) | 101&message
 		private string AlbumList(Dictionary<string, string> form)
 		{
-			Account account = Store.Find(Get(form, "userid"));
-			if (account == null)
-			{
-				return Error(ERR_NO_USER, "No account has this id.");
-			}
+			Account account = User(form);
 			SortedDictionary<int, int> owned = new SortedDictionary<int, int>();
 			foreach (Card card in account.Cards)
 			{

@@ -43,11 +43,7 @@ namespace GameServer
 
 		private string ListOf(Dictionary<string, string> form, bool notices)
 		{
-			Account account = Store.Find(Get(form, "userid"));
-			if (account == null)
-			{
-				return Error(ERR_NO_USER, "No account has this id.");
-			}
+			Account account = User(form);
 			List<string> mails = new List<string>();
 			foreach (Letter letter in account.Mail)
 			{
@@ -69,11 +65,7 @@ namespace GameServer
 		// reply: 0&mailCount
 		private string DeleteNotices(Dictionary<string, string> form)
 		{
-			Account account = Store.Find(Get(form, "userid"));
-			if (account == null)
-			{
-				return Error(ERR_NO_USER, "No account has this id.");
-			}
+			Account account = User(form);
 			account.Mail.RemoveAll(letter => letter.IsNotice);
 			return OK + "&" + account.Mail.Count;
 		}
@@ -83,11 +75,7 @@ namespace GameServer
 		// reply: 0&mailCount
 		private string DeleteMail(Dictionary<string, string> form)
 		{
-			Account account = Store.Find(Get(form, "userid"));
-			if (account == null)
-			{
-				return Error(ERR_NO_USER, "No account has this id.");
-			}
+			Account account = User(form);
 			account.Mail.RemoveAll(letter => letter.Id.ToString() == Get(form, "msgidx"));
 			return OK + "&" + account.Mail.Count;
 		}
@@ -97,11 +85,7 @@ namespace GameServer
 		// reply: 0&mailCount&gold&star&items&cards; items '#', each itemId^count (the new count); cards '#', each a card record
 		private string ClaimMail(Dictionary<string, string> form)
 		{
-			Account account = Store.Find(Get(form, "userid"));
-			if (account == null)
-			{
-				return Error(ERR_NO_USER, "No account has this id.");
-			}
+			Account account = User(form);
 			Letter letter = account.Mail.Find(l => l.Id.ToString() == Get(form, "msgidx"));
 			SortedDictionary<int, int> items = new SortedDictionary<int, int>();
 			List<string> cards = new List<string>();

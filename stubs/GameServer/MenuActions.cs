@@ -32,11 +32,7 @@ namespace GameServer
 		// reply: 0&profile
 		private string RegProfile(Dictionary<string, string> form)
 		{
-			Account account = Store.Find(Get(form, "userid"));
-			if (account == null)
-			{
-				return Error(ERR_NO_USER, "No account has this id.");
-			}
+			Account account = User(form);
 			account.Profile = Get(form, "profile");
 			return OK + "&" + account.Profile;
 		}
@@ -45,11 +41,7 @@ namespace GameServer
 		// reply: 0&leaderUniqueId | 111&message (not an own card)
 		private string SetLeader(Dictionary<string, string> form)
 		{
-			Account account = Store.Find(Get(form, "userid"));
-			if (account == null)
-			{
-				return Error(ERR_NO_USER, "No account has this id.");
-			}
+			Account account = User(form);
 			int serial;
 			int.TryParse(Get(form, "cardserial"), out serial);
 			if (account.Cards.Find(c => c.UniqueId == serial) == null)
@@ -94,11 +86,7 @@ namespace GameServer
 		// reply: 0
 		private string SetPanel(Dictionary<string, string> form)
 		{
-			Account account = Store.Find(Get(form, "userid"));
-			if (account == null)
-			{
-				return Error(ERR_NO_USER, "No account has this id.");
-			}
+			Account account = User(form);
 			for (int deck = 0; deck < 3; deck++)
 			{
 				int serial;
@@ -173,11 +161,7 @@ namespace GameServer
 		// reply: 0
 		private string WithdrawAccount(Dictionary<string, string> form)
 		{
-			Account account = Store.Find(Get(form, "userid"));
-			if (account == null)
-			{
-				return Error(ERR_NO_USER, "No account has this id.");
-			}
+			Account account = User(form);
 			account.GoogleId = account.FacebookId = string.Empty;
 			return OK.ToString();
 		}

@@ -48,11 +48,7 @@ namespace GameServer
 		// reply: 0&league&matches&wins&losses&ranking(-1 none)&points&remainSeconds&gold&star&level
 		private string PvpEnter(Dictionary<string, string> form)
 		{
-			Account account = Store.Find(Get(form, "userid"));
-			if (account == null)
-			{
-				return Error(ERR_NO_USER, "No account has this id.");
-			}
+			Account account = User(form);
 			PvpStanding s = account.Pvp;
 			return string.Join("&", new object[] { OK, League(account), s.Wins + s.Losses, s.Wins, s.Losses, RankOf(account),
 				s.Point, (int)Math.Ceiling(Math.Max(0, (account.PvpFreeAt - DateTime.UtcNow).TotalSeconds)), account.Gold,
@@ -63,11 +59,7 @@ namespace GameServer
 		// reply: 0&fighters; '#' each leader card record^userid^nickname^level^ranking(-1 none)^battleEnable(0 yes, 1 in battle)
 		private string PvpFighters(Dictionary<string, string> form)
 		{
-			Account account = Store.Find(Get(form, "userid"));
-			if (account == null)
-			{
-				return Error(ERR_NO_USER, "No account has this id.");
-			}
+			Account account = User(form);
 			int league = LeagueOf(form, account);
 			List<string> rows = new List<string>();
 			foreach (Account fighter in Ranked(league, a => a.Pvp.Point, false).Where(a => a != account).Take(PVP_FIGHTER_COUNT))
@@ -168,11 +160,7 @@ namespace GameServer
 		// reply: 0&matches&wins&losses&ranking(-1 none)&points | 100 (no such battle)
 		private string PvpResult(Dictionary<string, string> form)
 		{
-			Account account = Store.Find(Get(form, "userid"));
-			if (account == null)
-			{
-				return Error(ERR_NO_USER, "No account has this id.");
-			}
+			Account account = User(form);
 			PvpBattle battle = account.PvpCurrent;
 			if (battle == null || battle.Serial.ToString() != Get(form, "pvpserial"))
 			{
@@ -244,11 +232,7 @@ namespace GameServer
 		// reply: 0&found(Y|N)&rows; '#' each card record^userid^nickname^level^rank^winRate^points^seasonPoints^wins^losses
 		private string PvpRanking(Dictionary<string, string> form)
 		{
-			Account account = Store.Find(Get(form, "userid"));
-			if (account == null)
-			{
-				return Error(ERR_NO_USER, "No account has this id.");
-			}
+			Account account = User(form);
 			int league = LeagueOf(form, account);
 			string view = Get(form, "viewtype");
 			List<Account> ranked;
@@ -284,11 +268,7 @@ namespace GameServer
 		// reply: 0&rows; '#' each card record^userid^nickname^level^ranking(-1 none)^time^win(1|0)
 		private string PvpRecord(Dictionary<string, string> form)
 		{
-			Account account = Store.Find(Get(form, "userid"));
-			if (account == null)
-			{
-				return Error(ERR_NO_USER, "No account has this id.");
-			}
+			Account account = User(form);
 			int league = LeagueOf(form, account);
 			List<string> rows = new List<string>();
 			foreach (PvpBattle battle in Enumerable.Reverse(account.PvpRecords).Where(b => b.League == league))

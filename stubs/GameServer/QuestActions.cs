@@ -39,11 +39,7 @@ namespace GameServer
 		// reply: 0&newQuest(Y|N)&completedIds('^') | 101&message
 		private string QuestList(Dictionary<string, string> form)
 		{
-			Account account = Store.Find(Get(form, "userid"));
-			if (account == null)
-			{
-				return Error(ERR_NO_USER, "No account has this id.");
-			}
+			Account account = User(form);
 			StartQuests(account);
 			account.QuestNew = false;
 			return OK + "&" + QuestState(account);
@@ -53,11 +49,7 @@ namespace GameServer
 		// reply: 0&newQuest(Y|N)&completedIds('^') | 101&message
 		private string CheckQuest(Dictionary<string, string> form)
 		{
-			Account account = Store.Find(Get(form, "userid"));
-			if (account == null)
-			{
-				return Error(ERR_NO_USER, "No account has this id.");
-			}
+			Account account = User(form);
 			StartQuests(account);
 			return OK + "&" + QuestState(account);
 		}
@@ -67,11 +59,7 @@ namespace GameServer
 		// reply: 0 | 101&message | 201&message (not completed or claimed)
 		private string CompleteQuest(Dictionary<string, string> form)
 		{
-			Account account = Store.Find(Get(form, "userid"));
-			if (account == null)
-			{
-				return Error(ERR_NO_USER, "No account has this id.");
-			}
+			Account account = User(form);
 			int questId;
 			int.TryParse(Get(form, "questid"), out questId);
 			if (!account.QuestsDone.Remove(questId))
@@ -96,11 +84,7 @@ namespace GameServer
 		// reply: 0&roulettePoints&dailySpinUsed(Y|N) | 101&message
 		private string RoulettePoint(Dictionary<string, string> form)
 		{
-			Account account = Store.Find(Get(form, "userid"));
-			if (account == null)
-			{
-				return Error(ERR_NO_USER, "No account has this id.");
-			}
+			Account account = User(form);
 			return OK + "&" + account.RoulettePoints + "&" + (account.RouletteDay == Today() ? "Y" : "N");
 		}
 
@@ -108,11 +92,7 @@ namespace GameServer
 		// reply: 0&prizeCode&roulettePoints&dailySpinUsed(Y|N)&gold&star&items('#' itemId^count) | 101&message | 203&message
 		private string RouletteItem(Dictionary<string, string> form)
 		{
-			Account account = Store.Find(Get(form, "userid"));
-			if (account == null)
-			{
-				return Error(ERR_NO_USER, "No account has this id.");
-			}
+			Account account = User(form);
 			if (account.RouletteDay != Today())
 			{
 				account.RouletteDay = Today();

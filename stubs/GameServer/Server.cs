@@ -91,8 +91,30 @@ namespace GameServer
 			}
 			lock (Store.Lock)
 			{
-				return handler(form);
+				try
+				{
+					return handler(form);
+				}
+				catch (NoUser)
+				{
+					return Error(ERR_NO_USER, "No account has this id.");
+				}
 			}
+		}
+
+		// The account that the form's "userid" names; where none has it, the action answers ERR_NO_USER.
+		private Account User(Dictionary<string, string> form)
+		{
+			Account account = Store.Find(Get(form, "userid"));
+			if (account == null)
+			{
+				throw new NoUser();
+			}
+			return account;
+		}
+
+		private sealed class NoUser : Exception
+		{
 		}
 
 		public static string Error(int status, string message)

@@ -114,11 +114,7 @@ namespace GameServer
 		// replies 101&message (no such id) | 102&message (wrong password)
 		private string Login(Dictionary<string, string> form)
 		{
-			Account account = Store.Find(Get(form, "userid"));
-			if (account == null)
-			{
-				return Error(ERR_NO_USER, "No account has this id.");
-			}
+			Account account = User(form);
 			if (account.Password != Get(form, "password"))
 			{
 				return Error(ERR_WRONG_PASSWORD, "The password is wrong.");

@@ -17,11 +17,7 @@ namespace GameServer
 		// reply: 0 | 101&message (no such id)
 		private string ClearTutorial(Dictionary<string, string> form)
 		{
-			Account account = Store.Find(Get(form, "userid"));
-			if (account == null)
-			{
-				return Error(ERR_NO_USER, "No account has this id.");
-			}
+			Account account = User(form);
 			account.IsTutorial = false;
 			return OK.ToString();
 		}

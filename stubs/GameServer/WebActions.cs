@@ -89,11 +89,7 @@ namespace GameServer
 		// reply: 0 | 101&message (no such id)
 		private string ClearReview(Dictionary<string, string> form)
 		{
-			Account account = Store.Find(Get(form, "userid"));
-			if (account == null)
-			{
-				return Error(ERR_NO_USER, "No account has this id.");
-			}
+			Account account = User(form);
 			account.Reviewed = true;
 			return OK.ToString();
 		}
