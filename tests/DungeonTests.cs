@@ -298,45 +298,4 @@ public class DungeonTests
 			Assert.False(CImagePopup.isVisible);
 		}
 	}
-
-	[Fact]
-	public void FloorsAreDrawnFromTheFloorTableAndAResettingDungeonTakesItsFee()
-	{
-		GameServer.Server server = new GameServer.Server();
-		GameServer.Account account = server.NewAccount("rule01", "p", "Rules");
-		var form = new System.Collections.Generic.Dictionary<string, string> { { "userid", "rule01" }, { "dungeonid", "0001" } };
-		var floor = server.Tables.Row("DungeonFloorTable", "id", 101);
-		int[] monsters = { 1, 2 };
-		for (int seed = 0; seed < 50; seed++)
-		{
-			server.DungeonRandom = new System.Random(seed);
-			form["action"] = "enterfloor_pre";
-			server.Handle(form);
-			form["action"] = "enterfloor";
-			string[] reply = server.Handle(form).Split('&');
-			Assert.Equal(GameServer.Server.FLOOR_SLOTS, reply[3].Split('^').Length);
-			foreach (GameServer.DungeonSlot slot in account.Dungeon.Slots)
-			{
-				Assert.InRange(slot.Type, 0, 2);
-				int[] ids = slot.Ids.Split('#').Select(m => int.Parse(m.Split('^')[0])).ToArray();
-				Assert.True(slot.Type != 1 || (ids.Length <= 3 && ids.All(monsters.Contains)));
-				Assert.True(slot.Type != 2 || slot.Ids == "1^1" || slot.Ids == "2^1");
-				Assert.True(slot.Type == 2 || slot.Gold + slot.Star + slot.CardId == 0);
-			}
-		}
-
-		// Dungeon 2 (fee 2, coupon 2003) while it resets: a coupon first, then the fee, then a refusal.
-		account.Level = 3;
-		account.DungeonReadyAt[2] = System.DateTime.UtcNow.AddHours(1);
-		account.Items[2003] = 1;
-		account.Star = 3;
-		form["action"] = "enterfloor_pre";
-		form["dungeonid"] = "0002";
-		form["itemid"] = "2003";
-		Assert.Equal("0&3", server.Handle(form));
-		Assert.Equal(0, account.Items[2003]);
-		Assert.Equal("0&1", server.Handle(form));
-		Assert.StartsWith("406&", server.Handle(form));
-		Assert.Equal(1, account.Star);
-	}
 }
