@@ -101,13 +101,6 @@ public partial class CRecvPacket
 			string[] fields = record.Split('^');
 			user.ItemDic[Convert.ToInt32(fields[0])] = Convert.ToInt32(fields[1]);
 		}
-		foreach (string record in Records(split[5], '#'))
-		{
-			CCardData card = ParseCard(record.Split('^'));
-			user.aryCardData.Add(card.uniqueID, card);
-			user.listCardData.Add(card);
-			user.aryMyCardData.Add(card.uniqueID, card);
-			user.listMyCardData.Add(card);
-		}
+		PutCards(split[5]);
 	}
 }
