@@ -20,7 +20,7 @@ public class BattleTests
 		Player.Session.Click("M_1_1");
 		Player.Session.Click("M_2_2");
 		host.Server.DungeonRandom = new System.Random(seed);
-		Player.Session.Send("CSelectCard", "OnClickDungeonStart");
+		Player.Session.Click("LeftBtn");
 		GameHost.Until(() => Application.loadedLevelName == "PreBattleScene", 30f);
 		foreach (CCardData card in wounded ? CUserData.Instance.aryCardData.Values.ToArray() : new CCardData[0])
 		{
@@ -35,12 +35,12 @@ public class BattleTests
 	// A new player at the dungeon's boss (floor draws of chests only), the boss battle started with the first two cards.
 	internal static GameServer.Account ToBoss(GameHost host, string id)
 	{
-		GameServer.Account account = ToBattle(host, id, false, 6690, "PreBattleScene");
+		GameServer.Account account = ToBattle(host, id, false, DungeonTests.CHEST_FLOORS, "PreBattleScene");
 		GameHost.Until(() => CProgressDungeon.Player_Start, 30f);
 		GameHost.Until(() => account.Dungeon.Boss && CSelectCard.instance.isVisible, 240f);
 		Player.Session.Click("M_1_1");
 		Player.Session.Click("M_2_2");
-		Player.Session.Send("CSelectCard", "OnClickBossBattleStart");
+		Player.Session.Click("CenterBtn");
 		GameHost.Until(() => Application.loadedLevelName == "BattleScene", 60f);
 		Assert.Equal(CGlobalvariable.BATTLE_TYPE.BOSS_MODE, CGlobalvariable.battleType);
 		Engine.Exceptions.Clear();
@@ -109,11 +109,12 @@ public class BattleTests
 			Engine.Run(1f);
 			Transform chests = Object.FindObjectOfType<CResultChest>().transform;
 			Assert.NotEqual(0, chests.childCount);
+			Assert.NotNull(chests.GetComponentInChildren<CBuffPanelInven>());
 			Player.Session.Send("CResultChest", "OnClickAllChest");
-			GameHost.Until(() => chests.childCount == 0, 30f);
+			GameHost.Until(() => Player.Session.Find("CResultButton") != null, 30f);
 			Assert.Equal(account.Gold, CUserData.Instance.preGold);
 			Assert.Equal(account.Star, CUserData.Instance.preStar);
-			Player.Session.Send("CResultChest", "ButtonClick");
+			Player.Session.Click("CResultButton");
 			GameHost.Until(() => Application.loadedLevelName == "MenuScene", 30f);
 			Assert.Empty(Engine.Exceptions);
 		}

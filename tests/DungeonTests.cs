@@ -4,9 +4,10 @@ using Xunit;
 
 public class DungeonTests
 {
-	// Floor draws of the server stand-in (one player, dungeon 1): 6690 gives two floors of chests and empty slots,
-	// 2 a chest then a monster, 8 (with a second player) a friend contact first.
-	const int CHEST_FLOORS = 6690, CHEST_THEN_MONSTER = 2, FRIEND_FIRST = 8;
+	// Floor draws of the server stand-in (one player, dungeon 1): 218837 gives two floors of chests and empty slots (the
+	// first floor's chests hold gold, stars, a card and a buff panel), 2 a chest then a monster, 8 (with a second player) a
+	// friend contact first.
+	internal const int CHEST_FLOORS = 218837, CHEST_THEN_MONSTER = 2, FRIEND_FIRST = 8;
 
 	// A new player at the menu, its web pages closed, then the dungeon list.
 	static GameServer.Account ToDungeonList(GameHost host, string id)
@@ -32,7 +33,7 @@ public class DungeonTests
 			Player.Session.Click(card);
 		}
 		host.Server.DungeonRandom = new System.Random(seed);
-		Player.Session.Send("CSelectCard", "OnClickDungeonStart");
+		Player.Session.Click("LeftBtn");
 	}
 
 	static void Enter(GameHost host, int seed)
@@ -60,10 +61,13 @@ public class DungeonTests
 			Assert.Same(row, CUserData.Instance.DungeonDataDic[1]);
 			Assert.Equal("dungeon_select_ready", row.ready_Dungeon.spriteName);
 
-			Player.Session.Send("CMakeDungeon", "NormalDungeonClick");
+			Player.Session.Click("NormalBtn");
 			Assert.Equal("dungeon_tap_normal_on", ((CMakeDungeon)Object.FindObjectOfType(typeof(CMakeDungeon))).NormalBtn.normalSprite);
-			Player.Session.Send("CMakeDungeon", "SuperBossDungeonClick");
+			Player.Session.Click("superBossBtn");
 			Assert.Equal(Localization.instance.Get("superboss_not_dungeon"), CImagePopup.LabelPopupMsg.text);
+			Player.Session.Click("BtnConfirm");
+			Player.Session.Key("Escape");
+			GameHost.Until(() => Application.loadedLevelName == "MenuScene");
 		}
 	}
 
@@ -83,6 +87,12 @@ public class DungeonTests
 			GameHost.Until(() => CProgressDungeon.Player_Start);
 			Assert.Equal("Forest Path 1F", CDungeonLabel.instance.dungeon_Name.text);
 			Assert.Equal(account.Star.ToString(), CDungeonLabel.instance.dungeon_Star.text);
+			Player.Session.Click("PauseButton");
+			Assert.False(CProgressDungeon.Player_Start);
+			Player.Session.Click("FastButton");
+			Assert.True(CProgressDungeon.Player_Start);
+			Assert.Equal(2f, CGlobalvariable.PRE_BATTLE_SPEED);
+			CGlobalvariable.PRE_BATTLE_SPEED = 1f;
 		}
 	}
 
@@ -165,9 +175,14 @@ public class DungeonTests
 			GameHost.Until(() => Walk.currFloor == 2 && CProgressDungeon.Player_Start, 120f);
 			var cleared = account.Dungeon.Cleared.ToList();
 
-			Player.Session.Send("CProgressDungeon", "GiveUpDungeonClick");
+			Player.Session.Click("GiveUpBtn");
 			Assert.True(Player.Session.Find("GiveUpPanel") != null);
-			Player.Session.Send("CProgressDungeon", "LeaveDungeonClick");
+			// The rewards so far: the card, the buff panel, the gold and the stars.
+			Transform list = Object.FindObjectOfType<CDungeonGiveUpChest>().transform;
+			Assert.Equal(4, list.childCount);
+			Assert.Contains("\n+", list.GetComponentInChildren<CBuffPanelInven>().uiLabels[0].text);
+			Assert.Empty(Engine.Exceptions);
+			Player.Session.Click("LeaveBtn");
 			GameHost.Until(() => Application.loadedLevelName == "MenuScene");
 
 			Assert.Null(account.Dungeon);
@@ -198,7 +213,7 @@ public class DungeonTests
 			Assert.Equal(account.Dungeon.Slots[0].Gold, Walk.DungeonRewardGold);
 			Assert.NotEqual(0, Walk.DungeonRewardGold);
 
-			Player.Session.Send("CProgressDungeon", "DungeonContinueClick");
+			Player.Session.Click("ContinueBtn");
 			GameHost.Until(() => CProgressDungeon.Player_Start, 30f);
 
 			Assert.Equal(stars - CTables.dungeonTable[1].continue_fee, account.Star);
@@ -221,7 +236,7 @@ public class DungeonTests
 			LoseTheBattle();
 			var slots = account.Dungeon.Slots.ToList();
 
-			Player.Session.Send("CProgressDungeon", "DungeonContinueClick");
+			Player.Session.Click("ContinueBtn");
 			Assert.Equal(Localization.instance.Get("lackofstar"), CImagePopup.LabelPopupMsg.text);
 			Engine.Run(1f);
 			Assert.Equal(0, account.Star);

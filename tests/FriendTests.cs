@@ -187,27 +187,29 @@ public class FriendTests
 	[Fact]
 	public void FriendHealsTheCardsOnceUntilTheCoolDownIsOver()
 	{
-		using (GameHost host = TwoPlayers())
+		using (GameHost host = new GameHost())
 		{
+			// On the walk with wounded cards, a wounded card touched opens the list of the friends who can heal.
+			BattleTests.ToBattle(host, "bobby01", true, DungeonTests.CHEST_FLOORS, "PreBattleScene");
+			host.Server.NewAccount("alice01", "pass1234", "Alice");
 			MakeFriends(host, "alice01", "bobby01");
-			OpenFriends();
-			CCardData card = CUserData.Instance.aryCardData.Values.First();
-			card.Hp = 1;
-			CHealingMng.instance.HealingPopUp();
+			GameHost.Until(() => CProgressDungeon.Player_Start, 30f);
+			Assert.True(Player.Session.Click("CMakeBattleCard/cardTemplate(Clone)"));
 			Settle();
 			Assert.True(CUserData.Instance.friendListData[0].IsHealing);
+			CGenerateFriend row = Object.FindObjectOfType<CHealingFriendList>().GetComponentInChildren<CGenerateFriend>();
+			Assert.Equal("Alice", row.userNameLabel.text);
 
-			CHealingMng.instance.HealingFriend("alice01");
+			Player.Session.Click(row.name);
 			Settle();
-			Assert.Equal(card.MaxHp, card.Hp);
+			Assert.All(CUserData.Instance.aryCardData.Values, c => Assert.Equal(c.MaxHp, c.Hp));
 			Assert.True(host.Server.Store.Find("bobby01").HealTimes.ContainsKey("alice01"));
 
 			CHealingMng.instance.HealingPopUp();
 			Settle();
-			CGenerateFriend row = CUserData.Instance.aryfriendList[0];
-			row.friendData = CUserData.Instance.friendListData[0];
+			row = Object.FindObjectOfType<CHealingFriendList>().GetComponentInChildren<CGenerateFriend>();
 			Assert.False(row.friendData.IsHealing);
-			row.SendMessage("OnClickHealing", row.gameObject);
+			Player.Session.Click(row.name);
 			Assert.Equal(Localization.instance.Get("Healing_enough_time"), CImagePopup.LabelPopupMsg.text);
 			Assert.StartsWith("110&", host.Server.Handle(new System.Collections.Generic.Dictionary<string, string>
 				{ { "action", "healfriend" }, { "userid", "bobby01" }, { "friendid", "alice01" } }));
@@ -223,7 +225,7 @@ public class FriendTests
 			OpenFriends();
 			Player.Session.Click("000_alice01_Alice");
 			Player.Session.Click("CopyButton");
-			Player.Session.Send("CActivityCard", "IdentifyButtonClick");
+			Player.Session.Click("IdenfityButton");
 			GameHost.Until(() => CUserData.Instance.aryFriendCardData.Count == 1);
 			Settle();
 

@@ -24,7 +24,7 @@ public class GachaTests : IDisposable
 		GameHost.OnMenu();
 		Player.Session.Send("CButtonLoad", "OnCardPullClick");
 		GameHost.Until(() => Application.loadedLevelName == "CardGachaScene");
-		Player.Session.Send("CGachaButtonMng", rare ? "OnClickRareGacha" : "OnClickNormalGacha");
+		Player.Session.Click(rare ? "RareGachaBtn" : "NormalGachaBtn");
 		GameHost.Until(() => CGachaButtonMng.isPopupGacha);
 		Assert.Equal(0, CGachaButtonMng.ResultCode);
 		return account;
@@ -36,9 +36,9 @@ public class GachaTests : IDisposable
 	}
 
 	// Draws and waits until the reveal has shown the first card.
-	static CGenerateCard Draw(bool rare, string method, params string[] popupButtons)
+	static CGenerateCard Draw(bool rare, string pullButton, params string[] popupButtons)
 	{
-		Player.Session.Send(Popup(rare), method);
+		Player.Session.Click(pullButton);
 		foreach (string button in popupButtons)
 		{
 			GameHost.Until(() => CImagePopup.isVisible);
@@ -66,14 +66,14 @@ public class GachaTests : IDisposable
 		{
 			GameServer.Account account = OpenGacha(host, "gacha01", false, a => { a.Gold = 2000; a.Items[2001] = 0; });
 
-			CGenerateCard shown = Draw(false, "OnCardPullClick");
+			CGenerateCard shown = Draw(false, "CardPullBtn");
 			Assert.True(shown.NewCard.enabled);
 			AssertNewCards(account, 1);
 			Assert.Equal(1900, CUserData.Instance.preGold);
 			Assert.Equal(1900, account.Gold);
 
 			GameHost.Until(() => GameObject.Find("PanelPopupPull").GetComponent<CPopUpCardPull>().BackBtn.activeSelf);
-			Draw(false, "OnManyCardPullClick");
+			Draw(false, "ManyCardPullBtn");
 			AssertNewCards(account, 10);
 			Assert.Equal(900, account.Gold);
 			Assert.Equal(900, CUserData.Instance.preGold);
@@ -82,7 +82,7 @@ public class GachaTests : IDisposable
 
 			// Back in the menu, the new-card badge lights.
 			GameHost.Until(() => GameObject.Find("PanelPopupPull").GetComponent<CPopUpCardPull>().BackBtn.activeSelf, 600f);
-			Player.Session.Send("PanelPopupPull", "OnCloseClick");
+			Player.Session.Click("BackBtn");
 			GameHost.Until(() => !CGachaButtonMng.isPopupGacha);
 			Player.Session.Send("CMenuBotton", "MoveToMenu");
 			GameHost.Until(() => Application.loadedLevelName == "MenuScene");
@@ -107,7 +107,7 @@ public class GachaTests : IDisposable
 			Assert.Equal("5 Tear", Pull(true).oneBtnLabel.text);
 			Assert.Equal("45 Tear", Pull(true).manyBtnLabel.text);
 
-			Draw(true, "OnCardPullClick");
+			Draw(true, "CardPullBtn");
 			AssertNewCards(account, 1);
 			Assert.Equal(5, account.Star);
 			Assert.Equal(5, CUserData.Instance.preStar);
@@ -122,13 +122,13 @@ public class GachaTests : IDisposable
 		{
 			GameServer.Account account = OpenGacha(host, "gacha03", false, a => a.Items[2001] = 11);
 
-			Draw(false, "OnCardPullClick", "BtnConfirm");
+			Draw(false, "CardPullBtn", "BtnConfirm");
 			AssertNewCards(account, 1);
 			Assert.Equal(10, account.Items[2001]);
 			GameHost.Until(() => Pull(false).BackBtn.activeSelf);
 			Assert.Equal(10, CUserData.Instance.ItemDic[2001]);
 
-			Draw(false, "OnManyCardPullClick", "BtnConfirm");
+			Draw(false, "ManyCardPullBtn", "BtnConfirm");
 			AssertNewCards(account, 10);
 			Assert.Equal(0, account.Items[2001]);
 			GameHost.Until(() => Pull(false).BackBtn.activeSelf, 600f);
@@ -144,7 +144,7 @@ public class GachaTests : IDisposable
 		{
 			GameServer.Account account = OpenGacha(host, "gacha04", false, a => { a.Gold = 50; a.Items[2001] = 0; });
 
-			Player.Session.Send("PanelPopupPull", "OnCardPullClick");
+			Player.Session.Click("CardPullBtn");
 			Assert.Equal(Localization.instance.Get("card_pull_gold_err"), CImagePopup.LabelPopupMsg.text);
 			Engine.Run(2f);
 			Assert.Empty(CPopUpCardPull.gachaUniqueId);
@@ -163,7 +163,7 @@ public class GachaTests : IDisposable
 		{
 			GameServer.Account account = OpenGacha(host, "gacha05", true, a => a.Star = 4);
 
-			Player.Session.Send("PanelPopupRarePull", "OnCardPullClick");
+			Player.Session.Click("CardPullBtn");
 			Assert.Equal(Localization.instance.Get("lackofstar"), CImagePopup.LabelPopupMsg.text);
 			Player.Session.Click("BtnConfirm");
 			Assert.True(WebMediator.IsVisible());
@@ -181,7 +181,7 @@ public class GachaTests : IDisposable
 		{
 			GameServer.Account account = OpenGacha(host, "gacha06", false, a => { a.MaxCardCount = 3; a.Items[2001] = 0; });
 
-			Player.Session.Send("PanelPopupPull", "OnCardPullClick");
+			Player.Session.Click("CardPullBtn");
 			Assert.StartsWith(Localization.instance.Get("card_inventory_max_err"), CImagePopup.LabelPopupMsg.text);
 			Engine.Run(2f);
 			Assert.Empty(CPopUpCardPull.gachaUniqueId);
@@ -201,7 +201,7 @@ public class GachaTests : IDisposable
 			GameHost.Until(() => Application.loadedLevelName == "CardGachaScene");
 			host.Server.Store.Accounts.Remove("gacha07");
 
-			Player.Session.Send("CGachaButtonMng", "OnClickNormalGacha");
+			Player.Session.Click("NormalGachaBtn");
 			GameHost.Until(() => CImagePopup.isVisible);
 			Engine.Run(1f);
 			Assert.Equal(GameServer.Server.ERR_NO_GACHA, CGachaButtonMng.ResultCode);
@@ -218,7 +218,7 @@ public class GachaTests : IDisposable
 			host.Register("album01", "pass1234", "album01");
 			GameHost.Until(() => Application.loadedLevelName == "MenuScene");
 			GameHost.OnMenu();
-			Player.Session.Send("CMenuBotton", "OnClickMenu");
+			Player.Session.Click("CMenuBotton");
 			Player.Session.Click("AlbumBtn");
 			GameHost.Until(() => Application.loadedLevelName == "CardAlbumScene");
 			Engine.Run(0.5f);

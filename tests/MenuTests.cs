@@ -18,7 +18,7 @@ public class MenuTests
 
 	static void Navigate(string button, string scene)
 	{
-		Session.Send("CMenuBotton", "OnClickMenu");
+		Session.Click("CMenuBotton");
 		Engine.Run(0.5f);
 		Assert.True(Session.Click(button));
 		GameHost.Until(() => Application.loadedLevelName == scene);
@@ -70,7 +70,7 @@ public class MenuTests
 			Navigate("MenuBtn", "MenuScene");
 			Assert.Equal("M_" + uids[1], host.Server.Store.Find("menu02").Decks[2][1]);
 
-			Session.Send("CMenuBotton", "OnClickMenu");
+			Session.Click("CMenuBotton");
 			Session.Click("AlbumBtn");
 			Assert.Equal("MenuScene", CGlobalvariable.prevSceneName);
 			Assert.Equal("CardAlbumScene", CGlobalvariable.nextSceneName);
@@ -106,11 +106,11 @@ public class MenuTests
 		using (GameHost host = new GameHost())
 		{
 			ToMenu(host, "menu04");
-			Session.Send("CButtonLoad", "OnLeaderCardChange");
+			Session.Click("BtnLeaderCard");
 			Engine.Run(0.5f);
 			CCardData card = CUserData.Instance.listMyCardData[1];
 			Assert.True(Session.Click(FindItem(card.uniqueID)));
-			Session.Send("CLeaderCard", "OnClickOk");
+			Session.Click("idenfityBtn");
 			Engine.Run(1f);
 
 			Assert.Equal(card.uniqueID, host.Server.Store.Find("menu04").LeaderCard);
@@ -179,7 +179,7 @@ public class MenuTests
 			GameServer.Account account = host.Server.Store.Find("menu06");
 			int max = account.MaxCardCount;
 			int price = CTables.priceEtcTable["Card_inventory_up"].Tear_Sale;
-			Session.Send("CButtonLoad", "OnLeaderCardChange");
+			Session.Click("BtnLeaderCard");
 			Session.Click("CInvenExtend");
 			Session.Click("BtnConfirm");
 			Engine.Run(1f);

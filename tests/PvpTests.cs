@@ -50,7 +50,7 @@ public class PvpTests
 		{
 			Click("BtnConfirm");
 		}
-		Player.Session.Send("CSelectCard", "OnClickDungeonStart");
+		Player.Session.Click("LeftBtn");
 		GameHost.Until(() => Application.loadedLevelName == "BattleScene");
 	}
 
@@ -176,7 +176,7 @@ public class PvpTests
 			Click("PvPModeBtn");
 			host.Server.Store.Find("rival01").PvpCurrent = new PvpBattle();
 			Click("0/PvpBattleBtn");
-			Player.Session.Send("CSelectCard", "OnClickDungeonStart");
+			Player.Session.Click("LeftBtn");
 			Settle();
 			Assert.True(CGlobalvariable.isPvpAlreadyBattle);
 			Assert.Equal("This fighter is in a battle now.", CImagePopup.LabelPopupMsg.text);
@@ -203,7 +203,7 @@ public class PvpTests
 		GameHost.Until(() => Application.loadedLevelName == "ResultScene", 200f);
 		Assert.False(CBattleMng.isSendResultPacket);
 		Engine.Run(1f);
-		Player.Session.Send("CResultChest", "ButtonClick");
+		Player.Session.Click("CResultButton");
 		GameHost.Until(() => Application.loadedLevelName == back, 30f);
 		Settle();
 		Assert.Empty(Engine.Exceptions);
@@ -276,7 +276,7 @@ public class PvpTests
 			FriendTests.OpenFriends();
 			UICamera.Click(Assert.Single(CUserData.Instance.aryfriendList).imageButton.gameObject);
 			Click("BtnConfirm");
-			Player.Session.Send("CSelectCard", "OnClickDungeonStart");
+			Player.Session.Click("LeftBtn");
 			GameHost.Until(() => Application.loadedLevelName == "BattleScene");
 			Assert.Equal("Rival", CGlobalvariable.EnemyName);
 			Assert.Equal(CGlobalvariable.BATTLE_TYPE.SPARING_MODE, CGlobalvariable.battleType);

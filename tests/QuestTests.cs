@@ -16,7 +16,7 @@ public class QuestTests
 	static void Spin()
 	{
 		GameHost.Until(() => Application.loadedLevelName == "RouletteScene");
-		Player.Session.Send("roulette", "OnclickStartButton");
+		Player.Session.Click("StartBtn");
 		GameHost.Until(() => Player.Session.Find("Roulettepanel") != null);
 		Player.Session.Send("roulette", "OnClickCloseBtn");
 	}
@@ -32,7 +32,7 @@ public class QuestTests
 		using (GameHost host = new GameHost())
 		{
 			GameServer.Account account = Menu(host, "quest01");
-			Player.Session.Send("CButtonLoad", "NewQuestClick");
+			Player.Session.Click("questIcon");
 			GameHost.Until(() => Application.loadedLevelName == "QuestScene");
 
 			Assert.Equal(new[] { 1, 3, 4 }, account.Quests.Keys);
@@ -48,11 +48,11 @@ public class QuestTests
 		using (GameHost host = new GameHost())
 		{
 			GameServer.Account account = Menu(host, "quest02");
-			Player.Session.Send("CRoulette", "OnRouletteClick");
+			Player.Session.Click("Roulett");
 			Spin();
-			Player.Session.Send("roulette", "OnClickReturnBtn");
+			Player.Session.Click("ReturnBtn");
 			GameHost.Until(() => Application.loadedLevelName == "MenuScene");
-			Player.Session.Send("CButtonLoad", "NewQuestClick");
+			Player.Session.Click("questIcon");
 			GameHost.Until(() => Application.loadedLevelName == "QuestScene");
 			Assert.Equal(2, CGlobalvariable.SuccessQuest);
 
@@ -60,7 +60,7 @@ public class QuestTests
 			Application.LoadLevel("MenuScene");
 			Player.Session.Send("CNewCardMng", "OnClickOtherMenu");
 			GameHost.Until(() => CNewCardMng.instance.SussesQuestIcon.normalSprite == "m_complatequest_off");
-			Player.Session.Send("CNewCardMng", "OnClickQuestIcon");
+			Player.Session.Click("SussesQuestIcon");
 			Assert.True(CSuccessQuestMng.instance.isVisable);
 
 			Player.Session.Click("Quest0004/uiEvenetListener");
@@ -97,7 +97,7 @@ public class QuestTests
 			host.Start();
 			GameHost.Until(() => Application.loadedLevelName == "MenuScene");
 			GameHost.OnMenu();
-			Player.Session.Send("CRoulette", "OnRouletteClick");
+			Player.Session.Click("Roulett");
 			GameHost.Until(() => Application.loadedLevelName == "RouletteScene");
 			Assert.Equal("N", CGlobalvariable.onedayroulette);
 			Spin();
@@ -123,7 +123,7 @@ public class QuestTests
 			Assert.True(WebMediator.IsVisible());
 			Assert.Equal(stars - 100 + prize[1], account.Star);
 			GameHost.ClosePages();
-			Player.Session.Send("roulette", "OnClickReturnBtn");
+			Player.Session.Click("ReturnBtn");
 			GameHost.Until(() => Application.loadedLevelName == "MenuScene");
 		}
 	}
@@ -191,9 +191,9 @@ public class QuestTests
 			Assert.StartsWith("203&", host.Server.Handle(Form("getrouletteitem", "roul02")));
 			Assert.Equal(stars, account.Star);
 
-			Player.Session.Send("CRoulette", "OnRouletteClick");
+			Player.Session.Click("rouletteButton");
 			GameHost.Until(() => Application.loadedLevelName == "RouletteScene");
-			Player.Session.Send("roulette", "OnclickStartButton");
+			Player.Session.Click("StartBtn");
 			Assert.Equal(Localization.instance.Get("roulette_error_203"), CImagePopup.LabelPopupMsg.text);
 		}
 	}

@@ -48,7 +48,10 @@ public class RaidTests
 			GameHost.Until(() => Application.loadedLevelName == "ResultScene", 180f);
 			Raid raid = host.Server.Store.Raids.Single();
 			Assert.True(CDungeonProcessData.Instance.DungeonSuperBossCheck);
-			Player.Session.Send("CResultChest", "ButtonClick");
+			Engine.Run(1f);
+			Player.Session.Send("CResultChest", "OnClickAllChest");
+			GameHost.Until(() => Player.Session.Find("CResultButton") != null, 30f);
+			Player.Session.Click("CResultButton");
 			Settle();
 			Assert.True(CAppearSuperboss.isAppearSuperBoss);
 			Assert.Equal(raid.Idx, CSuperbossResult.curSBossRaidIdx);
@@ -94,7 +97,7 @@ public class RaidTests
 			Assert.Equal((raid.MaxHp - 30) + " / " + raid.MaxHp, info.SBossHpLabel.text);
 			Assert.Equal("Finder", Player.Session.Find("_SBossDamageList/1").GetComponent<CSbossDLItem>().Nickname.text);
 			Click("SBossAttackBtn");
-			Player.Session.Send("CSelectCard", "OnClickDungeonStart");
+			Player.Session.Click("LeftBtn");
 			Assert.True(Player.Session.Click("BtnConfirm"));
 			GameHost.Until(() => Application.loadedLevelName == "BattleScene");
 			Assert.Equal(200, hero.Gold);
@@ -128,7 +131,7 @@ public class RaidTests
 			Player.Session.Send("CDungeonSelect", "OnSuperBossClick");
 			Settle();
 			Click("SBossAttackBtn");
-			Player.Session.Send("CSelectCard", "OnClickDungeonStart");
+			Player.Session.Click("LeftBtn");
 			Assert.True(Player.Session.Click("BtnConfirm"));
 			GameHost.Until(() => Application.loadedLevelName == "BattleScene");
 			GameHost.Until(() => Player.Session.Find("createDamageList/1") != null, 240f);
@@ -217,7 +220,7 @@ public class RaidTests
 			Player.Session.Send("CDungeonSelect", "OnSuperBossClick");
 			Settle();
 			Click("SBossAttackBtn");
-			Player.Session.Send("CSelectCard", "OnClickDungeonStart");
+			Player.Session.Click("LeftBtn");
 			Click("BtnConfirm");
 			Assert.Equal(Localization.instance.Get("card_pull_gold_err"), CImagePopup.LabelPopupMsg.text);
 			Assert.DoesNotContain("hero01", raid.Players);

@@ -103,7 +103,7 @@ namespace Player
 			{
 				"CParseTable", "CProgressDungeon", "CDungeonLabel", "DDungeonLabel", "CScrollBG", "CCameraWalking=UIAnchor,CCameraWalking",
 				"CDungeonChest", "CDungeonGiveUpChest=UIGrid,CDungeonGiveUpChest", "CDungeonPopupType", "CDungeonBGChange",
-				"CMakeBattleCard=UIGrid,CMakeBattleCard", "CActivityCard", "CHealingFriendList=UIGrid,CHealingFriendList",
+				"CMakeBattleCard=UIGrid,CMakeBattleCard", "CActivityCard", "!CHealingFriendList=UIGrid,CHealingFriendList",
 				"CHealingMng", "CFriendDetail", "CCardStatusMng", "CTutorial",
 			} } },
 			{ "BattleScene", new[] { new[]
@@ -117,7 +117,7 @@ namespace Player
 			{ "ResultScene", new[] { new[]
 			{
 				"CParseTable", "CResultChest=UIGrid,CResultChest", "CResultCard=UIGrid,CResultCard", "CResultLabelInit",
-				"CResultText=UILabel,CResultText", "CResultTitle=UISprite,CResultTitle", "CResultButton=UIImageButton,CResultButton",
+				"CResultText=UILabel,CResultText", "CResultTitle=UISprite,CResultTitle", "CResultButton=UIImageButton,TweenAlpha,CResultButton",
 				"CAppearSuperboss", "CCardStatusMng", "CHealingMng", "CTutorial",
 			} } },
 			{ "ColosseumScene", new[] { MenuBar, CardSelect, new[]
@@ -197,6 +197,7 @@ namespace Player
 			if (popMenu != null)
 			{
 				PopMenuButtons(popMenu);
+				Message(Get<CMenuBotton>(), Get<CMenuBotton>().gameObject, "OnClickMenu");
 			}
 			foreach (string key in (counts ?? new Dictionary<string, int>()).Keys)
 			{
@@ -266,6 +267,8 @@ namespace Player
 				{ "ImgIndexs", 3 }, { "uiLabels", 9 },
 			} },
 			{ "CardMixScene", new Dictionary<string, int> { { "BlankCard", 5 }, { "MixBackground", 5 } } },
+			{ "PreBattleScene", new Dictionary<string, int> { { "uiLabels", 9 } } },
+			{ "ResultScene", new Dictionary<string, int> { { "uiLabels", 9 } } },
 			{ "CardInchantScene", new Dictionary<string, int> { { "preLabel", 4 }, { "newLabel", 4 } } },
 			{ "BattleScene", new Dictionary<string, int>
 			{
@@ -305,6 +308,8 @@ namespace Player
 			// The card selection of the colosseum and of the friend list's sparring start.
 			{ "ColosseumScene", CardSelectSetup },
 			{ "FriendMngScnene", CardSelectSetup },
+			{ "FriendMngScnene", ActivityCardSetup },
+			{ "PreBattleScene", ActivityCardSetup },
 			{ "MenuScene", () =>
 			{
 				// The popup holder CMenuBotton looks for, closed.
@@ -330,13 +335,16 @@ namespace Player
 					{
 						buttons.normalPopup = popup.gameObject;
 					}
+					// Its one and ten card draws, and its close button.
+					Message(Engine.AddSceneObject("CardPullBtn"), popup.gameObject, "OnCardPullClick").transform.SetParent(popup.transform, false);
+					Message(Engine.AddSceneObject("ManyCardPullBtn"), popup.gameObject, "OnManyCardPullClick").transform.SetParent(popup.transform, false);
+					Message(popup.BackBtn, popup.gameObject, popup.name.Contains("Rare") ? "OnRareCloseClick" : "OnCloseClick");
 				}
+				Message(Engine.AddSceneObject("NormalGachaBtn"), buttons.gameObject, "OnClickNormalGacha").transform.parent = buttons.transform;
+				Message(Engine.AddSceneObject("RareGachaBtn"), buttons.gameObject, "OnClickRareGacha").transform.parent = buttons.transform;
 			} },
 			{ "FriendMngScnene", () =>
 			{
-				// The row and card prefabs stay off the scene, out of the lists that clear their children.
-				Transform prefabs = new GameObject("Prefabs").transform;
-				prefabs.gameObject.SetActive(false);
 				CMakeFriendList friends = (CMakeFriendList)UnityEngine.Object.FindObjectOfType(typeof(CMakeFriendList));
 				foreach (Transform child in new List<Transform>(Children(friends.transform)))
 				{
@@ -344,10 +352,7 @@ namespace Player
 				}
 				// The list sits in a clipped panel; rows know the friend list by its name "FriendList".
 				friends.transform.parent = Engine.AddSceneObject("FriendPanel", typeof(UIPanel)).transform;
-				friends.friendTemplate = FriendRow(prefabs);
-				friends.friendCard = new GameObject("FriendCard");
-				friends.friendCard.transform.parent = prefabs;
-				Engine.AddSceneObject("CardTemplate", typeof(UIEventListener), typeof(CGenerateCard)).transform.parent = friends.friendCard.transform;
+				Transform prefabs = FriendPrefabs(friends);
 				CMakeRequstList requests = (CMakeRequstList)UnityEngine.Object.FindObjectOfType(typeof(CMakeRequstList));
 				requests.FriendTemplate = FriendRow(prefabs);
 				// The search window slides up from y -220 and is put away when it slides back there.
@@ -460,6 +465,9 @@ namespace Player
 			{
 				// The prize panel shows only when a spin ends.
 				GameObject.Find("roulette/Roulettepanel").SetActive(false);
+				roulette wheel = Get<roulette>();
+				Message(wheel.StartBtn, wheel.gameObject, "OnclickStartButton");
+				Message(wheel.ReturnBtn, wheel.gameObject, "OnClickReturnBtn");
 			} },
 			{ "ConfigScene", () =>
 			{
@@ -515,6 +523,8 @@ namespace Player
 				CGenerateDungeon row = list.DungeonBase.GetComponent<CGenerateDungeon>();
 				row.TimeBar.foreground = row.TimeBar.transform.Find("Foreground");
 				Message(row.gameObject, row.gameObject, "DungeonClick");
+				Message(list.NormalBtn, list.gameObject, "NormalDungeonClick");
+				Message(list.superBossBtn, list.gameObject, "SuperBossDungeonClick");
 			} },
 			{ "PreBattleScene", () =>
 			{
@@ -536,9 +546,21 @@ namespace Player
 				// Its templates are prefabs, not rows of the list it clears (its first OnEnable cleared the blank ones).
 				rewards.DungeonGiveUpPanel = walk.DungeonGiveUpPanel;
 				rewards.cardTemplate = Prefab(rewards.cardTemplate, walk.transform);
+				rewards.panelTemplate.GetComponent<CBuffPanelInven>();
 				rewards.panelTemplate = Prefab(rewards.panelTemplate, walk.transform);
 				rewards.resultTemp = Prefab(rewards.resultTemp, walk.transform);
+				// The walk's pause, speed and give-up buttons; the give-up panel's leave, its failure layout's continue.
+				Message(walk.PauseButton, walk.gameObject, "PauseGameClick");
+				Message(walk.FastButton, walk.gameObject, "FastGameClick");
+				Message(Engine.AddSceneObject("GiveUpBtn"), walk.gameObject, "GiveUpDungeonClick").transform.parent = walk.transform;
+				CDungeonPopupType popup = Get<CDungeonPopupType>();
+				Message(Engine.AddSceneObject("LeaveBtn"), walk.gameObject, "LeaveDungeonClick").transform.parent = popup.transform;
+				Message(Engine.AddSceneObject("ContinueBtn"), walk.gameObject, "DungeonContinueClick").transform.parent = popup.FailPanel.transform;
 				walk.DungeonGiveUpPanel.SetActiveRecursively(false);
+				// The healing list builds its rows on enable: it is off until its row and card prefabs are in place, then on as in the
+				// scene, where its manager hides it.
+				FriendPrefabs(Get<CHealingFriendList>());
+				Get<CHealingFriendList>().gameObject.SetActive(true);
 				// The chest prefab's result box grows from nothing and shrinks back, which ends the chest contact.
 				TweenScale box = walk.ChestObj.GetComponent<CDungeonChest>().ChestObj.AddComponent<TweenScale>();
 				box.from = Vector3.zero;
@@ -550,8 +572,12 @@ namespace Player
 			{ "ResultScene", StatusListSetup },
 			{ "ResultScene", () =>
 			{
+				// The exit button, shown once the chests are open, sends its click to the chest list; a panel chest has its labels.
+				CResultChest result = Get<CResultChest>();
+				Wire(result, "Button", () => Message(Get<CResultButton>().gameObject, result.gameObject, "ButtonClick"));
+				result.panelTemplate.GetComponent<CBuffPanelInven>();
 				// The chest list's children are its chests only: its templates and effects are prefabs beside it.
-				Transform chests = Get<CResultChest>().transform;
+				Transform chests = result.transform;
 				Transform prefabs = new GameObject("ResultPrefabs").transform;
 				while (chests.childCount > 0)
 				{
@@ -631,6 +657,9 @@ namespace Player
 			result.SBossDamageList.transform.parent = result.SuperBossRaidPanel.transform;
 			result.SBossRewardList = Replace(result.SBossRewardList, GameObject.Find("CCreateRewardList").GetComponent<CCreateRewardList>());
 			result.SBossRewardList.transform.parent = result.RewardPanel.transform;
+			// The menu bar keeps out of the way only while the raid panel shows; it starts faded out.
+			result.SuperBossRaidPanel.GetComponent<UIPanelAlpha>().alpha = 0f;
+			Wire(Get<CMenuBotton>(), "superBossRaid", () => result.SuperBossRaidPanel.gameObject);
 			RaidResultSetup(result);
 		}
 
@@ -693,6 +722,15 @@ namespace Player
 			Message(GameObject.Find("_OtherPanel"), other, "OnClickOtherMenu").transform.parent = other.transform;
 			GameObject.Find("ButtonPanel").transform.parent = other.transform;
 			GameObject.Find("CMailBoxIcon").transform.parent = GameObject.Find("ButtonPanel").transform;
+			// The leader card's change and its panel's OK; the roulette buttons of the menu and of the other menu; the quest icons.
+			Message(Engine.AddSceneObject("BtnLeaderCard"), menu.gameObject, "OnLeaderCardChange").transform.parent = menu.transform;
+			CLeaderCard leader = Get<CLeaderCard>();
+			Message(leader.idenfityBtn, leader.gameObject, "OnClickOk");
+			Message(menu.rouletteButton, menu.gameObject, "OnRouletteClick");
+			Message(GameObject.Find("Roulett"), GameObject.Find("CRoulette"), "OnRouletteClick");
+			CNewCardMng icons = other.GetComponent<CNewCardMng>();
+			Message(icons.SussesQuestIcon, other, "OnClickQuestIcon");
+			Message(icons.questIcon, menu.gameObject, "NewQuestClick");
 		}
 
 		// The sort list sits in its panel (the deck menu's, which hides it with the buff view), behind its collider.
@@ -717,6 +755,13 @@ namespace Player
 				Message(tutorial.LabelBg.transform, tutorial.gameObject, "OnClickNext");
 				Message(tutorial.EndTutorialBtn.transform, tutorial.gameObject, "OnClickEndTutorial");
 			}
+		}
+
+		// The friend card copy popup's confirm button.
+		static void ActivityCardSetup()
+		{
+			CActivityCard copy = Get<CActivityCard>();
+			Message(copy.IdenfityButton, copy.gameObject, "IdentifyButtonClick");
 		}
 
 		static GameObject Prefab(GameObject holder, string name, Type row)
@@ -775,6 +820,20 @@ namespace Player
 			UIButtonMessage message = button.gameObject.AddComponent<UIButtonMessage>();
 			message.target = target;
 			message.functionName = functionName;
+		}
+
+		// A friend list's row and card prefabs stay off the scene under an inactive Prefabs object, out of the lists that clear
+		// their children.
+		static Transform FriendPrefabs(Component list)
+		{
+			Transform prefabs = new GameObject("Prefabs").transform;
+			prefabs.gameObject.SetActive(false);
+			GameObject card = new GameObject("FriendCard");
+			card.transform.parent = prefabs;
+			Engine.AddSceneObject("CardTemplate", typeof(UIEventListener), typeof(CGenerateCard)).transform.parent = card.transform;
+			Wire(list, "friendTemplate", () => FriendRow(prefabs));
+			Wire(list, "friendCard", () => card);
+			return prefabs;
 		}
 
 		static GameObject FriendRow(Transform prefabs)
@@ -1096,9 +1155,13 @@ namespace Player
 			field.SetValue(owner, target());
 		}
 
-		// The card selection's three deck panels, named as the deck swipe reads them.
+		// The card selection's start buttons (the dungeon's or the colosseum's, and the boss's), and its three deck panels, named
+		// as the deck swipe reads them.
 		static void CardSelectSetup()
 		{
+			CSelectCard select = Get<CSelectCard>();
+			Message(select.LeftBtn, select.gameObject, "OnClickDungeonStart");
+			Message(select.CenterBtn, select.gameObject, "OnClickBossBattleStart");
 			CDragDeck drag = (CDragDeck)UnityEngine.Object.FindObjectOfType(typeof(CDragDeck));
 			drag.DeckPanels = new GameObject[3];
 			string[] names = { "__FirstDeckPanel", "__SecondDeckPanel", "__ThirdDeckPanel" };
