@@ -4,9 +4,10 @@ using Xunit;
 
 public class DungeonTests
 {
-	// Floor draws of the server stand-in (one player, dungeon 1): 6690 gives two floors of chests and empty slots,
-	// 2 a chest then a monster, 8 (with a second player) a friend contact first.
-	const int CHEST_FLOORS = 6690, CHEST_THEN_MONSTER = 2, FRIEND_FIRST = 8;
+	// Floor draws of the server stand-in (one player, dungeon 1): 115090 gives two floors of chests and empty slots (the
+	// first floor's chests hold gold, stars, a card and a buff panel), 2 a chest then a monster, 8 (with a second player) a
+	// friend contact first.
+	internal const int CHEST_FLOORS = 115090, CHEST_THEN_MONSTER = 2, FRIEND_FIRST = 8;
 
 	// A new player at the menu, its web pages closed, then the dungeon list.
 	static GameServer.Account ToDungeonList(GameHost host, string id)
@@ -32,7 +33,7 @@ public class DungeonTests
 			Player.Session.Click(card);
 		}
 		host.Server.DungeonRandom = new System.Random(seed);
-		Player.Session.Send("CSelectCard", "OnClickDungeonStart");
+		Player.Session.Click("LeftBtn");
 	}
 
 	static void Enter(GameHost host, int seed)
@@ -60,10 +61,13 @@ public class DungeonTests
 			Assert.Same(row, CUserData.Instance.DungeonDataDic[1]);
 			Assert.Equal("dungeon_select_ready", row.ready_Dungeon.spriteName);
 
-			Player.Session.Send("CMakeDungeon", "NormalDungeonClick");
+			Player.Session.Click("NormalBtn");
 			Assert.Equal("dungeon_tap_normal_on", ((CMakeDungeon)Object.FindObjectOfType(typeof(CMakeDungeon))).NormalBtn.normalSprite);
-			Player.Session.Send("CMakeDungeon", "SuperBossDungeonClick");
+			Player.Session.Click("superBossBtn");
 			Assert.Equal(Localization.instance.Get("superboss_not_dungeon"), CImagePopup.LabelPopupMsg.text);
+			Player.Session.Click("BtnConfirm");
+			Player.Session.Key("Escape");
+			GameHost.Until(() => Application.loadedLevelName == "MenuScene");
 		}
 	}
 
@@ -83,6 +87,12 @@ public class DungeonTests
 			GameHost.Until(() => CProgressDungeon.Player_Start);
 			Assert.Equal("Forest Path 1F", CDungeonLabel.instance.dungeon_Name.text);
 			Assert.Equal(account.Star.ToString(), CDungeonLabel.instance.dungeon_Star.text);
+			Player.Session.Click("PauseButton");
+			Assert.False(CProgressDungeon.Player_Start);
+			Player.Session.Click("FastButton");
+			Assert.True(CProgressDungeon.Player_Start);
+			Assert.Equal(2f, CGlobalvariable.PRE_BATTLE_SPEED);
+			CGlobalvariable.PRE_BATTLE_SPEED = 1f;
 		}
 	}
 
@@ -154,13 +164,19 @@ public class DungeonTests
 		}
 	}
 
-	// Give up on the second floor, then leave for the menu.
-	static void Leave()
+	// Give up on the second floor: the give-up list shows.
+	static Transform GiveUp()
 	{
 		GameHost.Until(() => Walk.currFloor == 2 && CProgressDungeon.Player_Start, 120f);
-		Player.Session.Send("CProgressDungeon", "GiveUpDungeonClick");
+		Player.Session.Click("GiveUpBtn");
 		Assert.True(Player.Session.Find("GiveUpPanel") != null);
-		Player.Session.Send("CProgressDungeon", "LeaveDungeonClick");
+		return Object.FindObjectOfType<CDungeonGiveUpChest>().transform;
+	}
+
+	// Leave the give-up list for the menu.
+	static void Leave()
+	{
+		Player.Session.Click("LeaveBtn");
 		GameHost.Until(() => Application.loadedLevelName == "MenuScene");
 		Engine.Run(0.5f);
 	}
@@ -173,8 +189,12 @@ public class DungeonTests
 			GameServer.Account account = ToDungeonList(host, "dun07");
 			int gold = account.Gold, cards = account.Cards.Count;
 			Enter(host, CHEST_FLOORS);
-			GameHost.Until(() => Walk.currFloor == 2, 120f);
+			// The rewards so far: the card, the buff panel, the gold and the stars.
+			Transform list = GiveUp();
 			var cleared = account.Dungeon.Cleared.ToList();
+			Assert.Equal(4, list.childCount);
+			Assert.Contains(list.GetComponentInChildren<CBuffPanelInven>().uiLabels, l => l.text.Contains("\n+"));
+			Assert.Empty(Engine.Exceptions);
 			Leave();
 
 			Assert.Null(account.Dungeon);
@@ -193,6 +213,7 @@ public class DungeonTests
 			Player.Session.Click("BtnConfirm");
 			GameHost.Until(() => Application.loadedLevelName == "PreBattleScene");
 			Assert.Equal(0, account.Items[2003]);
+			GiveUp();
 			Leave();
 			int stars = account.Star;
 			Player.Session.Send("CButtonLoad", "OnDungeunClick");
@@ -226,7 +247,7 @@ public class DungeonTests
 			Assert.Equal(account.Dungeon.Slots[0].Gold, Walk.DungeonRewardGold);
 			Assert.NotEqual(0, Walk.DungeonRewardGold);
 
-			Player.Session.Send("CProgressDungeon", "DungeonContinueClick");
+			Player.Session.Click("ContinueBtn");
 			GameHost.Until(() => CProgressDungeon.Player_Start, 30f);
 
 			Assert.Equal(stars - CTables.dungeonTable[1].continue_fee, account.Star);
@@ -249,7 +270,7 @@ public class DungeonTests
 			LoseTheBattle();
 			var slots = account.Dungeon.Slots.ToList();
 
-			Player.Session.Send("CProgressDungeon", "DungeonContinueClick");
+			Player.Session.Click("ContinueBtn");
 			Assert.Equal(Localization.instance.Get("lackofstar"), CImagePopup.LabelPopupMsg.text);
 			Engine.Run(1f);
 			Assert.Equal(0, account.Star);

@@ -16,7 +16,7 @@ public class QuestTests
 	static void Spin()
 	{
 		GameHost.Until(() => Application.loadedLevelName == "RouletteScene");
-		Player.Session.Send("roulette", "OnclickStartButton");
+		Player.Session.Click("StartBtn");
 		GameHost.Until(() => Player.Session.Find("Roulettepanel") != null);
 		Player.Session.Send("roulette", "OnClickCloseBtn");
 	}
@@ -27,7 +27,7 @@ public class QuestTests
 		using (GameHost host = new GameHost())
 		{
 			GameServer.Account account = Menu(host, "quest01");
-			Player.Session.Send("CButtonLoad", "NewQuestClick");
+			Player.Session.Click("questIcon");
 			GameHost.Until(() => Application.loadedLevelName == "QuestScene");
 
 			Assert.Equal(new[] { 1, 3, 4 }, account.Quests.Keys);
@@ -43,11 +43,11 @@ public class QuestTests
 		using (GameHost host = new GameHost())
 		{
 			GameServer.Account account = Menu(host, "quest02");
-			Player.Session.Send("CRoulette", "OnRouletteClick");
+			Player.Session.Click("Roulett");
 			Spin();
-			Player.Session.Send("roulette", "OnClickReturnBtn");
+			Player.Session.Click("ReturnBtn");
 			GameHost.Until(() => Application.loadedLevelName == "MenuScene");
-			Player.Session.Send("CButtonLoad", "NewQuestClick");
+			Player.Session.Click("questIcon");
 			GameHost.Until(() => Application.loadedLevelName == "QuestScene");
 			Assert.Equal(2, CGlobalvariable.SuccessQuest);
 
@@ -55,7 +55,7 @@ public class QuestTests
 			Application.LoadLevel("MenuScene");
 			Player.Session.Send("CNewCardMng", "OnClickOtherMenu");
 			GameHost.Until(() => CNewCardMng.instance.SussesQuestIcon.normalSprite == "m_complatequest_off");
-			Player.Session.Send("CNewCardMng", "OnClickQuestIcon");
+			Player.Session.Click("SussesQuestIcon");
 			Assert.True(CSuccessQuestMng.instance.isVisable);
 
 			Player.Session.Click("Quest0004/uiEvenetListener");
@@ -92,7 +92,7 @@ public class QuestTests
 			host.Start();
 			GameHost.Until(() => Application.loadedLevelName == "MenuScene");
 			GameHost.OnMenu();
-			Player.Session.Send("CRoulette", "OnRouletteClick");
+			Player.Session.Click("Roulett");
 			GameHost.Until(() => Application.loadedLevelName == "RouletteScene");
 			Assert.Equal("N", CGlobalvariable.onedayroulette);
 			Spin();
@@ -119,7 +119,7 @@ public class QuestTests
 			Assert.Contains("Nroul01: " + account.Star + " stars", WebMediator.Page.Lines);
 			Assert.Equal(stars - 100 + prize[1], account.Star);
 			GameHost.ClosePages();
-			Player.Session.Send("roulette", "OnClickReturnBtn");
+			Player.Session.Click("ReturnBtn");
 			GameHost.Until(() => Application.loadedLevelName == "MenuScene");
 		}
 	}
@@ -149,14 +149,14 @@ public class QuestTests
 		{
 			GameServer.Account account = Menu(host, "roul02");
 			account.RoulettePoints = 1;
-			Player.Session.Send("CRoulette", "OnRouletteClick");
+			Player.Session.Click("rouletteButton");
 			Spin();
 			int stars = account.Star;
 			Spin();
 			Assert.Equal(0, account.RoulettePoints);
 			Assert.Equal(stars + GameServer.Server.RoulettePrizes[CGlobalvariable.rouletteproduct][1], account.Star);
 
-			Player.Session.Send("roulette", "OnclickStartButton");
+			Player.Session.Click("StartBtn");
 			Assert.Equal(Localization.instance.Get("roulette_error_203"), CImagePopup.LabelPopupMsg.text);
 		}
 	}

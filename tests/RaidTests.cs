@@ -50,7 +50,10 @@ public class RaidTests
 			Assert.True(CDungeonProcessData.Instance.DungeonSuperBossCheck);
 			Broadcast found = host.Server.Store.Broadcasts.Single();
 			Assert.Equal(new object[] { Broadcast.SUPERBOSS, hero.Nickname, raid.BossId }, new object[] { found.Type, found.Nickname, found.TargetId });
-			Player.Session.Send("CResultChest", "ButtonClick");
+			Engine.Run(1f);
+			Player.Session.Send("CResultChest", "OnClickAllChest");
+			GameHost.Until(() => Player.Session.Find("CResultButton") != null, 30f);
+			Player.Session.Click("CResultButton");
 			Settle();
 			Assert.True(CAppearSuperboss.isAppearSuperBoss);
 			Assert.Equal(raid.Idx, CSuperbossResult.curSBossRaidIdx);
@@ -96,7 +99,7 @@ public class RaidTests
 			Assert.Equal((raid.MaxHp - 30) + " / " + raid.MaxHp, info.SBossHpLabel.text);
 			Assert.Equal("Finder", Player.Session.Find("_SBossDamageList/1").GetComponent<CSbossDLItem>().Nickname.text);
 			Click("SBossAttackBtn");
-			Player.Session.Send("CSelectCard", "OnClickDungeonStart");
+			Player.Session.Click("LeftBtn");
 			Assert.True(Player.Session.Click("BtnConfirm"));
 			GameHost.Until(() => Application.loadedLevelName == "BattleScene");
 			Assert.Equal(200, hero.Gold);
@@ -130,7 +133,7 @@ public class RaidTests
 			Player.Session.Send("CDungeonSelect", "OnSuperBossClick");
 			Settle();
 			Click("SBossAttackBtn");
-			Player.Session.Send("CSelectCard", "OnClickDungeonStart");
+			Player.Session.Click("LeftBtn");
 			Assert.True(Player.Session.Click("BtnConfirm"));
 			GameHost.Until(() => Application.loadedLevelName == "BattleScene");
 			GameHost.Until(() => Player.Session.Find("createDamageList/1") != null, 240f);
@@ -220,7 +223,7 @@ public class RaidTests
 			Player.Session.Send("CDungeonSelect", "OnSuperBossClick");
 			Settle();
 			Click("SBossAttackBtn");
-			Player.Session.Send("CSelectCard", "OnClickDungeonStart");
+			Player.Session.Click("LeftBtn");
 			Click("BtnConfirm");
 			Assert.Equal(Localization.instance.Get("card_pull_gold_err"), CImagePopup.LabelPopupMsg.text);
 			Assert.DoesNotContain("hero01", raid.Players);
