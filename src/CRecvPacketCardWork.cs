@@ -19,12 +19,8 @@ public partial class CRecvPacket
 		}
 		CUserData user = CUserData.Instance;
 		user.gold = user.preGold = Convert.ToInt32(split[1]);
-		CCardData card = ParseCard(split[2].Split('^'));
+		CCardData card = PutCards(split[2])[0];
 		card.IsNew = true;
-		user.aryCardData.Add(card.uniqueID, card);
-		user.listCardData.Add(card);
-		user.aryMyCardData.Add(card.uniqueID, card);
-		user.listMyCardData.Add(card);
 		user.lastInsertUniqueId = card.uniqueID;
 		CSelectMixCard.isMixEffect = true;
 	}

@@ -38,14 +38,9 @@ public partial class CRecvPacket
 		CUserData user = CUserData.Instance;
 		user.gold = user.preGold = Convert.ToInt32(split[1]);
 		user.star = user.preStar = Convert.ToInt32(split[2]);
-		foreach (string record in Records(split[3], '#'))
+		foreach (CCardData card in PutCards(split[3]))
 		{
-			CCardData card = ParseCard(record.Split('^'));
 			card.IsNew = true;
-			user.aryCardData.Add(card.uniqueID, card);
-			user.listCardData.Add(card);
-			user.aryMyCardData.Add(card.uniqueID, card);
-			user.listMyCardData.Add(card);
 			CPopUpCardPull.gachaUniqueId.Add(card.uniqueID);
 		}
 	}

@@ -487,16 +487,19 @@ public partial class CRecvPacket
 	}
 
 	// Own cards, '#' card records as ParseCard reads them, each in the card lists and their copies in place of the card of
-	// the same unique id.
-	private static void PutCards(string field)
+	// the same unique id; returns the cards put.
+	private static List<CCardData> PutCards(string field)
 	{
 		CUserData user = CUserData.Instance;
+		List<CCardData> cards = new List<CCardData>();
 		foreach (string record in Records(field, '#'))
 		{
 			CCardData card = ParseCard(record.Split('^'));
 			Put(user.aryCardData, user.listCardData, card);
 			Put(user.aryMyCardData, user.listMyCardData, card);
+			cards.Add(card);
 		}
+		return cards;
 	}
 
 	private static void Put(Dictionary<int, CCardData> ary, List<CCardData> list, CCardData card)
