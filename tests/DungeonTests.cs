@@ -181,6 +181,17 @@ public class DungeonTests
 		Engine.Run(0.5f);
 	}
 
+	// Dungeon 1 entered again from the menu, the team picked before kept: the entry popup says expected, and its confirm enters.
+	static void EnterAgain(GameHost host, string expected)
+	{
+		Player.Session.Send("CButtonLoad", "OnDungeunClick");
+		GameHost.Until(() => Application.loadedLevelName == "DungeonListScene");
+		PickAndStart(host, CHEST_FLOORS);
+		Assert.Equal(expected, CImagePopup.LabelPopupMsg.text);
+		Player.Session.Click("BtnConfirm");
+		GameHost.Until(() => Application.loadedLevelName == "PreBattleScene");
+	}
+
 	[Fact]
 	public void LeavingReturnsToTheMenuWithTheClearedFloorsRewardsAndASecondEntryTakesTheCouponThenTheFee()
 	{
@@ -205,23 +216,12 @@ public class DungeonTests
 			Assert.Equal(account.Cards.Select(c => c.UniqueId), CUserData.Instance.listMyCardData.Select(c => c.uniqueID));
 
 			// Within the reset time: the coupon is offered and taken, then, with none left, the fee in stars.
-			Player.Session.Send("CButtonLoad", "OnDungeunClick");
-			GameHost.Until(() => Application.loadedLevelName == "DungeonListScene");
-			// The team picked before is kept.
-			PickAndStart(host, CHEST_FLOORS);
-			Assert.Equal(string.Format(Localization.instance.Get("item_dungeon_coupon_message"), "Dungeon Coupon", 1), CImagePopup.LabelPopupMsg.text);
-			Player.Session.Click("BtnConfirm");
-			GameHost.Until(() => Application.loadedLevelName == "PreBattleScene");
+			EnterAgain(host, string.Format(Localization.instance.Get("item_dungeon_coupon_message"), "Dungeon Coupon", 1));
 			Assert.Equal(0, account.Items[2003]);
 			GiveUp();
 			Leave();
 			int stars = account.Star;
-			Player.Session.Send("CButtonLoad", "OnDungeunClick");
-			GameHost.Until(() => Application.loadedLevelName == "DungeonListScene");
-			PickAndStart(host, CHEST_FLOORS);
-			Assert.Equal(string.Format(Localization.instance.Get("dungeon_error_406"), "Forest of Beginnings", 1), CImagePopup.LabelPopupMsg.text);
-			Player.Session.Click("BtnConfirm");
-			GameHost.Until(() => Application.loadedLevelName == "PreBattleScene");
+			EnterAgain(host, string.Format(Localization.instance.Get("dungeon_error_406"), "Forest of Beginnings", 1));
 			Assert.Equal(stars - CTables.dungeonTable[1].fee, account.Star);
 		}
 	}
