@@ -547,6 +547,7 @@ namespace Player
 				// Its templates are prefabs, not rows of the list it clears (its first OnEnable cleared the blank ones).
 				rewards.DungeonGiveUpPanel = walk.DungeonGiveUpPanel;
 				rewards.cardTemplate = Prefab(rewards.cardTemplate, walk.transform);
+				// The panel template's CBuffPanelInven is asked for now, while the scene's counts apply: it gets its nine labels.
 				rewards.panelTemplate.GetComponent<CBuffPanelInven>();
 				rewards.panelTemplate = Prefab(rewards.panelTemplate, walk.transform);
 				rewards.resultTemp = Prefab(rewards.resultTemp, walk.transform);
@@ -573,9 +574,10 @@ namespace Player
 			{ "ResultScene", StatusListSetup },
 			{ "ResultScene", () =>
 			{
-				// The exit button, shown once the chests are open, sends its click to the chest list; a panel chest has its labels.
+				// The exit button, shown once the chests are open, sends its click to the chest list.
 				CResultChest result = Get<CResultChest>();
 				Wire(result, "Button", () => Message(Get<CResultButton>().gameObject, result.gameObject, "ButtonClick"));
+				// As on the walk, the panel template's CBuffPanelInven is asked for while the scene's counts apply.
 				result.panelTemplate.GetComponent<CBuffPanelInven>();
 				// The chest list's children are its chests only: its templates and effects are prefabs beside it.
 				Transform chests = result.transform;
