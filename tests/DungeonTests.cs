@@ -104,6 +104,11 @@ public class DungeonTests
 			GameServer.Account account = ToDungeonList(host, "dun03");
 			Enter(host, CHEST_FLOORS);
 			var first = account.Dungeon.Slots.ToList();
+			// A touched card's view stops the walk; closed, it lets the walk go on.
+			GameHost.Until(() => CProgressDungeon.Player_Start);
+			Player.Session.Click("CMakeBattleCard/cardTemplate(Clone)");
+			Assert.False(CProgressDungeon.isCardClick);
+			Player.Session.Click("BlackBg");
 			GameHost.Until(() => Walk.currFloor == 2, 120f);
 
 			Assert.Equal(first.Sum(s => s.Gold), Walk.DungeonRewardGold);

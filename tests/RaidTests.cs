@@ -115,8 +115,14 @@ public class RaidTests
 			Assert.Equal("Finder", Player.Session.Find("createDamageList/2").GetComponent<CSbossDLItem>().Nickname.text);
 			Assert.Equal(raid.Damage["hero01"] + "", Player.Session.Find("createDamageList/1").GetComponent<CSbossDLItem>().Damage.text);
 			Assert.Equal("retreat_on", Object.FindObjectOfType<CSuperbossResult>().SBossBtn.normalSprite);
-			Assert.True(Player.Session.Click("SBossBtn"));
-			GameHost.Until(() => Application.loadedLevelName == "MenuScene", 30f);
+			// Retry opens the card selection, whose start pays the fee again and starts a new raid battle.
+			CBattleMng battle = Object.FindObjectOfType<CBattleMng>();
+			Assert.True(Player.Session.Click("RetryBtn"));
+			Player.Session.Click("LeftBtn");
+			Assert.True(Player.Session.Click("BtnConfirm"));
+			GameHost.Until(() => Object.FindObjectOfType<CBattleMng>() != battle);
+			Assert.Equal(100, hero.Gold);
+			Assert.Equal(raid.Hp, (int)CGlobalvariable.monster[0].monsterHp);
 			Assert.Empty(Engine.Exceptions);
 		}
 	}

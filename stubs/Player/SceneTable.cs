@@ -106,7 +106,7 @@ namespace Player
 				"CMakeBattleCard=UIGrid,CMakeBattleCard", "CActivityCard", "!CHealingFriendList=UIGrid,CHealingFriendList",
 				"CHealingMng", "CFriendDetail", "CCardStatusMng", "CTutorial",
 			} } },
-			{ "BattleScene", new[] { new[]
+			{ "BattleScene", new[] { CardSelect, new[]
 			{
 				"CParseTable", "CBattleMng", "BattleCommon=CBattleCommon,CDefeatMng", "MyDeck=CMyDeckMng,CMonsterDeckMng",
 				"CMonsterInterface=UIPanel,CMonsterInterface", "CBattleCameraControl", "CBattleTxtInfo", "CCameraType", "CHpControl",
@@ -462,6 +462,8 @@ namespace Player
 				}
 			} },
 			{ "BattleScene", ItemSetup },
+			// The card selection that a raid's Retry opens.
+			{ "BattleScene", CardSelectSetup },
 			{ "RouletteScene", () =>
 			{
 				// The prize panel shows only when a spin ends.
@@ -567,6 +569,8 @@ namespace Player
 				TweenScale box = walk.ChestObj.GetComponent<CDungeonChest>().ChestObj.AddComponent<TweenScale>();
 				box.from = Vector3.zero;
 				box.enabled = false;
+				// A touched card's view fades in; its close lets the walk go on at alpha 0.
+				FadeIn(Get<CMakeBattleCard>().CardInfoPanel);
 			} },
 			{ "MenuScene", MenuButtonsSetup },
 			{ "CardCombatSetting", SortPanelSetup },
@@ -660,8 +664,7 @@ namespace Player
 			result.SBossDamageList.transform.parent = result.SuperBossRaidPanel.transform;
 			result.SBossRewardList = Replace(result.SBossRewardList, GameObject.Find("CCreateRewardList").GetComponent<CCreateRewardList>());
 			result.SBossRewardList.transform.parent = result.RewardPanel.transform;
-			// The menu bar keeps out of the way only while the raid panel shows; it starts faded out.
-			result.SuperBossRaidPanel.GetComponent<UIPanelAlpha>().alpha = 0f;
+			// The menu bar keeps out of the way only while the raid panel shows.
 			Wire(Get<CMenuBotton>(), "superBossRaid", () => result.SuperBossRaidPanel.gameObject);
 			RaidResultSetup(result);
 		}
@@ -708,6 +711,12 @@ namespace Player
 				GameObject button = new GameObject(handler.Substring(7) + "Btn");
 				button.transform.parent = (handler == "OnClickReward" ? result.RewardPanel : result.SuperBossRaidPanel).transform;
 				Message(button.transform, resultObject, handler);
+			}
+			// The panels start hidden and faded out, as in the scene; the result shows each itself.
+			foreach (UIPanel panel in new[] { result.FriendDamageList, result.RewardPanel, result.SuperBossRaidPanel })
+			{
+				panel.GetComponent<UIPanelAlpha>().alpha = 0f;
+				panel.gameObject.SetActiveRecursively(false);
 			}
 		}
 
