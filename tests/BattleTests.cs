@@ -118,7 +118,7 @@ public class BattleTests
 			Transform chests = Object.FindObjectOfType<CResultChest>().transform;
 			Assert.NotEqual(0, chests.childCount);
 			Assert.NotNull(chests.GetComponentInChildren<CBuffPanelInven>());
-			Player.Session.Send("CResultChest", "OnClickAllChest");
+			Player.Session.Click("AllChestBtn");
 			GameHost.Until(() => Player.Session.Find("CResultButton") != null, 30f);
 			Assert.Equal(account.Gold, CUserData.Instance.preGold);
 			Assert.Equal(account.Star, CUserData.Instance.preStar);

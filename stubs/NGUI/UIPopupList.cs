@@ -9,6 +9,7 @@ public class UIPopupList : MonoBehaviour
 	public float textScale;
 	public GameObject eventReceiver;
 	public string functionName = "OnSelectionChange";
+	public bool isLocalized;
 
 	string mSelected;
 
@@ -24,7 +25,7 @@ public class UIPopupList : MonoBehaviour
 			mSelected = value;
 			if (textLabel != null)
 			{
-				textLabel.text = value;
+				textLabel.text = isLocalized ? Localization.instance.Get(value) : value;
 			}
 			if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
 			{

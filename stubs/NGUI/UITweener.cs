@@ -26,6 +26,9 @@ public abstract class UITweener : MonoBehaviour
 	protected virtual void OnEnable()
 	{
 		mLastRealtime = Time.realtimeSinceStartup;
+		// The delay counts from when the tween is enabled, as NGUI's start time does.
+		mStarted = true;
+		mStartTime = (ignoreTimeScale ? mLastRealtime : Time.time) + delay;
 	}
 
 	protected virtual void Update()

@@ -577,6 +577,8 @@ namespace Player
 				// The exit button, shown once the chests are open, sends its click to the chest list.
 				CResultChest result = Get<CResultChest>();
 				Wire(result, "Button", () => Message(Get<CResultButton>().gameObject, result.gameObject, "ButtonClick"));
+				// The open-all button opens the chests one after another.
+				Message(Engine.AddSceneObject("AllChestBtn"), result.gameObject, "OnClickAllChest");
 				// As on the walk, the panel template's CBuffPanelInven is asked for while the scene's counts apply.
 				result.panelTemplate.GetComponent<CBuffPanelInven>();
 				// The chest list's children are its chests only: its templates and effects are prefabs beside it.
@@ -736,12 +738,14 @@ namespace Player
 			Message(icons.questIcon, menu.gameObject, "NewQuestClick");
 		}
 
-		// The sort list sits in its panel (the deck menu's, which hides it with the buff view), behind its collider.
+		// The sort list sits in its panel (the deck menu's, which hides it with the buff view), behind its collider; its label
+		// shows the localized text of the choice.
 		static void SortPanelSetup()
 		{
 			CCardCombatMenu combat = Get<CCardCombatMenu>();
 			GameObject panel = combat != null ? combat.PanelSortList : Engine.AddSceneObject("PanelSortList");
 			GameObject sort = GameObject.Find("SortList");
+			sort.GetComponent<UIPopupList>().isLocalized = true;
 			sort.AddComponent<BoxCollider>();
 			sort.transform.parent = panel.transform;
 		}

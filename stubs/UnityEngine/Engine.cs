@@ -640,10 +640,11 @@ namespace UnityEngine
 			return arg;
 		}
 
+		// The engine's report of an exception prints whatever GAME_LOG says; only the game's Debug lines go quiet.
 		internal static void Report(Exception e)
 		{
 			Exceptions.Add(e);
-			Debug.LogException(e);
+			Console.Error.WriteLine("Exception: " + e);
 		}
 
 		static void SendTo(GameObject g, string name, object arg, bool hasArg)
