@@ -143,13 +143,13 @@ public class BattleTests
 			UISprite gear = Object.FindObjectOfType<CSpeedUp>().GearSprite;
 			foreach (float speed in new[] { 2f, 5f, 10f, 1.3f })
 			{
-				Player.Session.Send("CSpeedUp", "OnClickSpeedUp");
+				Player.Session.Click("SpeedUpBtn");
 				Assert.Equal(speed, Time.timeScale);
 				Assert.Equal(speed, PlayerPrefs.GetFloat("BattleSpeed"));
 			}
 			Assert.Equal("choice_bt_1speed", gear.spriteName);
-			Player.Session.Send("CSpeedUp", "OnClickSpeedUp");
-			Player.Session.Send("CSpeedUp", "OnClickSpeedUp");
+			Player.Session.Click("SpeedUpBtn");
+			Player.Session.Click("SpeedUpBtn");
 			Assert.True(CSpeedUp.isMaxSpeed == false && CGlobalvariable.BATTLE_SPEED == 5f);
 			GameHost.Until(() => Application.loadedLevelName == "PreBattleScene", 120f);
 			Assert.True(CGlobalvariable.isBattleWin);

@@ -86,7 +86,7 @@ public class FriendTests
 		{
 			OpenFriends();
 			Player.Session.Input("friendInput", "Alice");
-			Player.Session.Send("CSearchFriend", "FindBtnClick");
+			Player.Session.Click("FindBtn");
 			GameHost.Until(() => CFriendDetail.instance.isShowPopUp);
 
 			Assert.Equal("Alice", CFriendDetail.instance.currFriendData.userName);
@@ -116,7 +116,7 @@ public class FriendTests
 			MakeFriends(host, "alice01", "bobby01");
 			OpenFriends();
 			Player.Session.Input("friendInput", nickname);
-			Player.Session.Send("CSearchFriend", "FindBtnClick");
+			Player.Session.Click("FindBtn");
 			Settle();
 
 			Assert.True(CImagePopup.isVisible);

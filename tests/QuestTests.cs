@@ -18,7 +18,7 @@ public class QuestTests
 		GameHost.Until(() => Application.loadedLevelName == "RouletteScene");
 		Player.Session.Click("StartBtn");
 		GameHost.Until(() => Player.Session.Find("Roulettepanel") != null);
-		Player.Session.Send("roulette", "OnClickCloseBtn");
+		Player.Session.Click("CloseBtn");
 	}
 
 	[Fact]
@@ -99,7 +99,9 @@ public class QuestTests
 			Assert.Equal(150 + GameServer.Server.RoulettePrizes[CGlobalvariable.rouletteproduct][1], account.Star);
 
 			int stars = account.Star;
-			Player.Session.Send("roulette", "OnclickTearConfirm");
+			Player.Session.Click("StartBtn");
+			Assert.Equal(Localization.instance.Get("roulette_error_203"), CImagePopup.LabelPopupMsg.text);
+			Player.Session.Click("BtnConfirm");
 			GameHost.Until(() => Player.Session.Find("Roulettepanel") != null);
 			int[] prize = GameServer.Server.RoulettePrizes[CGlobalvariable.rouletteproduct];
 			Assert.Equal(stars - 100 + prize[1], account.Star);
@@ -109,12 +111,12 @@ public class QuestTests
 			{
 				Assert.Equal(account.Items[prize[2]], CUserData.Instance.ItemDic[prize[2]]);
 			}
-			Player.Session.Send("roulette", "OnClickCloseBtn");
+			Player.Session.Click("CloseBtn");
 
-			Player.Session.Send("roulette", "OnclickTearConfirm");
+			Player.Session.Click("StartBtn");
+			Player.Session.Click("BtnConfirm");
 			Assert.Equal(Localization.instance.Get("lackofstar"), CImagePopup.LabelPopupMsg.text);
 			Player.Session.Click("BtnConfirm");
-			Player.Session.Send("roulette", "OnclickTearConfirm");
 			Assert.True(WebMediator.IsVisible());
 			Assert.Contains("Nroul01: " + account.Star + " stars", WebMediator.Page.Lines);
 			Assert.Equal(stars - 100 + prize[1], account.Star);

@@ -231,7 +231,7 @@ public class TutorialTests
 			Player.Session.Click("CardPullBtn");
 			GameHost.Until(() => Shown() == Msg("08100"), 60f);
 			Next(2);
-			Player.Session.Send("PanelPopupRarePull", "OnCardClick");
+			Player.Session.Click("gachaCard");
 			Assert.Equal(Msg("08300"), Shown());
 			Next(2);
 			Player.Session.Click("BackBtn");

@@ -340,6 +340,8 @@ namespace Player
 					Message(Engine.AddSceneObject("CardPullBtn"), popup.gameObject, "OnCardPullClick").transform.SetParent(popup.transform, false);
 					Message(Engine.AddSceneObject("ManyCardPullBtn"), popup.gameObject, "OnManyCardPullClick").transform.SetParent(popup.transform, false);
 					Message(popup.BackBtn, popup.gameObject, popup.name.Contains("Rare") ? "OnRareCloseClick" : "OnCloseClick");
+					// A touch on the drawn card (the one showcase card, shown again for each draw) turns it.
+					Message(popup.gachaCard, popup.gameObject, "OnCardClick");
 				}
 				Message(Engine.AddSceneObject("NormalGachaBtn"), buttons.gameObject, "OnClickNormalGacha").transform.parent = buttons.transform;
 				Message(Engine.AddSceneObject("RareGachaBtn"), buttons.gameObject, "OnClickRareGacha").transform.parent = buttons.transform;
@@ -359,6 +361,8 @@ namespace Player
 				// The search window slides up from y -220 and is put away when it slides back there.
 				TweenPosition slide = GameObject.Find("CSearchFriend").GetComponent<TweenPosition>();
 				slide.from = new Vector3(0f, -220f, 0f);
+				// Its find button.
+				Message(Engine.AddSceneObject("FindBtn"), slide.gameObject, "FindBtnClick").transform.parent = slide.transform;
 			} },
 			{ "MenuScene", () =>
 			{
@@ -460,6 +464,8 @@ namespace Player
 					UnityEngine.Object.DestroyImmediate(monsters.monsterObject[i]);
 					monsters.monsterObject[i] = null;
 				}
+				// The speed button.
+				Message(Engine.AddSceneObject("SpeedUpBtn"), Get<CSpeedUp>().gameObject, "OnClickSpeedUp").transform.parent = Get<CSpeedUp>().transform;
 			} },
 			{ "BattleScene", ItemSetup },
 			{ "RouletteScene", () =>
@@ -469,6 +475,18 @@ namespace Player
 				roulette wheel = Get<roulette>();
 				Message(wheel.StartBtn, wheel.gameObject, "OnclickStartButton");
 				Message(wheel.ReturnBtn, wheel.gameObject, "OnClickReturnBtn");
+				// The prize panel's close button.
+				wheel.CloseBtn.transform.parent = wheel.Roulettepanel.transform;
+				Message(wheel.CloseBtn, wheel.gameObject, "OnClickCloseBtn");
+				// The message box's confirm and cancel answer the ticket purchase; the box is kept across scenes, so an
+				// earlier visit's messages go first.
+				CImagePopup box = CImagePopup.instance;
+				foreach (UIButtonMessage old in box.GetComponentsInChildren<UIButtonMessage>(true))
+				{
+					UnityEngine.Object.DestroyImmediate(old);
+				}
+				Message(box.BtnConfirm, wheel.gameObject, "OnclickTearConfirm");
+				Message(box.BtnCancel, wheel.gameObject, "OnclickCancel");
 			} },
 			{ "ConfigScene", () =>
 			{
@@ -525,6 +543,7 @@ namespace Player
 				row.TimeBar.foreground = row.TimeBar.transform.Find("Foreground");
 				Message(row.gameObject, row.gameObject, "DungeonClick");
 				Message(list.NormalBtn, list.gameObject, "NormalDungeonClick");
+				Message(list.EventDungeonBtn, list.gameObject, "EventDungeonClick");
 				Message(list.superBossBtn, list.gameObject, "SuperBossDungeonClick");
 			} },
 			{ "PreBattleScene", () =>
@@ -551,12 +570,16 @@ namespace Player
 				rewards.panelTemplate.GetComponent<CBuffPanelInven>();
 				rewards.panelTemplate = Prefab(rewards.panelTemplate, walk.transform);
 				rewards.resultTemp = Prefab(rewards.resultTemp, walk.transform);
-				// The walk's pause, speed and give-up buttons; the give-up panel's leave, its failure layout's continue.
+				// The walk's pause, play, speed and give-up buttons; the give-up panel's leave and resume, its failure layout's
+				// continue; the card view's healing button.
 				Message(walk.PauseButton, walk.gameObject, "PauseGameClick");
+				Message(walk.PlayButton, walk.gameObject, "PlayGameClick");
 				Message(walk.FastButton, walk.gameObject, "FastGameClick");
 				Message(Engine.AddSceneObject("GiveUpBtn"), walk.gameObject, "GiveUpDungeonClick").transform.parent = walk.transform;
 				CDungeonPopupType popup = Get<CDungeonPopupType>();
 				Message(Engine.AddSceneObject("LeaveBtn"), walk.gameObject, "LeaveDungeonClick").transform.parent = popup.transform;
+				Message(Engine.AddSceneObject("ResumeBtn"), walk.gameObject, "GiveUpResumeDungeonClick").transform.parent = popup.GiveUpPanel.transform;
+				Message(Get<CMakeBattleCard>().healingBtn, walk.gameObject, "OnHealingClick");
 				Message(Engine.AddSceneObject("ContinueBtn"), walk.gameObject, "DungeonContinueClick").transform.parent = popup.FailPanel.transform;
 				walk.DungeonGiveUpPanel.SetActiveRecursively(false);
 				// The healing list builds its rows on enable: it is off until its row and card prefabs are in place, then on as in the
@@ -577,6 +600,8 @@ namespace Player
 				// The exit button, shown once the chests are open, sends its click to the chest list.
 				CResultChest result = Get<CResultChest>();
 				Wire(result, "Button", () => Message(Get<CResultButton>().gameObject, result.gameObject, "ButtonClick"));
+				// The card view's healing button.
+				Message(Get<CResultCard>().healingBtn, Get<CResultCard>().gameObject, "OnHealingClick");
 				// As on the walk, the panel template's CBuffPanelInven is asked for while the scene's counts apply.
 				result.panelTemplate.GetComponent<CBuffPanelInven>();
 				// The chest list's children are its chests only: its templates and effects are prefabs beside it.
@@ -725,10 +750,12 @@ namespace Player
 			Message(GameObject.Find("_OtherPanel"), other, "OnClickOtherMenu").transform.parent = other.transform;
 			GameObject.Find("ButtonPanel").transform.parent = other.transform;
 			GameObject.Find("CMailBoxIcon").transform.parent = GameObject.Find("ButtonPanel").transform;
-			// The leader card's change and its panel's OK; the roulette buttons of the menu and of the other menu; the quest icons.
+			// The leader card's change and its panel's OK and cancel; the roulette buttons of the menu and of the other menu; the
+			// quest icons.
 			Message(Engine.AddSceneObject("BtnLeaderCard"), menu.gameObject, "OnLeaderCardChange").transform.parent = menu.transform;
 			CLeaderCard leader = Get<CLeaderCard>();
 			Message(leader.idenfityBtn, leader.gameObject, "OnClickOk");
+			Message(leader.cancleBtn, leader.gameObject, "OnClickCancle");
 			Message(menu.rouletteButton, menu.gameObject, "OnRouletteClick");
 			Message(GameObject.Find("Roulett"), GameObject.Find("CRoulette"), "OnRouletteClick");
 			CNewCardMng icons = other.GetComponent<CNewCardMng>();
@@ -760,11 +787,12 @@ namespace Player
 			}
 		}
 
-		// The friend card copy popup's confirm button.
+		// The friend card copy popup's confirm and close buttons.
 		static void ActivityCardSetup()
 		{
 			CActivityCard copy = Get<CActivityCard>();
 			Message(copy.IdenfityButton, copy.gameObject, "IdentifyButtonClick");
+			Message(copy.CloseButton, copy.gameObject, "CloseDuplicationPopUp");
 		}
 
 		static GameObject Prefab(GameObject holder, string name, Type row)
@@ -1166,18 +1194,23 @@ namespace Player
 			field.SetValue(owner, target());
 		}
 
-		// The card selection's start buttons (the dungeon's or the colosseum's, and the boss's), and its three deck panels, named
-		// as the deck swipe reads them.
+		// The card selection's start buttons (the dungeon's or the colosseum's, and the boss's), its back button, and its three
+		// deck panels, named as the deck swipe reads them, with their tabs.
 		static void CardSelectSetup()
 		{
 			CSelectCard select = Get<CSelectCard>();
 			Message(select.LeftBtn, select.gameObject, "OnClickDungeonStart");
 			Message(select.CenterBtn, select.gameObject, "OnClickBossBattleStart");
+			Message(select.RightBtn, select.gameObject, "OnBackClick");
+			// It opens from half size; its close checks that it is back at half size.
+			select.GetComponent<TweenScale>().from = Vector3.one * 0.5f;
 			CDragDeck drag = (CDragDeck)UnityEngine.Object.FindObjectOfType(typeof(CDragDeck));
 			drag.DeckPanels = new GameObject[3];
 			string[] names = { "__FirstDeckPanel", "__SecondDeckPanel", "__ThirdDeckPanel" };
+			string[] tabs = { "OnClickFirst", "OnClickSecond", "OnClickThird" };
 			for (int i = 0; i < names.Length; i++)
 			{
+				Message(select.button[i], select.gameObject, tabs[i]);
 				drag.DeckPanels[i] = new GameObject(names[i]);
 				drag.DeckPanels[i].transform.parent = drag.transform;
 			}
