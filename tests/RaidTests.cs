@@ -51,7 +51,7 @@ public class RaidTests
 			Broadcast found = host.Server.Store.Broadcasts.Single();
 			Assert.Equal(new object[] { Broadcast.SUPERBOSS, hero.Nickname, raid.BossId }, new object[] { found.Type, found.Nickname, found.TargetId });
 			Engine.Run(1f);
-			Player.Session.Send("CResultChest", "OnClickAllChest");
+			Player.Session.Click("AllChestBtn");
 			GameHost.Until(() => Player.Session.Find("CResultButton") != null, 30f);
 			Player.Session.Click("CResultButton");
 			Settle();

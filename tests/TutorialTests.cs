@@ -168,7 +168,7 @@ public class TutorialTests
 			Step(CTutorial.TUTORIAL_STEP.STEP_8, "04800");
 			Next(3);
 			Assert.Null(Shown());
-			Player.Session.Send("CResultChest", "OnClickAllChest");
+			Player.Session.Click("AllChestBtn");
 			GameHost.Until(() => Player.Session.Find("CResultButton") != null, 30f);
 			Player.Session.Click("CResultButton");
 			GameHost.Until(() => Application.loadedLevelName == "MenuScene", 30f);
@@ -231,7 +231,7 @@ public class TutorialTests
 			Player.Session.Click("CardPullBtn");
 			GameHost.Until(() => Shown() == Msg("08100"), 60f);
 			Next(2);
-			Player.Session.Send("PanelPopupRarePull", "OnCardClick");
+			Player.Session.Click("gachaCard");
 			Assert.Equal(Msg("08300"), Shown());
 			Next(2);
 			Player.Session.Click("BackBtn");
