@@ -45,11 +45,6 @@ namespace UnityEngine
 			Write("Error: ", message);
 		}
 
-		public static void LogException(Exception exception)
-		{
-			Write("Exception: ", exception);
-		}
-
 		static void Write(string prefix, object message)
 		{
 			if (!Quiet)
