@@ -150,7 +150,7 @@ public class DeckTests
 		host.Start();
 		GameHost.OnMenu();
 		CCardCombatMenu.panelType = CCardCombatMenu.PANEL_TYPE.FIRST_TYPE;
-		Player.Session.Send("CButtonLoad", "OnCardSettingClick");
+		Player.Session.Click("cardSettingButton");
 		GameHost.Until(() => Application.loadedLevelName == "CardCombatSetting");
 		Engine.Run(1f);
 		return account;

@@ -236,10 +236,10 @@ public class GachaTests : IDisposable
 			// Cards 1-3 at enchant 0 complete the first album (1, 2) but not the second (3, 4 at enchant 1).
 			Assert.Equal(" 001 / 002 ", album.uiLabel.text);
 			Assert.Equal("Wise Ones", album.albumList.transform.GetChild(0).name);
-			Player.Session.Send("CAlbumButtonMng", "OnClickComplete");
+			Player.Session.Click("CompleteBtn");
 			Assert.Equal(" 001 / 002 ", album.uiLabel.text);
 			Assert.Equal("Village Guards", album.CompltealbumList.transform.GetChild(0).name);
-			Player.Session.Send("CAlbumButtonMng", "OnClickAllAlbum");
+			Player.Session.Click("AllAlbumBtn");
 			Assert.Equal(" 003 / 020 ", album.uiLabel.text);
 			Assert.Equal(3, CUserData.Instance.WholeAlbumDic.Count);
 		}

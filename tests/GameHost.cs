@@ -60,7 +60,7 @@ public sealed class GameHost : IDisposable
 		Player.Session.Click("BtnContinueOn");
 		Player.Session.Click("uiEventListener_0");
 		Player.Session.Click("uiEventListener_1");
-		Player.Session.Send("CProvisionProcess", "OnClickAgreement");
+		Player.Session.Click("imageButton");
 		Until(() => CRigisterProcess.instance.PanelRigister.gameObject.activeSelf);
 		Player.Session.Input("InputId", id);
 		Player.Session.Input("InputPassword", password);

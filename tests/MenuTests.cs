@@ -83,18 +83,18 @@ public class MenuTests
 		using (GameHost host = new GameHost())
 		{
 			ToMenu(host, "menu03");
-			Session.Send("CButtonLoad", "OnProfileClick");
+			Session.Click("labelPanel");
 			Session.Input("changeMsg", "Hello");
-			Session.Send("CProfilePopup", "OnSubmitClicked");
+			Session.Click("identifyBtn");
 			Engine.Run(2f);
 
 			Assert.Equal("Hello", host.Server.Store.Find("menu03").Profile);
 			Assert.Equal("Hello", Find<CProfilePopup>().greatingMsg.text);
 			Assert.Null(Session.Find("PanelProfile"));
 
-			Session.Send("CButtonLoad", "OnProfileClick");
+			Session.Click("labelPanel");
 			Session.Input("changeMsg", "Hi there!");
-			Session.Send("CProfilePopup", "OnSubmitClicked");
+			Session.Click("identifyBtn");
 			Assert.Equal(Localization.instance.Get("profile_other_text"), CImagePopup.LabelPopupMsg.text);
 			Assert.Equal("Hello", host.Server.Store.Find("menu03").Profile);
 		}

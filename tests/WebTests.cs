@@ -150,7 +150,7 @@ public class WebTests
 			Touch("Close");
 			int stars = account.Star;
 
-			Player.Session.Send("CButtonLoad", "OnItemShopClick");
+			Player.Session.Click("itemshopButton");
 			Assert.Equal(CPatcher.shopUrl + "?userid=" + Cryption.EncryptString("web06") + "&market=" + Cryption.EncryptString("google"), WebMediator.Url);
 			Assert.Contains("Nweb06: " + stars + " stars", WebMediator.Page.Lines);
 			// A buy counts half a second after the page has loaded; the phone's billing takes it and pays nothing.

@@ -49,10 +49,11 @@ namespace Player
 			} } },
 			{ "MenuScene", new[] { MenuBar, new[]
 			{
-				"CButtonLoad", "OtherMenuMng", "CNewCardMng=UIPanelAlpha,CNewCardMng", "CMailBoxIcon=UIImageButton,BoxCollider,CMailBoxIcon",
+				// The quest panel updates before the mail icon, so it sees the mail list arrive before the icon takes it.
+				"CButtonLoad", "OtherMenuMng", "CNewCardMng=UIPanelAlpha,CNewCardMng",
+				"CSuccessQuestMng=TweenAlpha,TweenScale,CMakeSuccessQuest,CSuccessQuestMng", "CMailBoxIcon=UIImageButton,BoxCollider,CMailBoxIcon",
 				"CMailPopup=UIPanel,CMailPopup", "MailBoxManager=UIPanel,TweenAlpha,TweenScale,MailBoxManager",
 				"CCreateMailItem=UIPanel,SpringPanel,CCreateMailItem",
-				"CSuccessQuestMng=TweenAlpha,TweenScale,CMakeSuccessQuest,CSuccessQuestMng",
 				"CSuccessQuestPopUp=TweenAlpha,TweenScale,CSuccessQuestPopUp", "CHiddendQuestPopUp", "CUserLVUpPopup=TweenAlpha,TweenScale,CUserLVUpPopup", "CProfilePopup",
 				"SortList=UIPopupList", "SubCamera=UIDraggableCamera", "!CLeaderCard=CLeaderCard,CEraseNewIcon",
 				"Items=UITable,CItemManager,CCreateInvenCardMag", "CInvenExtend=BoxCollider,UIEventListener,UISprite,CInvenExtend", "CCardStatusMng",
@@ -289,6 +290,9 @@ namespace Player
 				TweenScale scale = GameObject.Find("CProvisionProcess").GetComponent<TweenScale>();
 				scale.from = Vector3.one * 0.5f;
 				scale.to = Vector3.one;
+				// Its agree button, shown once both terms are ticked.
+				CProvisionProcess provision = scale.GetComponent<CProvisionProcess>();
+				Message(provision.imageButton, provision.gameObject, "OnClickAgreement");
 				// The recommender box shows its hint text, which the register check takes for an empty name.
 				CRigisterProcess register = (CRigisterProcess)UnityEngine.Object.FindObjectOfType(typeof(CRigisterProcess));
 				register.InputRecommandNickname.label = register.InputRecommandNickname.GetComponentInChildren<UILabel>();
@@ -346,6 +350,15 @@ namespace Player
 				Message(Engine.AddSceneObject("NormalGachaBtn"), buttons.gameObject, "OnClickNormalGacha").transform.parent = buttons.transform;
 				Message(Engine.AddSceneObject("RareGachaBtn"), buttons.gameObject, "OnClickRareGacha").transform.parent = buttons.transform;
 			} },
+			{ "CardAlbumScene", () =>
+			{
+				// The album's tabs and its close button.
+				CAlbumButtonMng album = Get<CAlbumButtonMng>();
+				Message(album.AlbumBtn, album.gameObject, "OnClickAlbum");
+				Message(album.CompleteBtn, album.gameObject, "OnClickComplete");
+				Message(Engine.AddSceneObject("AllAlbumBtn"), album.gameObject, "OnClickAllAlbum").transform.parent = album.transform;
+				Message(Engine.AddSceneObject("CloseBtn"), album.gameObject, "OnClickCloseButton").transform.parent = album.transform;
+			} },
 			{ "FriendMngScnene", () =>
 			{
 				CMakeFriendList friends = (CMakeFriendList)UnityEngine.Object.FindObjectOfType(typeof(CMakeFriendList));
@@ -374,6 +387,7 @@ namespace Player
 				}
 				// The quest panel's mail button opens the menu's mailbox.
 				quests.mailBox = GameObject.Find("CMailBoxIcon").GetComponent<CMailBoxIcon>();
+				Message(Engine.AddSceneObject("BtnMail"), quests.gameObject, "OnClickMail").transform.parent = quests.transform;
 			} },
 			{ "ResultScene", () =>
 			{
@@ -528,6 +542,11 @@ namespace Player
 					leader.items.transform.GetChild(0).SetParent(leader.transform, false);
 				}
 				FadeIn(profile.PanelProfile.gameObject);
+				// The profile (the player's labels) opens the greeting popup, which holds its OK and cancel.
+				Message(profile.labelPanel, menu.gameObject, "OnProfileClick");
+				profile.identifyBtn.transform.parent = profile.cancelBtn.transform.parent = profile.PanelProfile.transform;
+				Message(profile.identifyBtn, profile.gameObject, "OnSubmitClicked");
+				Message(profile.cancelBtn, profile.gameObject, "OnCancelClicked");
 				FadeIn(Get<CUserLVUpPopup>().gameObject);
 				StatusListSetup();
 			} },
@@ -762,7 +781,7 @@ namespace Player
 			GameObject.Find("ButtonPanel").transform.parent = other.transform;
 			GameObject.Find("CMailBoxIcon").transform.parent = GameObject.Find("ButtonPanel").transform;
 			// The leader card's change and its panel's OK and cancel; the roulette buttons of the menu and of the other menu; the
-			// quest icons.
+			// quest icons; the shop page and the deck editor.
 			Message(Engine.AddSceneObject("BtnLeaderCard"), menu.gameObject, "OnLeaderCardChange").transform.parent = menu.transform;
 			CLeaderCard leader = Get<CLeaderCard>();
 			Message(leader.idenfityBtn, leader.gameObject, "OnClickOk");
@@ -772,6 +791,8 @@ namespace Player
 			CNewCardMng icons = other.GetComponent<CNewCardMng>();
 			Message(icons.SussesQuestIcon, other, "OnClickQuestIcon");
 			Message(icons.questIcon, menu.gameObject, "NewQuestClick");
+			Message(menu.itemshopButton, menu.gameObject, "OnItemShopClick");
+			Message(menu.cardSettingButton, menu.gameObject, "OnCardSettingClick");
 		}
 
 		// The sort list sits in its panel (the deck menu's, which hides it with the buff view), behind its collider; its label
