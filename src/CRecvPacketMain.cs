@@ -260,6 +260,9 @@ public partial class CRecvPacket
 				case PacketType.TYPE.USE_ITEM:
 					UseItemProcess();
 					break;
+				case PacketType.TYPE.EVENT_REGISTER_CODE:
+					EventRegisterCodeProcess();
+					break;
 				default:
 					Debug.Log("no reply handler: " + curType);
 					break;

@@ -3,7 +3,7 @@ using System;
 using System.Collections;
 
 /// <summary>
-/// The web replies of CRecvPacket: the login's event notices, the review and the App Store payment.
+/// The web replies of CRecvPacket: the login's event notices, the event code, the review and the App Store payment.
 /// </summary>
 public partial class CRecvPacket
 {
@@ -42,6 +42,20 @@ public partial class CRecvPacket
 			yield return null;
 		}
 		yield return StartCoroutine(CUtil.AsyncLoadLevel("MenuScene"));
+	}
+
+	// 0: the event code is taken | status&message (another code, or a second try); no reward comes with it.
+	private void EventRegisterCodeProcess()
+	{
+		int recv = Convert.ToInt32(recvText.Split('&')[0]);
+		if (recv == 0)
+		{
+			CImagePopup.ShowPopup("event_code_accept", CImagePopup.POPUP_TYPE.CONFIRM);
+		}
+		else
+		{
+			ErrorProcess(recv);
+		}
 	}
 
 	// 0 | status&message; a payment's receipt is never paid here (110).

@@ -212,7 +212,7 @@ public class MenuTests
 		{
 			ToMenu(host, "menu07");
 			Navigate("ConfigBtn", "ConfigScene");
-			Session.Send("CConfigMng", "BgmSoundOff");
+			Session.Click("BgmOff");
 			Assert.Equal("False", PlayerPrefs.GetString("BGM"));
 
 			CSoundManager.isBGMPlay = true;
@@ -232,16 +232,16 @@ public class MenuTests
 			System.Environment.SetEnvironmentVariable("GAME_SIGNIN_ID", "fb08");
 			ToMenu(host, "menu08");
 			Navigate("ConfigBtn", "ConfigScene");
-			Session.Send("CConfigMng", "OnClickFacebookLogin");
+			Session.Click("facebookLoginButton");
 			Engine.Run(1f);
 
 			Assert.Equal("Linked", GlobalData.Instance.accountData.Nickname);
 			Assert.Equal("Hero", GlobalData.Instance.currentAccountData.Nickname);
 			Assert.True(CConfigMng.instance.accountDataPanel.activeSelf);
 
-			Session.Send("CConfigMng", "OnClickedAccountDataCheckbox");
-			Session.Send("CConfigMng", "OnClickAccountDataPanelOk");
-			Session.Send("CConfigMng", "OnClickAccountDataConfirmPanelOk");
+			Session.Click("accountDataCheckbox");
+			Session.Click("AccountDataPanelOkBtn");
+			Session.Click("AccountDataConfirmPanelOkBtn");
 			GameHost.Until(() => CUserData.Instance.nickname == "Linked" && Application.loadedLevelName == "MenuScene");
 			Assert.Equal("other08", PlayerPrefs.GetString("userid"));
 			Assert.Equal(string.Empty, host.Server.Store.Find("menu08").FacebookId);
@@ -260,14 +260,14 @@ public class MenuTests
 			System.Environment.SetEnvironmentVariable("GAME_SIGNIN_EMAIL", "g11@example");
 			ToMenu(host, "menu11");
 			Navigate("ConfigBtn", "ConfigScene");
-			Session.Send("CConfigMng", "OnClickGooglePlusSignin");
+			Session.Click("googlePlusSigninButton");
 			Engine.Run(1f);
 			Assert.True(CConfigMng.instance.accountDataPanel.activeSelf);
 			Assert.Equal("Linked", GlobalData.Instance.accountData.Nickname);
 
-			Session.Send("CConfigMng", "OnClickedCurrentDataCheckbox");
-			Session.Send("CConfigMng", "OnClickAccountDataPanelOk");
-			Session.Send("CConfigMng", "OnClickAccountDataConfirmPanelOk");
+			Session.Click("currentAccountDataCheckbox");
+			Session.Click("AccountDataPanelOkBtn");
+			Session.Click("AccountDataConfirmPanelOkBtn");
 			Engine.Run(1f);
 			Assert.Equal("g11@example", host.Server.Store.Find("menu11").GoogleId);
 			Assert.Equal(string.Empty, other.GoogleId);
@@ -283,15 +283,38 @@ public class MenuTests
 		using (GameHost host = new GameHost())
 		{
 			ToMenu(host, "menu09");
-			host.Server.Store.Find("menu09").GoogleId = "g@example";
 			Navigate("ConfigBtn", "ConfigScene");
-			Session.Send("CConfigMng", "OnClickGooglePlusSignout");
+			Session.Click("googlePlusSigninButton");
+			Engine.Run(1f);
+			Assert.Equal("localplayer@localhost", host.Server.Store.Find("menu09").GoogleId);
+			Session.Click("googlePlusSignoutButton");
 			Assert.Equal(Localization.instance.Get("config_logout"), CImagePopup.LabelPopupMsg.text);
 			Session.Click("BtnConfirm");
 			GameHost.Until(() => Application.loadedLevelName == "LoginScene");
 
 			Assert.False(PlayerPrefs.HasKey("userid"));
 			Assert.Equal(string.Empty, host.Server.Store.Find("menu09").GoogleId);
+		}
+	}
+
+	[Fact]
+	public void EventCodeIsTakenOnceByAnAccount()
+	{
+		using (GameHost host = new GameHost())
+		{
+			host.Server.Store.EventCode = "SPRING";
+			ToMenu(host, "menu12");
+			Navigate("ConfigBtn", "ConfigScene");
+			Session.Input("input", "SPRING");
+			Session.Click("CodeAcceptBtn");
+			Engine.Run(0.5f);
+			Assert.Equal(Localization.instance.Get("event_code_accept"), CImagePopup.LabelPopupMsg.text);
+			Assert.True(host.Server.Store.Find("menu12").EventCodeTaken);
+
+			Session.Click("BtnConfirm");
+			Session.Click("CodeAcceptBtn");
+			Engine.Run(0.5f);
+			Assert.Equal("You have already entered this code.", CImagePopup.LabelPopupMsg.text);
 		}
 	}
 

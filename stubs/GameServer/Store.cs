@@ -151,6 +151,7 @@ namespace GameServer
 		public string GoogleId = string.Empty;
 		public string FacebookId = string.Empty;
 		public bool LevelUpEventDone;
+		public bool EventCodeTaken;
 		// The dungeon run the account is in, and when each dungeon that resets is free to enter again.
 		public DungeonRun Dungeon;
 		public Dictionary<int, System.DateTime> DungeonReadyAt = new Dictionary<int, System.DateTime>();
@@ -202,6 +203,8 @@ namespace GameServer
 		public int GuestCount;
 		// The event notices shown at login, each its id and its page text.
 		public List<KeyValuePair<string, string>> Events = new List<KeyValuePair<string, string>>();
+		// The event code each account may enter once; none while empty.
+		public string EventCode = string.Empty;
 		public List<Broadcast> Broadcasts = new List<Broadcast>();
 		public List<Raid> Raids = new List<Raid>();
 		public int LastRaidIdx;

@@ -1,5 +1,5 @@
-// Stands in for the game server's web pages (notice, attendance, shop, mini-shop, event notices), the review and the App Store
-// payment. A page is plain text; a line "[Name] /path?key=value" is a link that posts its message to the game.
+// Stands in for the game server's web pages (notice, attendance, shop, mini-shop, event notices), the event code, the review and
+// the App Store payment. A page is plain text; a line "[Name] /path?key=value" is a link that posts its message to the game.
 using System.Collections.Generic;
 using System.Text;
 
@@ -9,11 +9,13 @@ namespace GameServer
 	{
 		public const int ATTEND_GOLD = 100;
 		public const int ERR_UNPAID = 110;
+		public const int ERR_EVENT_CODE = 111;
 
 		private void AddWebActions()
 		{
 			actions["clearreview"] = ClearReview;
 			actions["payresult_appstore"] = PayResult;
+			actions["event_preregist"] = EventCode;
 			webPages["notice"] = NoticePage;
 			webPages["attend"] = AttendPage;
 			webPages["shop"] = ShopPage;
@@ -83,6 +85,23 @@ namespace GameServer
 				records.Add(notice.Key + "^" + Url + "event?id=" + System.Uri.EscapeDataString(notice.Key));
 			}
 			return string.Join("#", records);
+		}
+
+		// EVENT_REGISTER_CODE {action=event_preregist, userid, phonenum, registcode}: the store's event code, once per account.
+		// reply: 0 | 111&message (another code, or this account's second try). No reward is sent.
+		private string EventCode(Dictionary<string, string> form)
+		{
+			Account account = User(form);
+			if (Store.EventCode == string.Empty || Get(form, "registcode") != Store.EventCode)
+			{
+				return Error(ERR_EVENT_CODE, "This code is not valid.");
+			}
+			if (account.EventCodeTaken)
+			{
+				return Error(ERR_EVENT_CODE, "You have already entered this code.");
+			}
+			account.EventCodeTaken = true;
+			return OK.ToString();
 		}
 
 		// CHECK_REVIEW {action=clearreview, userid}

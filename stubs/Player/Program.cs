@@ -25,12 +25,16 @@ namespace Player
 			{
 				server = new GameServer.Server();
 				url = server.Start(0);
-				// "--event ID": an event notice the in-process server shows at login.
+				// "--event ID": an event notice the in-process server shows at login; "--eventcode CODE": the event code it takes.
 				for (int i = 0; i + 1 < args.Length; i++)
 				{
 					if (args[i] == "--event")
 					{
 						server.Store.Events.Add(new System.Collections.Generic.KeyValuePair<string, string>(args[i + 1], "Today's event: " + args[i + 1]));
+					}
+					else if (args[i] == "--eventcode")
+					{
+						server.Store.EventCode = args[i + 1];
 					}
 				}
 			}

@@ -498,8 +498,44 @@ namespace Player
 				Transform credit = Get<CCreaditText>().transform;
 				credit.SetParent(clip.transform, false);
 				new GameObject("CreditTexture").AddComponent<UITexture>().transform.SetParent(credit, false);
+				CConfigMng config = Get<CConfigMng>();
 				// The account data panel waits above the screen; under y 500 it counts as open.
-				Get<CConfigMng>().accountDataPanel.transform.localPosition = new Vector3(0f, 1000f, 0f);
+				config.accountDataPanel.transform.localPosition = new Vector3(0f, 1000f, 0f);
+				// Each checkbox sends its choice; the account data checkboxes sit in their panel.
+				foreach (string[] box in new[] { new[] { "BgmOn", "BgmSoundOn" }, new[] { "BgmOff", "BgmSoundOff" }, new[] { "EffOn", "EffSoundOn" },
+					new[] { "EffOff", "EffSoundOff" }, new[] { "PushOn", "PushMessageOn" }, new[] { "PushOff", "PushMessageOff" },
+					new[] { "PvpPushOn", "PvpPushMessageOn" }, new[] { "PvpPushOff", "PvpPushMessageOff" },
+					new[] { "accountDataCheckbox", "OnClickedAccountDataCheckbox" }, new[] { "currentAccountDataCheckbox", "OnClickedCurrentDataCheckbox" } })
+				{
+					UICheckbox checkbox = (UICheckbox)typeof(CConfigMng).GetField(box[0]).GetValue(config);
+					checkbox.eventReceiver = config.gameObject;
+					checkbox.functionName = box[1];
+				}
+				config.accountDataCheckbox.transform.parent = config.currentAccountDataCheckbox.transform.parent = config.accountDataPanel.transform;
+				// The sign-in buttons; the notice and credits buttons, the credits' close; the support button shows the support popup.
+				Message(config.facebookLoginButton, config.gameObject, "OnClickFacebookLogin");
+				Message(config.facebookLogoutButton, config.gameObject, "OnClickFacebookLogout");
+				Message(config.googlePlusSigninButton, config.gameObject, "OnClickGooglePlusSignin");
+				Message(config.googlePlusSignoutButton, config.gameObject, "OnClickGooglePlusSignout");
+				Message(Engine.AddSceneObject("NoticeBtn"), config.gameObject, "NoticeClick").transform.parent = config.transform;
+				Message(Engine.AddSceneObject("CreditBtn"), config.gameObject, "OnClickCredit").transform.parent = config.transform;
+				Message(Engine.AddSceneObject("CreditCloseBtn"), config.gameObject, "OnClickCreditClose").transform.parent = config.creditObj.transform;
+				GameObject support = Engine.AddSceneObject("SupportCenterBtn");
+				support.transform.parent = config.transform;
+				UIEventListener.Get(support).onClick = go => config.popCenter.SetActiveRecursively(true);
+				// The support popup's buttons and the account data panels' OK and close buttons; those panels start hidden.
+				foreach (string handler in new[] { "OnClickSupport", "OnClickFAQ", "OnClickHompage", "OnClickEmail", "OnClickClose",
+					"OnClickAccountDataPanelOk", "OnClickAccountDataPanelClose", "OnClickAccountDataConfirmPanelOk", "OnClickAccountDataConfirmPanelClose" })
+				{
+					GameObject panel = !handler.Contains("AccountData") ? config.popCenter : handler.Contains("Confirm") ? config.accountDataConfirmPanel : config.accountDataPanel;
+					Message(Engine.AddSceneObject(handler.Substring(7) + "Btn"), config.gameObject, handler).transform.parent = panel.transform;
+				}
+				config.accountDataPanel.SetActive(false);
+				config.accountDataConfirmPanel.SetActive(false);
+				// The event code box's accept and close buttons.
+				CEventMng code = Get<CEventMng>();
+				Message(Engine.AddSceneObject("CodeAcceptBtn"), code.gameObject, "CheckCodeAccept").transform.parent = code.transform;
+				Message(Engine.AddSceneObject("CodeCloseBtn"), code.gameObject, "OnCloseClick").transform.parent = code.transform;
 			} },
 			{ "MenuScene", () =>
 			{
