@@ -213,6 +213,7 @@ public class CSelectCard : MonoBehaviour
             currMyCardCount[i] = 0;
             currFndCardCount[i] = 0;
         }
+        isChangeCount = true;
         // 전역 변수에 변수값 셋팅
         cardSelect = csl;
         // 배틀에 넘길 카드 배열 idx만들기.
@@ -334,7 +335,7 @@ public class CSelectCard : MonoBehaviour
 				SettingSuperBossCard();
 				break;
         }
-        // This forces a label refresh after the restore, which may have set isChangeCount.
+        // This forces a label refresh after the restore.
         CardCountCalculate();
     }//
 

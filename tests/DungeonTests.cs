@@ -97,6 +97,30 @@ public class DungeonTests
 	}
 
 	[Fact]
+	public void ATeamPickClosedAndOpenedAgainCountsFromNone()
+	{
+		using (GameHost host = new GameHost())
+		{
+			ToDungeonList(host, "dun11");
+			Player.Session.Send("N_4999_N", "DungeonClick");
+			Player.Session.Click("BtnConfirm");
+			Player.Session.Click("M_1_1");
+			Player.Session.Click("M_2_2");
+			Player.Session.Click("RightBtn");
+			GameHost.Until(() => !CSelectCard.instance.isVisible);
+			Player.Session.Send("N_4999_N", "DungeonClick");
+			Player.Session.Click("BtnConfirm");
+
+			Assert.Equal("0 / 3", CSelectCard.instance.MyCardLabel.text);
+			Player.Session.Click("M_1_1");
+			Player.Session.Click("M_2_2");
+			Assert.Equal("2 / 3", CSelectCard.instance.MyCardLabel.text);
+			Player.Session.Click("LeftBtn");
+			GameHost.Until(() => Application.loadedLevelName == "PreBattleScene");
+		}
+	}
+
+	[Fact]
 	public void ChestsCreditTheirRewardsAndAClearedFloorLeadsToTheNext()
 	{
 		using (GameHost host = new GameHost())

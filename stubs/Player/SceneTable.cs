@@ -361,8 +361,9 @@ namespace Player
 				// The search window slides up from y -220 and is put away when it slides back there.
 				TweenPosition slide = GameObject.Find("CSearchFriend").GetComponent<TweenPosition>();
 				slide.from = new Vector3(0f, -220f, 0f);
-				// Its find button.
+				// Its find and close buttons.
 				Message(Engine.AddSceneObject("FindBtn"), slide.gameObject, "FindBtnClick").transform.parent = slide.transform;
+				Message(Engine.AddSceneObject("CloseBtn"), slide.gameObject, "CloseBtnClick").transform.parent = slide.transform;
 			} },
 			{ "MenuScene", () =>
 			{
@@ -573,7 +574,7 @@ namespace Player
 				rewards.panelTemplate = Prefab(rewards.panelTemplate, walk.transform);
 				rewards.resultTemp = Prefab(rewards.resultTemp, walk.transform);
 				// The walk's pause, play, speed and give-up buttons; the give-up panel's leave and resume, its failure layout's
-				// continue; the card view's healing button.
+				// continue; the card view's healing button, and its flip button, which turns the view's card.
 				Message(walk.PauseButton, walk.gameObject, "PauseGameClick");
 				Message(walk.PlayButton, walk.gameObject, "PlayGameClick");
 				Message(walk.FastButton, walk.gameObject, "FastGameClick");
@@ -582,6 +583,9 @@ namespace Player
 				Message(Engine.AddSceneObject("LeaveBtn"), walk.gameObject, "LeaveDungeonClick").transform.parent = popup.transform;
 				Message(Engine.AddSceneObject("ResumeBtn"), walk.gameObject, "GiveUpResumeDungeonClick").transform.parent = popup.GiveUpPanel.transform;
 				Message(Get<CMakeBattleCard>().healingBtn, walk.gameObject, "OnHealingClick");
+				Wire(walk, "generateCard", () => Get<CMakeBattleCard>().generateCard);
+				Wire(walk, "Flip_Button", () => Get<CMakeBattleCard>().rotateBtn.GetComponent<UIImageButton>());
+				Message(Get<CMakeBattleCard>().rotateBtn, walk.gameObject, "OnClickCardFlip");
 				Message(Engine.AddSceneObject("ContinueBtn"), walk.gameObject, "DungeonContinueClick").transform.parent = popup.FailPanel.transform;
 				walk.DungeonGiveUpPanel.SetActiveRecursively(false);
 				// The healing list builds its rows on enable: it is off until its row and card prefabs are in place, then on as in the
@@ -606,8 +610,10 @@ namespace Player
 				Wire(result, "Button", () => Message(Get<CResultButton>().gameObject, result.gameObject, "ButtonClick"));
 				// The open-all button opens the chests one after another.
 				Message(Engine.AddSceneObject("AllChestBtn"), result.gameObject, "OnClickAllChest");
-				// The card view's healing button.
+				// The card view's healing button, and its flip button (shown with the view), which turns the view's card.
 				Message(Get<CResultCard>().healingBtn, Get<CResultCard>().gameObject, "OnHealingClick");
+				Wire(Get<CResultCard>(), "rotateBtn", () => Get<CResultCard>().Flip_Button.gameObject);
+				Message(Get<CResultCard>().Flip_Button, Get<CResultCard>().gameObject, "OnClickCardFlip");
 				// As on the walk, the panel template's CBuffPanelInven is asked for while the scene's counts apply.
 				result.panelTemplate.GetComponent<CBuffPanelInven>();
 				// The chest list's children are its chests only: its templates and effects are prefabs beside it.
@@ -800,11 +806,12 @@ namespace Player
 			}
 		}
 
-		// The friend card copy popup's confirm and close buttons.
+		// The friend card copy popup's confirm, cancel and close buttons.
 		static void ActivityCardSetup()
 		{
 			CActivityCard copy = Get<CActivityCard>();
 			Message(copy.IdenfityButton, copy.gameObject, "IdentifyButtonClick");
+			Message(copy.CancleButton, copy.gameObject, "CancleButtonClick");
 			Message(copy.CloseButton, copy.gameObject, "CloseDuplicationPopUp");
 		}
 
@@ -1046,7 +1053,8 @@ namespace Player
 			}
 		}
 
-		// The sale list: its row and card prefabs (a row waits hidden until the list shows it), the list panel and the sell button.
+		// The sale list: its row and card prefabs (a row waits hidden until the list shows it), the list panel, the sell button and
+		// the button that clears the picks.
 		static void SellSetup()
 		{
 			CSellCardMng sell = (CSellCardMng)UnityEngine.Object.FindObjectOfType(typeof(CSellCardMng));
@@ -1064,6 +1072,7 @@ namespace Player
 			card.transform.parent = null;
 			Engine.AddSceneObject("CardTemplate", typeof(CGenerateCard)).transform.parent = card.transform;
 			Message(Engine.AddSceneObject("BtnSellCard"), sell.gameObject, "CardSellClick").transform.parent = sell.transform;
+			Message(Engine.AddSceneObject("BtnAllCancel"), sell.gameObject, "AllCancleClick").transform.parent = sell.transform;
 		}
 
 		// The inventory and deck scenes: the list's own buttons, the centre card and the status popup.
@@ -1092,7 +1101,7 @@ namespace Player
 				Wire(status, "BackFaceBtn", () => center.BtnBackface);
 			}
 
-			// The status popup: buttons named as it matches them, the build list, confirm and auto build.
+			// The status popup: buttons named as it matches them, the build list, confirm, auto build and cancel.
 			BuildList(status);
 			foreach (string stat in new[] { "ATK", "DEF", "DEX", "CON" })
 			{
@@ -1105,6 +1114,7 @@ namespace Player
 			}
 			Message(Engine.AddSceneObject("BtnIdentify"), status.gameObject, "OnIdenfityClick").transform.parent = status.transform;
 			Message(Engine.AddSceneObject("BtnAutoDivision"), status.gameObject, "OnClickAutoDivision").transform.parent = status.transform;
+			Message(Engine.AddSceneObject("BtnStatCancel"), status.gameObject, "CancleClick").transform.parent = status.transform;
 		}
 
 		// The card status popup finds its build list by name.
