@@ -93,8 +93,7 @@ public class RaidTests
 			hero.Friends.Add("finder01");
 			CUserData.Instance.gold = CUserData.Instance.preGold = hero.Gold = 300;
 			DungeonList(host, hero);
-			Player.Session.Send("CDungeonSelect", "OnSuperBossClick");
-			Settle();
+			Click("SuperBossEnterBtn");
 			CSbossInfo info = Object.FindObjectOfType<CSbossInfo>();
 			Assert.Equal((raid.MaxHp - 30) + " / " + raid.MaxHp, info.SBossHpLabel.text);
 			Assert.Equal("Finder", Player.Session.Find("_SBossDamageList/1").GetComponent<CSbossDLItem>().Nickname.text);
@@ -136,8 +135,7 @@ public class RaidTests
 			Raid raid = host.Server.StartRaid(hero, DUNGEON);
 			raid.Hp = 1;
 			DungeonList(host, hero);
-			Player.Session.Send("CDungeonSelect", "OnSuperBossClick");
-			Settle();
+			Click("SuperBossEnterBtn");
 			Click("SBossAttackBtn");
 			Player.Session.Click("LeftBtn");
 			Assert.True(Player.Session.Click("BtnConfirm"));
@@ -226,8 +224,7 @@ public class RaidTests
 			hero.Friends.Add("finder01");
 			CUserData.Instance.gold = CUserData.Instance.preGold = hero.Gold = 50;
 			DungeonList(host, hero);
-			Player.Session.Send("CDungeonSelect", "OnSuperBossClick");
-			Settle();
+			Click("SuperBossEnterBtn");
 			Click("SBossAttackBtn");
 			Player.Session.Click("LeftBtn");
 			Click("BtnConfirm");

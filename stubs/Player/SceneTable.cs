@@ -377,14 +377,15 @@ namespace Player
 			} },
 			{ "ResultScene", () =>
 			{
-				// The super boss alert's buttons: the boss shows at once, then its battle starts.
-				GameObject appear = GameObject.Find("CAppearSuperboss");
-				foreach (string handler in new[] { "OnClickSBAppear", "OnClickStartSBattle" })
+				// The super boss alert's parts start hidden. Its button shows the boss at once; the detector's, shown with the boss,
+				// starts its battle.
+				CAppearSuperboss appear = Get<CAppearSuperboss>();
+				foreach (Transform part in Children(appear.transform))
 				{
-					GameObject button = new GameObject(handler.Substring(7) + "Btn");
-					button.transform.parent = appear.transform;
-					Message(button.transform, appear, handler);
+					part.gameObject.SetActive(false);
 				}
+				Message(Engine.AddSceneObject("SBAppearBtn"), appear.gameObject, "OnClickSBAppear").transform.parent = appear.ResultAppear.transform;
+				Message(Engine.AddSceneObject("StartSBattleBtn"), appear.gameObject, "OnClickStartSBattle").transform.parent = appear.SuperBossLabelBg.transform;
 			} },
 			{ "DungeonListScene", RaidSetup },
 			{ "BattleScene", () =>
@@ -547,6 +548,12 @@ namespace Player
 				Message(list.NormalBtn, list.gameObject, "NormalDungeonClick");
 				Message(list.EventDungeonBtn, list.gameObject, "EventDungeonClick");
 				Message(list.superBossBtn, list.gameObject, "SuperBossDungeonClick");
+				// A raid's row asks by a popup that grows from half size and is put away back there: its dungeon, raid and cancel.
+				CDungeonSelect select = Get<CDungeonSelect>();
+				select.GetComponent<TweenScale>().from = Vector3.one * 0.5f;
+				Message(select.dungeonBtn, select.gameObject, "OnDungeonClick");
+				Message(Engine.AddSceneObject("SuperBossEnterBtn"), select.gameObject, "OnSuperBossClick").transform.parent = select.transform;
+				Message(Engine.AddSceneObject("CancleBtn"), select.gameObject, "OnCancleClick").transform.parent = select.transform;
 			} },
 			{ "PreBattleScene", () =>
 			{
