@@ -47,14 +47,9 @@ public partial class CRecvPacket
 	// 0: the event code is taken | status&message (another code, or a second try); no reward comes with it.
 	private void EventRegisterCodeProcess()
 	{
-		int recv = Convert.ToInt32(recvText.Split('&')[0]);
-		if (recv == 0)
+		if (Fields() != null)
 		{
 			CImagePopup.ShowPopup("event_code_accept", CImagePopup.POPUP_TYPE.CONFIRM);
-		}
-		else
-		{
-			ErrorProcess(recv);
 		}
 	}
 

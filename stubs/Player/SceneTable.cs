@@ -509,12 +509,12 @@ namespace Player
 			{ "ConfigScene", () =>
 			{
 				// The credits roll is a texture under a clip under the credits object.
+				CConfigMng config = Get<CConfigMng>();
 				GameObject clip = new GameObject("CreditClip");
-				clip.transform.SetParent(Get<CConfigMng>().creditObj.transform, false);
+				clip.transform.SetParent(config.creditObj.transform, false);
 				Transform credit = Get<CCreaditText>().transform;
 				credit.SetParent(clip.transform, false);
 				new GameObject("CreditTexture").AddComponent<UITexture>().transform.SetParent(credit, false);
-				CConfigMng config = Get<CConfigMng>();
 				// The account data panel waits above the screen; under y 500 it counts as open.
 				config.accountDataPanel.transform.localPosition = new Vector3(0f, 1000f, 0f);
 				// Each checkbox sends its choice; the account data checkboxes sit in their panel.
@@ -644,10 +644,11 @@ namespace Player
 				CDungeonPopupType popup = Get<CDungeonPopupType>();
 				Message(Engine.AddSceneObject("LeaveBtn"), walk.gameObject, "LeaveDungeonClick").transform.parent = popup.transform;
 				Message(Engine.AddSceneObject("ResumeBtn"), walk.gameObject, "GiveUpResumeDungeonClick").transform.parent = popup.GiveUpPanel.transform;
-				Message(Get<CMakeBattleCard>().healingBtn, walk.gameObject, "OnHealingClick");
-				Wire(walk, "generateCard", () => Get<CMakeBattleCard>().generateCard);
-				Wire(walk, "Flip_Button", () => Get<CMakeBattleCard>().rotateBtn.GetComponent<UIImageButton>());
-				Message(Get<CMakeBattleCard>().rotateBtn, walk.gameObject, "OnClickCardFlip");
+				CMakeBattleCard view = Get<CMakeBattleCard>();
+				Message(view.healingBtn, walk.gameObject, "OnHealingClick");
+				Wire(walk, "generateCard", () => view.generateCard);
+				Wire(walk, "Flip_Button", () => view.rotateBtn.GetComponent<UIImageButton>());
+				Message(view.rotateBtn, walk.gameObject, "OnClickCardFlip");
 				Message(Engine.AddSceneObject("ContinueBtn"), walk.gameObject, "DungeonContinueClick").transform.parent = popup.FailPanel.transform;
 				walk.DungeonGiveUpPanel.SetActiveRecursively(false);
 				// The healing list builds its rows on enable: it is off until its row and card prefabs are in place, then on as in the
@@ -659,7 +660,7 @@ namespace Player
 				box.from = Vector3.zero;
 				box.enabled = false;
 				// A touched card's view fades in; its close lets the walk go on at alpha 0.
-				FadeIn(Get<CMakeBattleCard>().CardInfoPanel);
+				FadeIn(view.CardInfoPanel);
 			} },
 			{ "MenuScene", MenuButtonsSetup },
 			{ "CardCombatSetting", SortPanelSetup },
@@ -673,9 +674,10 @@ namespace Player
 				// The open-all button opens the chests one after another.
 				Message(Engine.AddSceneObject("AllChestBtn"), result.gameObject, "OnClickAllChest");
 				// The card view's healing button, and its flip button (shown with the view), which turns the view's card.
-				Message(Get<CResultCard>().healingBtn, Get<CResultCard>().gameObject, "OnHealingClick");
-				Wire(Get<CResultCard>(), "rotateBtn", () => Get<CResultCard>().Flip_Button.gameObject);
-				Message(Get<CResultCard>().Flip_Button, Get<CResultCard>().gameObject, "OnClickCardFlip");
+				CResultCard view = Get<CResultCard>();
+				Message(view.healingBtn, view.gameObject, "OnHealingClick");
+				Wire(view, "rotateBtn", () => view.Flip_Button.gameObject);
+				Message(view.Flip_Button, view.gameObject, "OnClickCardFlip");
 				// As on the walk, the panel template's CBuffPanelInven is asked for while the scene's counts apply.
 				result.panelTemplate.GetComponent<CBuffPanelInven>();
 				// The chest list's children are its chests only: its templates and effects are prefabs beside it.
