@@ -24,7 +24,7 @@ public partial class CRecvPacket
 
 	/// <summary>
 	/// Shows the first event notice not hidden today; the view moves on to the next ones as each
-	/// closes. The menu loads once the last is closed.
+	/// closes. The menu loads once the last is closed; a tutorial player's opening story first.
 	/// </summary>
 	private IEnumerator EventsThenMenu()
 	{
@@ -41,7 +41,7 @@ public partial class CRecvPacket
 		{
 			yield return null;
 		}
-		yield return StartCoroutine(CUtil.AsyncLoadLevel("MenuScene"));
+		yield return StartCoroutine(CUtil.AsyncLoadLevel(CGlobalvariable.isTutorialUser ? "OpenningScene" : "MenuScene"));
 	}
 
 	// 0: the event code is taken | status&message (another code, or a second try); no reward comes with it.

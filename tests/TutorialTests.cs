@@ -4,7 +4,8 @@ using Xunit;
 
 public class TutorialTests
 {
-	// A new player in the tutorial, on the menu at its first message, as a new process starts it.
+	// A new player in the tutorial, touched through the opening story's eleven messages (the goddess fades out after the
+	// last, then the title shows), on the menu at its first message, as a new process starts it.
 	static GameServer.Account Enter(GameHost host, string id)
 	{
 		host.Server.NewAccountTutorial = true;
@@ -15,6 +16,16 @@ public class TutorialTests
 		CGlobalvariable.isBattleWin = false;
 		WebMediator.Hide();
 		host.Register(id, "pass1234", id);
+		GameHost.Until(() => Application.loadedLevelName == "OpenningScene");
+		Engine.Run(0.5f);
+		for (int i = 0; i < 11; i++)
+		{
+			Assert.Equal(Localization.instance.Get(string.Format("tutorial_openning_{0:D2}", i)), Player.Session.Find("SpeechLabel").GetComponent<UILabel>().text);
+			Player.Session.Click("SpeechLabel");
+		}
+		Assert.Null(Player.Session.Find("SpeechBlackBox"));
+		GameHost.Until(() => Player.Session.Find("TitleAnimation") != null);
+		Assert.Equal("OpenningScene", Application.loadedLevelName);
 		GameHost.Until(() => Application.loadedLevelName == "MenuScene" && CPopMenu.Instance != null);
 		Settle();
 		return host.Server.Store.Find(id);
@@ -105,7 +116,7 @@ public class TutorialTests
 			Step(CTutorial.TUTORIAL_STEP.STEP_3, "01700");
 			Assert.NotNull(Player.Session.Find("Anchor/CTutorial"));
 			Next(2);
-			Player.Session.Send("DungeonBase(Clone)", "DungeonClick");
+			Player.Session.Click("DungeonBase(Clone)");
 			Player.Session.Click("BtnConfirm");
 			Engine.Run(0.5f);
 			Assert.Equal(Msg("01900"), Shown());

@@ -47,6 +47,10 @@ namespace Player
 				"CRigisterProcess", "CConfigSetting", "ResolutionSwitch",
 				"CAdviceControl", "WebViewManager",
 			} } },
+			{ "OpenningScene", new[] { new[]
+			{
+				"COpenningMsg",
+			} } },
 			{ "MenuScene", new[] { MenuBar, new[]
 			{
 				// The quest panel updates before the mail icon, so it sees the mail list arrive before the icon takes it.
@@ -293,10 +297,19 @@ namespace Player
 				// Its agree button, shown once both terms are ticked.
 				CProvisionProcess provision = scale.GetComponent<CProvisionProcess>();
 				Message(provision.imageButton, provision.gameObject, "OnClickAgreement");
+				// Its close puts the terms away without agreeing.
+				Message(Engine.AddSceneObject("BtnClose"), provision.gameObject, "OnClickClose").transform.parent = provision.transform;
+				// A touch on the tip shows the next one.
+				CAdviceControl advice = UnityEngine.Object.FindObjectOfType<CAdviceControl>();
+				Message(advice.AdviceLabel, advice.gameObject, "OnClickAdviceArea");
 				// The recommender box shows its hint text, which the register check takes for an empty name.
 				CRigisterProcess register = (CRigisterProcess)UnityEngine.Object.FindObjectOfType(typeof(CRigisterProcess));
 				register.InputRecommandNickname.label = register.InputRecommandNickname.GetComponentInChildren<UILabel>();
 				register.InputRecommandNickname.label.text = Localization.instance.Get("recommand_nickname");
+				// The register panel's tutorial skip label (kept on the development build only) toggles the skip.
+				register.SkipLabel.AddComponent<UILabel>().text = "Skip Off";
+				register.SkipLabel.transform.parent = register.PanelRigister.transform;
+				Message(register.SkipLabel, register.gameObject, "OnClickSkip");
 				// The web view layers start closed; the event notice layer holds the "hide today" box.
 				WebViewManager notices = UnityEngine.Object.FindObjectOfType<WebViewManager>();
 				notices.m_WebViewLayer.gameObject.SetActive(false);
@@ -308,6 +321,19 @@ namespace Player
 				MailBoxSetup();
 				GameObject colosseum = GameObject.Find("CColosseum");
 				Message(colosseum.transform, colosseum, "OnClickColosseumBtn");
+			} },
+			{ "OpenningScene", () =>
+			{
+				// The story's label takes the touches; the goddess, hidden until the third message, fades in and, after the last,
+				// out to nothing, which shows the title.
+				COpenningMsg story = Get<COpenningMsg>();
+				story.SpeechLabel.gameObject.AddComponent<BoxCollider>();
+				Message(story.SpeechLabel, story.gameObject, "OnClickOpenMsg");
+				story.Goddess.from = 0f;
+				story.Goddess.eventReceiver = story.gameObject;
+				story.Goddess.callWhenFinished = "OnFinishTweenAlpha";
+				story.Goddess.gameObject.SetActive(false);
+				story.TitleAnimation.SetActive(false);
 			} },
 			{ "ColosseumScene", ColosseumSetup },
 			// The card selection of the colosseum and of the friend list's sparring start.
