@@ -134,6 +134,36 @@ public class BattleTests
 		}
 	}
 
+	// Once the chests are open, a card of the result's list opens the card view with that card; its buttons show once it has
+	// faded in, the flip turns its card, the stat button opens the status popup (or says there are no points), BlackBg closes it.
+	[Fact]
+	public void AResultCardOpensItsViewWhichTurnsAndCloses()
+	{
+		using (GameHost host = new GameHost())
+		{
+			ToBoss(host, "bat06");
+			host.Server.RaidRandom = new System.Random(0);
+			GameHost.Until(() => Application.loadedLevelName == "ResultScene", 180f);
+			Engine.Run(1f);
+			Player.Session.Click("AllChestBtn");
+			GameHost.Until(() => Player.Session.Find("CResultButton") != null, 30f);
+			CResultCard result = CResultCard.instance;
+			int id = Player.Session.Find("cardTemplate(Clone)").GetComponentInChildren<CGenerateCard>().uniqueID;
+			Player.Session.Click("cardTemplate(Clone)");
+			Assert.True(result.CardInfoPanel.activeSelf);
+			Assert.Equal(id, result.generateCard.uniqueID);
+			GameHost.Until(() => result.Flip_Button.gameObject.activeInHierarchy, 5f);
+			Assert.True(result.healingBtn.activeInHierarchy && result.StatPointBtn.activeInHierarchy);
+			Player.Session.Click("Flip_Button");
+			Assert.True(result.generateCard.CardBackface.activeSelf);
+			Player.Session.Click("StatPointBtn");
+			Assert.Equal(CUserData.Instance.aryCardData[id].StatusPoint != 0, CCardStatusMng.instance.isVisable);
+			Player.Session.Click("BlackBg");
+			GameHost.Until(() => !result.CardInfoPanel.activeSelf, 5f);
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+
 	[Fact]
 	public void TheSpeedButtonCyclesItsGearsAndTheBattleRunsFaster()
 	{

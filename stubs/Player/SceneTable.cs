@@ -374,9 +374,14 @@ namespace Player
 				// The search window slides up from y -220 and is put away when it slides back there.
 				TweenPosition slide = GameObject.Find("CSearchFriend").GetComponent<TweenPosition>();
 				slide.from = new Vector3(0f, -220f, 0f);
-				// Its find and close buttons.
+				// Its find and close buttons; the search button, outside it, slides it up again once closed.
 				Message(Engine.AddSceneObject("FindBtn"), slide.gameObject, "FindBtnClick").transform.parent = slide.transform;
 				Message(Engine.AddSceneObject("CloseBtn"), slide.gameObject, "CloseBtnClick").transform.parent = slide.transform;
+				UIEventListener.Get(Engine.AddSceneObject("SearchBtn")).onClick = go =>
+				{
+					slide.gameObject.SetActiveRecursively(true);
+					slide.Play(true);
+				};
 			} },
 			{ "MenuScene", () =>
 			{
@@ -673,11 +678,22 @@ namespace Player
 				Wire(result, "Button", () => Message(Get<CResultButton>().gameObject, result.gameObject, "ButtonClick"));
 				// The open-all button opens the chests one after another.
 				Message(Engine.AddSceneObject("AllChestBtn"), result.gameObject, "OnClickAllChest");
-				// The card view's healing button, and its flip button (shown with the view), which turns the view's card.
+				// Each card of the list (a copy of the template) opens the card view with itself. The view starts closed and fades
+				// in; it holds its card, its BlackBg that closes it, and the buttons shown once it is in: healing, the flip, which
+				// turns the view's card, and the stat button, which opens the status popup.
 				CResultCard view = Get<CResultCard>();
+				Message(view.cardTemplate, view.gameObject, "OnClickCard");
 				Message(view.healingBtn, view.gameObject, "OnHealingClick");
 				Wire(view, "rotateBtn", () => view.Flip_Button.gameObject);
 				Message(view.Flip_Button, view.gameObject, "OnClickCardFlip");
+				Message(view.StatPointBtn, view.gameObject, "OnClickStat");
+				Wire(view, "statusMng", () => Get<CCardStatusMng>().gameObject);
+				foreach (GameObject part in new[] { view.generateCard.gameObject, view.BlackBg, view.healingBtn, view.Flip_Button.gameObject, view.StatPointBtn })
+				{
+					part.transform.parent = view.CardInfoPanel.transform;
+				}
+				FadeIn(view.CardInfoPanel);
+				view.CardInfoPanel.SetActive(false);
 				// As on the walk, the panel template's CBuffPanelInven is asked for while the scene's counts apply.
 				result.panelTemplate.GetComponent<CBuffPanelInven>();
 				// The chest list's children are its chests only: its templates and effects are prefabs beside it.
