@@ -709,6 +709,10 @@ namespace Player
 				// turns the view's card, and the stat button, which opens the status popup.
 				CResultCard view = Get<CResultCard>();
 				Message(view.cardTemplate, view.gameObject, "OnClickCard");
+				// The template is a prefab, out of the list and of the touches.
+				GameObject cards = new GameObject("ResultCardPrefabs");
+				cards.SetActive(false);
+				view.cardTemplate.transform.parent = cards.transform;
 				Message(view.healingBtn, view.gameObject, "OnHealingClick");
 				Wire(view, "rotateBtn", () => view.Flip_Button.gameObject);
 				Message(view.Flip_Button, view.gameObject, "OnClickCardFlip");
