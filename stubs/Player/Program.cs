@@ -63,6 +63,10 @@ namespace Player
 				{
 					found = Session.Click(line.Trim().Substring(6).Trim());
 				}
+				else if ((command == "press" || command == "release") && words.Length > 1)
+				{
+					found = Session.Press(words[1], command == "press");
+				}
 				else if (command == "send" && words.Length > 2)
 				{
 					string[] parts = line.Trim().Split(' ', 4, StringSplitOptions.RemoveEmptyEntries);
@@ -86,7 +90,7 @@ namespace Player
 				}
 				else
 				{
-					Console.WriteLine("commands: show, click NAME, send NAME METHOD [ARG], input NAME TEXT, drag NAME TARGET, key KEYCODE, wait SECONDS, quit");
+					Console.WriteLine("commands: show, click NAME, send NAME METHOD [ARG], input NAME TEXT, drag NAME TARGET, press NAME, release NAME, key KEYCODE, wait SECONDS, quit");
 					continue;
 				}
 				if (!found)

@@ -410,10 +410,9 @@ namespace Player
 				CSuperbossResult result = GameObject.Find("CSuperbossResult").GetComponent<CSuperbossResult>();
 				battle.SuperBossResult = Replace(battle.SuperBossResult, result);
 				RaidResultSetup(result);
+				DeckInfoSetup();
 				WireSceneComponents();
-				// Both decks sit on one object, which the deck info reads; the curtains are a root of their own, put away when open.
-				CDeckCardInfo info = UnityEngine.Object.FindObjectOfType<CDeckCardInfo>();
-				Wire(info, "DeckMng", () => GameObject.Find("MyDeck"));
+				// The curtains are a root of their own, put away when open.
 				CMyDeckMng deck = UnityEngine.Object.FindObjectOfType<CMyDeckMng>();
 				Transform curtain = new GameObject("BlackBg").transform;
 				deck.BlackLeftBg.transform.parent = curtain;
@@ -482,6 +481,12 @@ namespace Player
 				}
 				// The speed button.
 				Message(Engine.AddSceneObject("SpeedUpBtn"), Get<CSpeedUp>().gameObject, "OnClickSpeedUp").transform.parent = Get<CSpeedUp>().transform;
+				// The ready panel's start button; the result's next button, shown when the fight ends; the camera switch.
+				Message(Engine.AddSceneObject("BtnStartBattle"), battle.gameObject, "OnClickStartBattle").transform.parent = battle.CompleteBatch.transform;
+				Message(battle.BtnResultBattle, battle.gameObject, "OnClickNextBtn");
+				battle.BtnResultBattle.gameObject.SetActive(false);
+				CCameraType camera = Get<CCameraType>();
+				Message(camera.CameraType, camera.gameObject, "OnClickCameraType");
 			} },
 			{ "BattleScene", ItemSetup },
 			// The card selection that a raid's Retry opens.
@@ -869,6 +874,31 @@ namespace Player
 				tutorial.LabelBg.AddComponent<BoxCollider>();
 				Message(tutorial.LabelBg.transform, tutorial.gameObject, "OnClickNext");
 				Message(tutorial.EndTutorialBtn.transform, tutorial.gameObject, "OnClickEndTutorial");
+			}
+		}
+
+		// The battle's two deck infos: the enemy's (its BtnInfo shows in PvP and sparring) and the player's, MyCardInfo. Both
+		// read the decks' object; BtnInfo opens the panel DeckInfo, which starts closed and holds the title and the cards. The
+		// player's panel holds the stat buttons, each showing its stat while held.
+		static void DeckInfoSetup()
+		{
+			CDeckCardInfo enemy = Get<CDeckCardInfo>();
+			CDeckCardInfo mine = Engine.AddSceneObject("MyCardInfo", typeof(CDeckCardInfo)).GetComponent<CDeckCardInfo>();
+			foreach (UIEventListener blank in mine.StatusButtons)
+			{
+				UnityEngine.Object.DestroyImmediate(blank.gameObject);
+			}
+			mine.StatusButtons = new[] { "BtnAtk", "BtnDef", "BtnDex", "BtnCon", "BtnHp", "BtnZBuff" }
+				.Select(name => Engine.AddSceneObject(name, typeof(UIEventListener)).GetComponent<UIEventListener>()).ToArray();
+			foreach (CDeckCardInfo info in new[] { enemy, mine })
+			{
+				Wire(info, "DeckMng", () => GameObject.Find("/MyDeck"));
+				Message(info.BtnInfo, info.gameObject, "OnClickDeckCardInfo");
+				foreach (Component part in new Component[] { info.UserName }.Concat(info.generateCards).Concat(info == mine ? mine.StatusButtons : new Component[0]))
+				{
+					part.transform.parent = info.DeckInfo.transform;
+				}
+				info.DeckInfo.SetActive(false);
 			}
 		}
 

@@ -92,6 +92,19 @@ namespace Player
 			return true;
 		}
 
+		/// A finger put down on NAME and held there (pressed), or lifted from it, as NGUI sends OnPress.
+		public static bool Press(string name, bool pressed)
+		{
+			GameObject go = Find(name);
+			if (go == null)
+			{
+				return false;
+			}
+			UICamera.Press(go, pressed);
+			Frames();
+			return true;
+		}
+
 		public static bool Send(string name, string method, string arg = null)
 		{
 			GameObject go = Find(name);
