@@ -1055,6 +1055,7 @@ namespace Player
 			Message(copy.Deck02.gameObject, copy.gameObject, "OnClickSecondDeck");
 			Message(copy.Deck03.gameObject, copy.gameObject, "OnClickThirdDeck");
 			Message(Engine.AddSceneObject("BtnCopyConfirm"), control.gameObject, "OnClickCopyConfirm").transform.parent = copy.transform;
+			Message(Engine.AddSceneObject("BtnCopyCancel"), copy.gameObject, "OnClickCancelDeckCopy").transform.parent = copy.transform;
 			copy.gameObject.SetActiveRecursively(false);
 
 			// The deck menu's buttons, named as it matches them; the deck button starts on the card view.
@@ -1069,7 +1070,7 @@ namespace Player
 			combat._MBtnDeck.normalSprite = "action_bt_panel_off";
 			Wire(combat, "PanelBuffView", () => ((Component)UnityEngine.Object.FindObjectOfType(typeof(CPanelBuffDraw))).gameObject);
 
-			// The buff panel deletion: its side buttons named as it tells them apart, and its confirm button.
+			// The buff panel deletion: its side buttons named as it tells them apart, and its confirm and cancel buttons.
 			CDeleteBuffPanel delete = (CDeleteBuffPanel)UnityEngine.Object.FindObjectOfType(typeof(CDeleteBuffPanel));
 			delete.DeleteLeftBtn.name = "LeftStateBtn";
 			delete.DeleteRightBtn.name = "RightStateBtn";
@@ -1080,6 +1081,7 @@ namespace Player
 				side.AddComponent<UIImageButton>().target = background.GetComponent<UISprite>();
 			}
 			Message(Engine.AddSceneObject("BtnDeleteOK"), delete.gameObject, "OnClickDeleteOK").transform.parent = delete.deleteBuffLabel.transform;
+			Message(Engine.AddSceneObject("BtnDeleteCancel"), delete.gameObject, "OnClickDeleteCancel").transform.parent = delete.deleteBuffLabel.transform;
 		}
 
 		// The mix screen: its five slots are the cards the rotator spins, the mix button, the result card and its confirm button.
@@ -1161,6 +1163,10 @@ namespace Player
 			if (center != null)
 			{
 				Message(Engine.AddSceneObject("BtnStat"), center.gameObject, "OnClickStat").transform.parent = center.transform;
+				// A touch on the card (at its editor scale, below one) enlarges it over CardBlackBg; a touch there puts it back.
+				center.transform.localScale = CGlobalvariable.ROT_TRIC_ORIGIN_SCALE;
+				Message(center.gameObject, center.gameObject, "OnClickCard");
+				Message(center.CardBlackBg.gameObject, center.gameObject, "OnClickBlackBg");
 				Wire(statReset, "BtnBackface", () => center.BtnBackface);
 				Wire((CBuffReset)UnityEngine.Object.FindObjectOfType(typeof(CBuffReset)), "BtnBackface", () => center.BtnBackface);
 				Wire(status, "generateCard", () => center.GetComponent<CGenerateCard>());
