@@ -25,8 +25,6 @@ public class CPatcher : MonoBehaviour
 	IEnumerator Start()
 	{
 		serverIp = GetServerUrl();
-		// The bundles' folder under persistentDataPath, the build's own: env GAME_ROOT_DIRECTORY.
-		CGlobalvariable.g_rootDirectory = System.Environment.GetEnvironmentVariable("GAME_ROOT_DIRECTORY") ?? string.Empty;
 		isVersionOk = false;
 
 		CLoginClipEffect clip = FindObjectOfType(typeof(CLoginClipEffect)) as CLoginClipEffect;

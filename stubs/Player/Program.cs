@@ -39,6 +39,8 @@ namespace Player
 				}
 			}
 			Console.WriteLine("server " + url);
+			// The build's bundle folder under the data folder, which the game's code reads and leaves to its build.
+			CGlobalvariable.g_rootDirectory = Environment.GetEnvironmentVariable("GAME_ROOT_DIRECTORY") ?? string.Empty;
 			Session.Start(url);
 
 			string line;
