@@ -202,7 +202,8 @@ namespace Player
 			if (popMenu != null)
 			{
 				PopMenuButtons(popMenu);
-				Message(Get<CMenuBotton>(), Get<CMenuBotton>().gameObject, "OnClickMenu");
+				CMenuBotton menuButton = Get<CMenuBotton>();
+				Message(menuButton, menuButton.gameObject, "OnClickMenu");
 			}
 			foreach (string key in (counts ?? new Dictionary<string, int>()).Keys)
 			{
@@ -454,9 +455,8 @@ namespace Player
 					Wire(deck, effect, () => null);
 				}
 				// The fight sign fades in when the battle starts, then out, which starts the turns.
-				CBattleMng battleMng = UnityEngine.Object.FindObjectOfType<CBattleMng>();
 				GameObject fight = Get<CTweenFadeInOut>().gameObject;
-				battleMng.FightImage = Replace(battleMng.FightImage, fight.GetComponent<UISprite>());
+				battle.FightImage = Replace(battle.FightImage, fight.GetComponent<UISprite>());
 				TweenAlpha fade = fight.GetComponent<TweenAlpha>();
 				fade.from = 0f;
 				fade.eventReceiver = fight;
@@ -511,7 +511,8 @@ namespace Player
 					monsters.monsterObject[i] = null;
 				}
 				// The speed button.
-				Message(Engine.AddSceneObject("SpeedUpBtn"), Get<CSpeedUp>().gameObject, "OnClickSpeedUp").transform.parent = Get<CSpeedUp>().transform;
+				CSpeedUp speed = Get<CSpeedUp>();
+				Message(Engine.AddSceneObject("SpeedUpBtn"), speed.gameObject, "OnClickSpeedUp").transform.parent = speed.transform;
 				// The ready panel's start button; the result's next button, shown when the fight ends; the camera switch.
 				Message(Engine.AddSceneObject("BtnStartBattle"), battle.gameObject, "OnClickStartBattle").transform.parent = battle.CompleteBatch.transform;
 				Message(battle.BtnResultBattle, battle.gameObject, "OnClickNextBtn");
