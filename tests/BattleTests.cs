@@ -135,7 +135,8 @@ public class BattleTests
 	}
 
 	// Once the chests are open, a card of the result's list opens the card view with that card; its buttons show once it has
-	// faded in, the flip turns its card, the stat button opens the status popup (or says there are no points), BlackBg closes it.
+	// faded in, the flip turns its card, the stat button opens the status popup, where a point spent on ATK is confirmed to the
+	// server; BlackBg closes the view.
 	[Fact]
 	public void AResultCardOpensItsViewWhichTurnsAndCloses()
 	{
@@ -156,8 +157,14 @@ public class BattleTests
 			Assert.True(result.healingBtn.activeInHierarchy && result.StatPointBtn.activeInHierarchy);
 			Player.Session.Click("Flip_Button");
 			Assert.True(result.generateCard.CardBackface.activeSelf);
+			int atk = CUserData.Instance.aryCardData[id].ATK, points = CUserData.Instance.aryCardData[id].StatusPoint;
 			Player.Session.Click("StatPointBtn");
-			Assert.Equal(CUserData.Instance.aryCardData[id].StatusPoint != 0, CCardStatusMng.instance.isVisable);
+			Assert.True(CCardStatusMng.instance.isVisable);
+			Player.Session.Click("ATK_P_Btn");
+			Player.Session.Click("BtnIdentify");
+			GameHost.Until(() => !CCardStatusMng.instance.isVisable, 10f);
+			Assert.Equal(atk + 1, CUserData.Instance.aryCardData[id].ATK);
+			Assert.Equal(points - 1, CUserData.Instance.aryCardData[id].StatusPoint);
 			Player.Session.Click("BlackBg");
 			GameHost.Until(() => !result.CardInfoPanel.activeSelf, 5f);
 			Assert.Empty(Engine.Exceptions);

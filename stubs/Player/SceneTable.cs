@@ -723,7 +723,9 @@ namespace Player
 				Wire(view, "rotateBtn", () => view.Flip_Button.gameObject);
 				Message(view.Flip_Button, view.gameObject, "OnClickCardFlip");
 				Message(view.StatPointBtn, view.gameObject, "OnClickStat");
-				Wire(view, "statusMng", () => Get<CCardStatusMng>().gameObject);
+				CCardStatusMng status = Get<CCardStatusMng>();
+				Wire(view, "statusMng", () => status.gameObject);
+				StatusPopupSetup(status);
 				foreach (GameObject part in new[] { view.generateCard.gameObject, view.BlackBg, view.healingBtn, view.Flip_Button.gameObject, view.StatPointBtn })
 				{
 					part.transform.parent = view.CardInfoPanel.transform;
@@ -1250,8 +1252,13 @@ namespace Player
 				Wire(status, "BackFaceBtn", () => center.BtnBackface);
 			}
 
-			// The status popup: buttons named as it matches them, the build list, confirm, auto build and cancel.
 			BuildList(status);
+			StatusPopupSetup(status);
+		}
+
+		// The status popup: buttons named as it matches them, confirm, auto build and cancel.
+		static void StatusPopupSetup(CCardStatusMng status)
+		{
 			foreach (string stat in new[] { "ATK", "DEF", "DEX", "CON" })
 			{
 				foreach (string sign in new[] { "_P_", "_M_" })
