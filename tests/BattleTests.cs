@@ -165,6 +165,14 @@ public class BattleTests
 			GameHost.Until(() => !CCardStatusMng.instance.isVisable, 10f);
 			Assert.Equal(atk + 1, CUserData.Instance.aryCardData[id].ATK);
 			Assert.Equal(points - 1, CUserData.Instance.aryCardData[id].StatusPoint);
+			// Reopened, the popup holds no copy of the card; its auto build answers as CardInventory's does.
+			Player.Session.Click("StatPointBtn");
+			Assert.Null(CCardStatusMng.instance.GetComponentInChildren<CGenerateCard>());
+			Player.Session.Input("Popup List", "plist_ATK_type");
+			Player.Session.Click("BtnAutoDivision");
+			Assert.Equal(Localization.instance.Get("status_enough_err"), CImagePopup.LabelPopupMsg.text);
+			Player.Session.Click("BtnConfirm");
+			Player.Session.Click("BtnStatCancel");
 			Player.Session.Click("BlackBg");
 			GameHost.Until(() => !result.CardInfoPanel.activeSelf, 5f);
 			Assert.Empty(Engine.Exceptions);

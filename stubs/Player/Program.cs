@@ -76,7 +76,14 @@ namespace Player
 				}
 				else if (command == "input" && words.Length > 1)
 				{
-					found = Session.Input(words[1], words.Length > 2 ? words[2] : "");
+					// A name may hold spaces ("Popup List"): the first leading words that name an active object.
+					string rest = line.Trim().Substring(6).Trim();
+					int cut = rest.IndexOf(' ');
+					while (cut > 0 && Session.Find(rest.Substring(0, cut)) == null && rest.IndexOf(' ', cut + 1) > 0)
+					{
+						cut = rest.IndexOf(' ', cut + 1);
+					}
+					found = cut > 0 ? Session.Input(rest.Substring(0, cut), rest.Substring(cut + 1)) : Session.Input(rest, "");
 				}
 				else if (command == "drag" && words.Length > 2)
 				{

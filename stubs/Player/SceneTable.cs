@@ -702,7 +702,6 @@ namespace Player
 			{ "MenuScene", MenuButtonsSetup },
 			{ "CardCombatSetting", SortPanelSetup },
 			{ "CardInventory", SortPanelSetup },
-			{ "ResultScene", StatusListSetup },
 			{ "ResultScene", () =>
 			{
 				// The exit button, shown once the chests are open, sends its click to the chest list.
@@ -725,6 +724,9 @@ namespace Player
 				Message(view.StatPointBtn, view.gameObject, "OnClickStat");
 				CCardStatusMng status = Get<CCardStatusMng>();
 				Wire(view, "statusMng", () => status.gameObject);
+				// The popup rebuilds the view's card after a confirm.
+				Wire(status, "generateCard", () => view.generateCard);
+				BuildList(status);
 				StatusPopupSetup(status);
 				foreach (GameObject part in new[] { view.generateCard.gameObject, view.BlackBg, view.healingBtn, view.Flip_Button.gameObject, view.StatPointBtn })
 				{
