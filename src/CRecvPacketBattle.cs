@@ -24,7 +24,7 @@ public partial class CRecvPacket
 
 	// Fields 1-11 of a run's end: gold&star&level&power&needPower&maxCardCount&maxFriendCardCount&maxPanelCount&friendCount
 	// &cards&panels; cards '#' the cards given exp and the new ones, as at login; panels '#' the new buff panels, as at login.
-	// A level gained is shown by the menu's level-up popup.
+	// A level gained is shown by the menu's level-up popup. The new cards and panels are marked as new.
 	private void ReadCredit(string[] split)
 	{
 		CUserData user = CUserData.Instance;
@@ -41,7 +41,14 @@ public partial class CRecvPacket
 		user.maxFriendCardCount = Convert.ToInt32(split[7]);
 		user.maxPannelCount = Convert.ToInt32(split[8]);
 		user.friendCount = Convert.ToInt32(split[9]);
-		PutCards(split[10]);
-		PutPanels(split[11]);
+		HashSet<int> held = new HashSet<int>(user.aryCardData.Keys);
+		foreach (CCardData card in PutCards(split[10]))
+		{
+			card.IsNew = !held.Contains(card.uniqueID);
+		}
+		foreach (CPanelData panel in PutPanels(split[11]))
+		{
+			panel.IsNewPanel = true;
+		}
 	}
 }

@@ -520,13 +520,17 @@ public partial class CRecvPacket
 	}
 
 	// Buff panels, '#' records each serial^buff1..buff9.
-	private static void PutPanels(string field)
+	private static List<CPanelData> PutPanels(string field)
 	{
+		List<CPanelData> panels = new List<CPanelData>();
 		foreach (string record in Records(field, '#'))
 		{
 			int[] v = Array.ConvertAll(record.Split('^'), Convert.ToInt32);
-			CUserData.Instance.aryBuffPanelData[v[0]] = new CPanelData(v[1], v[2], v[3], v[4], v[5], v[6], v[7], v[8], v[9]);
+			CPanelData panel = new CPanelData(v[1], v[2], v[3], v[4], v[5], v[6], v[7], v[8], v[9]);
+			CUserData.Instance.aryBuffPanelData[v[0]] = panel;
+			panels.Add(panel);
 		}
+		return panels;
 	}
 
 	// uniqueId^cardId^grade^skill^buff1..buff9^atk^def^dex^con^level^maxLevel^inchant^exp^maxExp^hp^maxHp^statusPoint^completeHQ^lock

@@ -99,7 +99,10 @@ public class BattleTests
 			account.Power = host.Server.PowerAtLevel(2) - 1;
 			account.Dungeon.Cleared[0].PanelLevel = 2;
 			account.Dungeon.Cleared[0].Panel = new[] { 0, 1, 0, 0, 0, 0, 3, 0, 0 };
+			account.Dungeon.Cleared[0].CardId = account.Cards[0].CardId;
 			int gold = account.Gold, level = account.Level;
+			var held = account.Cards.Select(c => c.UniqueId).ToList();
+			var panels = account.Panels.Keys.ToList();
 			var rewards = account.Dungeon.Cleared.Concat(new[] { account.Dungeon.BossReward }).ToList();
 			GameHost.Until(() => Application.loadedLevelName == "ResultScene", 180f);
 
@@ -114,6 +117,10 @@ public class BattleTests
 			Assert.Equal(account.Cards.Select(c => c.UniqueId), CUserData.Instance.aryCardData.Keys);
 			Assert.Equal(account.Panels.Select(p => p.Key + ":" + string.Join(",", p.Value)),
 				CUserData.Instance.aryBuffPanelData.Select(p => p.Key + ":" + string.Join(",", p.Value.listPanelBuff)));
+			// The run's new card and panel are marked as new; a card that only gained exp is not.
+			Assert.All(CUserData.Instance.aryBuffPanelData, p => Assert.Equal(!panels.Contains(p.Key), p.Value.IsNewPanel));
+			Assert.Contains(CUserData.Instance.aryCardData.Values, c => c.IsNew);
+			Assert.All(CUserData.Instance.aryCardData.Values, c => Assert.Equal(!held.Contains(c.uniqueID), c.IsNew));
 			Engine.Run(1f);
 			Transform chests = Object.FindObjectOfType<CResultChest>().transform;
 			Assert.NotEqual(0, chests.childCount);
