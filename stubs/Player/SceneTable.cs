@@ -726,7 +726,6 @@ namespace Player
 				Wire(view, "statusMng", () => status.gameObject);
 				// The popup rebuilds the view's card after a confirm.
 				Wire(status, "generateCard", () => view.generateCard);
-				BuildList(status);
 				StatusPopupSetup(status);
 				foreach (GameObject part in new[] { view.generateCard.gameObject, view.BlackBg, view.healingBtn, view.Flip_Button.gameObject, view.StatPointBtn })
 				{
@@ -1254,13 +1253,13 @@ namespace Player
 				Wire(status, "BackFaceBtn", () => center.BtnBackface);
 			}
 
-			BuildList(status);
 			StatusPopupSetup(status);
 		}
 
-		// The status popup: buttons named as it matches them, confirm, auto build and cancel.
+		// The status popup: buttons named as it matches them, the build list, confirm, auto build and cancel.
 		static void StatusPopupSetup(CCardStatusMng status)
 		{
+			BuildList(status);
 			foreach (string stat in new[] { "ATK", "DEF", "DEX", "CON" })
 			{
 				foreach (string sign in new[] { "_P_", "_M_" })
