@@ -821,7 +821,7 @@ using System.Linq;
     /// </summary>
     void DelayDestoryEffect(GameObject eff, int targetIndex, CBattleMng.EFFECT_TYPE battleEffType)
     {
-        if( !avoid )
+        if( !avoid || (battleEffType == CBattleMng.EFFECT_TYPE.TURN_SKIP && targetIndex >= 0 && targetIndex < isDefeatAvoid.Length && !isDefeatAvoid[targetIndex]) )
         {
             if (battleEffType == CBattleMng.EFFECT_TYPE.TURN_SKIP )
             {
@@ -1259,8 +1259,8 @@ using System.Linq;
             // This sums the cumulative thresholds, so it only tests whether any band is above 0.
             float totalRatio = skillRatio1 + skillRatio2 + skillRatio3;
 
-            // If this gate passes but the roll lands beyond every band, skillId stays 0 and
-            // isNormalAttack stays false. Skill 0's table row is then used as a skill.
+            // If this gate passes but the roll lands beyond every band, the normal attack is
+            // used.
             if (totalRatio > 0 && monsterRandomValue <= monsterSkillRatio)
             {
                 if (commonBattleStat[attackIndex].SkillId_01 > 0 && randomValue <= skillRatio1)
@@ -1274,6 +1274,12 @@ using System.Linq;
                 else if (commonBattleStat[attackIndex].SkillId_03 > 0 && randomValue <= skillRatio3)
                 {
                     skillId = commonBattleStat[attackIndex].SkillId_03;
+                }
+                else
+                {
+                    nomalAttOffset = NOMAL_ATT_OFFSET;
+                    isNormalAttack = true;
+                    skillId = commonBattleStat[attackIndex].NomalAttId;
                 }
             }
             else
@@ -3971,7 +3977,7 @@ public partial class CBattleCommon
 
         // On a dodge, newStatInfo stays all zeros, but it is still recorded and scheduled for
         // removal.
-        if (!avoid || CBattleCommon.tearSkill )
+        if (!(avoid && GetDefeatAvoid(idx)) || CBattleCommon.tearSkill )
         {
             switch (effectType)
             {
@@ -4488,8 +4494,8 @@ public partial class CBattleCommon
             if (UnityEngine.Random.Range(0f, 100f) <= evaValue)
             {
                 this.SetDefeatAvoid(idx, true);
-                // This static flag stays set until IsEndTurn clears it, and it also blocks
-                // turn-skip registration in DelayDestoryEffect.
+                // This static flag stays set until IsEndTurn clears it, and DelayDestoryEffect
+                // also reads it.
                 avoid = true;
                 return true;
             }
