@@ -109,6 +109,13 @@ public class CBattleStat {
 		    			skillRatio_01, skillRatio_02, skillRatio_03, criticalRatio );
 		cloneStat.cardUniqueId = cardUniqueId;
 		cloneStat.buffIndex = buffIndex;
+		cloneStat.atkKey = atkKey;
+		cloneStat.defKey = defKey;
+		cloneStat.dexKey = dexKey;
+		cloneStat.conKey = conKey;
+		cloneStat.hpKey = hpKey;
+		cloneStat.maxhpKey = maxhpKey;
+		cloneStat.ciriKey = ciriKey;
 		
 		return cloneStat;
 	}
@@ -119,16 +126,16 @@ public class CBattleStat {
 	/// </summary>
 	public void RemoveBuffData( CBattleStat battleStat )
 	{
-		atk -= battleStat.ATK;
-		def -= battleStat.DEF;
-		dex -= battleStat.DEX;
-		con -= battleStat.CON;
+		ATK -= battleStat.ATK;
+		DEF -= battleStat.DEF;
+		DEX -= battleStat.DEX;
+		CON -= battleStat.CON;
 		
 		skillRatio_01 -= battleStat.SkillRatio_01;
 		skillRatio_02 -= battleStat.SkillRatio_02;
 		skillRatio_03 -= battleStat.SkillRatio_03;
 		
-		criticalRatio -= battleStat.CriticalRatio;
+		CriticalRatio -= battleStat.CriticalRatio;
 	}
 	
 	/// <summary>
@@ -137,16 +144,16 @@ public class CBattleStat {
 	/// </summary>
 	public void AddBuffData( CBattleStat battleStat )
 	{
-		atk += battleStat.ATK;
-		def += battleStat.DEF;
-		dex += battleStat.DEX;
-		con += battleStat.CON;
+		ATK += battleStat.ATK;
+		DEF += battleStat.DEF;
+		DEX += battleStat.DEX;
+		CON += battleStat.CON;
 		
 		skillRatio_01 += battleStat.SkillRatio_01;
 		skillRatio_02 += battleStat.SkillRatio_02;
 		skillRatio_03 += battleStat.SkillRatio_03;
 		
-		criticalRatio += battleStat.CriticalRatio;
+		CriticalRatio += battleStat.CriticalRatio;
 	}
 	
 	/// <summary>
