@@ -16,7 +16,7 @@ public class CBuffLabelFadeIn : MonoBehaviour
         isBattleScene = Application.loadedLevelName.Equals("BattleScene");
         label = GetComponent<UILabel>();
 	
-        if (!isBattleScene)
+        if (isBattleScene)
         {
             label.alpha = 0f;
         }
