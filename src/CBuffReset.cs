@@ -74,8 +74,7 @@ public class CBuffReset : MonoBehaviour
                     BtnBuffResetCollider.enabled = false;
                 }
             }
-            else if (!BuffGuidLine.gameObject.active && !BtnBuffReset.gameObject.active && 
-                     CUserData.Instance.aryCardData.ContainsKey(curCenterId))
+            else if (CUserData.Instance.aryCardData.ContainsKey(curCenterId))
             {
                 // Needs at least one buff and a card other than ENCHANT_ONLY_CARDID; either
                 // failing hides the button.
