@@ -31,7 +31,7 @@ public class CBuffTable : CTable
         buff_purpose_pannel = System.Convert.ToBoolean(System.Convert.ToInt32(variables["buff_purpose_pannel"]));
         Effect_type = System.Convert.ToInt32(variables["Effect_type"]);
         // Required: the explicit string cast and Parse throw if the column reads "null".
-        Effect_value = float.Parse((string)variables["Effect_value"]);
+        Effect_value = float.Parse((string)variables["Effect_value"], System.Globalization.CultureInfo.InvariantCulture);
         Effect_value_type = System.Convert.ToInt32(variables["Effect_value_type"]);
 
         CTables.buffTables.Add(id, this);
