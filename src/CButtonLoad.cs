@@ -537,9 +537,9 @@ public class CButtonLoad : MonoBehaviour
     
 	private void GachaCount()
 	{	// 보유 개수만 체크하는 함수
-		// The indexer throws if 2001 or 2002 is missing, so the ContainsKey checks below never get
-		// the chance to handle absent keys.
-		if(preGachaItemCount == (CUserData.Instance.ItemDic[2002]+CUserData.Instance.ItemDic[2001]))
+		// A missing key 2001 or 2002 counts as 0 here and is skipped by the ContainsKey checks
+		// below.
+		if(preGachaItemCount == (GetItemCount(2002)+GetItemCount(2001)))
 			return;
 		
         int count = 0;
@@ -568,8 +568,8 @@ public class CButtonLoad : MonoBehaviour
 
 	private void DungeonCount()
 	{	// 보유 개수만 체크하는 함수
-		// The indexer needs key 2003 present, and it is read again after the ContainsKey block.
-		if(preDungeonItemCount == CUserData.Instance.ItemDic[2003])
+		// A missing key 2003 counts as 0, and the count is read again after the ContainsKey block.
+		if(preDungeonItemCount == GetItemCount(2003))
 			return;
 		
 		if(CUserData.Instance.ItemDic.ContainsKey(2003))
@@ -585,14 +585,14 @@ public class CButtonLoad : MonoBehaviour
 				DungeonCouPonCntObj.GetComponentInChildren<UILabel>().text = CUserData.Instance.ItemDic[2003].ToString();
 			}
 		}
-        preDungeonItemCount = CUserData.Instance.ItemDic[2003];
+        preDungeonItemCount = GetItemCount(2003);
 	}
 	
 	private void PvpCouponCount()
 	{	// 보유 개수만 체크하는 함수
 		// prePvpCoupon starts at 0, so a count of 0 on entry leaves the badge hidden as set in
 		// Start, with no redraw.
-		if(prePvpCoupon == CUserData.Instance.ItemDic[2006])
+		if(prePvpCoupon == GetItemCount(2006))
 			return;
 		
 		if(CUserData.Instance.ItemDic.ContainsKey(2006))
@@ -608,7 +608,14 @@ public class CButtonLoad : MonoBehaviour
 				pvpCouPonCntObj.GetComponentInChildren<UILabel>().text = CUserData.Instance.ItemDic[2006].ToString();
 			}
 		}
-        prePvpCoupon = CUserData.Instance.ItemDic[2006];
+        prePvpCoupon = GetItemCount(2006);
+	}
+
+	private int GetItemCount(int itemId)
+	{
+		if(CUserData.Instance.ItemDic.ContainsKey(itemId))
+			return CUserData.Instance.ItemDic[itemId];
+		return 0;
 	}
 
     /// <summary>
