@@ -8,6 +8,7 @@ public class CCameraWalking : UnityEngine.MonoBehaviour {
     private float startTime;
     private float phase;
     private bool Walk_Swith;
+    private bool shakeFinished = true;
     private UIAnchor uiAnchor;
     private UnityEngine.Vector3 offset = new UnityEngine.Vector3(0, 0, 0);
     private float amp = 0.015f;
@@ -21,6 +22,7 @@ public class CCameraWalking : UnityEngine.MonoBehaviour {
         // is just decay, e.g. 0.5.
         Decaytime = decay + UnityEngine.Time.fixedTime - startTime;
         position = uiAnchor.relativeOffset;
+        shakeFinished = false;
         CScrollBG.Walking_Check = false;
     }
     public void FixedUpdate() {
@@ -43,17 +45,17 @@ public class CCameraWalking : UnityEngine.MonoBehaviour {
             offset.y = UnityEngine.Mathf.Sin(6.28318f * (elapsed * freq) + phase) * amp * (Decaytime - elapsed) / Decaytime;
             pP += offset;
             uiAnchor.relativeOffset = pP;
-        } else {
+        } else if (!shakeFinished) {
+            shakeFinished = true;
             // Walk_Swith is never toggled in this class, so only whichever sound matches its
             // current value plays here.
             if (Walk_Swith)
                 CSoundManager.Instance.PlayOneShot("Walk_1");
             else
                 CSoundManager.Instance.PlayOneShot("Walk_2");
-            // Runs on every FixedUpdate after the decay ends, so the footstep sound repeats each
-            // fixed step until StartShake is called again.
+            // Runs once after the decay ends, until StartShake is called again.
             CScrollBG.Walking_Check = true;
-            gameObject.transform.localPosition = position;
+            uiAnchor.relativeOffset = position;
             offset = new UnityEngine.Vector3(0, 0, 0);
         }
     }
