@@ -54,7 +54,7 @@ public class CCardBuffObject : MonoBehaviour
         if ( isRate )
             buffString = string.Format( "{0}{1}+{2}%", CGlobalvariable.buffLabelColors[effectType], BUFF_TYPE[effectType], effectVal );
         else
-            buffString = string.Format( "{0}{1}+{2:F1}", CGlobalvariable.buffLabelColors[effectType], BUFF_TYPE[effectType], effectVal );
+            buffString = string.Format( "{0}{1}+{2:F1}", CGlobalvariable.buffLabelColors[effectType], BUFF_TYPE[effectType], CTables.buffTables[buffIndex].Effect_value );
 
         uiLabel.text = buffString;
         isShowLabel = true;
