@@ -1072,10 +1072,9 @@ public class CCardControl : MonoBehaviour
 				if( removeTmpObject != null )
 				{
 					removeTmpObject.transform.localPosition = Vector3.Lerp( PANEL_POSITION[destMovingIndex], START_POS, sumTime );
-					// An exact Equals check is reliable here only because Lerp clamps at t >= 1
-					// and returns exactly START_POS. The displaced card keeps moving until that
-					// frame.
-					isMove = removeTmpObject.transform.localPosition.Equals(START_POS);
+					// The move ends once sumTime reaches 1, where Lerp clamps at START_POS. The
+					// displaced card keeps moving until that frame.
+					isMove = sumTime >= 1f;
 					if( isMove )
 					{
 						DestroyObject( removeTmpObject );
@@ -1092,7 +1091,7 @@ public class CCardControl : MonoBehaviour
 					// In a swap, the card that was in the target slot slides back to the slot the
 					// dragged card came from.
 					decMoveObject.transform.localPosition = Vector3.Lerp( PANEL_POSITION[destMovingIndex], PANEL_POSITION[Items.comSelecPos], sumTime );
-					isMove = decMoveObject.transform.localPosition.Equals(PANEL_POSITION[Items.comSelecPos]);
+					isMove = sumTime >= 1f;
 					if( isMove )
 					{
 						int panelType = (int)CCardCombatMenu.panelType;
