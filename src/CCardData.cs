@@ -82,7 +82,7 @@ public class CCardData {
         Exp = _Exp;
         MaxExp = _MaxExp;
         StatusPoint = _StatusPoint;
-        hp = _Hp;
+        Hp = _Hp;
         MaxHp = _MaxHp;
         isCompleteHQ = _isComplteHQ;
         isLock = _isLock;
