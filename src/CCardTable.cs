@@ -71,10 +71,10 @@ public class CCardTable : CTable
 		Card_History = Convert.ToString(variables["Card_History"]);
 
 		Normal_attack = Convert.ToInt32(variables["Normal_attack"]);		
-		// The ratio columns must be numeric; float.Parse is culture-dependent.
-		Attack2_ratio = float.Parse((string)variables["Attack2_ratio"]);
-		Attack3_ratio = float.Parse((string)variables["Attack3_ratio"]);
-		Skill_Cast_ratio = float.Parse((string)variables["Skill_Cast_ratio"]);
+		// The ratio columns must be numeric; they are parsed with the invariant culture.
+		Attack2_ratio = float.Parse((string)variables["Attack2_ratio"], System.Globalization.CultureInfo.InvariantCulture);
+		Attack3_ratio = float.Parse((string)variables["Attack3_ratio"], System.Globalization.CultureInfo.InvariantCulture);
+		Skill_Cast_ratio = float.Parse((string)variables["Skill_Cast_ratio"], System.Globalization.CultureInfo.InvariantCulture);
 
         Speech1 = Convert.ToString(variables["Speech1"]);		
 		Speech2 = Convert.ToString(variables["Speech2"]);		
