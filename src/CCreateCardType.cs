@@ -43,8 +43,8 @@ public class CCreateCardType : MonoBehaviour
     //내카드, 용병전환
     private void CheckButtonChange()
     {
-        // Every frame while cardType is not friend, both buttons are forced back to the own-card
-        // look.
+        // Every frame while cardType is not friend, the buttons are forced back to the own-card
+        // look; the friend button only where friend cards are allowed.
         if (CCardCombatMenu.cardType == CCardCombatMenu.CARD_TYPE.FRIENT_CARD)
         {
             return;
@@ -55,9 +55,12 @@ public class CCreateCardType : MonoBehaviour
         MyCardBtn.normalSprite = MyCardBtn.hoverSprite = MyCardBtn.pressedSprite = "action_bt_mycard_on";
         MyCardBtn.target.spriteName = MyCardBtn.normalSprite;
         MyCardBtn.target.MakePixelPerfect();
-        FriendCardBtn.normalSprite = FriendCardBtn.hoverSprite = FriendCardBtn.pressedSprite = "action_bt_mercenaries_off";
-        FriendCardBtn.target.spriteName = FriendCardBtn.normalSprite;
-        FriendCardBtn.target.MakePixelPerfect();
+        if (isPossibleFrindCard)
+        {
+            FriendCardBtn.normalSprite = FriendCardBtn.hoverSprite = FriendCardBtn.pressedSprite = "action_bt_mercenaries_off";
+            FriendCardBtn.target.spriteName = FriendCardBtn.normalSprite;
+            FriendCardBtn.target.MakePixelPerfect();
+        }
         
     }
     
