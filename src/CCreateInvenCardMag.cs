@@ -70,6 +70,7 @@ public class CCreateInvenCardMag : MonoBehaviour
 		// The sort choice is stored per user. An unset key reads as 0, which is GRADE_HIGH.
 		string key = string.Format("{0}_sort", CUserData.Instance.userId);
 		this.curSelectItem = PlayerPrefs.GetInt(key);
+		this.preSelectItem = this.curSelectItem;
 		this.sortType = (SORT_TYPE)curSelectItem;
 
 		SortList = null;
@@ -257,7 +258,8 @@ public class CCreateInvenCardMag : MonoBehaviour
 
 				case SORT_TYPE.GETDATE:			// OK
 					// uniqueID stands in for the acquisition date here, so newer cards sort first.
-					sortFilter = item.uniqueID;
+					// The filter field stays zero; the uniqueID field orders these cards below.
+					sortFilter = 0;
 					break;
 				}
 
@@ -286,7 +288,11 @@ public class CCreateInvenCardMag : MonoBehaviour
 			}
 			// Sorting then reversing orders cards from highest filter to lowest. Ties fall to the
 			// higher cardID, then the higher uniqueID.
-			this.numberSortList.Sort();
+			if(sortType == SORT_TYPE.GETDATE) {
+				this.numberSortList.Sort( (a, b) => a.ToString().Substring(10, 8).CompareTo(b.ToString().Substring(10, 8)) );
+			} else {
+				this.numberSortList.Sort();
+			}
 			this.numberSortList.Reverse();
 		} else {
 			// 패널(판) 정렬..
@@ -532,8 +538,8 @@ public class CCreateInvenCardMag : MonoBehaviour
 			}
 		}
 
-		// Choosing the current sort again does nothing. On first use preSelectItem is 0, so
-		// choosing entry 0 is ignored until another entry has been chosen.
+		// Choosing the current sort again does nothing. On first use preSelectItem holds the
+		// saved sort choice.
 		if(this.preSelectItem == this.curSelectItem) {
 			return;
 		}
