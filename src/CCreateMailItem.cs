@@ -77,7 +77,7 @@ public class CCreateMailItem : MonoBehaviour {
 		}
 		// RepositionItem compares against this count, so setting it here stops it from treating a
 		// fresh build as a deletion.
-		listCnt 					= transform.childCount;
+		listCnt 					= CMailBoxIcon.dicItemObject.Count;
 		// 메일창 투명도 조절 잠시 넣었음.
 		panelAlpha					= null;
 		// A new UIPanelAlpha is added on every build; the closing fade destroys it again.
