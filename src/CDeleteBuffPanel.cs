@@ -123,7 +123,7 @@ public class CDeleteBuffPanel : MonoBehaviour {
 			return;
 		}
 
-		if (UIDraggableCamera.gIsPress) {
+		if (UIDraggableCamera.gIsPress || deleteBuffLabel.gameObject.active) {
 			if (!DontUsedInterface.active) {
 				DontUsedInterface.active = true;
 			}
