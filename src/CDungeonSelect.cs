@@ -89,8 +89,7 @@ public class CDungeonSelect : MonoBehaviour
             dungeonBtn.normalSprite = dungeonBtn.hoverSprite = dungeonBtn.pressedSprite = "dungeon_admission_d";
 
             dungeonBtn.GetComponent<UIButtonSound>().enabled = false;
-            // isNotDungeonEnter is never cleared, so once set it blocks dungeon entry on every
-            // later showing.
+            // isNotDungeonEnter stays set until the popup is shown for an enterable dungeon.
             isNotDungeonEnter = true;
 
             dungeonBtn.enabled = true;
@@ -98,6 +97,9 @@ public class CDungeonSelect : MonoBehaviour
         else
         {
             dungeonBtn.enabled = false;
+
+            dungeonBtn.GetComponent<UIButtonSound>().enabled = true;
+            isNotDungeonEnter = false;
 
             dungeonBtn.normalSprite = "dungeon_admission_off";
             dungeonBtn.hoverSprite = dungeonBtn.pressedSprite = "dungeon_admission_on";
