@@ -59,13 +59,11 @@ public class CDungeonTable : CTable
         quest4_id = IsNullStringObject(variables["quest4_id"]) ? 0 : System.Convert.ToInt32(variables["quest4_id"]);
         reset_timer = IsNullStringObject(variables["reset_timer"]) ? 0 : System.Convert.ToInt32(variables["reset_timer"]);
         Open_poriod = System.Convert.ToInt32(variables["Open_poriod"]);
-        // These three fields are gated on quest4_id, not on their own columns. With quest4 blank
-        // they stay 0, 0 and null even when filled; with quest4 set, a "null" Open_value throws in
-        // Parse.
-        Open_value = IsNullStringObject(variables["quest4_id"]) ? 0.0f : float.Parse((string)variables["Open_value"]);
-        Close_value = IsNullStringObject(variables["quest4_id"]) ? 0.0f : float.Parse((string)variables["Close_value"]);
+        // These three fields are gated on their own columns; "null" leaves them 0, 0 and null.
+        Open_value = IsNullStringObject(variables["Open_value"]) ? 0.0f : float.Parse((string)variables["Open_value"]);
+        Close_value = IsNullStringObject(variables["Close_value"]) ? 0.0f : float.Parse((string)variables["Close_value"]);
 		display_option =System.Convert.ToInt32(variables["display_option"]);
-        comment = IsNullStringObject(variables["quest4_id"]) ? null : System.Convert.ToString(variables["comment"]);
+        comment = IsNullStringObject(variables["comment"]) ? null : System.Convert.ToString(variables["comment"]);
 
         // A repeated dungeon id throws.
         CTables.dungeonTable.Add(id, this);
