@@ -26,9 +26,9 @@ public class CEffectTable : CTable
         id = System.Convert.ToInt32(variables["id"]);
         name = System.Convert.ToString(variables["Name"]);
         Effect_type = System.Convert.ToInt32(variables["Effect_type"]);
-        // Parses the text directly, so a decimal such as "1.5" is read with the current culture's
+        // Parses the text with the invariant culture, so a decimal such as "1.5" is read with a dot
         // separator.
-        Effect_value = IsNullStringObject(variables["Effect_value"]) ? 0.0f : float.Parse(variables["Effect_value"].ToString());
+        Effect_value = IsNullStringObject(variables["Effect_value"]) ? 0.0f : float.Parse(variables["Effect_value"].ToString(), System.Globalization.CultureInfo.InvariantCulture);
         Effect_value_type1 = IsNullStringObject(variables["Effect_value_type1"]) ? 0 : System.Convert.ToInt32(variables["Effect_value_type1"]);
         Effect_value_type2 = IsNullStringObject(variables["Effect_value_type2"]) ? 0 : System.Convert.ToInt32(variables["Effect_value_type2"]);
         // Not guarded, so a "null" duration type throws a FormatException.
