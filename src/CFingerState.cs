@@ -26,7 +26,7 @@ public class CFingerState : MonoBehaviour
     //클릭시 가운데 카드
     private void CheckFingerState()
     {
-        if (CCardCombatMenu.isPanelInven && Finger.gameObject.active)
+        if (CCardCombatMenu.isPanelInven)
         {
             Finger.gameObject.active = false;
             return;
