@@ -35,6 +35,7 @@ public class CGenerateFriend : MonoBehaviour
 	
 	private bool isBattleStart = false;
 	private bool isCardSelect = false;
+	private static CGenerateFriend cardSelectFriend = null;
 
 	// 친구 데이터 입니다
 	public CFriendData friendData;
@@ -67,6 +68,7 @@ public class CGenerateFriend : MonoBehaviour
 		{
 			isBattleStart = false;
 			isCardSelect = true;
+			cardSelectFriend = this;
 			CSelectCard.instance.CardSelection( CSelectCard.Card_Selection.BATTLE_CARD_SELECTION );
 		}
 		else if (isBattleStart && CImagePopup.isVisible == false)
@@ -76,7 +78,7 @@ public class CGenerateFriend : MonoBehaviour
 
 
 		// 선택이 완료된 경우 다음 단계로 넘어갑니다.
-		if (isCardSelect && CSelectCard.instance.isBattleStart)
+		if (isCardSelect && cardSelectFriend == this && CSelectCard.instance.isBattleStart)
 		{
 			isCardSelect = false;
 			
