@@ -274,10 +274,14 @@ public class CHpControl : MonoBehaviour {
 					}
 					
 					if (isSkinned) {
-						MonsterDeckMng.Shadows[i].color = sColor;
+						if (MonsterDeckMng.Shadows[i] != null) {
+							MonsterDeckMng.Shadows[i].color = sColor;
+						}
 						MonsterHps[i].GetComponentInChildren<UISprite>().color = sColor;
 					} else {
-						MonsterDeckMng.Shadows[i].color = mColor;
+						if (MonsterDeckMng.Shadows[i] != null) {
+							MonsterDeckMng.Shadows[i].color = mColor;
+						}
 						MonsterHps[i].GetComponentInChildren<UISprite>().color = mColor;
 					}
 					
