@@ -405,16 +405,21 @@ public class CItemSelectButton : MonoBehaviour
 	
 	private void ShowUserItem()
 	{
-		// realTargetIdx is indexed by the static usingItemCnt, so an item can queue at most three
+		// realTargetIdx is indexed by a local slot counter, so an item can queue at most three
 		// trails.
+		for(int i=0; i<realTargetIdx.Length; i++)
+		{
+			if(realTargetIdx[i] >= 0 && trailObject[i] == null) usingItemCnt --;
+		}
 		isDefeatProcess[0] = isDefeatProcess[1] = isDefeatProcess[2] = false;
 		realTargetIdx[0] = realTargetIdx[1] = realTargetIdx[2] = -1;
+		int slot = 0;
 		
 		if(itemSkillArea == CGlobalvariable.SKILL_AREA.ALL_AREA || battleEffType != CBattleMng.EFFECT_TYPE.DAMAGE)
 		{
 			// Area-wide and non-damage items use one trail. The index 4 is a single target for the
 			// trail to aim at.
-			realTargetIdx[usingItemCnt] = 4;
+			realTargetIdx[slot++] = 4;
 			usingItemCnt ++;
 		}
 		else
@@ -423,7 +428,7 @@ public class CItemSelectButton : MonoBehaviour
 			{
 				if(itemTargetIdx[idx] >= 0)
 				{
-					realTargetIdx[usingItemCnt] = idx;
+					realTargetIdx[slot++] = idx;
 					usingItemCnt ++;
 				}
 			}
