@@ -88,7 +88,7 @@ public class CMailPopup : MonoBehaviour
 	private void DeleteItemCheck()
 	{		
 		// Runs only after OnClickDelete armed the check and the confirm popup has closed with
-		// confirm pressed. A cancel leaves the flag set.
+		// confirm pressed. A cancel clears the flag.
 		if(isDeleteItemCheck==true)
 		{
 			if(CImagePopup.isVisible==false)
@@ -98,6 +98,10 @@ public class CMailPopup : MonoBehaviour
 					isDeleteItemCheck=false;
 
 					DeleteItem();
+				}
+				else
+				{
+					isDeleteItemCheck=false;
 				}
 			}
 		}

@@ -141,6 +141,12 @@ public class MailTests
 			int gold = account.Gold;
 			ulong chest = account.AddMail(Letter.TREASURE_CHEST, "A gift").Add(Letter.GOLD, 300).Id;
 			Open();
+			// A delete that was cancelled stays cancelled when the next popup is confirmed.
+			Read(account.Mail[0].Id);
+			Player.Session.Click("DeleteBtn");
+			Player.Session.Click("BtnCancel");
+			Player.Session.Click("RightCloseBtn");
+			Engine.Run(1f);
 			Read(chest);
 			Player.Session.Click("LeftReceiptBtn");
 			Assert.True(CImagePopup.isVisible);
