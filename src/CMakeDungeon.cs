@@ -74,9 +74,8 @@ public class CMakeDungeon : MonoBehaviour
             resumeTime = DateTime.Now;
             
             // Elapsed wall-clock time while paused. If the app resumes without a pause ever being
-            // recorded, pauseTime is still default(DateTime), so the gap covers years and every
-            // running timer drops to zero.
-            TimeSpan elapsedTime = resumeTime - pauseTime;
+            // recorded, pauseTime is still default(DateTime), so no time is counted.
+            TimeSpan elapsedTime = (pauseTime == default(DateTime)) ? TimeSpan.Zero : resumeTime - pauseTime;
 
             // The fraction is cut off: a 90.8 second pause subtracts 90.
             timePause = (int)elapsedTime.TotalSeconds;
