@@ -116,11 +116,11 @@ public class CProfilePopup : MonoBehaviour {
 
 	void OnFinish(UITweener tween)
 	{
-		// Only the fade-out, ending at alpha 0, deactivates the panel. It also sets b_delay false,
-		// so ProfileChange reruns on the next activation.
+		// Only the fade-out, ending at alpha 0, deactivates the panel. It also sets b_delay true,
+		// so no send is left pending after the popup closes.
 		if(tweenAlpha.alpha == 0)
 		{
-			b_delay = false;
+			b_delay = true;
 			NGUITools.SetActive(PanelProfile.gameObject, false); 
 		}
 	}
