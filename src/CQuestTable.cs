@@ -52,7 +52,7 @@ public class CQuestTable : CTable
         End_condition = IsNullStringObject(variables["end_condition"]) ? 0 : System.Convert.ToInt32(variables["end_condition"]);
         End_condition_id = IsNullStringObject(variables["end_condition_id"]) ? 0 : System.Convert.ToInt32(variables["end_condition_id"]);
         End_condition_value = IsNullStringObject(variables["end_condition_value"]) ? 0 : System.Convert.ToInt32(variables["end_condition_value"]);
-        End_condition_ratio = IsNullStringObject(variables["end_condition_ratio"]) ? 0.0f : float.Parse((string)variables["end_condition_ratio"]);
+        End_condition_ratio = IsNullStringObject(variables["end_condition_ratio"]) ? 0.0f : float.Parse((string)variables["end_condition_ratio"], System.Globalization.CultureInfo.InvariantCulture);
         // Stored as 0/1; blank means false.
         Replay = IsNullStringObject(variables["replay"]) ? false : System.Convert.ToBoolean(System.Convert.ToInt32(variables["replay"]));
         replay_delay = IsNullStringObject(variables["replay_delay"]) ? false : System.Convert.ToBoolean(System.Convert.ToInt32(variables["replay_delay"]));
