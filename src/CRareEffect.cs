@@ -46,6 +46,7 @@ public class CRareEffect : MonoBehaviour
                 break;
 
             case EFFECT_STATE.THIRD:
+                ShowThirdEffect();
                 break;
         }
 	}
