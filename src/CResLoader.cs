@@ -365,6 +365,7 @@ public class CResLoader : MonoBehaviour
 			{
 				Instance.dungeonAssetBundles [kvp.Key].Unload (false);
 			}
+			Instance.dungeonAssetBundles.Clear ();
 		}
 
 		if (Instance.monsterAssetBundles.Count > 0) 
