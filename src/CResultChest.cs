@@ -653,8 +653,8 @@ public class CResultChest : MonoBehaviour
 			}
 			
 			// The experience is shared equally among the owned cards, with integer division, so
-			// 100 over 3 cards gives 33 each. An empty list divides by zero.
-			float exp = CDungeonProcessData.Instance.DungeonRewardCardEXP / myCardUniqueId.Count;	
+			// 100 over 3 cards gives 33 each. An empty list gives no share.
+			float exp = myCardUniqueId.Count > 0 ? CDungeonProcessData.Instance.DungeonRewardCardEXP / myCardUniqueId.Count : 0;	
 			for(int i = 0; i < myCardUniqueId.Count; i++)
 			{
 				GameObject Eff = (GameObject)Instantiate(ExpGetEff);
