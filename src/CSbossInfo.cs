@@ -34,7 +34,7 @@ public class CSbossInfo : MonoBehaviour {
         if (this.remainTime >= 0) {
             TimeSpan timespan = TimeSpan.FromSeconds(this.remainTime);
             // Hours are not capped at 99. For example, 3725s shows "01:02:05".
-            this.SBossRemainTimeLabel.text = string.Format("{0:00}:{1:00}:{2:00}", timespan.Hours, timespan.Minutes, timespan.Seconds);            
+            this.SBossRemainTimeLabel.text = string.Format("{0:00}:{1:00}:{2:00}", (int)timespan.TotalHours, timespan.Minutes, timespan.Seconds);            
         }
     }
 
