@@ -146,11 +146,11 @@ public class CSbossRewardItem : MonoBehaviour
 		{
 			if( NotRewardTxt != null)
 			{
-				RewardBoxs[0].enabled = true;
+				RewardBoxs[0].enabled = false;
 				RewardBoxs[1].enabled = 
 					RewardBoxs[2].enabled = 
 					RewardBoxs[3].enabled = false;	
-				NotRewardTxt.text = string.Empty ;
+				NotRewardTxt.transform.localPosition = NOT_REWARD_TXT_POS;
 			}
 				
 		}
