@@ -412,12 +412,20 @@ public class CSelectCard : MonoBehaviour
                     else
                     {
                         // This runs for every filled slot, so all existing cards are unhidden many
-                        // times over. The boss HP check is not applied again on reuse.
+                        // times over. In boss mode, cards with 0 HP stay hidden on reuse.
                         foreach (var item in CardObject)
                         {
                             for (int i2 = 0; i2 < CardObject[item.Key].Count; i2++)
                             {
-                                CardObject[item.Key][i2].SetInvisibleCard(false);
+                                bool isDeadCard = false;
+                                if (isBossPopup) {
+                                    int reuseId = CardObject[item.Key][i2].uniqueID;
+                                    CCardData rCardData = CUserData.Instance.aryFriendCardData.ContainsKey(reuseId)
+                                        ? CUserData.Instance.aryFriendCardData[reuseId]
+                                        : CUserData.Instance.aryCardData[reuseId];
+                                    isDeadCard = rCardData.Hp == 0;
+                                }
+                                CardObject[item.Key][i2].SetInvisibleCard(isDeadCard);
                                 CardObject[item.Key][i2].GetComponent<UIEventListener>().onPress = OnPressCard;
                                 CardObject[item.Key][i2].GetComponent<UIEventListener>().onDrag = OnDrag;
                             }
@@ -952,6 +960,7 @@ public class CSelectCard : MonoBehaviour
         // The stored key is "{userId}_{mode}_{team}_{slot}", for example "abc_NormalBattle_1_4"
         // for team 2, slot 5. Every slot key of the current team is deleted first, so a card that
         // was deselected does not come back next time.
+        CUserData.Instance.SelectCardPosition.Clear();
         for (int i = 0; i < CARD_COUNT; i++)
         {
             // Super boss picks are never written. The builder is not rebuilt here in that mode,
@@ -1474,11 +1483,11 @@ public class CSelectCard : MonoBehaviour
         if (!isSBComplete)
             return;
 
-        // isSBComplete is not cleared here, so every frame that meets these conditions starts
-        // another load.
+        // isSBComplete is cleared once the load starts, so the load starts only once.
         if (!CLoadingCircle.Instance.IsShowCircle() && !CImagePopup.isVisible && isSBComplete && CImagePopup.isConfirmPress)
         {
             StartCoroutine(CUtil.AsyncLoadLevel("MenuScene"));
+            isSBComplete = false;
         }
     }
     /// <summary>

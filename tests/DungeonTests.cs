@@ -211,11 +211,21 @@ public class DungeonTests
 	}
 
 	// Dungeon 1 entered again from the menu, the team picked before kept: the entry popup says expected, and its confirm enters.
-	static void EnterAgain(GameHost host, string expected)
+	// With cards given, the first popup is cancelled and those cards are clicked before the start.
+	static void EnterAgain(GameHost host, string expected, params string[] cards)
 	{
 		Player.Session.Send("CButtonLoad", "OnDungeunClick");
 		GameHost.Until(() => Application.loadedLevelName == "DungeonListScene");
 		PickAndStart(host, CHEST_FLOORS);
+		if (cards.Length > 0)
+		{
+			Player.Session.Click("BtnCancel");
+			foreach (string card in cards)
+			{
+				Player.Session.Click(card);
+			}
+			Player.Session.Click("LeftBtn");
+		}
 		Assert.Equal(expected, CImagePopup.LabelPopupMsg.text);
 		Player.Session.Click("BtnConfirm");
 		GameHost.Until(() => Application.loadedLevelName == "PreBattleScene");
@@ -245,8 +255,9 @@ public class DungeonTests
 			Assert.Equal(account.Cards.Select(c => c.UniqueId), CUserData.Instance.listMyCardData.Select(c => c.uniqueID));
 
 			// Within the reset time: the coupon is offered and taken, then, with none left, the fee in stars.
-			EnterAgain(host, string.Format(Localization.instance.Get("item_dungeon_coupon_message"), "Dungeon Coupon", 1));
+			EnterAgain(host, string.Format(Localization.instance.Get("item_dungeon_coupon_message"), "Dungeon Coupon", 1), "M_2_2", "M_3_3");
 			Assert.Equal(0, account.Items[2003]);
+			Assert.Equal(new[] { 0, 2 }, CUserData.Instance.SelectCardPosition);
 			GiveUp();
 			Leave();
 			int stars = account.Star;
