@@ -70,6 +70,8 @@ public class CSellCardCreate : MonoBehaviour
 			int initCount = 2;	// 초기에 바로 생성할 카드 개수 
 			uiGrid.enabled = false;	// 카드 생성중에는  UIGrid 컴포넌트 비활성화
 			sellListPanel.SetActiveRecursively(false);
+			curCardCount = 0;
+			listCardKey.Clear();
 			
 			foreach(KeyValuePair<int, CCardData> kvp in CUserData.Instance.aryCardData)
 			{
@@ -118,6 +120,7 @@ public class CSellCardCreate : MonoBehaviour
 
 		CSellCardMng.instance.SellCardObj.Add(key, sellObject.GetComponent<CGenerateSellCard>());
 		
+		listCardKey.Add(key);
 		curCardCount++;
 	}
 	
