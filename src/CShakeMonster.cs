@@ -60,8 +60,11 @@ public class CShakeMonster : MonoBehaviour {
     {
         this.durationTime = durationTime;
         this.speed = speed;
-        // A repeat call takes the current position as the new origin and restarts the countdown.
-        originPos = transform.localPosition;
+        // A repeat call keeps the origin of the running shake and restarts the countdown.
+        if (isShake == false)
+        {
+            originPos = transform.localPosition;
+        }
 
 		// The offset is diagonal. With offset 0.1 at (0,0,0), this gives (-0.1,-0.1,0) and
 		// (0.1,0.1,0).
