@@ -100,7 +100,8 @@ public class CStatReset : MonoBehaviour {
             if (CUserData.Instance.aryCardData[curCenterId].cardID != CCreateInvenCardMag.ENCHANT_ONLY_CARDID
                 && CUserData.Instance.aryCardData[curCenterId].Level > 1)
             {
-                if (CGlobalvariable.isStatResetState == false && BtnStatReset.gameObject.active == false)
+                if (CGlobalvariable.isStatResetState == false && BtnStatReset.gameObject.active == false
+                    && !CChangeInvenCard.isScaleUpInvenCard)
                 {
                     BtnStatReset.gameObject.SetActiveRecursively(true);
 
