@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 public class CSuperBossTable : CTable
 {
@@ -45,15 +46,14 @@ public class CSuperBossTable : CTable
 		// Empty skill ids default to 0, but their ratio columns are parsed with float.Parse and
 		// must always hold a number.
 		Skill1 = !IsNullStringObject(variables["Skill1"]) ? Convert.ToInt32(variables["Skill1"]) : 0;
-		// float.Parse uses the current culture, so a device with a comma decimal separator can
-		// read "0.5" differently.
-		Skill1_ratio = float.Parse((string)variables["Skill1_ratio"]);
+		// float.Parse uses the invariant culture, so "0.5" reads the same on every device.
+		Skill1_ratio = float.Parse((string)variables["Skill1_ratio"], CultureInfo.InvariantCulture);
 		Skill2 = !IsNullStringObject(variables["Skill2"]) ? Convert.ToInt32(variables["Skill2"]) : 0;
-		Skill2_ratio = float.Parse((string)variables["Skill2_ratio"]);
+		Skill2_ratio = float.Parse((string)variables["Skill2_ratio"], CultureInfo.InvariantCulture);
 		Skill3 = !IsNullStringObject(variables["Skill3"]) ? Convert.ToInt32(variables["Skill3"]) : 0;
-		Skill3_ratio = float.Parse((string)variables["Skill3_ratio"]);
-		Attack2_ratio = float.Parse((string)variables["Attack2_ratio"]);
-		Attack3_ratio = float.Parse((string)variables["Attack3_ratio"]);
+		Skill3_ratio = float.Parse((string)variables["Skill3_ratio"], CultureInfo.InvariantCulture);
+		Attack2_ratio = float.Parse((string)variables["Attack2_ratio"], CultureInfo.InvariantCulture);
+		Attack3_ratio = float.Parse((string)variables["Attack3_ratio"], CultureInfo.InvariantCulture);
 		Speech1 = Convert.ToString(variables["Speech1"]);		
 		Speech2 = Convert.ToString(variables["Speech2"]);		
 		Speech3 = Convert.ToString(variables["Speech3"]);		
@@ -61,7 +61,7 @@ public class CSuperBossTable : CTable
 		drop_id = !IsNullStringObject(variables["drop_id"]) ? Convert.ToInt32(variables["drop_id"]) : 0;
 		hp_convert_multiful = Convert.ToInt32(variables["hp_convert_multiful"]);		
 		monster_resource_num = Convert.ToString(variables["monster_resource_num"]);		
-		shadow_size = float.Parse((string)variables["shadow_size"]);
+		shadow_size = float.Parse((string)variables["shadow_size"], CultureInfo.InvariantCulture);
 
 		// Keyed by id; a repeated id throws.
 		CTables.superBossTables.Add(id, this);
