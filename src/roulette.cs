@@ -125,8 +125,8 @@ public class roulette : MonoBehaviour
 		ReturnSprite = ReturnBtn.GetComponentInChildren<UISprite>();
 		ReturnSprite.spriteName = "return_death";
 		string rouletteproduct = CGlobalvariable.rouletteproduct;
-		// An empty product means no spin is started, but the buttons stay locked and the flag is
-		// still cleared.
+		// An empty product means no spin is started, so the buttons are unlocked again and the
+		// flag is still cleared.
 		if (rouletteproduct != string.Empty)
 		{
 			switch (rouletteproduct)
@@ -171,6 +171,14 @@ public class roulette : MonoBehaviour
 			SpinSphere();
 			StartCoroutine(ShowSelectItem());
 			Debug.Log(Power);
+		}
+		else
+		{
+			StartBtn.spriteName = "Roulette_start_on";
+			StartBtn.GetComponent<Collider>().enabled = true;
+			ReturnSprite.spriteName = "return_on";
+			ReturnBtn.GetComponent<Collider>().enabled = true;
+			spin = false;
 		}
 		CGlobalvariable.rouletteGo = false;
 	}
