@@ -47,6 +47,9 @@ public class CDefeatMng : MonoBehaviour {
 		}
 		
 		int damageValue = (int)effValue;
+		// The static flag tells that some target of this attack dodged; the slot's own flag tells
+		// whether it was this one.
+		bool isAvoid = CBattleCommon.avoid && BattleCommon.GetDefeatAvoid(targetIdx);
 		string strEffFormat = string.Empty;
 		string strEffType = string.Empty;
 		string strEffPercent = string.Empty;
@@ -67,11 +70,11 @@ public class CDefeatMng : MonoBehaviour {
 			// PvP and sparring put icons on enemy cards, while other modes use MonsterStatus. In
 			// both cases the icon array is indexed by targetIdx, not by the computed screen index.
 			if( CUtil.IsPvpOrSparingMode () ) {
-				if( CBattleCommon.avoid == false ) {
+				if( isAvoid == false ) {
 					MonsterDeckMng.EnemyCards[targetIdx].PushStatusIcon( effetType, damageValue );
 				}
 			} else {
-				if( CBattleCommon.avoid == false ) {
+				if( isAvoid == false ) {
 					MonsterStatus[ targetIdx ].PushMonsterStatusIcon( effetType, effValue );
 				}
 			}
@@ -81,11 +84,11 @@ public class CDefeatMng : MonoBehaviour {
 			uiObj.transform.localPosition = BattleCameraCtl.GetEnemySelect (index);
 			
 			if( CUtil.IsPvpOrSparingMode () ) {
-				if( CBattleCommon.avoid == false ) {
+				if( isAvoid == false ) {
 					MonsterDeckMng.EnemyCards[targetIdx].PushStatusIcon( effetType, damageValue );
 				}
 			} else {
-				if( CBattleCommon.avoid == false ) {
+				if( isAvoid == false ) {
 					MonsterStatus[ targetIdx ].PushMonsterStatusIcon( effetType, effValue );
 				}
 			}
@@ -94,7 +97,7 @@ public class CDefeatMng : MonoBehaviour {
 			uiObj.transform.localPosition = BattleCameraCtl.GetMySelect(targetIdx);
 			
 			// On an evaded hit, the player's own card still gets the icon when tearSkill is set.
-			if( CBattleCommon.avoid == false ) {
+			if( isAvoid == false ) {
 				MyDeckMng.MyCards[targetIdx].PushStatusIcon( effetType, damageValue );
 			}
 			else if( CBattleCommon.tearSkill == true ){
@@ -144,7 +147,7 @@ public class CDefeatMng : MonoBehaviour {
 			// and isPercentage gives "<Atk_Name>,15,%".
 			strEffFormat = string.Format ("{0},{1},{2}", strEffType, Mathf.Abs (damageValue), strEffPercent);
 
-			if( CBattleCommon.avoid == false || CBattleCommon.tearSkill == true )
+			if( isAvoid == false || CBattleCommon.tearSkill == true )
 			{	
 				uiObj.GetComponent<CNumberLabel> ().SetNumberData (CNumberLabel.NUMBER_TYPE.BUFF, strEffFormat);
 			}
@@ -155,7 +158,7 @@ public class CDefeatMng : MonoBehaviour {
 		} 
 		else 
 		{
-			if( CBattleCommon.avoid == false ) {
+			if( isAvoid == false ) {
 				if( effetType != CBattleMng.EFFECT_TYPE.TURN_SKIP ) {
 					strEffFormat = string.Format ("{0},{1},{2}", strEffType, Mathf.Abs (damageValue), strEffPercent);
 					uiObj.GetComponent<CNumberLabel> ().SetNumberData (CNumberLabel.NUMBER_TYPE.DEBUFF, strEffFormat);
@@ -217,11 +220,11 @@ public class CDefeatMng : MonoBehaviour {
 				uiObj.transform.localPosition = BattleCameraCtl.GetEnemySelect (index);
 				
 				if( CUtil.IsPvpOrSparingMode () ) {
-					if( CBattleCommon.avoid == false ) {
+					if( ( CBattleCommon.avoid && BattleCommon.GetDefeatAvoid(i) ) == false ) {
 						MonsterDeckMng.EnemyCards[i].PushStatusIcon( effetType, damageValue );
 					}
 				} else {
-					if( CBattleCommon.avoid == false ) {
+					if( ( CBattleCommon.avoid && BattleCommon.GetDefeatAvoid(i) ) == false ) {
 						MonsterStatus[ i ].PushMonsterStatusIcon( effetType, effValue );
 					}
 				}
