@@ -47,37 +47,37 @@ public class CDropTable : CTable
 
         id = System.Convert.ToInt32(variables["id"]);
         name = System.Convert.ToString(variables["name"]);
-        // Convert.ToSingle on a string uses the current culture and throws on "null", so every
-        // ratio column must hold a number.
-        Gold_ratio = System.Convert.ToSingle(variables["Gold_ratio"]);
-        star_ratio = System.Convert.ToSingle(variables["star_ratio"]);
-        card_ratio = System.Convert.ToSingle(variables["card_ratio"]);
-        Pannel_ratio = System.Convert.ToSingle(variables["Pannel_ratio"]);
+        // Convert.ToSingle reads the string with the invariant culture and throws on "null", so
+        // every ratio column must hold a number.
+        Gold_ratio = System.Convert.ToSingle(variables["Gold_ratio"], System.Globalization.CultureInfo.InvariantCulture);
+        star_ratio = System.Convert.ToSingle(variables["star_ratio"], System.Globalization.CultureInfo.InvariantCulture);
+        card_ratio = System.Convert.ToSingle(variables["card_ratio"], System.Globalization.CultureInfo.InvariantCulture);
+        Pannel_ratio = System.Convert.ToSingle(variables["Pannel_ratio"], System.Globalization.CultureInfo.InvariantCulture);
         min_gold_drop = System.Convert.ToInt32(variables["min_gold_drop"]);
         max_gold_drop = System.Convert.ToInt32(variables["max_gold_drop"]);
         min_star_drop = System.Convert.ToInt32(variables["min_star_drop"]);
         max_star_drop = System.Convert.ToInt32(variables["max_star_drop"]);
-        N_card_ratio = System.Convert.ToSingle(variables["N_card_ratio"]);
-        SN_card_ratio = System.Convert.ToSingle(variables["SN_card_ratio"]);
-        E_card_ratio = System.Convert.ToSingle(variables["E_card_ratio"]);
-        SE_card_ratio = System.Convert.ToSingle(variables["SE_card_ratio"]);
-        M_card_ratio = System.Convert.ToSingle(variables["M_card_ratio"]);
-        SM_card_ratio = System.Convert.ToSingle(variables["SM_card_ratio"]);
-        Specified_card_ratio = System.Convert.ToSingle(variables["Specified_card_ratio"]);
+        N_card_ratio = System.Convert.ToSingle(variables["N_card_ratio"], System.Globalization.CultureInfo.InvariantCulture);
+        SN_card_ratio = System.Convert.ToSingle(variables["SN_card_ratio"], System.Globalization.CultureInfo.InvariantCulture);
+        E_card_ratio = System.Convert.ToSingle(variables["E_card_ratio"], System.Globalization.CultureInfo.InvariantCulture);
+        SE_card_ratio = System.Convert.ToSingle(variables["SE_card_ratio"], System.Globalization.CultureInfo.InvariantCulture);
+        M_card_ratio = System.Convert.ToSingle(variables["M_card_ratio"], System.Globalization.CultureInfo.InvariantCulture);
+        SM_card_ratio = System.Convert.ToSingle(variables["SM_card_ratio"], System.Globalization.CultureInfo.InvariantCulture);
+        Specified_card_ratio = System.Convert.ToSingle(variables["Specified_card_ratio"], System.Globalization.CultureInfo.InvariantCulture);
         // Up to three fixed cards; 0 means an empty slot.
         Specified_card_id1 = IsNullStringObject(variables["Specified_card_id1"]) ? 0 : System.Convert.ToInt32(variables["Specified_card_id1"]);
         Specified_card_id2 = IsNullStringObject(variables["Specified_card_id2"]) ? 0 : System.Convert.ToInt32(variables["Specified_card_id2"]);
         Specified_card_id3 = IsNullStringObject(variables["Specified_card_id3"]) ? 0 : System.Convert.ToInt32(variables["Specified_card_id3"]);
-        Lv0_pannel_ratio = System.Convert.ToSingle(variables["Lv0_pannel_ratio"]);
-        Lv1_pannel_ratio = System.Convert.ToSingle(variables["Lv1_pannel_ratio"]);
-        Lv2_pannel_ratio = System.Convert.ToSingle(variables["Lv2_pannel_ratio"]);
-        Lv3_pannel_ratio = System.Convert.ToSingle(variables["Lv3_pannel_ratio"]);
-        Lv4_pannel_ratio = System.Convert.ToSingle(variables["Lv4_pannel_ratio"]);
-        Lv5_pannel_ratio = System.Convert.ToSingle(variables["Lv5_pannel_ratio"]);
-        Lv6_pannel_ratio = System.Convert.ToSingle(variables["Lv6_pannel_ratio"]);
-        Lv7_pannel_ratio = System.Convert.ToSingle(variables["Lv7_pannel_ratio"]);
-        Lv8_pannel_ratio = System.Convert.ToSingle(variables["Lv8_pannel_ratio"]);
-        Lv9_pannel_ratio = System.Convert.ToSingle(variables["Lv9_pannel_ratio"]);
+        Lv0_pannel_ratio = System.Convert.ToSingle(variables["Lv0_pannel_ratio"], System.Globalization.CultureInfo.InvariantCulture);
+        Lv1_pannel_ratio = System.Convert.ToSingle(variables["Lv1_pannel_ratio"], System.Globalization.CultureInfo.InvariantCulture);
+        Lv2_pannel_ratio = System.Convert.ToSingle(variables["Lv2_pannel_ratio"], System.Globalization.CultureInfo.InvariantCulture);
+        Lv3_pannel_ratio = System.Convert.ToSingle(variables["Lv3_pannel_ratio"], System.Globalization.CultureInfo.InvariantCulture);
+        Lv4_pannel_ratio = System.Convert.ToSingle(variables["Lv4_pannel_ratio"], System.Globalization.CultureInfo.InvariantCulture);
+        Lv5_pannel_ratio = System.Convert.ToSingle(variables["Lv5_pannel_ratio"], System.Globalization.CultureInfo.InvariantCulture);
+        Lv6_pannel_ratio = System.Convert.ToSingle(variables["Lv6_pannel_ratio"], System.Globalization.CultureInfo.InvariantCulture);
+        Lv7_pannel_ratio = System.Convert.ToSingle(variables["Lv7_pannel_ratio"], System.Globalization.CultureInfo.InvariantCulture);
+        Lv8_pannel_ratio = System.Convert.ToSingle(variables["Lv8_pannel_ratio"], System.Globalization.CultureInfo.InvariantCulture);
+        Lv9_pannel_ratio = System.Convert.ToSingle(variables["Lv9_pannel_ratio"], System.Globalization.CultureInfo.InvariantCulture);
 
         // Quests and albums resolve drop ids here, so drops must load before them.
         CTables.dropTable.Add(id, this);

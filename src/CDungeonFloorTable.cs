@@ -50,30 +50,30 @@ public class CDungeonFloorTable : CTable
         // slot is never picked by weight.
         Monster1_id = IsNullStringObject(variables["Monster1_id"]) ? 0 : System.Convert.ToInt32(variables["Monster1_id"]);
         Monster1_Lv = IsNullStringObject(variables["Monster1_Lv"]) ? 0 : System.Convert.ToInt32(variables["Monster1_Lv"]);
-        Monster1_Ratio = IsNullStringObject(variables["Monster1_Ratio"]) ? 0.0f : float.Parse((string)variables["Monster1_Ratio"]);
+        Monster1_Ratio = IsNullStringObject(variables["Monster1_Ratio"]) ? 0.0f : float.Parse((string)variables["Monster1_Ratio"], System.Globalization.CultureInfo.InvariantCulture);
         Monster2_id = IsNullStringObject(variables["Monster2_id"]) ? 0 : System.Convert.ToInt32(variables["Monster2_id"]);
         Monster2_Lv = IsNullStringObject(variables["Monster2_Lv"]) ? 0 : System.Convert.ToInt32(variables["Monster2_Lv"]);
-        Monster2_Ratio = IsNullStringObject(variables["Monster2_Ratio"]) ? 0.0f : float.Parse((string)variables["Monster2_Ratio"]);
+        Monster2_Ratio = IsNullStringObject(variables["Monster2_Ratio"]) ? 0.0f : float.Parse((string)variables["Monster2_Ratio"], System.Globalization.CultureInfo.InvariantCulture);
         Monster3_id = IsNullStringObject(variables["Monster3_id"]) ? 0 : System.Convert.ToInt32(variables["Monster3_id"]);
         Monster3_Lv = IsNullStringObject(variables["Monster3_Lv"]) ? 0 : System.Convert.ToInt32(variables["Monster3_Lv"]);
-        Monster3_Ratio = IsNullStringObject(variables["Monster3_Ratio"]) ? 0.0f : float.Parse((string)variables["Monster3_Ratio"]);
+        Monster3_Ratio = IsNullStringObject(variables["Monster3_Ratio"]) ? 0.0f : float.Parse((string)variables["Monster3_Ratio"], System.Globalization.CultureInfo.InvariantCulture);
         // Six weights for how many monsters appear; no rule here makes them sum to any total.
-        Monster_count1_ratio = IsNullStringObject(variables["Monster_count1_ratio"]) ? 0 : float.Parse((string)variables["Monster_count1_ratio"]);
-        Monster_count2_ratio = IsNullStringObject(variables["Monster_count2_ratio"]) ? 0 : float.Parse((string)variables["Monster_count2_ratio"]);
-        Monster_count3_ratio = IsNullStringObject(variables["Monster_count3_ratio"]) ? 0 : float.Parse((string)variables["Monster_count3_ratio"]);
-        Monster_count4_ratio = IsNullStringObject(variables["Monster_count4_ratio"]) ? 0 : float.Parse((string)variables["Monster_count4_ratio"]);
-        Monster_count5_ratio = IsNullStringObject(variables["Monster_count5_ratio"]) ? 0 : float.Parse((string)variables["Monster_count5_ratio"]);
-        Monster_count6_ratio = IsNullStringObject(variables["Monster_count6_ratio"]) ? 0 : float.Parse((string)variables["Monster_count6_ratio"]);
+        Monster_count1_ratio = IsNullStringObject(variables["Monster_count1_ratio"]) ? 0 : float.Parse((string)variables["Monster_count1_ratio"], System.Globalization.CultureInfo.InvariantCulture);
+        Monster_count2_ratio = IsNullStringObject(variables["Monster_count2_ratio"]) ? 0 : float.Parse((string)variables["Monster_count2_ratio"], System.Globalization.CultureInfo.InvariantCulture);
+        Monster_count3_ratio = IsNullStringObject(variables["Monster_count3_ratio"]) ? 0 : float.Parse((string)variables["Monster_count3_ratio"], System.Globalization.CultureInfo.InvariantCulture);
+        Monster_count4_ratio = IsNullStringObject(variables["Monster_count4_ratio"]) ? 0 : float.Parse((string)variables["Monster_count4_ratio"], System.Globalization.CultureInfo.InvariantCulture);
+        Monster_count5_ratio = IsNullStringObject(variables["Monster_count5_ratio"]) ? 0 : float.Parse((string)variables["Monster_count5_ratio"], System.Globalization.CultureInfo.InvariantCulture);
+        Monster_count6_ratio = IsNullStringObject(variables["Monster_count6_ratio"]) ? 0 : float.Parse((string)variables["Monster_count6_ratio"], System.Globalization.CultureInfo.InvariantCulture);
         Chest1_id = IsNullStringObject(variables["Chest1_id"]) ? 0 : System.Convert.ToInt32(variables["Chest1_id"]);
         Chest1_Lv = IsNullStringObject(variables["Chest1_Lv"]) ? 0 : System.Convert.ToInt32(variables["Chest1_Lv"]);
-        Chest1_Ratio = IsNullStringObject(variables["Chest1_Ratio"]) ? 0.0f : float.Parse((string)variables["Chest1_Ratio"]);
+        Chest1_Ratio = IsNullStringObject(variables["Chest1_Ratio"]) ? 0.0f : float.Parse((string)variables["Chest1_Ratio"], System.Globalization.CultureInfo.InvariantCulture);
         Chest2_id = IsNullStringObject(variables["Chest2_id"]) ? 0 : System.Convert.ToInt32(variables["Chest2_id"]);
         Chest2_Lv = IsNullStringObject(variables["Chest2_Lv"]) ? 0 : System.Convert.ToInt32(variables["Chest2_Lv"]);
-        Chest2_Ratio = IsNullStringObject(variables["Chest2_Ratio"]) ? 0.0f : float.Parse((string)variables["Chest2_Ratio"]);
+        Chest2_Ratio = IsNullStringObject(variables["Chest2_Ratio"]) ? 0.0f : float.Parse((string)variables["Chest2_Ratio"], System.Globalization.CultureInfo.InvariantCulture);
         // Monster, chest and empty spawn weights, read independently; a blank one counts as 0.
-        Monster_spawn_ratio = IsNullStringObject(variables["Monster_spawn_ratio"]) ? 0.0f : float.Parse((string)variables["Monster_spawn_ratio"]);
-        Chest_spawn_ratio = IsNullStringObject(variables["Chest_spawn_ratio"]) ? 0.0f : float.Parse((string)variables["Chest_spawn_ratio"]);
-        None_spawn_ratio = IsNullStringObject(variables["None_spawn_ratio"]) ? 0.0f : float.Parse((string)variables["None_spawn_ratio"]);
+        Monster_spawn_ratio = IsNullStringObject(variables["Monster_spawn_ratio"]) ? 0.0f : float.Parse((string)variables["Monster_spawn_ratio"], System.Globalization.CultureInfo.InvariantCulture);
+        Chest_spawn_ratio = IsNullStringObject(variables["Chest_spawn_ratio"]) ? 0.0f : float.Parse((string)variables["Chest_spawn_ratio"], System.Globalization.CultureInfo.InvariantCulture);
+        None_spawn_ratio = IsNullStringObject(variables["None_spawn_ratio"]) ? 0.0f : float.Parse((string)variables["None_spawn_ratio"], System.Globalization.CultureInfo.InvariantCulture);
 
 		// Dungeons look floors up by this integer key, so floors must load before dungeons. A
 		// non-numeric id throws here, after every field has already been set.

@@ -52,7 +52,7 @@ public class CDungeonTable : CTable
         Boss_monster_Lv = System.Convert.ToInt32(variables["Boss_monster_Lv"]);
         Super_boss_id = IsNullStringObject(variables["Super_boss_id"]) ? null : CTables.superBossTables[System.Convert.ToInt32(variables["Super_boss_id"])];
         // Unguarded: a "null" ratio throws.
-        Super_boss_Ratio = float.Parse((string)variables["Super_boss_Ratio"]);
+        Super_boss_Ratio = float.Parse((string)variables["Super_boss_Ratio"], System.Globalization.CultureInfo.InvariantCulture);
         quest1_id = IsNullStringObject(variables["quest1_id"]) ? 0 : System.Convert.ToInt32(variables["quest1_id"]);
         quest2_id = IsNullStringObject(variables["quest2_id"]) ? 0 : System.Convert.ToInt32(variables["quest2_id"]);
         quest3_id = IsNullStringObject(variables["quest3_id"]) ? 0 : System.Convert.ToInt32(variables["quest3_id"]);
@@ -60,8 +60,8 @@ public class CDungeonTable : CTable
         reset_timer = IsNullStringObject(variables["reset_timer"]) ? 0 : System.Convert.ToInt32(variables["reset_timer"]);
         Open_poriod = System.Convert.ToInt32(variables["Open_poriod"]);
         // These three fields are gated on their own columns; "null" leaves them 0, 0 and null.
-        Open_value = IsNullStringObject(variables["Open_value"]) ? 0.0f : float.Parse((string)variables["Open_value"]);
-        Close_value = IsNullStringObject(variables["Close_value"]) ? 0.0f : float.Parse((string)variables["Close_value"]);
+        Open_value = IsNullStringObject(variables["Open_value"]) ? 0.0f : float.Parse((string)variables["Open_value"], System.Globalization.CultureInfo.InvariantCulture);
+        Close_value = IsNullStringObject(variables["Close_value"]) ? 0.0f : float.Parse((string)variables["Close_value"], System.Globalization.CultureInfo.InvariantCulture);
 		display_option =System.Convert.ToInt32(variables["display_option"]);
         comment = IsNullStringObject(variables["comment"]) ? null : System.Convert.ToString(variables["comment"]);
 

@@ -51,13 +51,13 @@ public class CMonsterTable : CTable
 		Normal_attack = Convert.ToInt32(variables["Normal_attack"]);		
 		// Skill ids may be empty and become 0; the ratio columns still require a number.
 		Skill1 = !IsNullStringObject(variables["Skill1"]) ? Convert.ToInt32(variables["Skill1"]) : 0;
-		Skill1_ratio = float.Parse((string)variables["Skill1_ratio"]);
+		Skill1_ratio = float.Parse((string)variables["Skill1_ratio"], System.Globalization.CultureInfo.InvariantCulture);
 		Skill2 = !IsNullStringObject(variables["Skill2"]) ? Convert.ToInt32(variables["Skill2"]) : 0;
-		Skill2_ratio = float.Parse((string)variables["Skill2_ratio"]);
+		Skill2_ratio = float.Parse((string)variables["Skill2_ratio"], System.Globalization.CultureInfo.InvariantCulture);
 		Skill3 = !IsNullStringObject(variables["Skill3"]) ? Convert.ToInt32(variables["Skill3"]) : 0;
-		Skill3_ratio = float.Parse((string)variables["Skill3_ratio"]);
-		Attack2_ratio = float.Parse((string)variables["Attack2_ratio"]);
-		Attack3_ratio = float.Parse((string)variables["Attack3_ratio"]);
+		Skill3_ratio = float.Parse((string)variables["Skill3_ratio"], System.Globalization.CultureInfo.InvariantCulture);
+		Attack2_ratio = float.Parse((string)variables["Attack2_ratio"], System.Globalization.CultureInfo.InvariantCulture);
+		Attack3_ratio = float.Parse((string)variables["Attack3_ratio"], System.Globalization.CultureInfo.InvariantCulture);
 		// Unlike the boss table, empty speech cells are stored as string.Empty.
 		Speech1 = !IsNullStringObject(variables["Speech1"]) ? Convert.ToString(variables["Speech1"]) : string.Empty;
 		Speech2 = !IsNullStringObject(variables["Speech2"]) ? Convert.ToString(variables["Speech2"]) : string.Empty;
@@ -68,7 +68,7 @@ public class CMonsterTable : CTable
 		Get_Power = Convert.ToInt32(variables["Get_Power"]);		
 		hp_convert_multiful = Convert.ToInt32(variables["hp_convert_multiful"]);		
 		monster_resource_num = Convert.ToString(variables["monster_resource_num"]);	
-		shadow_size = float.Parse((string)variables["shadow_size"]);
+		shadow_size = float.Parse((string)variables["shadow_size"], System.Globalization.CultureInfo.InvariantCulture);
 
 		// Keyed by id; a repeated id throws.
 		CTables.monsTertables.Add(id, this);

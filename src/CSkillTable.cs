@@ -38,7 +38,7 @@ public class CSkillTable : CTable
         Predator_race = System.Convert.ToInt32(variables["Predator_race"]);
         // Defaults to 1.0, not 0, so a blank multiplier leaves damage unchanged instead of zeroing
         // it.
-        Race_Multiple = IsNullStringObject(variables["Race_Multiple"]) ? 1.0f : float.Parse((string)variables["Race_Multiple"]);
+        Race_Multiple = IsNullStringObject(variables["Race_Multiple"]) ? 1.0f : float.Parse((string)variables["Race_Multiple"], System.Globalization.CultureInfo.InvariantCulture);
         hit_resource_name = System.Convert.ToString(variables["hit_resource_name"]);
 
         // A repeated skill id throws.
