@@ -42,8 +42,8 @@ using System.Linq;
     readonly Vector3 PVP_ENEMY_CASTING_OFFSET = new Vector3( 0.0f , 0.1f , -0.3f );
     readonly Vector3 NOMAL_ATT_OFFSET = new Vector3( 0.0f , 0.2f , 0.0f );
     /// <summary>
-    /// Sentinel target index passed to DelayDestoryEffect for whole-area effects, so it never
-    /// matches a grid slot 0 to 8.
+    /// Sentinel target index passed to RegisterSleepOrDestroyEffect for whole-area effects, so it
+    /// never matches a grid slot 0 to 8.
     /// </summary>
     readonly int WHOLE_ATTACK = 999;
   
@@ -662,7 +662,7 @@ using System.Linq;
     
     /// <summary>
     /// Spawns one hit effect. At max speed, an empty GameObject takes the prefab's place so that
-    /// the turn-skip bookkeeping in DelayDestoryEffect still gets an object.
+    /// the turn-skip bookkeeping in RegisterSleepOrDestroyEffect still gets an object.
     /// </summary>
     public void CreateSkillPaticleEffect(CGlobalvariable.SKILL_AREA skill_Area, int targetIdx, string skillEffName, CBattleMng.EFFECT_TYPE battleEffType, bool isbuffEff)
     {
@@ -685,7 +685,7 @@ using System.Linq;
                     tmpObj = (GameObject)Instantiate(Resources.Load(tmpPath, typeof(GameObject)));
                 }
                 tmpObj.transform.localPosition = GetTargetPosition(targetIdx, isbuffEff);
-                DelayDestoryEffect(tmpObj, targetIdx, battleEffType);
+                RegisterSleepOrDestroyEffect(tmpObj, targetIdx, battleEffType);
                 break;
 
             case CGlobalvariable.SKILL_AREA.ALL_AREA:
@@ -701,7 +701,7 @@ using System.Linq;
                 }
                 // A whole-area effect is placed at slot 4, the middle of the 3x3 grid.
                 tmpObj2.transform.localPosition = GetTargetPosition(4, isbuffEff);
-                DelayDestoryEffect(tmpObj2, WHOLE_ATTACK, battleEffType);
+                RegisterSleepOrDestroyEffect(tmpObj2, WHOLE_ATTACK, battleEffType);
                 break;
         }
 
@@ -746,7 +746,7 @@ using System.Linq;
                             tmpObj = (GameObject)Instantiate(Resources.Load(tmpPath, typeof(GameObject)));
                         }
                         tmpObj.transform.localPosition = GetTargetPosition(i, isbuffEff);
-                        DelayDestoryEffect(tmpObj, targetIdx[i], battleEffType);
+                        RegisterSleepOrDestroyEffect(tmpObj, targetIdx[i], battleEffType);
                     }
                     break;
 
@@ -763,7 +763,7 @@ using System.Linq;
                         tmpObj2 = (GameObject)Instantiate(Resources.Load(tmpPath2, typeof(GameObject)));
                     }
                     tmpObj2.transform.localPosition = GetTargetPosition(4, isbuffEff);
-                    DelayDestoryEffect(tmpObj2, WHOLE_ATTACK, battleEffType);
+                    RegisterSleepOrDestroyEffect(tmpObj2, WHOLE_ATTACK, battleEffType);
                     break;
             }
 
@@ -791,7 +791,7 @@ using System.Linq;
                             tmpObj = (GameObject)Instantiate(Resources.Load(tmpPath, typeof(GameObject)));
                         }
                         tmpObj.transform.localPosition = GetTargetPosition(i, isbuffEff);
-                        DelayDestoryEffect(tmpObj, targetIdx[i], battleEffType);
+                        RegisterSleepOrDestroyEffect(tmpObj, targetIdx[i], battleEffType);
                     }
                     break;
 
@@ -808,18 +808,18 @@ using System.Linq;
                         tmpObj2 = (GameObject)Instantiate(Resources.Load(tmpPath2, typeof(GameObject)));
                     }
                     tmpObj2.transform.localPosition = GetTargetPosition(4, isbuffEff);
-                    DelayDestoryEffect(tmpObj2, WHOLE_ATTACK, battleEffType);
+                    RegisterSleepOrDestroyEffect(tmpObj2, WHOLE_ATTACK, battleEffType);
                     break;
             }
         }
     }
 
     /// <summary>
-    /// Despite the name, this registers a turn skip on the target when there was no dodge and the
-    /// effect is TURN_SKIP. The effect object then stays alive as the sleep marker until the target
-    /// wakes. Any other effect is left alone, unless the attack was dodged.
+    /// Registers a turn skip on the target when there was no dodge and the effect is TURN_SKIP.
+    /// The effect object then stays alive as the sleep marker until the target wakes. Any other
+    /// effect is left alone, unless the attack was dodged.
     /// </summary>
-    void DelayDestoryEffect(GameObject eff, int targetIndex, CBattleMng.EFFECT_TYPE battleEffType)
+    void RegisterSleepOrDestroyEffect(GameObject eff, int targetIndex, CBattleMng.EFFECT_TYPE battleEffType)
     {
         if( !avoid || (battleEffType == CBattleMng.EFFECT_TYPE.TURN_SKIP && targetIndex >= 0 && targetIndex < isDefeatAvoid.Length && !isDefeatAvoid[targetIndex]) )
         {
@@ -4494,8 +4494,8 @@ public partial class CBattleCommon
             if (UnityEngine.Random.Range(0f, 100f) <= evaValue)
             {
                 this.SetDefeatAvoid(idx, true);
-                // This static flag stays set until IsEndTurn clears it, and DelayDestoryEffect
-                // also reads it.
+                // This static flag stays set until IsEndTurn clears it, and
+                // RegisterSleepOrDestroyEffect also reads it.
                 avoid = true;
                 return true;
             }
