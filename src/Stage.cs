@@ -85,10 +85,10 @@ public class CPvpMenu : MonoBehaviour
 	public int							pvpleague;
 	
 	/// <summary>
-	/// Despite the name, true means busy. While it is true, clicks are ignored. It is set before
-	/// each request and cleared 0.5 s after the panel is built.
+	/// While it is true, clicks are ignored. It is set before each request and cleared 0.5 s after
+	/// the panel is built.
 	/// </summary>
-	private bool						isPossibleClick;
+	private bool						isClickBlocked;
 	private List<GameObject>				listChild = new List<GameObject>();
 	
 	private bool					isOpenPanel = false;
@@ -121,7 +121,7 @@ public class CPvpMenu : MonoBehaviour
 		// the first response arrives.
 		CUtil.ParseXMLData ();
 		curPvpState = PVP_PANEL_STATE.NONE;
-		isPossibleClick = false;
+		isClickBlocked = false;
 		// Drops entries left from an earlier visit, because the dictionary is static.
 		pvpInfoList.Clear();
 
@@ -148,7 +148,7 @@ public class CPvpMenu : MonoBehaviour
 		}
 
 		// Each Create method acts only when its own request flag is set. At most one flag is
-		// normally set, because isPossibleClick blocks a second request.
+		// normally set, because isClickBlocked blocks a second request.
 		CreatePvpFighterPanel (true);
 		CreatePvpMyRanking ();
 		CreatePvpRecordPanel ();
@@ -208,7 +208,7 @@ public class CPvpMenu : MonoBehaviour
 		if (isNonExistMyRanking) {
 			isRequestPvpMyRangking = false;
 			isNonExistMyRanking = false;
-			isPossibleClick = false;
+			isClickBlocked = false;
 		} else if (isRequestPvpMyRangking) {
 			// These rows were collected in OnClickMyRanking before the request was sent, so rows
 			// built afterwards are kept.
@@ -243,7 +243,7 @@ public class CPvpMenu : MonoBehaviour
 		if (isNonExistMyRanking) {
 			isRequestPvpMyRangking = false;
 			isNonExistMyRanking = false;
-			isPossibleClick = false;
+			isClickBlocked = false;
 		} else if (isRequestPvpMyRangking) {
 			foreach (GameObject temObj in listChild) {
 				DestroyObject (temObj);
@@ -376,7 +376,7 @@ public class CPvpMenu : MonoBehaviour
 	IEnumerator DelayPossibleClickEvent ()
 	{
 		yield return new WaitForSeconds (0.5f);
-		isPossibleClick = false;
+		isClickBlocked = false;
 	}
 
 	/// <summary>
@@ -470,9 +470,9 @@ public class CPvpMenu : MonoBehaviour
 
 		if(CUserData.Instance.userLv > 15)
 		{
-			if(isClosePanel || isPossibleClick)
+			if(isClosePanel || isClickBlocked)
 				return;
-			isPossibleClick = true;
+			isClickBlocked = true;
 			isSendPvpPacket = true;
 			isRequestPvpFighters = true;
 			
@@ -500,9 +500,9 @@ public class CPvpMenu : MonoBehaviour
 		}
 		else
 		{
-			if(isClosePanel || isPossibleClick)
+			if(isClosePanel || isClickBlocked)
 				return;
-			isPossibleClick = true;
+			isClickBlocked = true;
 			isSendPvpPacket = true;
 			isRequestPvpFighters = true;
 			
@@ -529,9 +529,9 @@ public class CPvpMenu : MonoBehaviour
 		// ignored.
 		createPvpItem.RemovePvpItem ();
 
-		if (isClosePanel || isPossibleClick)
+		if (isClosePanel || isClickBlocked)
 			return;
-		isPossibleClick = true;
+		isClickBlocked = true;
 		isSendPvpPacket = true;
 		isRequestPvpFighters = true;
 		
@@ -566,9 +566,9 @@ public class CPvpMenu : MonoBehaviour
 	{
 		createPvpItem.RemovePvpItem ();
 		
-		if (isClosePanel || isPossibleClick)
+		if (isClosePanel || isClickBlocked)
 			return;
-		isPossibleClick = true;
+		isClickBlocked = true;
 		isSendPvpPacket = true;
 		isRequestPvpFighters = true;
 		
@@ -590,9 +590,9 @@ public class CPvpMenu : MonoBehaviour
 	
 	void OnclickRankingSilverBtn ()
 	{
-		if (isClosePanel || isPossibleClick)
+		if (isClosePanel || isClickBlocked)
 			return;
-		isPossibleClick = true;
+		isClickBlocked = true;
 		isSendPvpPacket = true;
 		isRequestPvpRanking = true;
 		
@@ -635,9 +635,9 @@ public class CPvpMenu : MonoBehaviour
 	
 	void OnclickRankingGoldBtn ()
 	{
-		if (isClosePanel || isPossibleClick)
+		if (isClosePanel || isClickBlocked)
 			return;
-		isPossibleClick = true;
+		isClickBlocked = true;
 		isSendPvpPacket = true;
 		isRequestPvpRanking = true;
 		
@@ -676,9 +676,9 @@ public class CPvpMenu : MonoBehaviour
 	
 	void OnclickTodayBtn ()
 	{
-		if (isClosePanel || isPossibleClick)
+		if (isClosePanel || isClickBlocked)
 			return;
-		isPossibleClick = true;
+		isClickBlocked = true;
 		isSendPvpPacket = true;
 		isRequestPvpRanking = true;
 		
@@ -707,9 +707,9 @@ public class CPvpMenu : MonoBehaviour
 	
 	void OnclickAccrueBtn ()
 	{
-		if (isClosePanel || isPossibleClick)
+		if (isClosePanel || isClickBlocked)
 			return;
-		isPossibleClick = true;
+		isClickBlocked = true;
 		isSendPvpPacket = true;
 		isRequestPvpRanking = true;
 		
@@ -737,9 +737,9 @@ public class CPvpMenu : MonoBehaviour
 	void OnclickYesterdayBtn ()
 	{
 
-		if (isClosePanel || isPossibleClick)
+		if (isClosePanel || isClickBlocked)
 			return;
-		isPossibleClick = true;
+		isClickBlocked = true;
 		isSendPvpPacket = true;
 		isRequestPvpRanking = true;
 		
@@ -766,9 +766,9 @@ public class CPvpMenu : MonoBehaviour
 	
 	void OnclickPreRankingSilverBtn (GameObject go)
 	{
-		if (isClosePanel || isPossibleClick)
+		if (isClosePanel || isClickBlocked)
 			return;
-		isPossibleClick = true;
+		isClickBlocked = true;
 		isSendPvpPacket = true;
 		isRequestPvpPreRanking = true;
 		
@@ -793,9 +793,9 @@ public class CPvpMenu : MonoBehaviour
 	
 	void OnclickPreRankingGoldBtn (GameObject go)
 	{
-		if (isClosePanel || isPossibleClick)
+		if (isClosePanel || isClickBlocked)
 			return;
-		isPossibleClick = true;
+		isClickBlocked = true;
 		isSendPvpPacket = true;
 		isRequestPvpPreRanking = true;
 		
@@ -818,9 +818,9 @@ public class CPvpMenu : MonoBehaviour
 	
 	void OnclickRecordSilverBtn ()
 	{
-		if (isClosePanel || isPossibleClick)
+		if (isClosePanel || isClickBlocked)
 			return;
-		isPossibleClick = true;
+		isClickBlocked = true;
 		isSendPvpPacket = true;
 		isRequestPvpRecord = true;
 		
@@ -842,9 +842,9 @@ public class CPvpMenu : MonoBehaviour
 	
 	void OnclickRecordGoldBtn ()
 	{
-		if (isClosePanel || isPossibleClick)
+		if (isClosePanel || isClickBlocked)
 			return;
-		isPossibleClick = true;
+		isClickBlocked = true;
 		isSendPvpPacket = true;
 		isRequestPvpRecord = true;
 		
@@ -869,9 +869,9 @@ public class CPvpMenu : MonoBehaviour
 	{
 		if(CUserData.Instance.userLv > 15)
 		{
-			if (isClosePanel || isPossibleClick)
+			if (isClosePanel || isClickBlocked)
 				return;
-			isPossibleClick = true;
+			isClickBlocked = true;
 			isSendPvpPacket = true;
 			isRequestPvpRanking = true;
 			
@@ -908,9 +908,9 @@ public class CPvpMenu : MonoBehaviour
 		}
 		else
 		{
-			if (isClosePanel || isPossibleClick)
+			if (isClosePanel || isClickBlocked)
 				return;
-			isPossibleClick = true;
+			isClickBlocked = true;
 			isSendPvpPacket = true;
 			isRequestPvpRanking = true;
 			
@@ -952,9 +952,9 @@ public class CPvpMenu : MonoBehaviour
 	{
 		if(CUserData.Instance.userLv > 15)
 		{
-			if (isClosePanel || isPossibleClick)
+			if (isClosePanel || isClickBlocked)
 				return;
-			isPossibleClick = true;
+			isClickBlocked = true;
 			isSendPvpPacket = true;
 			isRequestPvpPreRanking = true;
 			
@@ -974,9 +974,9 @@ public class CPvpMenu : MonoBehaviour
 		} 
 		else
 		{
-			if (isClosePanel || isPossibleClick)
+			if (isClosePanel || isClickBlocked)
 				return;
-			isPossibleClick = true;
+			isClickBlocked = true;
 			isSendPvpPacket = true;
 			isRequestPvpPreRanking = true;
 			
@@ -1002,9 +1002,9 @@ public class CPvpMenu : MonoBehaviour
 	/// </summary>
 	void OnClickMyRanking (GameObject go)
 	{
-		if (isPossibleClick)
+		if (isClickBlocked)
 			return;
-		isPossibleClick = true;
+		isClickBlocked = true;
 		isSendPvpPacket = true;
 		isRequestPvpMyRangking = true;
 		isNonExistMyRanking = false;
@@ -1033,9 +1033,9 @@ public class CPvpMenu : MonoBehaviour
 	{
 		if(CUserData.Instance.userLv > 15)
 		{
-			if(isClosePanel || isPossibleClick)
+			if(isClosePanel || isClickBlocked)
 				return;
-			isPossibleClick = true;
+			isClickBlocked = true;
 			isSendPvpPacket = true;
 			isRequestPvpRecord = true;
 			
@@ -1054,9 +1054,9 @@ public class CPvpMenu : MonoBehaviour
 		} 
 		else
 		{
-			if(isClosePanel || isPossibleClick)
+			if(isClosePanel || isClickBlocked)
 				return;
-			isPossibleClick = true;
+			isClickBlocked = true;
 			isSendPvpPacket = true;
 			isRequestPvpRecord = true;
 			
@@ -1081,7 +1081,7 @@ public class CPvpMenu : MonoBehaviour
 	/// </summary>
 	void OnClickRewardView (GameObject go)
 	{
-		if (isPossibleClick)
+		if (isClickBlocked)
 			return;
 
 		// Activated once, before the fade. FadeInOutRewardView only changes alpha and never
