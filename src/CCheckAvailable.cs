@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 
 public class CCheckAvailable : MonoBehaviour 
 {
-	private const int MAX_ID_PASSWORD_LENGTH = 4;
+	private const int MIN_ID_PASSWORD_LENGTH = 4;
 	private const int MIN_NICK_LENGTH = 4;
 	private const int MAX_NICK_LENGTH = 8;
 	
@@ -22,8 +22,8 @@ public class CCheckAvailable : MonoBehaviour
 			return "err_inputid";
 		}
 
-		// Despite the name, four is the minimum length for both ID and password.
-		if (id.Length < MAX_ID_PASSWORD_LENGTH)
+		// Four is the minimum length for both ID and password.
+		if (id.Length < MIN_ID_PASSWORD_LENGTH)
 		{
 			return "err_moreid";
 		}
@@ -38,7 +38,7 @@ public class CCheckAvailable : MonoBehaviour
 			return "err_inputpassword";
 		}
 
-		if (password.Length < MAX_ID_PASSWORD_LENGTH)
+		if (password.Length < MIN_ID_PASSWORD_LENGTH)
 		{
 			return "err_morepassword";
 		}
@@ -109,7 +109,7 @@ public class CCheckAvailable : MonoBehaviour
 			return "err_inputid";
 		}
 
-		if (mId.Length < MAX_ID_PASSWORD_LENGTH)
+		if (mId.Length < MIN_ID_PASSWORD_LENGTH)
 		{
 			return "err_moreid";
 		}
@@ -124,7 +124,7 @@ public class CCheckAvailable : MonoBehaviour
 			return "err_inputpassword";
 		}
 
-		if (mPwd.Length < MAX_ID_PASSWORD_LENGTH)
+		if (mPwd.Length < MIN_ID_PASSWORD_LENGTH)
 		{
 			return "err_morepassword";
 		}
