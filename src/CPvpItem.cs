@@ -177,7 +177,7 @@ public class CPvpItem : MonoBehaviour
         if (CPvpMenu.remainTime > 0)
         {
             // 캐쉬수량
-            int totalCash = CUserData.Instance.ItemDic[2006];
+            int totalCash = CUserData.Instance.ItemDic.ContainsKey(2006) ? CUserData.Instance.ItemDic[2006] : 0;
             // A paid battle needs at least one of item 2006. Its name and count are shown in the
             // confirm popup.
             if (totalCash > 0)
