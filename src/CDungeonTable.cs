@@ -52,20 +52,18 @@ public class CDungeonTable : CTable
         Boss_monster_Lv = System.Convert.ToInt32(variables["Boss_monster_Lv"]);
         Super_boss_id = IsNullStringObject(variables["Super_boss_id"]) ? null : CTables.superBossTables[System.Convert.ToInt32(variables["Super_boss_id"])];
         // Unguarded: a "null" ratio throws.
-        Super_boss_Ratio = float.Parse((string)variables["Super_boss_Ratio"]);
+        Super_boss_Ratio = float.Parse((string)variables["Super_boss_Ratio"], System.Globalization.CultureInfo.InvariantCulture);
         quest1_id = IsNullStringObject(variables["quest1_id"]) ? 0 : System.Convert.ToInt32(variables["quest1_id"]);
         quest2_id = IsNullStringObject(variables["quest2_id"]) ? 0 : System.Convert.ToInt32(variables["quest2_id"]);
         quest3_id = IsNullStringObject(variables["quest3_id"]) ? 0 : System.Convert.ToInt32(variables["quest3_id"]);
         quest4_id = IsNullStringObject(variables["quest4_id"]) ? 0 : System.Convert.ToInt32(variables["quest4_id"]);
         reset_timer = IsNullStringObject(variables["reset_timer"]) ? 0 : System.Convert.ToInt32(variables["reset_timer"]);
         Open_poriod = System.Convert.ToInt32(variables["Open_poriod"]);
-        // These three fields are gated on quest4_id, not on their own columns. With quest4 blank
-        // they stay 0, 0 and null even when filled; with quest4 set, a "null" Open_value throws in
-        // Parse.
-        Open_value = IsNullStringObject(variables["quest4_id"]) ? 0.0f : float.Parse((string)variables["Open_value"]);
-        Close_value = IsNullStringObject(variables["quest4_id"]) ? 0.0f : float.Parse((string)variables["Close_value"]);
+        // These three fields are gated on their own columns; "null" leaves them 0, 0 and null.
+        Open_value = IsNullStringObject(variables["Open_value"]) ? 0.0f : float.Parse((string)variables["Open_value"], System.Globalization.CultureInfo.InvariantCulture);
+        Close_value = IsNullStringObject(variables["Close_value"]) ? 0.0f : float.Parse((string)variables["Close_value"], System.Globalization.CultureInfo.InvariantCulture);
 		display_option =System.Convert.ToInt32(variables["display_option"]);
-        comment = IsNullStringObject(variables["quest4_id"]) ? null : System.Convert.ToString(variables["comment"]);
+        comment = IsNullStringObject(variables["comment"]) ? null : System.Convert.ToString(variables["comment"]);
 
         // A repeated dungeon id throws.
         CTables.dungeonTable.Add(id, this);
