@@ -131,19 +131,13 @@ public class CCardStatusMng : MonoBehaviour {
 			popupList.selection = POPUP_LIST_NAME[0];
 		
 		// Stats are read from aryCardData, or from aryFriendCardData for a friend's card.
-		if( CUserData.Instance.aryCardData.ContainsKey( uniqueId ) ) {
-			curr_ATK = pre_ATK = CUserData.Instance.aryCardData[uniqueId].ATK;
-			curr_DEF = pre_DEF = CUserData.Instance.aryCardData[uniqueId].DEF;
-			curr_DEX = pre_DEX = CUserData.Instance.aryCardData[uniqueId].DEX;
-			curr_CON = pre_CON = CUserData.Instance.aryCardData[uniqueId].CON;
-			curr_status_Point = status_Point = CUserData.Instance.aryCardData[uniqueId].StatusPoint;
-		} else {
-			curr_ATK = pre_ATK = CUserData.Instance.aryFriendCardData[uniqueId].ATK;
-			curr_DEF = pre_DEF = CUserData.Instance.aryFriendCardData[uniqueId].DEF;
-			curr_DEX = pre_DEX = CUserData.Instance.aryFriendCardData[uniqueId].DEX;
-			curr_CON = pre_CON = CUserData.Instance.aryFriendCardData[uniqueId].CON;
-			curr_status_Point = status_Point = CUserData.Instance.aryFriendCardData[uniqueId].StatusPoint;
-		}
+		CCardData cardData = CUserData.Instance.aryCardData.ContainsKey( uniqueId ) ?
+			CUserData.Instance.aryCardData[uniqueId] : CUserData.Instance.aryFriendCardData[uniqueId];
+		curr_ATK = pre_ATK = cardData.ATK;
+		curr_DEF = pre_DEF = cardData.DEF;
+		curr_DEX = pre_DEX = cardData.DEX;
+		curr_CON = pre_CON = cardData.CON;
+		curr_status_Point = status_Point = cardData.StatusPoint;
 
 		// Run once on open so every minus button starts greyed and plus buttons match the free
 		// points.
