@@ -1580,6 +1580,16 @@ using System.Linq;
         return isDefeatAvoid[idx];
     }
 
+    /// <summary>
+    /// True when the slot dodged the current attack. The slot flags stay set until the next attack
+    /// is chosen, while the static avoid flag is cleared when an attack ends, so an item used in
+    /// between reads no dodge.
+    /// </summary>
+    public bool IsAvoided(int idx)
+    {
+        return avoid && isDefeatAvoid[idx];
+    }
+
     public float GetDefeatDamage(int idx)
     {
         return defeatDamage[idx];
@@ -3977,7 +3987,7 @@ public partial class CBattleCommon
 
         // On a dodge, newStatInfo stays all zeros, but it is still recorded and scheduled for
         // removal.
-        if (!(avoid && GetDefeatAvoid(idx)) || CBattleCommon.tearSkill )
+        if (!IsAvoided(idx) || CBattleCommon.tearSkill )
         {
             switch (effectType)
             {

@@ -47,9 +47,7 @@ public class CDefeatMng : MonoBehaviour {
 		}
 		
 		int damageValue = (int)effValue;
-		// The static flag tells that some target of this attack dodged; the slot's own flag tells
-		// whether it was this one.
-		bool isAvoid = CBattleCommon.avoid && BattleCommon.GetDefeatAvoid(targetIdx);
+		bool isAvoid = BattleCommon.IsAvoided(targetIdx);
 		string strEffFormat = string.Empty;
 		string strEffType = string.Empty;
 		string strEffPercent = string.Empty;
@@ -220,11 +218,11 @@ public class CDefeatMng : MonoBehaviour {
 				uiObj.transform.localPosition = BattleCameraCtl.GetEnemySelect (index);
 				
 				if( CUtil.IsPvpOrSparingMode () ) {
-					if( ( CBattleCommon.avoid && BattleCommon.GetDefeatAvoid(i) ) == false ) {
+					if( BattleCommon.IsAvoided(i) == false ) {
 						MonsterDeckMng.EnemyCards[i].PushStatusIcon( effetType, damageValue );
 					}
 				} else {
-					if( ( CBattleCommon.avoid && BattleCommon.GetDefeatAvoid(i) ) == false ) {
+					if( BattleCommon.IsAvoided(i) == false ) {
 						MonsterStatus[ i ].PushMonsterStatusIcon( effetType, effValue );
 					}
 				}
