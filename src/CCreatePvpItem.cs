@@ -135,10 +135,12 @@ public class CCreatePvpItem : MonoBehaviour
 			gameObject.GetComponent<CPvpRankingItem>().SetPvpItemProperty(current2.Value.level, current2.Value.nickName, current2.Value.cardData, current2.Value.rank, current2.Value.matchRate, current2.Value.point, current2.Value.totalpoint, current2.Value.win, current2.Value.lose);
 			num4++;
 		}
-		// ResetPosition is called after the manual offset above, so the final scroll position
-		// depends on what NGUI does at reset.
-		base.transform.GetComponent<UIDraggablePanel>().relativePositionOnReset = new Vector2(0f, 0f);
-		base.transform.GetComponent<UIDraggablePanel>().ResetPosition();
+		// The list is reset to the top only where no offset to the player's row was set above.
+		if (!isMyRanking || CPvpMenu.pvpInfoList.Count < 4)
+		{
+			base.transform.GetComponent<UIDraggablePanel>().relativePositionOnReset = new Vector2(0f, 0f);
+			base.transform.GetComponent<UIDraggablePanel>().ResetPosition();
+		}
 	}
 
 	public void CreatePvpPreRankingItem(bool isMyRanking)

@@ -62,6 +62,8 @@ public class CFridCardTimeMng : MonoBehaviour
 	        if (CUserData.Instance.aryFriendCardTime[Key[i]].LimitTime > 0)
 	        {
 				_time = _currecttime - CUserData.Instance.aryFriendCardTime[Key[i]].StartTime;
+				// A start later in the day than now was yesterday's: the clock has passed midnight.
+				if (_time < 0f) { _time += 24 * 60 * 60; }
 			}
 
 			// Whole seconds only: the start is reset to now and the elapsed seconds are taken off

@@ -211,10 +211,10 @@ public class WebViewManager : SingleObject<WebViewManager>
 		
 		if(option != e_WebViewOption.CloseBoard)
 			{
-			if(webview != null)
+			if(webViewObject != null)
 				{
-				webview.SetVisibility(false);
-				webview.LoadURL("about:blank");
+				webViewObject.SetVisibility(false);
+				webViewObject.LoadURL("about:blank");
 				}
 			}
 		}

@@ -296,6 +296,23 @@ public class FriendTests
 	}
 
 	[Fact]
+	public void AFriendCardCopiedBeforeMidnightKeepsCountingDownAfterIt()
+	{
+		using (GameHost host = TwoPlayers())
+		{
+			host.Server.Handle(new System.Collections.Generic.Dictionary<string, string>
+				{ { "action", "copycard" }, { "userid", "bobby01" }, { "friendid", "alice01" } });
+			GameServer.FriendCard card = host.Server.Store.Find("bobby01").FriendCards[0];
+			// Copied yesterday, a minute later in the day than now: a minute is left.
+			card.StartTime = ((int)System.DateTime.Now.TimeOfDay.TotalSeconds + 60) % (24 * 3600);
+			host.Start();
+			GameHost.Until(() => Application.loadedLevelName == "MenuScene");
+			Engine.Run(1.5f);
+			Assert.InRange(CUserData.Instance.aryFriendCardTime[card.Card.UniqueId].LimitTime, 1, 60);
+		}
+	}
+
+	[Fact]
 	public void ReturningWithTooFewStarsSendsNothing()
 	{
 		using (GameHost host = TwoPlayers())
